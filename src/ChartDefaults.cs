@@ -1,0 +1,57 @@
+using System.Drawing;
+
+/// <summary>
+/// These are mutable statics shared by every chart in the process. A change made here affects every
+/// later reader.
+/// </summary>
+internal static class ChartDefaults
+{
+	public static int LineWidth = 1;
+
+	public static int NodeSpacing = 30;
+
+	public static Color BorderColor = Color.Black;
+
+	public static Color HeaderColor = Color.Maroon;
+
+	public static Color AccentColor = Color.Orange;
+
+	public static Color BackgroundColor = Color.AliceBlue;
+
+	public static Color ConnectorColor = Color.Olive;
+
+	public static Color SelectionColor = Color.LightSkyBlue;
+
+	public static Color PositiveColor = Color.MediumSeaGreen;
+
+	public static Color TextColor = Color.Black;
+
+	public static Color LinkColor = Color.Teal;
+
+	public static Color WarningColor = Color.DarkOrange;
+
+	public static Color GridColor = Color.Black;
+
+	public static Color ErrorColor = Color.Red;
+
+	public static Color TitleColor = Color.SteelBlue;
+
+	public static Color MutedColor = Color.Gray;
+
+	public static Color HighlightColor = Color.LightCyan;
+
+	public static Color SecondaryTextColor = Color.Gray;
+
+	/// <summary>
+	/// The key strings are resolved once, when the type is initialised.
+	/// </summary>
+	public static string ThemeKey = StringTable.tf(1336512676);
+
+	public static string LayoutKey = StringTable.tf(1336512696);
+
+	public static string ExportKey = StringTable.tf(1336512649);
+
+	public static string ImportKey = StringTable.tf(1336512665);
+
+	public static string DefaultKey = StringTable.tf(1336512608);
+}

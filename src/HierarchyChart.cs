@@ -1,0 +1,1608 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using ZenviZo.Hierarchy;
+
+[DefaultProperty("Image"), ToolboxBitmap(typeof(HierarchyChart), "add")]
+[DefaultEvent("heNodeClick")]
+sealed internal class HierarchyChart: System.Windows.Forms.UserControl
+{
+  public ChartEngine Settings;
+  public AppWindow Presenter;
+  private Rectangle ooScaledRect;
+  private Rectangle ooHoverRect;
+  private TreeNode ooNodeToPaint;
+  public HierarchyWin HostWindow;
+  public bool ScrollDirty;
+  private static bool ocExport;
+  private bool hoControlPainting;
+  public Bitmap Snapshot;
+  public SortedList<string, HData> NodeDataByHandle;
+  public SortedList<string, Font> PrimaryFonts;
+  public SortedList<string, Font> SecondaryFonts;
+  public int PreviewMode;
+  public int PreviewDepth;
+  public Pen ConnectorPen;
+  private bool clickHandled;
+  private HierarchyEventHandler nodeClickHandler;
+  private HierarchyEventHandler chartClickHandler;
+  private MouseEventHandler chartMouseDownHandler;
+  private MouseEventHandler chartMouseUpHandler;
+  private HierarchyEventHandler nodeEnterHandler;
+  private HierarchyEventHandler nodeLeaveHandler;
+  private HierarchyEventHandler nodeMovedHandler;
+  private HierarchyEventHandler nodeCollapsedHandler;
+  private HierarchyEventHandler nodeSelectedHandler;
+  private HierarchyPaintEventHandler chartPaintHandler;
+  private HierarchyDragDropEventHandler nodeDragDropHandler;
+  private HierarchyDragDropCompletedEventHandler nodeDragDropCompletedHandler;
+  private bool isMouseDown;
+  private Point mouseDownLocation;
+  private HierarchyEventArgs dragArgs;
+  private System.ComponentModel.IContainer components;
+  private ImageList ImageList;
+  private ImageList ImageListHot;
+  private ImageList Tools_List;
+  private System.Windows.Forms.Button FullSize;
+  internal HierarchyMenuStrip ChartMenu;
+  private ToolStripMenuItem popExpandAll;
+  private ToolStripMenuItem popCollapseAll;
+  private System.Windows.Forms.Button PageUp;
+  private System.Windows.Forms.Button PageDown;
+  private ToolStripSeparator toolStripSeparator1;
+  private ToolStripMenuItem popChartLayout;
+  private ToolStripMenuItem popConnectorType;
+  private ToolStripMenuItem popLayoutDirectDraw;
+  private ToolStripMenuItem popLayoutFlexiDraw;
+  private ToolStripMenuItem popLayoutFlexiExtended;
+  private ToolStripMenuItem popConnectorBranch;
+  private ToolStripMenuItem popConnectorDirect;
+  private ToolStripMenuItem popLayoutCompact;
+  private ToolStripMenuItem popConnectorHook;
+  private ToolStripSeparator toolStripSeparator2;
+  private int ocScale = 1;
+  public HierarchyMenuStrip BlankMenu = new HierarchyMenuStrip();
+  public HierarchyMenuStrip NodeMenu = new HierarchyMenuStrip();
+  private Cursor cursordehand = new Cursor(typeof(HierarchyWin), StringTable.Get(1336512247));
+  private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.Get(1336512220));
+  public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
+
+  public HierarchyChart(HierarchyWin winParent, ChartEngine doc, AppWindow presenter)
+  {
+  }
+
+  protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
+  {
+  }
+
+  ~HierarchyChart()
+  {
+    Settings.HostedCharts.Remove(this);
+  }
+
+  private void HierarchyChart_MouseWheel(object sender, MouseEventArgs e)
+  {
+    if (Settings.Scrollable == false)
+      return;
+
+    Cursor.Current = Cursors.SizeAll;
+
+    // Wheel delta arrives in multiples of SystemInformation.MouseWheelScrollDelta, so one notch
+    // gives 1 or -1 and a fast spin gives a larger step, e.g. -240 with a delta of 120 gives -2.
+    int iDelta = e.Delta / SystemInformation.MouseWheelScrollDelta;
+
+    // The scale is held between ChartDefaults.LineWidth and ChartDefaults.NodeSpacing; when it
+    // already sits on a bound and the wheel pushes further out, the method returns before touching
+    // the slider or marking the scroll dirty.
+    if(this.ocScale == ChartDefaults.LineWidth && iDelta <= -1 || ocScale == ChartDefaults.NodeSpacing && iDelta >= 1)
+      return;
+
+    this.ocScale += iDelta;
+
+    // A multi-notch step can jump past either bound, so the sum is clamped after it is added.
+    if(this.ocScale < ChartDefaults.LineWidth) this.ocScale = ChartDefaults.LineWidth;
+    if (this.ocScale > ChartDefaults.NodeSpacing) this.ocScale = ChartDefaults.NodeSpacing;
+
+    HostWindow.SetSliderValue(ocScale);
+
+    // While ScrollDirty is set, DrawNode computes the node rectangles and then returns without
+    // drawing the hover.
+    ScrollDirty = true;
+  }
+
+  private void onScroll(object sender, ScrollEventArgs se)
+  {
+  }
+
+  public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs nodeclk)
+  {
+    // An empty table returns early; a node handle missing from a non-empty table throws from the
+    // SortedList indexer.
+    if (NodeDataByHandle.Count == 0)
+      return;
+
+    Rectangle temprect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
+    //ajusting the rect
+    Rectangle auxrect = temprect;
+    // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
+    // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
+    // view too.
+    auxrect.Inflate((int)((1f - Settings.ZoomScale)*auxrect.Width), (int)((1f - Settings.ZoomScale)* auxrect.Height));
+
+    FullSize.Left   = auxrect.Left;
+    FullSize.Top    = auxrect.Top;
+    FullSize.Width  = auxrect.Width;
+    FullSize.Height = auxrect.Height;
+
+    // The hidden FullSize button is moved over the node and used only as the target
+    // ScrollControlIntoView aligns to.
+    this.ScrollControlIntoView(this.FullSize);
+  }
+
+  public void CaptureNodeSnapshot(ref HierarchyEventArgs nodeofhover)
+  {
+    HData hdata;
+    try
+    {
+      // A lookup failure means the node table is out of date, so the chart is rebuilt and no
+      // snapshot is taken.
+      hdata = NodeDataByHandle[nodeofhover.Node.Handle.ToString()];
+    }
+    catch (Exception)
+    {
+      Settings.RefreshChart();
+      return;
+    }
+
+    Rectangle rec = GetScrolledRect(hdata.Rect);
+
+    ooHoverRect = rec;
+    // The snapshot covers two pixels past the node on every side, matching the inflate in
+    // ClearPreview, so the restored image also covers the hover frame.
+    rec.Inflate(2, 2);
+
+    Point location_ = new Point(rec.X, rec.Y);
+    location_ = this.PointToScreen(location_);
+
+    // Only the first capture is kept; the bitmap stays until ClearPreview sets it back to null, so
+    // a later hover over another node reuses the same image.
+    if (Snapshot == null)
+    {
+      Snapshot = new Bitmap(rec.Width, rec.Height);
+      using (Graphics g = Graphics.FromImage(Snapshot))
+      {
+        g.CopyFromScreen(location_, Point.Empty, rec.Size);
+      }
+    }
+  }
+
+  /// <summary>
+  /// Draws hover feedback straight onto the control surface, outside the paint cycle: an item
+  /// highlight, then either a frame or fill, or else a transparent overlay of the screen beneath.
+  /// </summary>
+  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs reaonhover, bool isRepaint)
+  {
+    HData hdata;
+    try
+    {
+      if (NodeDataByHandle.Count == 0)
+        return;
+      hdata = NodeDataByHandle[reaonhover.Node.Handle.ToString()];
+    }
+    catch (Exception)
+    {
+      Settings.RefreshChart();
+      return;
+    }
+
+    Rectangle rect = GetScrolledRect(hdata.Rect);
+    TreeNode node = reaonhover.Node;
+    // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
+    // and PerformMouseClick still see the current node.
+    this.ooNodeToPaint = node;
+    ooScaledRect = GetDisplayRect(hdata.Rect);
+
+    if (ScrollDirty)
+      return;
+
+    // On a repaint the earlier hover rectangle is kept so the highlight lands on the same spot.
+    if (!isRepaint)
+      ooHoverRect = rect;
+
+    if (this.PreviewMode == 1)
+      this.Settings.SetPreviewScale(HostWindow.m_fPreviewPercent);
+    else
+      this.Settings.SetPreviewScale(1f);
+
+    Graphics g = this.CreateGraphics();
+
+    g.SmoothingMode = SmoothingMode.AntiAlias;
+
+    // Item highlighting applies only to item indices above 1; 0 and 1 stand for the expander and
+    // picture regions in the hit tests below.
+    if (Settings.UseItemHitTest && reaonhover.NodeItemIndex > 1)
+    {
+      Rectangle itemRect = ooHoverRect;
+      // The one-pixel shifts differ by orientation so the item rectangle lines up with how the
+      // node was drawn.
+      if (Settings.Orientation == OrientationType.TopToBottom)
+      {
+        itemRect.Y = itemRect.Y - 1;
+        itemRect.X = itemRect.X - 1;
+      }
+      else if (Settings.Orientation == OrientationType.BottomToTop)
+      {
+        itemRect.Y = itemRect.Y - 1;
+      }
+      else if (Settings.Orientation == OrientationType.LeftToRight)
+      {
+        itemRect.Y = itemRect.Y - 1;
+      }
+      else
+      {
+        itemRect.Y = itemRect.Y - 1;
+        itemRect.X = itemRect.X - 1;
+      }
+
+      string fontKey;
+      // Fonts are keyed by the first sibling's handle, so all children of one parent share a font
+      // entry; a root node uses its own handle.
+      if (node.Parent != null)
+        fontKey = node.Parent.Nodes[0].Handle.ToString();
+      else
+        fontKey = node.Handle.ToString();
+
+      Font primaryFont = null;
+      Font secondaryFont = null;
+      // In compact layout both fonts stay null and are passed by reference for DrawNodeItem to
+      // deal with.
+      if (!Settings.CompactLayout)
+      {
+        if (PrimaryFonts.ContainsKey(fontKey))
+          primaryFont = PrimaryFonts[fontKey];
+        if (SecondaryFonts.ContainsKey(fontKey))
+          secondaryFont = SecondaryFonts[fontKey];
+      }
+
+      string itemText;
+      Settings.DrawNodeItem(ref g, ref node, itemRect, out itemText, reaonhover.NodeItemIndex, false,
+        PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, ref primaryFont, ref secondaryFont);
+    }
+
+    if (Settings.ShowHoverFrame || Settings.ShowHoverFill)
+    {
+      Settings.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
+        PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, !isRepaint);
+      // A frame or fill replaces the transparency overlay; the two are never both drawn.
+      return;
+    }
+
+    if (Settings.HoverTransparency > 0 && ooHoverRect.Width > 0)
+    {
+      // The overlay is built from a screen grab of the hover area, so anything covering the
+      // control at that moment ends up in the image.
+      Point auxpt = new Point(ooHoverRect.X, ooHoverRect.Y);
+      auxpt = this.PointToScreen(auxpt);
+      Bitmap tempbmp = new Bitmap(ooHoverRect.Width, ooHoverRect.Height);
+      using (Graphics gfx = Graphics.FromImage(tempbmp))
+      {
+        gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
+      }
+      g.DrawImage(ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency), ooHoverRect);
+    }
+  }
+
+  /// <summary>
+  /// Restores the area under the last hover from Snapshot, then drops the snapshot so the next
+  /// hover captures a fresh one.
+  /// </summary>
+  public void ClearPreview(ref HierarchyChart chart, ref HierarchyEventArgs args)
+  {
+    if (this.ooNodeToPaint != null)
+    {
+      Graphics g = this.CreateGraphics();
+
+      g.SmoothingMode = SmoothingMode.AntiAlias;
+
+      Rectangle tmpsubborderrect = ooHoverRect;
+      // Inflated by 2 to match the area captured in CaptureNodeSnapshot.
+      tmpsubborderrect.Inflate(2, 2);
+
+      this.PaintSnapshot(ref g, ref tmpsubborderrect);
+
+      // Pending messages are pumped here, so other handlers may run before ooNodeToPaint is
+      // cleared.
+      Application.DoEvents();
+
+      ooNodeToPaint = null;
+    }
+    Snapshot = null;
+  }
+
+  private void Rectangle_Red(Rectangle rec)
+  {
+    Point local2 = base.PointToScreen(new Point(rec.X, rec.Y));
+    rec.X = local2.X;
+    rec.Y = local2.Y;
+    ControlPaint.DrawReversibleFrame(rec, Color.Red, FrameStyle.Thick);
+  }
+
+  public void SetZoomLevel(int i)
+  {
+    this.ocScale = i;
+    this.Settings.RefreshChart();
+  }
+
+  /// <summary>
+  /// Returns the first node whose Name matches, as it is laid out in chart coordinates; with no
+  /// match or no table the result is an empty rectangle at 0,0.
+  /// </summary>
+  public Rectangle GetNodeBounds(string name)
+  {
+    Rectangle rec = new Rectangle();
+    if(NodeDataByHandle != null)
+    {
+      foreach (HData temp in NodeDataByHandle.Values)
+      {
+        if(temp.Node.Name == name)
+        {
+          rec = temp.Rect;
+          break;
+        }
+      }
+    }
+    return rec;
+  }
+
+  /// <summary>
+  /// Each Add/Remove pair stands in for an event accessor; Synchronized locks on this instance so
+  /// concurrent combine and remove calls cannot lose a handler.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeClickHandler(HierarchyEventHandler handler)
+  {
+    nodeClickHandler = (HierarchyEventHandler)Delegate.Combine(nodeClickHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeClickHandler(HierarchyEventHandler handler)
+  {
+    nodeClickHandler = (HierarchyEventHandler)Delegate.Remove(nodeClickHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddChartClickHandler(HierarchyEventHandler handler)
+  {
+    chartClickHandler = (HierarchyEventHandler)Delegate.Combine(chartClickHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveChartClickHandler(HierarchyEventHandler handler)
+  {
+    chartClickHandler = (HierarchyEventHandler)Delegate.Remove(chartClickHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddChartMouseDownHandler(MouseEventHandler handler)
+  {
+    chartMouseDownHandler = (MouseEventHandler)Delegate.Combine(chartMouseDownHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveChartMouseDownHandler(MouseEventHandler handler)
+  {
+    chartMouseDownHandler = (MouseEventHandler)Delegate.Remove(chartMouseDownHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddChartMouseUpHandler(MouseEventHandler handler)
+  {
+    chartMouseUpHandler = (MouseEventHandler)Delegate.Combine(chartMouseUpHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveChartMouseUpHandler(MouseEventHandler handler)
+  {
+    chartMouseUpHandler = (MouseEventHandler)Delegate.Remove(chartMouseUpHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeEnterHandler(HierarchyEventHandler handler)
+  {
+    nodeEnterHandler = (HierarchyEventHandler)Delegate.Combine(nodeEnterHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeEnterHandler(HierarchyEventHandler handler)
+  {
+    nodeEnterHandler = (HierarchyEventHandler)Delegate.Remove(nodeEnterHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeLeaveHandler(HierarchyEventHandler handler)
+  {
+    nodeLeaveHandler = (HierarchyEventHandler)Delegate.Combine(nodeLeaveHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeLeaveHandler(HierarchyEventHandler handler)
+  {
+    nodeLeaveHandler = (HierarchyEventHandler)Delegate.Remove(nodeLeaveHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeMovedHandler(HierarchyEventHandler handler)
+  {
+    nodeMovedHandler = (HierarchyEventHandler)Delegate.Combine(nodeMovedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeMovedHandler(HierarchyEventHandler handler)
+  {
+    nodeMovedHandler = (HierarchyEventHandler)Delegate.Remove(nodeMovedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeCollapsedHandler(HierarchyEventHandler handler)
+  {
+    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Combine(nodeCollapsedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeCollapsedHandler(HierarchyEventHandler handler)
+  {
+    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Remove(nodeCollapsedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeSelectedHandler(HierarchyEventHandler handler)
+  {
+    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Combine(nodeSelectedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeSelectedHandler(HierarchyEventHandler handler)
+  {
+    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Remove(nodeSelectedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddChartPaintHandler(HierarchyPaintEventHandler handler)
+  {
+    chartPaintHandler = (HierarchyPaintEventHandler)Delegate.Combine(chartPaintHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveChartPaintHandler(HierarchyPaintEventHandler handler)
+  {
+    chartPaintHandler = (HierarchyPaintEventHandler)Delegate.Remove(chartPaintHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeDragDropHandler(HierarchyDragDropEventHandler handler)
+  {
+    nodeDragDropHandler = (HierarchyDragDropEventHandler)Delegate.Combine(nodeDragDropHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeDragDropHandler(HierarchyDragDropEventHandler handler)
+  {
+    nodeDragDropHandler = (HierarchyDragDropEventHandler)Delegate.Remove(nodeDragDropHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddNodeDragDropCompletedHandler(HierarchyDragDropCompletedEventHandler handler)
+  {
+    nodeDragDropCompletedHandler = (HierarchyDragDropCompletedEventHandler)Delegate.Combine(nodeDragDropCompletedHandler, handler);
+  }
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveNodeDragDropCompletedHandler(HierarchyDragDropCompletedEventHandler handler)
+  {
+    nodeDragDropCompletedHandler = (HierarchyDragDropCompletedEventHandler)Delegate.Remove(nodeDragDropCompletedHandler, handler);
+  }
+
+  protected override void OnPaint(PaintEventArgs e)
+  {
+    // The home button is shown only while the drill-down navigation stack holds at least one view.
+    HostWindow.btnHome.Visible= (this.Settings.NavigationStack != null
+      && this.Settings.NavigationStack.Count>0);
+
+    // Zeroing the hover size means a full repaint wipes any hover state, and the transparency
+    // overlay in DrawNode skips until the hover rectangle is set again.
+    ooHoverRect.Width = 0;
+    ooHoverRect.Height = 0;
+    Settings.PreviewMode = PreviewMode;
+
+    this.hcControlPaint(e, PreviewMode);
+  }
+
+  public void hcControlPaint(PaintEventArgs e, int nScale)
+  {
+    if (this.Width == 0 || this.Height == 0)
+      return;
+    // Every scale step above 1 widens and heightens the scrollable area by 50 pixels, e.g. a
+    // 400x300 control at scale 3 scrolls over 500x400.
+    int nWidth = this.Width + (ocScale - 1) * 50;
+    int nHeight = this.Height + (ocScale - 1) * 50;
+
+    // Set the size of the "virtual screen", in other words, the area on which is possible to scroll
+    this.AutoScrollMinSize = new System.Drawing.Size(nWidth, nHeight);
+
+    // Create auxiliar bitmap where is possible to draw employing normal coordinate system
+    Bitmap bmpAuxDrawingArea = new Bitmap(nWidth + 1, nHeight + 1);
+    Graphics gfxAuxiliarArea = Graphics.FromImage(bmpAuxDrawingArea);
+    gfxAuxiliarArea.SmoothingMode = SmoothingMode.AntiAlias;
+    // The translation carries AutoScrollPosition, which is zero or negative, so the chart is
+    // painted shifted by the current scroll offset.
+    Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, (float)this.AutoScrollPosition.Y);
+
+    Settings.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+
+    // Draw the user custom content into auxiliar graphic
+    chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
+
+    // The bitmap is one pixel larger than the virtual area and is drawn at -1,-1, which drops its
+    // top row and left column off the visible surface.
+    e.Graphics.DrawImageUnscaled(bmpAuxDrawingArea, -1, -1);
+
+    gfxAuxiliarArea.Dispose();
+  }
+
+  private void HierarchyChart_Resize(object sender, System.EventArgs ez)
+  {
+  }
+
+  private void onMouseMove(object sender, MouseEventArgs e)
+  {
+  }
+
+  private bool onNodeClick(ref HierarchyEventArgs nodeclk, ref MouseEventArgs e, bool fromMouseClick)
+  {
+    bool blnResult = false;
+    return blnResult;
+  }
+
+  private void PerformMouseClick(object sender, MouseEventArgs e)
+  {
+    HierarchyEventArgs args = new HierarchyEventArgs(this.ooNodeToPaint, this.ooHoverRect, e, 0);
+    this.onNodeClick(ref args, ref e, true);
+    clickHandled = true;
+  }
+
+  public void PaintSnapshot(ref Graphics g, ref Rectangle rect)
+  {
+    // The flag guards against reentry, because DoEvents can dispatch another message that calls
+    // back into this method or into Redraw.
+    if (hoControlPainting)
+      return;
+
+    hoControlPainting = true;
+    Application.DoEvents();
+    hoControlPainting = false;
+
+    if (Snapshot != null)
+      g.DrawImage(Snapshot, rect);
+  }
+
+  /// <summary>
+  /// Pumps pending messages first and then repaints at once; if a paint pass is already running the
+  /// call does nothing.
+  /// </summary>
+  public void Redraw()
+  {
+    if (hoControlPainting)
+      return;
+
+    hoControlPainting = true;
+    Application.DoEvents();
+    this.Refresh();
+    hoControlPainting = false;
+  }
+
+  /// <summary>
+  /// Runs every hit test on mouse down: the node body selects the node and shows a menu, the
+  /// buttons area toggles or drills in, the path and expand regions reveal ancestors or subtrees,
+  /// and anything else counts as a click on the empty chart.
+  /// </summary>
+  private void PerformMouseDown(object sender, MouseEventArgs e)
+  {
+    // Mouse-down listeners are called before any hit test and without a null check.
+    chartMouseDownHandler(sender, e);
+    isMouseDown = true;
+    mouseDownLocation = e.Location;
+
+    // With no nodes laid out only the blank-chart menu can appear, and the chart-click handler is
+    // not raised.
+    if (NodeDataByHandle == null || NodeDataByHandle.Count == 0)
+    {
+      Point mousePt = this.PointToScreen(e.Location);
+      if (BlankMenu != null && BlankMenu.Items.Count > 0 && BlankMenu.Button4MouseAction == e.Button && BlankMenu.AvailableOnChart)
+        BlankMenu.Show(mousePt.X, mousePt.Y);
+      return;
+    }
+
+    this.CurrentArgs = null;
+    bool blnProcessed = false;
+
+    foreach (HData temp in NodeDataByHandle.Values)
+    {
+      Rectangle rectNode = this.GetDisplayRect(temp.Rect);
+      // Strict comparisons leave a click exactly on the border of a node unmatched.
+      if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
+      {
+        // A hit on a node clears isMouseDown, so the press is not also treated as a drag-scroll.
+        this.isMouseDown = false;
+        this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 0);
+
+        this.Settings.SelectNode(this, ref this.CurrentArgs);
+
+        Point mousePt = this.PointToScreen(e.Location);
+
+        // The node menu wins over the chart menu when both are bound to the same button.
+        if (NodeMenu != null && NodeMenu.Items.Count > 0 && NodeMenu.Button4MouseAction == e.Button && NodeMenu.AvailableOnChart)
+          NodeMenu.Show(mousePt.X, mousePt.Y);
+        else if (ChartMenu.Button4MouseAction == e.Button && ChartMenu.AvailableOnChart)
+        {
+          this.UpdateMenuState();
+          ChartMenu.Show(mousePt.X, mousePt.Y);
+        }
+
+        // The item index comes from the older positions format when item hit testing is on, and
+        // from the plain picture test otherwise.
+        int currenlocation;
+        if (this.Settings.UseItemHitTest)
+          currenlocation = this.OldCheckPositions(temp, e);
+        else
+          currenlocation = this.CheckPositions(temp, e);
+        this.CurrentArgs.NodeItemIndex = currenlocation;
+
+        nodeClickHandler(HostWindow, this.CurrentArgs);
+        // Pumping before the refresh lets the click handlers' UI work show before the chart is
+        // rebuilt.
+        Application.DoEvents();
+        this.Settings.RefreshChart();
+        blnProcessed = true;
+
+        if (!this.Settings.AllowDragDrop)
+          break;
+
+        // The node is kept as the drag source only when drag-and-drop is allowed; PerformNodeDrop
+        // reads it on mouse up.
+        this.dragArgs = this.CurrentArgs;
+        break;
+      }
+
+      // The button area is checked only for nodes whose body was not hit, since a body hit breaks
+      // out of the loop above.
+      if (Settings.ShowExpandButtons || Settings.ShowNavigationButtons)
+      {
+        Rectangle pathRect;
+        Rectangle expandRect;
+        rectNode = Settings.GetButtonArea(rectNode, PreviewDepth, out pathRect, out expandRect);
+        if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
+        {
+          this.isMouseDown = false;
+          if (e.Button == MouseButtons.Left)
+          {
+            // A left click toggles the node and keeps each descendant's own expanded state; a
+            // right click drills into the subtree when drill-down is on.
+            ToggleNode(ref temp.Node);
+            popCollapseAll.Enabled = popExpandAll.Enabled = true;
+            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 1);
+          }
+          else if (Settings.AllowDrillDown && e.Button == MouseButtons.Right)
+          {
+            this.HandleFlexiNodes(ref temp.Node);
+            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
+          }
+          blnProcessed = true;
+        }
+        else if (pathRect.Contains(e.Location))
+        {
+          this.isMouseDown = false;
+          // The path button collapses the whole tree in the first view and then expands only this
+          // node's ancestors, leaving the node visible with its line of parents.
+          Settings.ChartViews[0].HostWindow.GetData().CollapseAll();
+          for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
+          {
+            parent.Expand();
+          }
+          blnProcessed = true;
+        }
+        else if (expandRect.Contains(e.Location))
+        {
+          this.isMouseDown = false;
+          temp.Node.ExpandAll();
+          blnProcessed = true;
+        }
+
+        if (blnProcessed)
+        {
+          // The chart rebuilds without auto-scrolling, so the view stays where the user clicked.
+          Settings.AutoScrollToNode = false;
+          Settings.RefreshChart();
+          nodeSelectedHandler(this, this.CurrentArgs);
+          break;
+        }
+      }
+    }
+
+    if (!blnProcessed)
+    {
+      Point mousePt = this.PointToScreen(e.Location);
+
+      if (BlankMenu != null && BlankMenu.Items.Count > 0 && BlankMenu.Button4MouseAction == e.Button && BlankMenu.AvailableOnChart)
+        BlankMenu.Show(mousePt.X, mousePt.Y);
+      else if (ChartMenu.Button4MouseAction == e.Button && ChartMenu.AvailableOnChart)
+      {
+        this.UpdateMenuState();
+        ChartMenu.Show(mousePt.X, mousePt.Y);
+      }
+
+      // A click on empty space reports a null node and the full client rectangle.
+      this.CurrentArgs = new HierarchyEventArgs(null, ClientRectangle, e, 0);
+      chartClickHandler(this, this.CurrentArgs);
+    }
+  }
+
+  /// <summary>
+  /// On mouse up, moves the dragged node: onto another node as its child, between siblings, or out
+  /// past the root edge to the top level. Listeners can veto through the ref flag.
+  /// </summary>
+  private void PerformNodeDrop(object sender, MouseEventArgs e)
+  {
+    if (Settings.AllowDragDrop)
+    {
+      string strNode = string.Empty;
+      string strLast = string.Empty;
+
+      HierarchyEventArgs objCurNode = this.HitTestNode(ref e);
+      if (this.dragArgs != null)
+      {
+        strNode = this.dragArgs.Node.Name;
+        HData objToBeCheck = null;
+        bool blnOutside = false;
+        bool blnProceed;
+
+        if (objCurNode == null)
+        {
+          blnOutside = this.CheckNodeDropArea(e);
+
+          foreach (HData temp in NodeDataByHandle.Values)
+          {
+            Rectangle rec = GetDisplayRect(temp.Rect);
+            if (CheckNodeSwitchArea(e, temp, rec))
+            {
+              objToBeCheck = temp;
+              break;
+            }
+          }
+
+          blnProceed = objToBeCheck != null || blnOutside;
+        }
+        else
+        {
+          // Dropping a node onto itself does nothing.
+          blnProceed = objCurNode.Node.Handle != this.dragArgs.Node.Handle;
+        }
+
+        // Unless moving under a descendant is allowed, a target whose FullPath starts with the
+        // source path is refused; this prefix test also refuses siblings whose path merely begins
+        // with the same text.
+        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath)))
+        {
+          bool blnProcessed = true;
+
+          // Listeners may set blnProcessed to false to cancel the move before the tree is changed.
+          nodeDragDropHandler(sender, this.dragArgs, objCurNode, ref blnProcessed);
+          if (blnProcessed)
+          {
+            if (objCurNode == null)
+            {
+              TreeNode objClone = null;
+
+              if (objToBeCheck != null)
+              {
+                // Clone and remove are how a node moves, because a TreeNode cannot be added to a
+                // second collection while it still belongs to one.
+                objClone = this.dragArgs.Node.Clone() as TreeNode;
+                this.dragArgs.Node.Remove();
+
+                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Settings.CurrentNodes;
+                // The clone goes in at the target's index, so it lands just before the sibling the
+                // drop area belongs to.
+                target.Insert(objToBeCheck.Node.Index, objClone);
+
+                if (objToBeCheck.Node.Parent != null)
+                  strLast = objToBeCheck.Node.Parent.Name;
+              }
+              else if (blnOutside)
+              {
+                objClone = this.dragArgs.Node.Clone() as TreeNode;
+                this.dragArgs.Node.Remove();
+
+                this.Settings.CurrentNodes.Add(objClone);
+              }
+
+              // objClone stays null when neither branch above ran; a drop with blnProceed true
+              // always takes one of them.
+              if (this.dragArgs.EventNode.IsExpanded)
+                objClone.ExpandAll();
+            }
+            else
+            {
+              TreeNode objMyNode = this.dragArgs.Node;
+
+              TreeNode myCurNode = objCurNode.Node;
+
+              // Moving a node under its own descendant first lifts the node's children up to its
+              // parent, so the target is no longer inside the moved subtree.
+              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath))
+              {
+                string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.Get(1336512165), string.Empty);
+                // When the trimmed name is empty the target gets a generated name, so it can be
+                // found again by name after the tree changes.
+                if (strNodeVal.Length == 0)
+                  strNodeVal = myCurNode.Name =
+                    System.DateTime.Now.ToString(StringTable.Get(1336512190));
+
+                TreeNodeCollection tnc = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
+                List<TreeNode> objNodes = new List<TreeNode>();
+                foreach (TreeNode temp in objMyNode.Nodes)
+                {
+                  TreeNode newnde = temp.Clone() as TreeNode;
+                  // Originals are gathered and removed after the loop, because removing them while
+                  // iterating objMyNode.Nodes would change the collection during enumeration.
+                  objNodes.Add(temp);
+                  tnc.Add(newnde);
+                  newnde.ExpandAll();
+                }
+                foreach (TreeNode temp in objNodes)
+                {
+                  temp.Remove();
+                }
+
+                TreeNode newnde2 = objMyNode.Clone() as TreeNode;
+                objMyNode.Remove();
+                // The target is looked up again by name because the tree was just rebuilt around
+                // it.
+                myCurNode = HostWindow.FindNode(strNodeVal);
+                myCurNode.Nodes.Add(newnde2);
+                myCurNode.ExpandAll();
+                strLast = myCurNode.Name;
+              }
+              else
+              {
+                TreeNode newnde2 = objMyNode.Clone() as TreeNode;
+                objMyNode.Remove();
+                myCurNode.Nodes.Add(newnde2);
+                myCurNode.ExpandAll();
+                strLast = myCurNode.Name;
+              }
+            }
+
+            HostWindow.Refresh();
+            nodeDragDropCompletedHandler(sender, strNode, strLast);
+          }
+        }
+      }
+    }
+
+    // The drag source is cleared on every mouse up, whether or not a drop happened.
+    this.dragArgs = null;
+  }
+
+  /// <summary>
+  /// A drop outside the control, on the side where the root sits for the current orientation, moves
+  /// the node to the top level.
+  /// </summary>
+  private bool CheckNodeDropArea(MouseEventArgs e)
+  {
+    bool blnResult = false;
+
+    switch (this.Settings.Orientation)
+    {
+      case OrientationType.TopToBottom:
+        blnResult = e.Y < 0;
+        break;
+      case OrientationType.LeftToRight:
+        blnResult = e.X < 0;
+        break;
+      case OrientationType.BottomToTop:
+        blnResult = e.Y > this.Height;
+        break;
+      case OrientationType.RightToLeft:
+        blnResult = e.X > this.Width;
+        break;
+      default:
+        break;
+    }
+
+    return blnResult;
+  }
+
+  /// <summary>
+  /// Tells whether the pointer lies in the gap between a node and its sibling. Missing next or
+  /// previous siblings leave empty rectangles at 0,0; &amp;&amp; binds tighter than ||, so the part
+  /// after || holds without the bounds checks before it.
+  /// </summary>
+  private bool CheckNodeSwitchArea(MouseEventArgs e, HData tobeCheck, Rectangle rec)
+  {
+    bool blnResult = false;
+    TreeNode firstChild;
+    if (tobeCheck.Node.Parent != null)
+      firstChild = tobeCheck.Node.Parent.FirstNode;
+    else
+      firstChild = this.Settings.CurrentNodes[0];
+    Rectangle recFistChild;
+    Rectangle recNextNode = new Rectangle();
+    Rectangle recPrevNode = new Rectangle();
+
+    // Throws if the first sibling has no laid-out entry in the table.
+    recFistChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
+
+    if (tobeCheck.Node.NextNode != null)
+      recNextNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.NextNode.Handle.ToString()].Rect);
+    if (tobeCheck.Node.PrevNode != null)
+      recPrevNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.PrevNode.Handle.ToString()].Rect);
+
+    switch (Settings.Orientation)
+    {
+      case OrientationType.TopToBottom:
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+            && tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
+            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right;
+        break;
+      case OrientationType.LeftToRight:
+        blnResult = e.Y > rec.Top && e.X < rec.Left && e.X > rec.Right && e.Y < recFistChild.Bottom
+            && tobeCheck.Node.NextNode != null && e.Y > recNextNode.Top
+            || tobeCheck.Node.PrevNode != null && e.Y < recPrevNode.Bottom;
+        break;
+      case OrientationType.BottomToTop:
+        blnResult = e.X > rec.Left && e.Y < rec.Top && e.Y > rec.Bottom && e.X < recFistChild.Right
+            && tobeCheck.Node.NextNode != null && e.X > recNextNode.Left
+            || tobeCheck.Node.PrevNode != null && e.X < recPrevNode.Right;
+        break;
+      case OrientationType.RightToLeft:
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+            && tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
+            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom;
+        break;
+      default:
+        break;
+    }
+    return blnResult;
+  }
+
+  /// <summary>
+  /// Returns the node under the pointer with the item index filled in, or null for empty space; any
+  /// exception during the lookup also yields null.
+  /// </summary>
+  public HierarchyEventArgs HitTestNode(ref MouseEventArgs e)
+  {
+    if (this.NodeDataByHandle == null)
+      return null;
+
+    HierarchyEventArgs hea = null;
+
+    try
+    {
+      foreach (HData htd in this.NodeDataByHandle.Values)
+      {
+        Rectangle rectNode = this.GetDisplayRect(htd.Rect);
+
+        if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
+        {
+          hea = new HierarchyEventArgs(htd.Node, rectNode, e, 0);
+
+          int ol;
+          if (Settings.UseItemHitTest)
+            ol = this.OldCheckPositions(htd, e);
+          else
+            ol = this.CheckPositions(htd, e);
+          hea.NodeItemIndex = ol;
+
+          break;
+        }
+      }
+    }
+    catch (Exception)
+    {
+    }
+
+    return hea;
+  }
+
+  /// <summary>
+  /// Drill-down: a right-click on a node other than the current drill root pushes a cloned subtree
+  /// as a new view, and a right-click on the current root pops back to the previous view, or to the
+  /// source tree when the stack empties.
+  /// </summary>
+  private void HandleFlexiNodes(ref TreeNode tn)
+  {
+    try
+    {
+      if (this.Settings.NavigationStack == null)
+        this.Settings.NavigationStack = new List<TreeView>();
+
+      if (this.Settings.NavigationKey != tn.Handle.ToString())
+      {
+        // The subtree is cloned into a new TreeView so the root can change without touching the
+        // source tree.
+        TreeView tv = new TreeView();
+        tv.Nodes.Add((TreeNode)tn.Clone());
+        tv.ExpandAll();
+        TreeNodeCollection tnc = tv.Nodes;
+        this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
+        this.Settings.NavigationStack.Add(tv);
+        this.Settings.CurrentNodes = tnc;
+      }
+      else
+      {
+        this.Settings.NavigationStack.RemoveAt(this.Settings.NavigationStack.Count - 1);
+        if (this.Settings.NavigationStack.Count == 0)
+        {
+          this.Settings.CurrentNodes = this.Settings.SourceTree.Nodes;
+        }
+        else
+        {
+          TreeView tv = this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1];
+          tv.ExpandAll();
+          TreeNodeCollection tnc = tv.Nodes;
+          this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
+          this.Settings.CurrentNodes = tnc;
+        }
+      }
+      this.Settings.BuildNodeTable();
+    }
+    catch (Exception)
+    {
+      Settings.NavigationStack.Clear();
+      Settings.NavigationKey = null;
+      Settings.CurrentNodes = Settings.SourceTree.Nodes;
+
+      Settings.BuildNodeTable();
+    }
+  }
+
+  /// <summary>
+  /// Item index from the older positions string, split on ';'. Field 0 is the picture box as
+  /// x,y,size; 1 and 2 are the centre and height of the line that returns 2; 3 and 4 are a count
+  /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
+  /// 2 or above for a line.
+  /// </summary>
+  private int OldCheckPositions(HData htd, MouseEventArgs e)
+  {
+    string positionInfo = htd.Positions;
+
+    Rectangle mnr = htd.Rect;
+    int moy = e.Y - mnr.Y;
+
+    if (Settings.SlantMode != NodeSlantType.None)
+      moy = moy - (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
+
+    int ol = -1;
+
+    // The expander strip is active only on nodes with a Tag; it covers the leftmost
+    // ExpanderAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
+    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
+      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+      {
+        ol = 0;
+        return ol;
+      }
+
+    string keyNode;
+    try
+    {
+      keyNode = htd.Node.Handle.ToString();
+    }
+    catch (Exception)
+    {
+      return ol;
+    }
+
+    // Positions are tested only when the node hosts no live control; otherwise the result stays
+    // -1.
+    if (Settings.ControlsDisabled || !this.Settings.NodeControls.ContainsKey(keyNode) || this.Settings.NodeControls[keyNode].m_Control == null)
+    {
+      string[] positions = positionInfo.Split(';');
+      moy = moy - this.AutoScrollPosition.Y;
+
+      if (positions.Length > 4 && mnr.Height - moy < int.Parse(positions[4]))
+      {
+        moy = mnr.Height - moy;
+        if (int.Parse(positions[4]) == 0)
+          ol = 1;
+        else
+        {
+          int posn = int.Parse(positions[3]);
+
+          if (posn != 0)
+            ol = 2 + posn - moy / (int.Parse(positions[4]) / posn);
+          else
+            ol = 3;
+        }
+      }
+      else
+      {
+        int y = int.Parse(positions[1]);
+        int h = int.Parse(positions[2]);
+
+        if (System.Math.Abs(y - moy) < h / 2)
+          ol = 2;
+        else
+        {
+          string[] nucleusposition = positions[0].Split(',');
+          if (nucleusposition.Length != 1)
+            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X, moy))
+              ol = 1;
+        }
+      }
+    }
+
+    return ol;
+  }
+
+  /// <summary>
+  /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
+  /// </summary>
+  private int CheckPositions(HData htd, MouseEventArgs e)
+  {
+    string positions = htd.Positions;
+
+    Rectangle mnr = htd.Rect;
+    int moy = e.Y - mnr.Y;
+
+    if (Settings.SlantMode != NodeSlantType.None)
+      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X));
+
+    int ol = 0;
+
+    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
+      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+      {
+        ol = 0;
+        return ol;
+      }
+
+    string[] configpos = positions.Split(';')[0].Split(',');
+
+    if (configpos.Length != 1)
+      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X, moy))
+      {
+        ol = 1;
+      }
+
+    return ol;
+  }
+
+  /// <summary>
+  /// Each option is checked when it is the current one and disabled so it cannot be chosen again;
+  /// compact layout is a toggle and stays enabled.
+  /// </summary>
+  private void UpdateMenuState()
+  {
+    popExpandAll.Checked = !popExpandAll.Enabled;
+    popCollapseAll.Checked = !popCollapseAll.Enabled;
+    popLayoutDirectDraw.Checked = Settings.LayoutMode == ChartLayoutType.DirectDraw;
+    popLayoutDirectDraw.Enabled = !popLayoutDirectDraw.Checked;
+    popLayoutFlexiDraw.Checked = Settings.LayoutMode == ChartLayoutType.FlexiDraw;
+    popLayoutFlexiDraw.Enabled = !popLayoutFlexiDraw.Checked;
+    popLayoutFlexiExtended.Checked = Settings.LayoutMode == ChartLayoutType.FlexiExtended;
+    popLayoutFlexiExtended.Enabled = !popLayoutFlexiExtended.Checked;
+    popLayoutCompact.Checked = Settings.CompactLayout;
+    popConnectorBranch.Checked = Settings.ConnectorType == ConnectorLineType.Branch;
+    popConnectorBranch.Enabled = !popConnectorBranch.Checked;
+    popConnectorDirect.Checked = Settings.ConnectorType == ConnectorLineType.Direct;
+    popConnectorDirect.Enabled = !popConnectorDirect.Checked;
+    popConnectorHook.Checked = Settings.ConnectorType == ConnectorLineType.Hook;
+    popConnectorHook.Enabled = !popConnectorHook.Checked;
+  }
+
+  /// <summary>
+  /// Toggle changes the descendants' expand state too, so every branch state is saved first and
+  /// restored after, and only this node changes.
+  /// </summary>
+  private static void ToggleNode(ref TreeNode node)
+  {
+    SortedList<string, bool> expandState = new SortedList<string, bool>();
+    SaveExpandState(node, ref expandState);
+    node.Toggle();
+    RestoreExpandState(node, ref expandState);
+  }
+
+  private static void SaveExpandState(TreeNode node, ref SortedList<string, bool> expandState)
+  {
+    foreach (TreeNode child in node.Nodes)
+    {
+      if (child.Nodes.Count > 0)
+      {
+        expandState.Add(child.Handle.ToString(), child.IsExpanded);
+        SaveExpandState(child, ref expandState);
+      }
+    }
+  }
+
+  private static void RestoreExpandState(TreeNode node, ref SortedList<string, bool> expandState)
+  {
+    foreach (TreeNode child in node.Nodes)
+    {
+      if (child.Nodes.Count > 0)
+      {
+        // Any branch added to the subtree between saving and restoring has no entry, and the
+        // indexer throws.
+        if (expandState[child.Handle.ToString()])
+          child.Expand();
+        else
+          child.Collapse();
+        RestoreExpandState(child, ref expandState);
+      }
+    }
+  }
+
+  /// <summary>
+  /// With the scale fixed at 1 the inverse only takes away the scroll offset, turning a client
+  /// point into chart coordinates.
+  /// </summary>
+  private Point ToChartPoint(MouseEventArgs e)
+  {
+    int scale = 1;
+    Matrix matrix = new Matrix(scale, 0f, 0f, scale, 0f, 0f);
+    matrix.Translate(this.AutoScrollPosition.X * (1f / scale), this.AutoScrollPosition.Y * (1f / scale));
+    matrix.Invert();
+    Point[] points = new Point[] { new Point(e.X, e.Y) };
+    matrix.TransformPoints(points);
+    return points[0];
+  }
+
+  private Rectangle GetDisplayRect(Rectangle rct)
+  {
+    // Slanted nodes are drawn shifted down by the slant over half the width, e.g. a factor 0.2 on
+    // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
+    rct.Y = rct.Y + (int)(Settings.SlantFactor * (rct.Width / 2));
+    int rx = rct.X + this.AutoScrollPosition.X;
+    int ry = rct.Y;
+    return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+  }
+
+  /// <summary>
+  /// The same scroll shift as GetDisplayRect without the slant correction, used for screen capture
+  /// and hover drawing.
+  /// </summary>
+  private Rectangle GetScrolledRect(Rectangle rct)
+  {
+    int newRX = rct.X + this.AutoScrollPosition.X;
+    int newRY = rct.Y;
+    return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+  }
+
+  private void FullSize_Click(object sender, EventArgs ez)
+  {
+  }
+
+  public void ExpandAllNodes(object sender, EventArgs e)
+  {
+    if (Settings.SourceTree == null)
+      return;
+
+    Settings.ExpandAll();
+    Settings.RefreshChart();
+    popExpandAll.Enabled = false;
+    popCollapseAll.Enabled = true;
+    // The toolbar buttons on the first view's host window are kept in step with the context menu.
+    Settings.ChartViews[0].HostWindow.tsiExpandAll.Enabled = false;
+    Settings.ChartViews[0].HostWindow.tsiCollapseAll.Enabled = true;
+  }
+
+  public void CollapseAllNodes(object sender, EventArgs e)
+  {
+    if (Settings.SourceTree == null)
+      return;
+
+    Settings.CollapseAll();
+    Settings.RefreshChart();
+    popCollapseAll.Enabled = false;
+    popExpandAll.Enabled = true;
+    Settings.ChartViews[0].HostWindow.tsiCollapseAll.Enabled = false;
+    Settings.ChartViews[0].HostWindow.tsiExpandAll.Enabled = true;
+  }
+
+  public void SetLayoutDirectDraw(object sender, EventArgs e)
+  {
+    Settings.LayoutMode = ChartLayoutType.DirectDraw;
+    Settings.RefreshChart();
+  }
+
+  public void SetLayoutFlexiDraw(object sender, EventArgs e)
+  {
+    Settings.LayoutMode = ChartLayoutType.FlexiDraw;
+    Settings.RefreshChart();
+  }
+
+  public void SetLayoutFlexiExtended(object sender, EventArgs e)
+  {
+    Settings.LayoutMode = ChartLayoutType.FlexiExtended;
+    Settings.RefreshChart();
+  }
+
+  public void ToggleCompactLayout(object sender, EventArgs e)
+  {
+    Settings.CompactLayout = !Settings.CompactLayout;
+    Settings.RefreshChart();
+  }
+
+  public void SetConnectorBranch(object sender, EventArgs e)
+  {
+    Settings.ConnectorType = ConnectorLineType.Branch;
+    Settings.RefreshChart();
+  }
+
+  public void SetConnectorDirect(object sender, EventArgs e)
+  {
+    Settings.ConnectorType = ConnectorLineType.Direct;
+    Settings.RefreshChart();
+  }
+
+  public void SetConnectorHook(object sender, EventArgs e)
+  {
+    Settings.ConnectorType = ConnectorLineType.Hook;
+    Settings.RefreshChart();
+  }
+
+  private void onHover(object sender, EventArgs e)
+  {
+    Settings.OnChartHover();
+  }
+
+  private void PerformMouseUp(object sender, MouseEventArgs e)
+  {
+    chartMouseUpHandler(sender, e);
+    PerformNodeDrop(sender, e);
+    isMouseDown = false;
+    // After a drag the view scrolls by how far the pointer moved; AutoScrollPosition takes
+    // positive values and the setter clamps them to the scrollable range.
+    this.AutoScrollPosition = new System.Drawing.Point(mouseDownLocation.X - e.X, mouseDownLocation.Y - e.Y);
+  }
+
+  private void onFullScreenButtonLoad(object sender, EventArgs ez)
+  {
+    Settings.ChartViews[0].HostWindow.tbtnFullScreen.BringToFront();
+    Settings.ChartViews[0].HostWindow.tbtnFullScreen.Refresh();
+  }
+
+  protected override void Dispose(bool disposing)
+  {
+    if(disposing)
+    {
+      if(components != null)
+      {
+        // Handlers are detached only when components exists; MouseWheel is never attached in
+        // InitializeComponent, so removing it has no effect there.
+        MouseWheel -= new MouseEventHandler(this.HierarchyChart_MouseWheel);
+        MouseMove -= new MouseEventHandler(this.onMouseMove);
+        Scroll -= new ScrollEventHandler(this.onScroll);
+        MouseClick -= new MouseEventHandler(this.PerformMouseClick);
+        MouseDown -= new MouseEventHandler(this.PerformMouseDown);
+        Resize -= new EventHandler(this.HierarchyChart_Resize);
+        MouseHover -= new EventHandler(this.onHover);
+        MouseUp -= new MouseEventHandler(this.PerformMouseUp);
+
+        components.Dispose();
+      }
+    }
+    base.Dispose(disposing);
+  }
+
+  private void InitializeComponent()
+  {
+    this.components = new System.ComponentModel.Container();
+    System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HierarchyChart));
+    this.ImageList = new System.Windows.Forms.ImageList(this.components);
+    this.ImageListHot = new System.Windows.Forms.ImageList(this.components);
+    this.Tools_List = new System.Windows.Forms.ImageList(this.components);
+    this.FullSize = new System.Windows.Forms.Button();
+    this.ChartMenu = new HierarchyMenuStrip();
+    this.popExpandAll = new System.Windows.Forms.ToolStripMenuItem();
+    this.popCollapseAll = new System.Windows.Forms.ToolStripMenuItem();
+    this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+    this.popChartLayout = new System.Windows.Forms.ToolStripMenuItem();
+    this.popLayoutDirectDraw = new System.Windows.Forms.ToolStripMenuItem();
+    this.popLayoutFlexiDraw = new System.Windows.Forms.ToolStripMenuItem();
+    this.popLayoutFlexiExtended = new System.Windows.Forms.ToolStripMenuItem();
+    this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+    this.popLayoutCompact = new System.Windows.Forms.ToolStripMenuItem();
+    this.popConnectorType = new System.Windows.Forms.ToolStripMenuItem();
+    this.popConnectorBranch = new System.Windows.Forms.ToolStripMenuItem();
+    this.popConnectorDirect = new System.Windows.Forms.ToolStripMenuItem();
+    this.popConnectorHook = new System.Windows.Forms.ToolStripMenuItem();
+    this.PageUp = new System.Windows.Forms.Button();
+    this.PageDown = new System.Windows.Forms.Button();
+    this.ChartMenu.SuspendLayout();
+    this.SuspendLayout();
+    // 
+    // ImageList
+    // 
+    this.ImageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth8Bit;
+    this.ImageList.ImageSize = new System.Drawing.Size(16, 16);
+    this.ImageList.TransparentColor = System.Drawing.Color.Transparent;
+    // 
+    // ImageListHot
+    // 
+    this.ImageListHot.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.Get(1336512138))));
+    this.ImageListHot.TransparentColor = System.Drawing.Color.Transparent;
+    this.ImageListHot.Images.SetKeyName(0, StringTable.Get(1336512147));
+    this.ImageListHot.Images.SetKeyName(1, StringTable.Get(1336512078));
+    this.ImageListHot.Images.SetKeyName(2, StringTable.Get(1336512037));
+    this.ImageListHot.Images.SetKeyName(3, StringTable.Get(1336512003));
+    this.ImageListHot.Images.SetKeyName(4, StringTable.Get(1336512505));
+    this.ImageListHot.Images.SetKeyName(5, StringTable.Get(1336512463));
+    this.ImageListHot.Images.SetKeyName(6, StringTable.Get(1336512476));
+    this.ImageListHot.Images.SetKeyName(7, StringTable.Get(1336512430));
+    this.ImageListHot.Images.SetKeyName(8, StringTable.Get(1336512440));
+    this.ImageListHot.Images.SetKeyName(9, StringTable.Get(1336512394));
+    this.ImageListHot.Images.SetKeyName(10, StringTable.Get(1336512404));
+    this.ImageListHot.Images.SetKeyName(11, StringTable.Get(1336512353));
+    this.ImageListHot.Images.SetKeyName(12, StringTable.Get(1336512370));
+    this.ImageListHot.Images.SetKeyName(13, StringTable.Get(1336512323));
+    this.ImageListHot.Images.SetKeyName(14, StringTable.Get(1336512336));
+    this.ImageListHot.Images.SetKeyName(15, StringTable.Get(1336512289));
+    this.ImageListHot.Images.SetKeyName(16, StringTable.Get(1336512310));
+    this.ImageListHot.Images.SetKeyName(17, StringTable.Get(1336512263));
+    this.ImageListHot.Images.SetKeyName(18, StringTable.Get(1336512276));
+    this.ImageListHot.Images.SetKeyName(19, StringTable.Get(1336511717));
+    this.ImageListHot.Images.SetKeyName(20, StringTable.Get(1336511738));
+    this.ImageListHot.Images.SetKeyName(21, StringTable.Get(1336511690));
+    this.ImageListHot.Images.SetKeyName(22, StringTable.Get(1336511706));
+    // 
+    // Tools_List
+    // 
+    this.Tools_List.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.Get(1336511658))));
+    this.Tools_List.TransparentColor = System.Drawing.Color.Transparent;
+    this.Tools_List.Images.SetKeyName(0, StringTable.Get(1336511666));
+    this.Tools_List.Images.SetKeyName(1, StringTable.Get(1336511619));
+    // 
+    // FullSize
+    // 
+    this.FullSize.Location = new System.Drawing.Point(3, 148);
+    this.FullSize.Name = StringTable.Get(1336511635);
+    this.FullSize.Size = new System.Drawing.Size(75, 25);
+    this.FullSize.TabIndex = 0;
+    this.FullSize.Text = StringTable.Get(1336511635);
+    this.FullSize.UseVisualStyleBackColor = true;
+    this.FullSize.Visible = false;
+    this.FullSize.Click += new System.EventHandler(this.FullSize_Click);
+    // 
+    // ChartMenu
+    // 
+    this.ChartMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+          this.popExpandAll,
+          this.popCollapseAll,
+          this.toolStripSeparator1,
+          this.popChartLayout,
+          this.popConnectorType});
+    this.ChartMenu.Name = StringTable.Get(1336511585);
+    this.ChartMenu.Size = new System.Drawing.Size(153, 98);
+    // 
+    // popExpandAll
+    // 
+    this.popExpandAll.Image = ImageResources.BitmapResource01();
+    this.popExpandAll.Name = StringTable.Get(1336511607);
+    this.popExpandAll.Size = new System.Drawing.Size(152, 22);
+    this.popExpandAll.Text = StringTable.Get(1336514323);
+    this.popExpandAll.Click += new System.EventHandler(this.ExpandAllNodes);
+    // 
+    // popCollapseAll
+    // 
+    this.popCollapseAll.Image = ImageResources.BitmapResource10();
+    this.popCollapseAll.Name = StringTable.Get(1336511555);
+    this.popCollapseAll.Size = new System.Drawing.Size(152, 22);
+    this.popCollapseAll.Text = StringTable.Get(1336513737);
+    this.popCollapseAll.Click += new System.EventHandler(this.CollapseAllNodes);
+    // 
+    // toolStripSeparator1
+    // 
+    this.toolStripSeparator1.Name = StringTable.Get(1336513754);
+    this.toolStripSeparator1.Size = new System.Drawing.Size(149, 6);
+    // 
+    // popChartLayout
+    // 
+    this.popChartLayout.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+          this.popLayoutDirectDraw,
+          this.popLayoutFlexiDraw,
+          this.popLayoutFlexiExtended,
+          this.toolStripSeparator2,
+          this.popLayoutCompact});
+    this.popChartLayout.Image = ImageResources.BitmapResource14();
+    this.popChartLayout.Name = StringTable.Get(1336511529);
+    this.popChartLayout.Size = new System.Drawing.Size(152, 22);
+    this.popChartLayout.Text = StringTable.Get(1336513625);
+    // 
+    // popLayoutDirectDraw
+    // 
+    this.popLayoutDirectDraw.Name = StringTable.Get(1336511497);
+    this.popLayoutDirectDraw.Size = new System.Drawing.Size(145, 22);
+    this.popLayoutDirectDraw.Text = StringTable.Get(1336513589);
+    this.popLayoutDirectDraw.Click += new System.EventHandler(this.SetLayoutDirectDraw);
+    // 
+    // popLayoutFlexiDraw
+    // 
+    this.popLayoutFlexiDraw.Name = StringTable.Get(1336511508);
+    this.popLayoutFlexiDraw.Size = new System.Drawing.Size(145, 22);
+    this.popLayoutFlexiDraw.Text = StringTable.Get(1336513552);
+    this.popLayoutFlexiDraw.Click += new System.EventHandler(this.SetLayoutFlexiDraw);
+    // 
+    // popLayoutFlexiExtended
+    // 
+    this.popLayoutFlexiExtended.Name = StringTable.Get(1336511968);
+    this.popLayoutFlexiExtended.Size = new System.Drawing.Size(145, 22);
+    this.popLayoutFlexiExtended.Text = StringTable.Get(1336513988);
+    this.popLayoutFlexiExtended.Click += new System.EventHandler(this.SetLayoutFlexiExtended);
+    // 
+    // toolStripSeparator2
+    // 
+    this.toolStripSeparator2.Name = StringTable.Get(1336514003);
+    this.toolStripSeparator2.Size = new System.Drawing.Size(142, 6);
+    // 
+    // popLayoutCompact
+    // 
+    this.popLayoutCompact.Name = StringTable.Get(1336511940);
+    this.popLayoutCompact.Size = new System.Drawing.Size(145, 22);
+    this.popLayoutCompact.Text = StringTable.Get(1336513920);
+    this.popLayoutCompact.Click += new System.EventHandler(this.ToggleCompactLayout);
+    // 
+    // popConnectorType
+    // 
+    this.popConnectorType.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+          this.popConnectorBranch,
+          this.popConnectorDirect,
+          this.popConnectorHook});
+    this.popConnectorType.Image = ImageResources.BitmapResource13();
+    this.popConnectorType.Name = StringTable.Get(1336511917);
+    this.popConnectorType.Size = new System.Drawing.Size(152, 22);
+    this.popConnectorType.Text = StringTable.Get(1336513874);
+    // 
+    // popConnectorBranch
+    // 
+    this.popConnectorBranch.Name = StringTable.Get(1336511880);
+    this.popConnectorBranch.Size = new System.Drawing.Size(107, 22);
+    this.popConnectorBranch.Text = StringTable.Get(1336513792);
+    this.popConnectorBranch.Click += new System.EventHandler(this.SetConnectorBranch);
+    // 
+    // popConnectorDirect
+    // 
+    this.popConnectorDirect.Name = StringTable.Get(1336511890);
+    this.popConnectorDirect.Size = new System.Drawing.Size(107, 22);
+    this.popConnectorDirect.Text = StringTable.Get(1336513278);
+    this.popConnectorDirect.Click += new System.EventHandler(this.SetConnectorDirect);
+    // 
+    // popConnectorHook
+    // 
+    this.popConnectorHook.Name = StringTable.Get(1336511860);
+    this.popConnectorHook.Size = new System.Drawing.Size(107, 22);
+    this.popConnectorHook.Text = StringTable.Get(1336513242);
+    this.popConnectorHook.Click += new System.EventHandler(this.SetConnectorHook);
+    // 
+    // PageUp
+    // 
+    this.PageUp.Location = new System.Drawing.Point(0, 0);
+    this.PageUp.Name = StringTable.Get(1336511836);
+    this.PageUp.Size = new System.Drawing.Size(57, 0);
+    this.PageUp.TabIndex = 2;
+    this.PageUp.Text = StringTable.Get(1336511836);
+    this.PageUp.UseVisualStyleBackColor = true;
+    // 
+    // PageDown
+    // 
+    this.PageDown.Location = new System.Drawing.Point(0, 0);
+    this.PageDown.Name = StringTable.Get(1336511784);
+    this.PageDown.Size = new System.Drawing.Size(0, 51);
+    this.PageDown.TabIndex = 3;
+    this.PageDown.Text = StringTable.Get(1336511784);
+    this.PageDown.UseVisualStyleBackColor = true;
+    // 
+    // HierarchyChart
+    // 
+    this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+    this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+    this.AutoScroll = true;
+    this.Controls.Add(this.PageDown);
+    this.Controls.Add(this.FullSize);
+    this.Controls.Add(this.PageUp);
+    this.DoubleBuffered = true;
+    this.Name = StringTable.Get(1336511802);
+    this.Size = new System.Drawing.Size(217, 214);
+    this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.onMouseMove);
+    this.Scroll += new System.Windows.Forms.ScrollEventHandler(this.onScroll);
+    this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.PerformMouseClick);
+    this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PerformMouseDown);
+    this.Resize += new System.EventHandler(this.HierarchyChart_Resize);
+    this.MouseHover += new System.EventHandler(this.onHover);
+    this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PerformMouseUp);
+    this.MouseEnter += new System.EventHandler(this.onFullScreenButtonLoad);
+    this.ChartMenu.ResumeLayout(false);
+    this.ResumeLayout(false);
+  }
+}

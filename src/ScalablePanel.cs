@@ -1,0 +1,164 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+internal sealed class ScalablePanel : UserControl
+{
+	private IContainer components;
+
+	internal bool Embedded;
+
+	private Point originalLocation;
+
+	private Rectangle originalBounds;
+
+	private Control originalParent;
+
+	private Point hostLocation;
+
+	private Rectangle hostBounds;
+
+	public ScalablePanel()
+	{
+		InitializeComponent();
+	}
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing && components != null)
+		{
+			components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+
+	private void InitializeComponent()
+	{
+		SuspendLayout();
+		base.AutoScaleDimensions = new SizeF(6f, 13f);
+		base.AutoScaleMode = AutoScaleMode.Font;
+		BackColor = Color.Transparent;
+		base.Name = StringTable.tf(1336512235);
+		Paint += OnPanelPaint;
+		MouseEnter += OnPanelMouseEnter;
+		ResumeLayout(false);
+	}
+
+	protected override CreateParams CreateParams
+	{
+		get
+		{
+			CreateParams createParams = base.CreateParams;
+			// Adds WS_EX_TRANSPARENT (0x20) so that windows beneath are painted first and show
+			// through this panel.
+			createParams.ExStyle |= 32;
+			return createParams;
+		}
+	}
+
+	/// <summary>
+	/// Left empty on purpose: painting a background would cover the parent content that the
+	/// transparent style exposes.
+	/// </summary>
+	protected override void OnPaintBackground(PaintEventArgs pevent)
+	{
+	}
+
+	protected void InvalidateParent()
+	{
+		if (base.Parent != null)
+		{
+			Point location = base.Location;
+			Rectangle rc = new Rectangle(location, base.Size);
+			base.Parent.Invalidate(rc, invalidateChildren: true);
+		}
+	}
+
+	public bool GetEmbedded()
+	{
+		return Embedded;
+	}
+
+	public void SetEmbedded(bool bl)
+	{
+		Embedded = bl;
+	}
+
+	/// <summary>
+	/// Toggles the control between its original parent and the host. Each call reverses the
+	/// previous one, so calls must alternate with the same control.
+	/// </summary>
+	public void Embed(Control parent, Control control)
+	{
+		if (Embedded)
+		{
+			// Restoring: the control goes back to the parent captured by the previous call.
+			parent.Controls.Remove(control);
+			originalParent.Controls.Add(control);
+			control.BringToFront();
+			// If the host was resized while the control was embedded, the saved size is reduced by
+			// the same amount. For example, a width of 400 with the host 100 narrower becomes 400
+			// * (1 - 100/400) = 300.
+			if (hostBounds != parent.Bounds)
+			{
+				float num = 0f;
+				float num2 = 0f;
+				float num3 = 0f;
+				float num4 = 0f;
+				if (hostBounds != parent.Bounds)
+				{
+					num3 = hostBounds.Width - parent.Bounds.Width;
+					num4 = hostBounds.Height - parent.Bounds.Height;
+				}
+				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)((float)originalBounds.X * (1f - num / (float)originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)((float)originalBounds.Y * (1f - num2 / (float)originalLocation.Y)), (int)((float)originalBounds.Width * (1f - num3 / (float)originalBounds.Width)), (int)((float)originalBounds.Height * (1f - num4 / (float)originalBounds.Height)));
+			}
+			control.Location = originalLocation;
+			// Bounds is applied after Location, so the rescaled rectangle sets the final position.
+			control.Bounds = originalBounds;
+		}
+		else
+		{
+			// State is captured before the control is moved, so the restore can return it to its
+			// original parent and bounds.
+			originalLocation = control.Location;
+			originalBounds = control.Bounds;
+			originalParent = control.Parent;
+			originalParent.Controls.Remove(control);
+			parent.Controls.Add(control);
+			control.BringToFront();
+			hostLocation = parent.Location;
+			hostBounds = parent.Bounds;
+			control.Bounds = hostBounds;
+			control.Location = new Point(0, 0);
+			// Leaves an 8 by 34 pixel margin inside the host's outer bounds.
+			control.Width -= 8;
+			control.Height -= 34;
+		}
+		// Flipped only after the move so that the paint handler draws the icon for the new state.
+		Embedded = !Embedded;
+		Refresh();
+	}
+
+	private void OnPanelPaint(object sender, PaintEventArgs e)
+	{
+		if (Embedded)
+		{
+			Graphics graphics = e.Graphics;
+			Bitmap image = ImageResources.BitmapResource20();
+			int x = 0;
+			int y = 0;
+			graphics.DrawImage(image, x, y, base.Width, base.Height);
+		}
+		else
+		{
+			// In both states the icon is stretched to fill the whole panel.
+			e.Graphics.DrawImage(ImageResources.BitmapResource19(), 0, 0, base.Width, base.Height);
+		}
+	}
+
+	private void OnPanelMouseEnter(object sender, EventArgs e)
+	{
+		Refresh();
+	}
+}

@@ -1,0 +1,288 @@
+namespace ZenviZo.Hierarchy {
+	using System;
+	using System.Collections.Generic;
+	using System.Reflection;
+	using System.Reflection.Emit;
+	using System.Runtime.CompilerServices;
+	using System.Windows.Forms;
+
+	/// <summary>
+	/// Provides the broadcasting of control events.
+	/// </summary>
+	public abstract class EventBroadcastProvider: IDisposable {
+
+		private ActionEventHandler broadcastHandler;
+		private Control rootControl;
+		private List<Control> collectedControls;
+		private bool relaying;
+		private ControlEventHandler controlAddedHandler;
+		private ControlEventHandler controlRemovedHandler;
+		private Delegate relayHandler;
+		private string eventName = string.Empty;
+
+		/// <summary>
+		/// Returns a delegate used to relay events to a tree.
+		/// </summary>
+		protected abstract Delegate RelayDelegate {
+			get;
+		}
+
+		protected EventBroadcastProvider() {
+		}
+
+		/// <summary>
+		/// Precondition: sender is the raising control object. EvArgs is the
+		/// event argument object sent to control.
+		/// </summary>
+		/// <param name='sender'>
+		/// Object that raised original event.
+		/// </param>
+		/// <param name='ea'>
+		/// Event arguments.
+		/// </param>
+		protected void Relay(object sender, EventArgs ea) {
+			// Only senders whose runtime type is exactly HierarchyChart are relayed; subclasses
+			// and other controls are ignored.
+			if (sender.GetType() != typeof(HierarchyChart)) {
+				return;
+			}
+			HierarchyChart chart = sender as HierarchyChart;
+			if (chart.PreviewMode != 0) {
+				return;
+			}
+			// The root only joins a list that a relay already started, so an event raised by the
+			// root alone is never broadcast.
+			if (object.ReferenceEquals(sender, rootControl)) {
+				if (collectedControls != null) {
+					collectedControls.Add((Control)sender);
+				}
+			} else {
+				if (collectedControls == null) {
+					collectedControls = new List<Control>();
+				}
+				collectedControls.Add((Control)sender);
+				// The On{name} calls on parents raise the event again and re-enter Relay
+				// synchronously; while relaying, nested calls only add their sender. Example:
+				// chart C in chart B in root A gives the list [C, B, A] and one broadcast.
+				if (!relaying) {
+					// For example, "Click" becomes "OnClick".
+					String method = String.Format("On{0}", this.eventName);
+					relaying = true;
+					this.InvokeOnParents((Control)sender, method, ea);
+					relaying = false;
+					ItemArgs args = new ItemArgs(collectedControls.ToArray());
+					this.Broadcast(args);
+					// Cleared so the next raise starts a new list.
+					collectedControls = null;
+				}
+			}
+		}
+
+		private void InvokeOnParents(Control e, string g, EventArgs ea) {
+			for (Control control = e.Parent; control != null; control = control.Parent) {
+				// NonPublic is needed because the On methods are protected; a found method is
+				// invoked with the single EventArgs argument.
+				MethodInfo m = control.GetType().GetMethod(g,
+					BindingFlags.Public | BindingFlags.Instance |
+					BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+				if (m != null) {
+					m.Invoke(control, new object[] { ea });
+				}
+				// The root's own On method is called before the walk stops, so ancestors above the
+				// root are never touched.
+				if (object.ReferenceEquals(control, rootControl)) {
+					break;
+				}
+			}
+		}
+
+		internal static EventBroadcastProvider Attach(Control e, string g) {
+			Type t = e.GetType();
+			EventInfo ei = t.GetEvent(g);
+			EventBroadcastProvider provider = CreateProvider(ei);
+			provider.Initialize(e, g);
+			return provider;
+		}
+
+		internal string GetEventName()
+		{
+			return this.eventName;
+		}
+
+		internal Control GetRootControl()
+		{
+			return this.rootControl;
+		}
+
+		private static EventBroadcastProvider CreateProvider(EventInfo e) {
+			EventBroadcastProvider result = null;
+			string s = e.Name;
+			// This name is used for the assembly, the module and the type. Each call defines a new
+			// run-only dynamic assembly.
+			string name = s + "_";
+			AssemblyName assemblyname = new AssemblyName();
+			assemblyname.Name = name + "_asm";
+			AppDomain domain = AppDomain.CurrentDomain;
+			AssemblyBuilder assemblybuilder =
+				domain.DefineDynamicAssembly(assemblyname, AssemblyBuilderAccess.Run);
+			ModuleBuilder modulebuilder = assemblybuilder.DefineDynamicModule(name + "_mod");
+			TypeBuilder typebuilder = modulebuilder.DefineType(name, TypeAttributes.Public, typeof(EventBroadcastProvider));
+			FieldBuilder fieldbuilder1 = typebuilder.DefineField("_relay", typeof(Delegate), FieldAttributes.Private);
+			ILGenerator ilgenerator = null;
+			PropertyBuilder propertybuilder = typebuilder.DefineProperty("RelayDelegate", PropertyAttributes.None, typeof(Delegate), null);
+			MethodBuilder methodbuilder = typebuilder.DefineMethod("get_RelayDelegate", MethodAttributes.Family | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, typeof(Delegate), null);
+			ilgenerator = methodbuilder.GetILGenerator();
+			ilgenerator.DeclareLocal(typeof(Delegate));
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Ldfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Stloc_0);
+			ilgenerator.Emit(OpCodes.Ldloc_0);
+			ilgenerator.Emit(OpCodes.Ret);
+			propertybuilder.SetGetMethod(methodbuilder);
+
+			TypeBuilder typebuilder1 = typebuilder;
+			string s1 = "Delegated_" + s;
+			MethodAttributes attributes = MethodAttributes.Private | MethodAttributes.HideBySig;
+
+            // The second parameter type of the handler's Invoke makes this method match the
+            // event's delegate type.
+            MethodBuilder methodbuilder1 =
+                typebuilder1.DefineMethod(s1, attributes, null, new Type[] {typeof(object),
+                e.EventHandlerType.GetMethod("Invoke").GetParameters()[1].ParameterType});
+
+            ilgenerator = methodbuilder1.GetILGenerator();
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Ldarg_1);
+			ilgenerator.Emit(OpCodes.Ldarg_2);
+			ilgenerator.Emit(OpCodes.Call, typeof(EventBroadcastProvider).GetMethod("Relay", BindingFlags.Instance | BindingFlags.NonPublic));
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Ret);
+
+            // The two access bits combine to Public (2 | 4 = 6), which Activator.CreateInstance
+            // needs.
+            ConstructorBuilder constructorbuilder = typebuilder.DefineConstructor(MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig, CallingConventions.HasThis, null);
+			ilgenerator = constructorbuilder.GetILGenerator();
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Ldnull);
+			ilgenerator.Emit(OpCodes.Stfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Call, typeof(EventBroadcastProvider).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null));
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Ldarg_0);
+			ilgenerator.Emit(OpCodes.Ldftn, methodbuilder1);
+			// Delegate types expose one (object, IntPtr) constructor, fed by the instance and the
+			// ldftn pointer.
+			ilgenerator.Emit(OpCodes.Newobj, e.EventHandlerType.GetConstructors()[0]);
+			ilgenerator.Emit(OpCodes.Stfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Nop);
+			ilgenerator.Emit(OpCodes.Ret);
+
+			result = (EventBroadcastProvider)Activator.CreateInstance(typebuilder.CreateType());
+			return result;
+		}
+
+		private void Initialize(Control e, string g) {
+			this.rootControl = e;
+			this.eventName = g;
+			this.controlAddedHandler = new ControlEventHandler(this.OnControlAdded);
+			this.controlRemovedHandler = new ControlEventHandler(OnControlRemoved);
+			// The generated constructor has already filled this, so the same instance is added and
+			// later removed; removal needs an equal delegate.
+			this.relayHandler = RelayDelegate;
+			HookControl(e);
+		}
+
+		private void HookControl(Control e) {
+			// ControlAdded is hooked so that children added later are also relayed.
+			e.ControlAdded += controlAddedHandler;
+			e.ControlRemoved += controlRemovedHandler;
+			Type t = e.GetType();
+			// Every control in the tree must expose a public event with this name.
+			EventInfo ei = t.GetEvent(eventName);
+			ei.AddEventHandler(e, relayHandler);
+			foreach (Control c in e.Controls) {
+				this.HookControl(c);
+			}
+		}
+
+		private void UnhookControl(Control e) {
+			e.ControlAdded -= controlAddedHandler;
+			e.ControlRemoved -= controlRemovedHandler;
+			Type t = e.GetType();
+			EventInfo ei = t.GetEvent(eventName);
+			ei.RemoveEventHandler(e, relayHandler);
+			foreach (Control c in e.Controls) {
+				UnhookControl(c);
+			}
+		}
+
+		/// <summary>
+		/// Hooks the added control together with its whole subtree.
+		/// </summary>
+		private void OnControlAdded(object e, ControlEventArgs g) {
+			Control control = g.Control;
+			this.HookControl(control);
+		}
+
+		/// <summary>
+		/// Provides synchronized access to a delegate used to conduct events.
+		/// </summary>
+		/// <param name='value'>
+		/// ActionEventHandler delegate.
+		/// </param>
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		internal void AddBroadcastHandler(ActionEventHandler value) {
+			this.broadcastHandler = (ActionEventHandler)Delegate.Combine(this.broadcastHandler, value);
+		}
+
+		/// <summary>
+		/// Provides synchronized access to a delegate used to conduct events.
+		/// </summary>
+		/// <param name='value'>
+		/// ActionEventHandler delegate.
+		/// </param>
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		internal void RemoveBroadcastHandler(ActionEventHandler value) {
+			this.broadcastHandler = (ActionEventHandler)Delegate.Remove(this.broadcastHandler, value);
+		}
+
+		/// <summary>
+		/// Raises the EventBroadcast event.
+		/// </summary>
+		/// <param name='e'>
+		/// An ItemArgs that contains the event data.
+		/// </param>
+		internal void Broadcast(ItemArgs e) {
+			if (this.broadcastHandler != null) {
+				this.broadcastHandler(this, e);
+			}
+		}
+
+		/// <summary>
+		/// Unhooks the removed control and its whole subtree.
+		/// </summary>
+		private void OnControlRemoved(object e, ControlEventArgs g) {
+			Control control = g.Control;
+			this.UnhookControl(control);
+		}
+
+		/// <summary>
+		/// Detaches the relay handlers from the control tree.
+		/// </summary>
+		public void Dispose() {
+			this.UnhookControl(this.rootControl);
+			GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
+		/// Destructor.
+		/// </summary>
+		~EventBroadcastProvider() {
+			this.Dispose();
+		}
+	}
+}

@@ -1,0 +1,1264 @@
+namespace ZenviZo.Hierarchy
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Drawing.Design;
+    using System.Drawing.Drawing2D;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Property-grid facade over a ChartEngine. Every property reads or writes the engine's fields
+    /// directly, so edits made in the designer take effect on the engine without any copy step.
+    /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public sealed class HierarchySettings
+    {
+        /// <summary>
+        /// The engine that holds every value shown here. It is assigned once in the constructor and
+        /// never replaced, so all property access goes to that single engine.
+        /// </summary>
+        private ChartEngine _Settings;
+
+        /// <summary>
+        /// Only code in the same assembly can create this facade. The ref parameter is read once;
+        /// reassigning the caller's variable afterwards does not affect this object.
+        /// </summary>
+        internal HierarchySettings(ref ChartEngine sets)
+        {
+            this._Settings = sets;
+        }
+
+        [Category("Hierarchy_Background"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(typeof(BackgroundTemplate), "None"), Description("Chart backround template.")]
+        public BackgroundTemplate Chart_BackgroundStock
+        {
+            get
+            {
+                return this._Settings.backgroundTemplate;
+            }
+            set
+            {
+                // The stock image is looked up by the enum name before the template is stored. The
+                // lookup must run first because its result decides which template value is kept.
+                this._Settings.backgroundStockImage = this._Settings.GetBackgroundStock(value.ToString());
+                // If no stock image exists for the name, the template falls back to None. This
+                // keeps the stored template consistent with the missing image, so the getter never
+                // reports a template that has nothing behind it.
+                if (this._Settings.backgroundStockImage == null)
+                {
+                    value = BackgroundTemplate.None;
+                }
+                this._Settings.backgroundTemplate = value;
+            }
+        }
+
+        [Category("Hierarchy_Focus"), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DefaultValue(0), DisplayName("Node_Highlight[0-50]"), IntRange(0, 50), Description("Node highlight magnitude. See Remarks."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public int Node_Highlight
+        {
+            get
+            {
+                // The highlight magnitude is stored in the engine's Indent field. The range check
+                // in the setter is the only guard on this value.
+                return this._Settings.Indent;
+            }
+            set
+            {
+                // Values outside 0-50 are dropped and the previous value stays. The same pattern
+                // holds for every range-checked setter below: only an in-range value is stored.
+                if (ChartEngine.IntMinMax("Node_Highlight", value, 0, 50))
+                {
+                    this._Settings.Indent = value;
+                }
+            }
+        }
+
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Description("Transparency for node's background image [0-10]. 0 means opaque."), DisplayName("Node_ImageTransparency[0-10]"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), IntRange(0, 10), Category("Hierarchy_Node"), DefaultValue(0)]
+        public int Node_ImageTransparency
+        {
+            get
+            {
+                return this._Settings.nodeImageTransparency;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Node_ImageTransparency", value, 0, 10))
+                {
+                    this._Settings.nodeImageTransparency = value;
+                    // The matrix is rebuilt with slot 1 whenever the node image transparency
+                    // changes. Skipping this call would leave drawing on the old transparency even
+                    // though the property shows the new one.
+                    this._Settings.SetMatrix(1, value);
+                }
+            }
+        }
+
+        [DisplayName("Photo_Transparency[0-10]"), Description("Transparency for node's photo [0-10]. 0 means opaque."), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Category("Hierarchy_Photo"), IntRange(0, 10), DefaultValue(0), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public int Photo_Transparency
+        {
+            get
+            {
+                return this._Settings.photoTransparency;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510834), value, 0, 10))
+                {
+                    this._Settings.photoTransparency = value;
+                    // Slot 2 of the matrix follows the photo transparency, the same way slot 1
+                    // follows the node image transparency above.
+                    this._Settings.SetMatrix(2, value);
+                }
+            }
+        }
+
+        [Description("Whether the chart (Winform/Webform) is movable at runtime (clicking and dragging on title bar) or not."), DefaultValue(false), Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool Chart_Movable
+        {
+            get
+            {
+                return this._Settings.ChartMovable;
+            }
+            set
+            {
+                this._Settings.ChartMovable = value;
+                // The chart panel is touched only outside design mode. That path indexes
+                // hierarchyTracker[0], which assumes at least one tracked hierarchy exists at
+                // runtime.
+                if (!this._Settings.piDesign)
+                {
+                    // The chart panel is refreshed immediately so the new movable setting takes
+                    // effect on the running chart.
+                    this._Settings.hierarchyTracker[0].hierarchyPanel.bnMove();
+                }
+            }
+        }
+
+        [DefaultValue(false), Category("Hierarchy_Appearance"), Description("Whether the chart (Winform/Webform) is resizable at runtime (clicking on title bar and dragging borders) or not."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool Chart_Resizable
+        {
+            get
+            {
+                return this._Settings.ChartResizable;
+            }
+            set
+            {
+                this._Settings.ChartResizable = value;
+                // Same rule as Chart_Movable: the panel is refreshed only at runtime, and
+                // hierarchyTracker[0] must exist then.
+                if (!this._Settings.piDesign)
+                {
+                    this._Settings.hierarchyTracker[0].hierarchyPanel.bnMove();
+                }
+            }
+        }
+
+        [Description("ImageList containing photos corresponding to each levels of nodes, in case Photo_ImageList4Nodes is not specified"), DefaultValue((string)null), Category("Hierarchy_Photo"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public ImageList Photo_ImageList4Levels
+        {
+            get
+            {
+                return this._Settings.ipholderimglist;
+            }
+            set
+            {
+                this._Settings.ipholderimglist = value;
+            }
+        }
+
+        [Category("Hierarchy_Photo"), Description("ImageList of photos corresponding to each node, mapped by node's ImageIndex property"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue((string)null)]
+        public ImageList Photo_ImageList4Nodes
+        {
+            get
+            {
+                // This getter creates an empty ImageList on first read, so it never returns null.
+                // Reading the property alone is enough to allocate the list.
+                if (this._Settings.ipholderimglist4nodes == null)
+                {
+                    this._Settings.ipholderimglist4nodes = new ImageList();
+                }
+                return this._Settings.ipholderimglist4nodes;
+            }
+            set
+            {
+                // Unlike the getter, the setter accepts null. The next read will then replace that
+                // null with a fresh empty list.
+                this._Settings.ipholderimglist4nodes = value;
+            }
+        }
+
+        [DefaultValue((string)null), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), Description("ImageList of background images for each level of nodes, in case Node_BackgroundTypeList is Image. See Remarks.")]
+        public ImageList Node_BackgroundImageList
+        {
+            get
+            {
+                return this._Settings.nodeBackgroundImageList;
+            }
+            set
+            {
+                this._Settings.nodeBackgroundImageList = value;
+            }
+        }
+
+        [DefaultValue(typeof(BackgroundType), "Brush"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Appearance"), Description("Chart background type")]
+        public BackgroundType Chart_BackgroundType
+        {
+            get
+            {
+                return this._Settings.chartBackgroundType;
+            }
+            set
+            {
+                this._Settings.chartBackgroundType = value;
+            }
+        }
+
+        [Category("Hierarchy_Photo"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Chart background image. Also select Chart_BackgroundType as Image."), DefaultValue((string)null)]
+        public Image Chart_BackgroundImage
+        {
+            get
+            {
+                return this._Settings.chartBackgroundImage;
+            }
+            set
+            {
+                this._Settings.chartBackgroundImage = value;
+            }
+        }
+
+        [DefaultValue(true), Category("Hierarchy_Image"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Whether or not chart background image to be tiled.")]
+        public bool Chart_BackgroundTile
+        {
+            get
+            {
+                return this._Settings.isChartBackgroundTile;
+            }
+            set
+            {
+                this._Settings.isChartBackgroundTile = value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Whether or not node background image to be tiled."), DefaultValue(false), Category("Hierarchy_Image")]
+        public bool Node_BackgroundTile
+        {
+            get
+            {
+                return this._Settings.isNodeBackgroundTile;
+            }
+            set
+            {
+                this._Settings.isNodeBackgroundTile = value;
+            }
+        }
+
+        [Description("Node size on a scale of 1-40"), DefaultValue(40), IntRange(1, 40), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DisplayName("Node_Size[1-40]"), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Category("Hierarchy_Appearance")]
+        public int Node_Size
+        {
+            get
+            {
+                return this._Settings.nodeSize;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510665), value, 1, 40))
+                {
+                    this._Settings.nodeSize = value;
+                    // Larger sizes shrink the factor. For example, 40 gives (100-90)/100 = 0.10,
+                    // and 1 gives (100-51)/100 = 0.49. Across the allowed range the factor stays
+                    // between 0.10 and 0.49.
+                    this._Settings.nodeSizeFactor = (100f - (50 + value)) / 100f;
+                }
+            }
+        }
+
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), IntRange(1, 20), DisplayName("Node_Size4MinimumFont[1-20]"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Font size on a scale of 1-20"), Category("Hierarchy_Appearance"), DefaultValue(8)]
+        public int Node_Size4MinimumFont
+        {
+            get
+            {
+                return this._Settings.minFontSize;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510681), value, 1, 20))
+                {
+                    // The minimum font size may not exceed the current maximum. A value that
+                    // breaks this shows a message and changes nothing.
+                    if (value > this._Settings.maxFontSize)
+                    {
+                        ChartEngine.ShowMessage(StringTable.GetString(1336510653));
+                        return;
+                    }
+                    this._Settings.minFontSize = value;
+                    // The float form is the value divided by 10, so 8 becomes 0.8.
+                    this._Settings.minFontSizeFloat = ((float) value) / 10f;
+                }
+            }
+        }
+
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(15), DisplayName("Node_Size4MaximumFont[1-40]"), Category("Hierarchy_Appearance"), Description("Font size on a scale of 1-40"), IntRange(1, 40)]
+        public int Node_Size4MaximumFont
+        {
+            get
+            {
+                return this._Settings.maxFontSize;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510587), value, 1, 40))
+                {
+                    // The maximum font size may not drop below the current minimum. Together with
+                    // the check in Node_Size4MinimumFont this keeps min <= max, provided the
+                    // stored values already respected that rule.
+                    if (value < this._Settings.minFontSize)
+                    {
+                        ChartEngine.ShowMessage(StringTable.GetString(1336510559));
+                        return;
+                    }
+                    this._Settings.maxFontSize = value;
+                    // The float form is the value divided by 10, so 15 becomes 1.5.
+                    this._Settings.maxFontSizeFloat = ((float) value) / 10f;
+                }
+            }
+        }
+
+        [DefaultValue(5), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), IntRange(0, 15), DisplayName("Node_Margin[0-15]"), Category("Hierarchy_Node"), Description("Node content margin on a scale of [0-15].")]
+        public int Node_Margin
+        {
+            get
+            {
+                return this._Settings.nodeMargin;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510487), value, 0, 15))
+                {
+                    this._Settings.nodeMargin = value;
+                    // The margin is kept as a fraction, so 5 becomes 0.05.
+                    this._Settings.nodeMargin4Float = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [DefaultValue(1), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Category("Hierarchy_Chart"), Description("Chart margin on a scale of [0-10]."), DisplayName("Chart_Margin[0-10]"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), IntRange(0, 10)]
+        public int Chart_Margin
+        {
+            get
+            {
+                return this._Settings.pi_chartPadding;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Chart_Margin", value, 0, 10))
+                {
+                    this._Settings.pi_chartPadding = value;
+                    // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
+                    this._Settings.pi_chartPadding4Float = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [Description("Fixed levels to show always on the chart, on a scale of [1-10]."), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DefaultValue(4), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Chart"), DisplayName("Chart_FixedLevels[1-10]"), IntRange(1, 10)]
+        public int Chart_FixedLevels
+        {
+            get
+            {
+                return this._Settings.pi_fixedLevels;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Chart_FixedLevels", value, 1, 10))
+                {
+                    this._Settings.pi_fixedLevels = value;
+                }
+            }
+        }
+
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Photo margin on a scale of [0-25]."), Category("Hierarchy_Photo"), IntRange(0, 0x19), DefaultValue(0), DisplayName("Photo_Margin[0-25]")]
+        public int Photo_Margin
+        {
+            get
+            {
+                return this._Settings.photoMargin;
+            }
+            set
+            {
+                // 0x19 is 25, the same upper bound given in the display name.
+                if (ChartEngine.IntMinMax("Photo_Margin", value, 0, 0x19))
+                {
+                    this._Settings.photoMargin = value;
+                    // The margin is kept as a fraction, so 25 becomes 0.25.
+                    this._Settings.photoMargin4Float = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [Category("Hierarchy_Photo"), DefaultValue(typeof(ConnectorLineType), "Branch"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Style for node connecting lines")]
+        public ConnectorLineType Connector_Type
+        {
+            get
+            {
+                return this._Settings.connectorType;
+            }
+            set
+            {
+                this._Settings.connectorType = value;
+            }
+        }
+
+        [DefaultValue(typeof(ChartLayoutType), "FlexiExtended"), Description("How the nodes to be displayed"), Category("Hierarchy_Photo"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public ChartLayoutType Chart_Layout
+        {
+            get
+            {
+                return this._Settings.chart_Layout;
+            }
+            set
+            {
+                this._Settings.chart_Layout = value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), DefaultValue(typeof(ChartStyleType), "Normal"), Description("Chart display style")]
+        public ChartStyleType Chart_Style
+        {
+            get
+            {
+                return this._Settings.hierarchyStyle;
+            }
+            set
+            {
+                this._Settings.hierarchyStyle = value;
+            }
+        }
+
+        [Category("Hierarchy_Photo"), DefaultValue(false), Description("How the nodes to be displayed"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool Chart_WideView
+        {
+            get
+            {
+                return this._Settings.wideView;
+            }
+            set
+            {
+                this._Settings.wideView = value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DefaultValue((string)null), TypeConverter(typeof(ExpandableObjectConverter)), Description("Resizable and movable limits. Applicable only if Chart_Resizable or Chart_Movable is true."), Category("Hierarchy_Appearance")]
+        public HierarchyRange Chart_ResizeRange
+        {
+            get
+            {
+                // The range object is created on first read, so this property never returns null.
+                // It has no setter, so the designer edits this same object in place (serialization
+                // is set to Content).
+                if (this._Settings.hierarchy_Range == null)
+                {
+                    this._Settings.hierarchy_Range = new HierarchyRange();
+                }
+                return this._Settings.hierarchy_Range;
+            }
+        }
+
+        [DefaultValue(typeof(AlignHorizontalType), "Middle"), Description("Horizontal alignment for text"), Category("Hierarchy_Align"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public AlignHorizontalType Text_HorizontalAlign
+        {
+            get
+            {
+                return (AlignHorizontalType) this._Settings.hAlign_Text;
+            }
+            set
+            {
+                // The value is cast straight to StringAlignment, so the order of
+                // AlignHorizontalType must match StringAlignment's members.
+                this._Settings.hAlign_Text = (StringAlignment) value;
+                // The string format used for text is updated together with the stored field, so
+                // both always hold the same alignment.
+                this._Settings.dsText.Alignment = this._Settings.hAlign_Text;
+            }
+        }
+
+        [Description("Regular expression pattern of text to exclude from the node-text (eg: [[\\w*]\\w*] to exclude all characters within [])."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Text")]
+        public string Text_Pattern2Exclude
+        {
+            get
+            {
+                return this._Settings.excludeNodeTextPattern;
+            }
+            set
+            {
+                this._Settings.excludeNodeTextPattern = value;
+            }
+        }
+
+        [DefaultValue(typeof(AlignVerticalType), "Bottom"), Description("Vertical alignment for text"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Align")]
+        public AlignVerticalType Text_VerticalAlign
+        {
+            get
+            {
+                return (AlignVerticalType) this._Settings.vAlign_Text;
+            }
+            set
+            {
+                this._Settings.vAlign_Text = (StringAlignment) value;
+                // The line alignment of the text string format follows the vertical alignment
+                // field in the same way.
+                this._Settings.dsText.LineAlignment = this._Settings.vAlign_Text;
+            }
+        }
+
+        [DefaultValue(typeof(AlignHorizontalType), "Middle"), Description("Horizontal alignment for title"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Align")]
+        public AlignHorizontalType Title_HorizontalAlign
+        {
+            get
+            {
+                return (AlignHorizontalType) this._Settings.hAlign_Title;
+            }
+            set
+            {
+                this._Settings.hAlign_Title = (StringAlignment) value;
+                // The title string format is kept in step with the stored title alignment.
+                this._Settings.dsTitle.Alignment = this._Settings.hAlign_Title;
+            }
+        }
+
+        [DefaultValue(typeof(AlignVerticalType), "Top"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Vertical alignment for title"), Category("Hierarchy_Align")]
+        public AlignVerticalType Title_VerticalAlign
+        {
+            get
+            {
+                return (AlignVerticalType) this._Settings.vAlign_Title;
+            }
+            set
+            {
+                this._Settings.vAlign_Title = (StringAlignment) value;
+                // The title line alignment is kept in step with the stored vertical alignment.
+                this._Settings.dsTitle.LineAlignment = this._Settings.vAlign_Title;
+            }
+        }
+
+        [Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Text rectangle size percentage [1-100] with respect to node-size. Remaining will be allocated for title."), DefaultValue(0x4b), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), IntRange(1, 100), DisplayName("Text_Size[1-100]")]
+        public int Text_Size
+        {
+            get
+            {
+                return this._Settings.RectTextSize;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Text_Size", value, 1, 100))
+                {
+                    this._Settings.RectTextSize = value;
+                    // The text share of the node is kept as a fraction, so the default 75 (0x4b)
+                    // becomes 0.75. Whatever remains goes to the title.
+                    this._Settings.textSizeAsFloat = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Align"), Description("Horizontal alignment for photo"), DefaultValue(typeof(AlignHorizontalType), "Middle")]
+        public AlignHorizontalType Photo_HorizontalAlign
+        {
+            get
+            {
+                return (AlignHorizontalType) this._Settings.hAlign_Photo;
+            }
+            set
+            {
+                // The photo alignment is stored as a plain int, not as a StringAlignment, so no
+                // string format needs updating here.
+                this._Settings.hAlign_Photo = (int) value;
+            }
+        }
+
+        [Category("Hierarchy_Align"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Vertical alignment for photo"), DefaultValue(typeof(AlignVerticalType), "Middle")]
+        public AlignVerticalType Photo_VerticalAlign
+        {
+            get
+            {
+                return (AlignVerticalType) this._Settings.vAlign_Photo;
+            }
+            set
+            {
+                this._Settings.vAlign_Photo = (int) value;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), Description("List of brushes (for ech level of nodes) for node border. See Remarks."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DefaultValue((string)null), Browsable(true), TypeConverter(typeof(ExpandableObjectConverter))]
+        public BindingList<HierarchyBrush> Node_BorderBrushList
+        {
+            get
+            {
+                // The brush collections have no setter. The designer changes the engine's list in
+                // place, so the engine must create these lists before anyone reads them.
+                return this._Settings.borderBrushList;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Hyperlink"), DefaultValue(false), Description("Whether or not hyperlinking is enabled for the node items.")]
+        public bool Node_HyperlinkEnabled
+        {
+            get
+            {
+                return this._Settings.isItemHyperlinkEnabled;
+            }
+            set
+            {
+                this._Settings.isItemHyperlinkEnabled = value;
+            }
+        }
+
+        [Category("Hierarchy_Hyperlink"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(true), Description("Whether or not hyperlinks should be underlined on mouse hover.")]
+        public bool Node_HyperlinkUnderline
+        {
+            get
+            {
+                return this._Settings.isItemHyperlinkUnderline;
+            }
+            set
+            {
+                this._Settings.isItemHyperlinkUnderline = value;
+            }
+        }
+
+        [Category("Hierarchy_Hyperlink"), Description("List of boolean values that specifies whether hyperlink is enabled for each line(including title) of text in the hierarchy node."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue((string)null)]
+        public Collection<bool> Node_HyperlinkEnabledList
+        {
+            get
+            {
+                return this._Settings.isDisplayLineHyperlinkList;
+            }
+            set
+            {
+                // This list can be replaced, and null is passed through unchanged.
+                this._Settings.isDisplayLineHyperlinkList = value;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), Description("Brush for text"), DefaultValue((string)null), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), TypeConverter(typeof(ExpandableObjectConverter))]
+        public HierarchyBrush Chart_BorderBrush
+        {
+            get
+            {
+                return this._Settings.borderBrush;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), DefaultValue((string)null), Description("Brush for focus rectangle."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), TypeConverter(typeof(ExpandableObjectConverter))]
+        public BindingList<HierarchyBrush> Node_Brush4FocusList
+        {
+            get
+            {
+                return this._Settings.focusBrushList;
+            }
+        }
+
+        [TypeConverter(typeof(ExpandableObjectConverter)), DefaultValue((string)null), Description("Brush for shading"), Category("Hierarchy_Brush"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BindingList<HierarchyBrush> Node_Brush4ShadeList
+        {
+            get
+            {
+                return this._Settings.shadeBrushList;
+            }
+        }
+
+        [DefaultValue((string)null), Description("Brush for text"), Category("Hierarchy_Brush"), TypeConverter(typeof(ExpandableObjectConverter)), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public HierarchyBrush Connector_Brush
+        {
+            get
+            {
+                return this._Settings.connectorBrush;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), TypeConverter(typeof(ExpandableObjectConverter)), DefaultValue((string)null), Description("Brush list for node text."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Browsable(true)]
+        public BindingList<HierarchyBrush> Text_BrushList
+        {
+            get
+            {
+                return this._Settings.textBrushList;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), DefaultValue((string)null), Browsable(true), TypeConverter(typeof(ExpandableObjectConverter)), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Description("Brush list for node text lines. Also set Text_UseBrush4Lines to true.")]
+        public BindingList<HierarchyBrush> Text_Brush4LinesList
+        {
+            get
+            {
+                return this._Settings.linesBrushList;
+            }
+        }
+
+        [DefaultValue((string)null), Category("Hierarchy_Brush"), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Description("Brush list for title."), TypeConverter(typeof(ExpandableObjectConverter))]
+        public BindingList<HierarchyBrush> Title_BrushList
+        {
+            get
+            {
+                return this._Settings.titleBrushList;
+            }
+        }
+
+        [DefaultValue((string)null), Category("Hierarchy_Font"), Description("Font list for node text."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), TypeConverter(typeof(ExpandableObjectConverter))]
+        public BindingList<HierarchyFont> Text_FontList
+        {
+            get
+            {
+                return this._Settings.nodeTextFontList;
+            }
+            set
+            {
+                this._Settings.nodeTextFontList = value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Data"), DefaultValue(false), Description(" Whether or not brushes added in Text_Brush4LinesList should be used for each of the text lines.")]
+        public bool Text_UseBrush4Lines
+        {
+            get
+            {
+                return this._Settings.isUseBrush;
+            }
+            set
+            {
+                this._Settings.isUseBrush = value;
+            }
+        }
+
+        [DefaultValue((string)null), Category("Hierarchy_Font"), Description("Font list for node title."), TypeConverter(typeof(ExpandableObjectConverter)), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BindingList<HierarchyFont> Title_FontList
+        {
+            get
+            {
+                return this._Settings.nodeTitleFontList;
+            }
+            set
+            {
+                this._Settings.nodeTitleFontList = value;
+            }
+        }
+
+        [TypeConverter(typeof(ExpandableObjectConverter)), Description("Brush for node background for each level of nodes. Also select corresponding item in Node_BackgroundTypeList property as Brush. See Remarks."), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DefaultValue((string)null), Category("Hierarchy_Brush")]
+        public BindingList<HierarchyBrush> Node_BackgroundBrushList
+        {
+            get
+            {
+                return this._Settings.nodeBackgroundBrushList;
+            }
+        }
+
+        [Description("Brush for chart background. Also select Chart_BackgroundType property as Brush."), Browsable(true), TypeConverter(typeof(ExpandableObjectConverter)), DefaultValue((string)null), Category("Hierarchy_Brush"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public HierarchyBrush Chart_BackgroundBrush
+        {
+            get
+            {
+                return this._Settings.chartBackBrush;
+            }
+            set
+            {
+                this._Settings.chartBackBrush = value;
+            }
+        }
+
+        [Description("Whether or not the node has title text too. If set to true, text before first newline character (\\n) or till end will be treated as title of that node text."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Data"), DefaultValue(true)]
+        public bool Node_IsDataHasText
+        {
+            get
+            {
+                return this._Settings.isDataHasTextInTitle;
+            }
+            set
+            {
+                this._Settings.isDataHasTextInTitle = value;
+            }
+        }
+
+        [Category("Hierarchy_Data"), DefaultValue(false), Description("Whether or not space (' ') in the node text should be treated as newline (\n)."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool Node_IsSpaceNewLine
+        {
+            get
+            {
+                return this._Settings.isSpaceNewLine;
+            }
+            set
+            {
+                this._Settings.isSpaceNewLine = value;
+            }
+        }
+
+        [Description("Node background type"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DefaultValue((string)null), TypeConverter(typeof(ExpandableObjectConverter)), Category("Hierarchy_Appearance")]
+        public BindingList<BackgroundType> Node_BackgroundTypeList
+        {
+            get
+            {
+                return this._Settings.backgroundTypeList;
+            }
+        }
+
+        [Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), TypeConverter(typeof(ExpandableObjectConverter)), Description("Node border type"), DefaultValue(typeof(BorderShapeType), "SolidRectangle")]
+        public BindingList<BorderShapeType> Node_BorderShapeList
+        {
+            get
+            {
+                return this._Settings.borderShapeTypeList;
+            }
+        }
+
+        [DefaultValue(typeof(Border3DStyleType), "Raised"), Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), TypeConverter(typeof(ExpandableObjectConverter)), Description("Node rectangle border style")]
+        public BindingList<Border3DStyleType> Node_Border3DStyleList
+        {
+            get
+            {
+                return this._Settings.border3DStyleList;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(typeof(BorderShapeType), "None"), Category("Hierarchy_Appearance"), Description("Chart border type")]
+        public BorderShapeType Chart_BorderShape
+        {
+            get
+            {
+                return this._Settings.borderShapeType;
+            }
+            set
+            {
+                this._Settings.borderShapeType = value;
+            }
+        }
+
+        [Description("Chart border style"), Category("Hierarchy_Appearance"), DefaultValue(typeof(Border3DStyleType), "Flat"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public Border3DStyleType Chart_Border3DStyle
+        {
+            get
+            {
+                return (Border3DStyleType) this._Settings.border3DStyle;
+            }
+            set
+            {
+                this._Settings.border3DStyle = (Border3DStyle) value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("The expand/collapse (+/-) buttons should be shown or not."), DefaultValue(true), Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Category("Hierarchy_Appearance")]
+        public bool ShowExpandCollapse
+        {
+            get
+            {
+                return this._Settings.isShowExpandCollapseButton;
+            }
+            set
+            {
+                this._Settings.isShowExpandCollapseButton = value;
+            }
+        }
+
+        [Description("The right-expand/left-collapse (>>/<<) buttons should be shown or not."), Editor(typeof(BooleanEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Appearance"), DefaultValue(false)]
+        public bool ShowExpandRightCollapseLeft
+        {
+            get
+            {
+                return this._Settings.isShowExpandRightCollapseLeftButton;
+            }
+            set
+            {
+                this._Settings.isShowExpandRightCollapseLeftButton = value;
+            }
+        }
+
+        [Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Description("Show subcharts on a click on expand/collapse (+/-) button."), Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(true)]
+        public bool ShowSubCharts
+        {
+            get
+            {
+                return this._Settings.showSubCharts4exp;
+            }
+            set
+            {
+                this._Settings.showSubCharts4exp = value;
+            }
+        }
+
+        [Description("Show tooltip node"), Category("Hierarchy_Photo"), DefaultValue(false), Editor(typeof(BooleanEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool ShowToolBar
+        {
+            get
+            {
+                return this._Settings.pi_Navi;
+            }
+            set
+            {
+                this._Settings.pi_Navi = value;
+                if (!this._Settings.piDesign)
+                {
+                    // The navigation control is shown or hidden right away at runtime. In design
+                    // mode only the flag is stored.
+                    this._Settings.hierarchyTracker[0].hierarchyPanel.getNavi().Visible = value;
+                }
+            }
+        }
+
+        [Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Description("Show focus rectangle"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(true), Category("Hierarchy_Focus")]
+        public bool ShowFocus
+        {
+            get
+            {
+                return this._Settings.isShowFocus;
+            }
+            set
+            {
+                this._Settings.isShowFocus = value;
+            }
+        }
+
+        [DefaultValue(true), Description("Show color-filled focus"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Focus"), Editor(typeof(BooleanEditor), typeof(UITypeEditor))]
+        public bool ShowFocusFill
+        {
+            get
+            {
+                return this._Settings.isShowFocusFill;
+            }
+            set
+            {
+                this._Settings.isShowFocusFill = value;
+            }
+        }
+
+        [Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Description("Show connector lines from top of the chart to the top-most node(s)"), Category("Hierarchy_Connector"), DefaultValue(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool ShowRootLines
+        {
+            get
+            {
+                return this._Settings.isShowRootLine;
+            }
+            set
+            {
+                this._Settings.isShowRootLine = value;
+            }
+        }
+
+        [Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Description("Show text in chart nodes (for photo only nodes)"), Category("Hierarchy_Node"), DefaultValue(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool ShowText
+        {
+            get
+            {
+                return this._Settings.showRectangleText;
+            }
+            set
+            {
+                this._Settings.showRectangleText = value;
+            }
+        }
+
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Category("Hierarchy_Chart3D"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Depth of nodes for 3D chart on a scale of 1-20."), IntRange(10, 20), DefaultValue(10)]
+        public int Chart3D_Depth
+        {
+            get
+            {
+                return this._Settings.x_shadowLayer;
+            }
+            set
+            {
+                // The minimum allowed is 10, even though the description mentions 1.
+                if (ChartEngine.IntMinMax(StringTable.GetString(1336510903), value, 10, 20))
+                {
+                    this._Settings.x_shadowLayer = value;
+                    // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
+                    this._Settings.x_shadowLayerFloat = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [Description("Show 3D text in chart nodes (applicable only if Chart_Style set as ThreeD or Shaded)."), Editor(typeof(BooleanEditor), typeof(UITypeEditor)), Category("Hierarchy_Node"), DefaultValue(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public bool Chart3D_Show3DText
+        {
+            get
+            {
+                return this._Settings.show3DText;
+            }
+            set
+            {
+                this._Settings.show3DText = value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(10), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Description("Angle of nodes for 3D chart on a scale of 10-20."), Category("Hierarchy_Chart3D"), IntRange(10, 20)]
+        public int Chart3D_Angle
+        {
+            get
+            {
+                return this._Settings.x_shadowAngle;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Chart3D_Angle", value, 10, 20))
+                {
+                    this._Settings.x_shadowAngle = value;
+                    // The angle fraction is stored negated, so 10 becomes -0.10.
+                    this._Settings.x_shadowAngleFloat = (float) -(((float) value) / 100f);
+                }
+            }
+        }
+
+        [Browsable(true), Category("Hierarchy_Brush"), Description("Brush for left side of 3D node."), TypeConverter(typeof(ExpandableObjectConverter)), DefaultValue((string)null), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BindingList<HierarchyBrush> Chart3D_Brush4LeftList
+        {
+            get
+            {
+                return this._Settings.chart3D_leftBrushList;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), DefaultValue((string)null), Description("Brush for top side of 3D node."), TypeConverter(typeof(ExpandableObjectConverter)), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BindingList<HierarchyBrush> Chart3D_Brush4TopList
+        {
+            get
+            {
+                return this._Settings.chart3D_topBrushList;
+            }
+        }
+
+        [Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Orientation of the chart."), DefaultValue(typeof(OrientationType), "TopToBottom")]
+        public OrientationType Chart_Orientation
+        {
+            get
+            {
+                return this._Settings.chartOrientation;
+            }
+            set
+            {
+                this._Settings.chartOrientation = value;
+            }
+        }
+
+        [DefaultValue(true), Category("Hierarchy_Debug"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Whether or not to show debug messages on the chart. Set to false on application release."), Editor(typeof(BooleanEditor), typeof(UITypeEditor))]
+        public bool ShowMessages
+        {
+            get
+            {
+                // This flag is static on ChartEngine, so changing it affects every chart, not only
+                // this one.
+                return ChartEngine.showMessages;
+            }
+            set
+            {
+                ChartEngine.showMessages = value;
+            }
+        }
+
+        [Category("Hierarchy_Connector"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(typeof(ConnectorCapStyleType), "NoAnchor"), Description("Cap style for node-connector start.")]
+        public ConnectorCapStyleType Connector_StartCap
+        {
+            get
+            {
+                return (ConnectorCapStyleType) this._Settings.connectorStartCap;
+            }
+            set
+            {
+                // The cap style is cast to LineCap by its underlying value, so the order of
+                // ConnectorCapStyleType must match LineCap.
+                this._Settings.connectorStartCap = (LineCap) value;
+            }
+        }
+
+        [DefaultValue(typeof(ConnectorCapStyleType), "NoAnchor"), Category("Hierarchy_Connector"), Description("Cap style for node-connector end."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public ConnectorCapStyleType Connector_EndCap
+        {
+            get
+            {
+                return (ConnectorCapStyleType) this._Settings.connectorEndCap;
+            }
+            set
+            {
+                this._Settings.connectorEndCap = (LineCap) value;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), Description("Brush list for node tag."), TypeConverter(typeof(ExpandableObjectConverter)), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DefaultValue((string)null)]
+        public BindingList<HierarchyBrush> Tag_BrushList
+        {
+            get
+            {
+                return this._Settings.TagBrushes;
+            }
+        }
+
+        [Category("Hierarchy_Brush"), TypeConverter(typeof(ExpandableObjectConverter)), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Description("Brush for node tag background for each level of nodes. See Remarks."), DefaultValue((string)null)]
+        public BindingList<HierarchyBrush> Tag_BackgroundBrushList
+        {
+            get
+            {
+                return this._Settings.nodeTagBackgroundBrushList;
+            }
+        }
+
+        [DefaultValue((string)null), Category("Hierarchy_Font"), Description("Font list for node tag."), TypeConverter(typeof(ExpandableObjectConverter)), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BindingList<HierarchyFont> Tag_FontList
+        {
+            get
+            {
+                return this._Settings.tagFontList;
+            }
+            set
+            {
+                this._Settings.tagFontList = value;
+            }
+        }
+
+        [DefaultValue(20), Description("Node tag width on a scale of [0-50]."), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), Category("Hierarchy_Tag"), DisplayName("Tag_Width[0-50]"), IntRange(0, 50), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public int Tag_Width
+        {
+            get
+            {
+                return this._Settings.tagWidth;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Tag_Width", value, 0, 50))
+                {
+                    this._Settings.tagWidth = value;
+                    // The tag width is kept as a fraction, so the default 20 becomes 0.20.
+                    this._Settings.tagWidthFloat = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [DefaultValue(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Whether the node tag should be visible or not. Also, you have to set a string in node's tag property."), Category("Hierarchy_Appearance")]
+        public bool Tag_Visible
+        {
+            get
+            {
+                return this._Settings.isTagVisible;
+            }
+            set
+            {
+                this._Settings.isTagVisible = value;
+            }
+        }
+
+        [Category("Hierarchy_Align"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Horizontal alignment for node tag"), DefaultValue(typeof(AlignHorizontalType), "Middle")]
+        public AlignHorizontalType Tag_HorizontalAlign
+        {
+            get
+            {
+                return (AlignHorizontalType) this._Settings.hAlign_Tag;
+            }
+            set
+            {
+                this._Settings.hAlign_Tag = (StringAlignment) value;
+                // The tag string format is kept in step with the stored tag alignment.
+                this._Settings.dsTag.Alignment = this._Settings.hAlign_Tag;
+            }
+        }
+
+        [Category("Hierarchy_Align"), Description("Vertical alignment for tag."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(typeof(AlignVerticalType), "Middle")]
+        public AlignVerticalType Tag_VerticalAlign
+        {
+            get
+            {
+                return (AlignVerticalType) this._Settings.vAlign_Tag;
+            }
+            set
+            {
+                this._Settings.vAlign_Tag = (StringAlignment) value;
+                // The tag line alignment is kept in step with the stored vertical alignment.
+                this._Settings.dsTag.LineAlignment = this._Settings.vAlign_Tag;
+            }
+        }
+
+        [DefaultValue((string)null), Description("Image for expand button."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Image")]
+        public Image Button_Expand
+        {
+            get
+            {
+                return this._Settings.expImage;
+            }
+            set
+            {
+                // Assigning null restores the built-in image instead of clearing it, so the stored
+                // button image is never null after a set. The three button setters below follow
+                // the same rule.
+                this._Settings.expImage = (value == null) ? ImageResources.BitmapResource01() : value;
+            }
+        }
+
+        [Description("Image for collapse button."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Image"), DefaultValue((string)null)]
+        public Image Button_Collapse
+        {
+            get
+            {
+                return this._Settings.colImage;
+            }
+            set
+            {
+                this._Settings.colImage = (value == null) ? ImageResources.BitmapResource10() : value;
+            }
+        }
+
+        [Description("Image for right-expand button."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Image"), DefaultValue((string)null)]
+        public Image Button_ExpandRight
+        {
+            get
+            {
+                return this._Settings.expImageRight;
+            }
+            set
+            {
+                this._Settings.expImageRight = (value == null) ? ImageResources.BitmapResource05() : value;
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Image"), DefaultValue((string)null), Description("Image for left-collapse button.")]
+        public Image Button_CollapseLeft
+        {
+            get
+            {
+                return this._Settings.colImage4Left;
+            }
+            set
+            {
+                this._Settings.colImage4Left = (value == null) ? ImageResources.BitmapResource04() : value;
+            }
+        }
+
+        [DefaultValue(typeof(Image), "Properties.Resources.P4All"), Category("Hierarchy_Photo"), Description("Common photo for all nodes, in case Photo_ImageList4Nodes and Photo_ImageList4Levels are not specified"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public Image Photo_Image4Nodes
+        {
+            get
+            {
+                return this._Settings.ipholderimgForNodes;
+            }
+            set
+            {
+                this._Settings.ipholderimgForNodes = value;
+            }
+        }
+
+        [DefaultValue(40), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DisplayName("Photo_Size[0-100]"), Description("Photo size percentage within the drawn node [0-100]."), IntRange(0, 100), Category("Hierarchy_Photo")]
+        public int Photo_Size
+        {
+            get
+            {
+                return this._Settings.photoSize;
+            }
+            set
+            {
+                if (ChartEngine.IntMinMax("Photo_Size", value, 0, 100))
+                {
+                    this._Settings.photoSize = value;
+                    // The photo share of the node is kept as a fraction, so the default 40 becomes
+                    // 0.40.
+                    this._Settings.photoSizeAsFloat = ((float) value) / 100f;
+                }
+            }
+        }
+
+        [DefaultValue(typeof(BackgroundTemplate), "None"), Description("Node backround template. See Remarks."), Category("Hierarchy_Background"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public BindingList<BackgroundTemplate> Node_BackgroundStockList
+        {
+            get
+            {
+                return this._Settings.node_backgroundTemplateList;
+            }
+        }
+    }
+}

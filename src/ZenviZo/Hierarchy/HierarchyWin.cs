@@ -1,0 +1,1447 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
+
+namespace ZenviZo.Hierarchy
+{
+    /// <summary>
+    /// This windows control implements an ZenviZo Hierarchy Chart Diagram
+    /// </summary>
+    [ToolboxBitmap(typeof(HierarchyWin), "pic.hchart.bmp")]
+    [Guid("096EEF81-24B1-4664-A864-4D0CD9BDE4ED")]
+    [DefaultProperty("Image")]
+    [Designer(typeof(SmartTagControlDesigner<mySmartTagActionList1>))]
+    [LicenseProvider(typeof(ChartLicenseProvider))]
+    [DefaultEvent("heNodeClick")]
+    [Serializable]
+    internal sealed partial class HierarchyWin : UserControl
+    {
+        /// <summary>
+        /// Root application! also an access to all properties/method of Hierarchy
+        /// Main Engine of Software
+        /// </summary>
+        internal ChartEngine App;
+        /// <summary>
+        /// Main root! will receive events and work differently in Embedded or UC mode
+        /// </summary>
+        private AppWindow AppWin;
+        /// <summary>
+        /// @internal use only, data manager of the chart
+        /// </summary>
+        HierarchyData m_Data = null;
+        /// <summary>
+        /// @internal use only, tools manager of the chart
+        /// </summary>
+        HierarchyTools m_Tools = null;
+
+        /// <summary>
+        /// @internal use only, the preview panel created at runtime
+        /// </summary>
+        Panel m_ctlflpPreviews;
+
+        /// <summary>
+        /// @internal use only, true while the preview panel is being resized
+        /// </summary>
+        bool allowResize = false;
+
+        /// <summary>
+        /// The main chart control for visual in hierachy format
+        /// </summary>
+        internal HierarchyChart hierarchy1;
+
+        #region 注册
+
+        System.ComponentModel.License license;
+
+        bool m_LastVisibility;
+
+        internal MessageWatcher messageWatcher;
+
+        EventBroadcastProvider[] m_broadcastEvent;
+
+        #endregion
+
+        #region 导出事件
+
+        HierarchyEventHandler heNodeClick;
+        HierarchyEventHandler heChartClick;
+        MouseEventHandler heChartMouseDown;
+        MouseEventHandler heChartMouseUp;
+        HierarchyEventHandler heNodeMouseEnter;
+        HierarchyEventHandler heNodeMouseLeave;
+        HierarchyEventHandler heNodeItemMouseEnter;
+        HierarchyEventHandler heNodeItemMouseLeave;
+        HierarchyDragDropEventHandler heNodeDragDropStart;
+        HierarchyDragDropCompletedEventHandler heNodeDragDropCompleted;
+        HierarchyEventHandler heNodeExpandCollapse;
+        HierarchyPaintEventHandler heAfterRefresh;
+
+        DockStyle? m_DockStyle = null;// 保存原始的停靠属性
+
+        #endregion
+
+        HierarchyWin hwin;
+
+        private bool m_picMouseDown;
+
+        #region 内置事件处理部分
+        /// <summary>
+        /// The parameterless constructor passes nulls, so App and AppWin are only set if the init
+        /// method supplies them; members that use App need it assigned first.
+        /// </summary>
+        public HierarchyWin() { this.HierarchyWin1_Init(null, null); }
+
+        /// <summary>
+        /// HierarchyWin Construct
+        /// </summary>
+        /// <param name="hierarchyApp">主程序实例</param>
+        /// <param name="hierarchyWin">父Winform</param>
+        internal HierarchyWin(ChartEngine hierarchyApp, AppWindow hierarchyWin)
+        {
+            this.HierarchyWin1_Init(hierarchyApp, hierarchyWin);
+        }
+
+        private void HierarchyWin1_Load(object sender, EventArgs e)
+        {
+            string errStr;
+            // Outside the designer, or when the design-time check passes, the control sets up
+            // search and layout; otherwise it removes all child controls so nothing further runs
+            // in the designer.
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime || ChartEngine.je(out errStr))
+            {
+                ChartEngine.hb = this.DesignMode;
+                this.tscmbSearchType.SelectedIndex = 0;
+
+                // Only the main chart lays out here; the window built for the preview pane has a
+                // non-zero preview mode and skips this step.
+                if (hierarchy1.PreviewMode == 0)
+                    App.zo();
+                return;
+            }
+
+            // Reached only at design time when the check fails, leaving an empty control surface.
+            this.Controls.Clear();
+        }
+
+        /// <summary>
+        /// Each add and remove pair is marked Synchronized, so the method locks on this instance;
+        /// adding and removing from different threads do not lose a delegate.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeClick(HierarchyEventHandler value)
+        {
+            this.heNodeClick += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeClick(HierarchyEventHandler value)
+        {
+            this.heNodeClick -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddChartClick(HierarchyEventHandler value)
+        {
+            this.heChartClick += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveChartClick(HierarchyEventHandler value)
+        {
+            this.heChartClick -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddChartMouseDown(MouseEventHandler value)
+        {
+            this.heChartMouseDown += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveChartMouseDown(MouseEventHandler value)
+        {
+            this.heChartMouseDown -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddChartMouseUp(MouseEventHandler value)
+        {
+            this.heChartMouseUp += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveChartMouseUp(MouseEventHandler value)
+        {
+            this.heChartMouseUp -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeMouseEnter(HierarchyEventHandler value)
+        {
+            this.heNodeMouseEnter += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeMouseEnter(HierarchyEventHandler value)
+        {
+            this.heNodeMouseEnter -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeMouseLeave(HierarchyEventHandler value)
+        {
+            this.heNodeMouseLeave += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeMouseLeave(HierarchyEventHandler value)
+        {
+            this.heNodeMouseLeave -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeItemMouseEnter(HierarchyEventHandler value)
+        {
+            this.heNodeItemMouseEnter += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeItemMouseEnter(HierarchyEventHandler value)
+        {
+            this.heNodeItemMouseEnter -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeItemMouseLeave(HierarchyEventHandler value)
+        {
+            this.heNodeItemMouseLeave += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeItemMouseLeave(HierarchyEventHandler value)
+        {
+            this.heNodeItemMouseLeave -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeDragDropStart(HierarchyDragDropEventHandler value)
+        {
+            this.heNodeDragDropStart += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeDragDropStart(HierarchyDragDropEventHandler value)
+        {
+            this.heNodeDragDropStart -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeDragDropCompleted(HierarchyDragDropCompletedEventHandler value)
+        {
+            this.heNodeDragDropCompleted += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeDragDropCompleted(HierarchyDragDropCompletedEventHandler value)
+        {
+            this.heNodeDragDropCompleted -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddNodeExpandCollapse(HierarchyEventHandler value)
+        {
+            this.heNodeExpandCollapse += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveNodeExpandCollapse(HierarchyEventHandler value)
+        {
+            this.heNodeExpandCollapse -= value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void AddAfterRefresh(HierarchyPaintEventHandler value)
+        {
+            this.heAfterRefresh += value;
+        }
+
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void RemoveAfterRefresh(HierarchyPaintEventHandler value)
+        {
+            this.heAfterRefresh -= value;
+        }
+
+        private void OnNodeClick(object sender, HierarchyEventArgs e)
+        {
+            // A null delegate means no host handler is attached, and the event is then dropped
+            // without error.
+            if (this.heNodeClick != null)
+                this.heNodeClick(sender, e);
+        }
+
+        private void OnChartClick(object sender, HierarchyEventArgs e)
+        {
+            if (this.heChartClick != null)
+                this.heChartClick(sender, e);
+        }
+
+        private void OnChartMouseDown(object sender, MouseEventArgs e)
+        {
+            if (this.heChartMouseDown != null)
+                this.heChartMouseDown(sender, e);
+        }
+
+        private void OnChartMouseUp(object sender, MouseEventArgs e)
+        {
+            if (this.heChartMouseUp != null)
+                this.heChartMouseUp(sender, e);
+        }
+
+        private void OnNodeMouseEnter(object sender, HierarchyEventArgs e)
+        {
+            if (this.heNodeMouseEnter != null)
+                this.heNodeMouseEnter(sender, e);
+        }
+
+        private void OnNodeMouseLeave(object sender, HierarchyEventArgs e)
+        {
+            if (this.heNodeMouseLeave != null)
+                this.heNodeMouseLeave(sender, e);
+        }
+
+        private void OnNodeItemMouseEnter(object sender, HierarchyEventArgs e)
+        {
+            if (this.heNodeItemMouseEnter != null)
+                this.heNodeItemMouseEnter(sender, e);
+        }
+
+        private void OnNodeItemMouseLeave(object sender, HierarchyEventArgs e)
+        {
+            if (this.heNodeItemMouseLeave != null)
+                this.heNodeItemMouseLeave(sender, e);
+        }
+
+        private void OnNodeExpandCollapse(object sender, HierarchyEventArgs e)
+        {
+            if (this.heNodeExpandCollapse != null)
+                this.heNodeExpandCollapse(sender, e);
+        }
+
+        private void OnAfterRefresh(object sender, Rectangle rectangle, Graphics graphics)
+        {
+            if (this.heAfterRefresh != null)
+                this.heAfterRefresh(sender, rectangle, graphics);
+        }
+
+        /// <summary>
+        /// The cancel flag is passed by reference, so any host handler can set it to stop the drag;
+        /// with no handler it keeps the value the caller passed in.
+        /// </summary>
+        private void OnNodeDragDropStart(object sender, HierarchyEventArgs source, HierarchyEventArgs target, ref bool cancel)
+        {
+            if (this.heNodeDragDropStart != null)
+                this.heNodeDragDropStart(sender, source, target, ref cancel);
+        }
+
+        private void OnNodeDragDropCompleted(object sender, string source, string target)
+        {
+            if (this.heNodeDragDropCompleted != null)
+                this.heNodeDragDropCompleted(sender, source, target);
+        }
+
+        public Graphics GetChartGraphics()
+        {
+            return this.hierarchy1.CreateGraphics();
+        }
+        public bool IsPreviewActive()
+        {
+            return App.gv;
+        }
+        public HierarchyWin GetPreviewWindow()
+        {
+            // This throws if the preview pane has not been created yet, because m_ctlflpPreviews
+            // stays null until the preview button is first used.
+            return m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+        }
+
+        public Graphics GetPreviewGraphics()
+        {
+            Graphics g = null;
+
+            // Unlike GetPreviewWindow, this returns null when the preview pane or its chart window
+            // does not exist.
+            if (this.m_ctlflpPreviews != null)
+            {
+                HierarchyWin win = this.m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+
+                if (win != null)
+                {
+                    g = win.GetChartGraphics();
+                }
+            }
+            return g;
+        }
+        public TreeNode FindNode(string strName)
+        {
+            TreeNodeCollection tnc = App.eo;
+            // Find with true searches all descendants, not only the top level; when several nodes
+            // share the name, only the first match is returned.
+            TreeNode[] results = tnc.Find(strName, true);
+
+            if (results.Length != 0)
+            {
+                return results[0];
+            }
+            else
+            {
+                return null;
+            }
+        }
+        public Rectangle GetNodeBounds(string strName)
+        {
+            HierarchyChart ctlhierarchy = this.hierarchy1;
+            return ctlhierarchy.GetNodeBounds(strName);
+        }
+
+        /// <summary>
+        /// Get the HierarchyEventArgs of current chart instance 
+        /// </summary>
+        public HierarchyEventArgs GetLastEventArgs()
+        {
+            if (this.hierarchy1 != null)
+            {
+                return this.hierarchy1.CurrentArgs;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Frome the MouseEventArgs to get the HierarchyEventArgs
+        /// </summary>
+        /// <param name="e">the event arguments from Mouse event</param>
+        /// <returns>HierarchyEventArgs object</returns>
+        public HierarchyEventArgs GetEventArgsAt(MouseEventArgs e)
+        {
+            if (this.hierarchy1 != null)
+            {
+                return this.hierarchy1.HitTestNode(ref e);
+            }
+            return null;
+        }
+        /// <summary>
+        /// Switches the full screen state when it differs from the given one.
+        /// </summary>
+        /// <param name="val">State</param>
+        public void SetFullScreenState(bool val)
+        {
+            // This only toggles, so it acts just when the current embedded state differs from the
+            // one asked for; calling it twice with the same value changes nothing.
+            if (this.tbtnFullScreen.Embedded != val)
+                this.tbtnFullScreen_Click(null, null);
+        }
+        /// <summary>
+        /// Get the default HierarchyEventArgs of current chart instance 
+        /// </summary>
+        public HierarchyEventArgs GetEventArgsOrEmpty()
+        {
+            if (this.hierarchy1 != null)
+            {
+                return this.hierarchy1.CurrentArgs;
+            }
+            // When there is no chart, this gives an argument object wrapping a null node instead
+            // of null, so callers need no null check.
+            return new HierarchyEventArgs((TreeNode)null);
+        }
+
+        /// <summary>
+        /// Get the HierarchySettings of current Hierarchy instance
+        /// </summary>
+        public HierarchySettings GetSettings()
+        {
+            return App.ga;
+        }
+
+        /// <summary>
+        /// Get the HierarchyData of current Hierarchy instance
+        /// </summary>
+        public HierarchyData GetData()
+        {
+            return m_Data;
+        }
+        /// <summary>
+        /// Get the HierarchyTools of current Hierarchy instance
+        /// </summary>
+        public HierarchyTools GetTools()
+        {
+            return m_Tools;
+        }
+
+        public Cursor GetCursor()
+        {
+            return App.hk;
+        }
+        public void SetChartCursor(Cursor value)
+        {
+            App.hk = value;
+        }
+
+        public HierarchyBrush GetNodeBrush()
+        {
+            // The brush is created on first access and cached on the engine, so later calls return
+            // the same instance.
+            if (App.hj.rl == null)
+                App.hj.rl = new HierarchyBrush(ChartDefaults.ErrorColor);
+            return App.hj.rl;
+        }
+
+        public HierarchyBrush GetHighlightBrush()
+        {
+            if (App.hj.rm == null)
+                App.hj.rm = new HierarchyBrush(ChartDefaults.TitleColor);
+            return App.hj.rm;
+        }
+
+        public TreeView GetTreeView()
+        {
+            if (App.el == null)
+            {
+                // Replacing the tree view clears App.eo, so any node collection kept from the old
+                // view is not used against the new one.
+                App.el = new System.Windows.Forms.TreeView();
+                App.eo = null;
+            }
+            return App.el;
+        }
+
+        public void SetTreeView(TreeView value)
+        {
+            // A null value is swapped for an empty tree view, so App.el is never left null after
+            // this call.
+            if (value == null)
+                App.el = new System.Windows.Forms.TreeView();
+            else
+                App.el = value;
+            App.zo();
+
+            // In the designer the chart is also redrawn at once, because the usual runtime load
+            // path does not run there.
+            if (this.DesignMode)
+            {
+                App.jh();
+                App.zn();
+            }
+        }
+
+        public string GetLoadedXml()
+        {
+            // The XML is rebuilt from the live tree each time, so it reflects edits made since the
+            // last load, not only the text first given.
+            if (App.el != null)
+                App.em = m_Data.ExportXml(App.el);
+
+            return App.em;
+        }
+
+        public void LoadXmlContent(string strc)
+        {
+            string errStr = m_Data.LoadFromXmlContent(strc);
+
+            // An empty error string means the load worked; only then is the XML kept and the chart
+            // redrawn, so a failed load leaves the old content in place.
+            if (errStr.Length == 0)
+            {
+                App.em = strc;
+                App.zo();
+
+                if (this.DesignMode)
+                {
+                    App.jh();
+                    App.zn();
+                }
+            }
+            else
+            {
+                ChartEngine.jf(StringTable.tf(1336514858));
+            }
+        }
+
+        public TreeNodeCollection GetTreeNodes()
+        {
+            if (App.el == null)
+                App.el = new System.Windows.Forms.TreeView();
+            return App.el.Nodes;
+        }
+
+        public void SetTreeNodes(TreeNodeCollection value)
+        {
+            if (value == null)
+            {
+                App.el = new System.Windows.Forms.TreeView();
+                App.eo = null;
+            }
+            else
+                CopyToTreeNodeCollection(ref value);
+
+            App.zo();
+
+            if (this.DesignMode)
+            {
+                App.jh();
+                App.zn();
+            }
+        }
+
+        private void CopyToTreeNodeCollection(ref TreeNodeCollection vn)
+        {
+            #region 克隆以便开启字段记录
+            // The copy goes through SetTreeView, which already lays out the chart; SetTreeNodes
+            // then lays out and, in the designer, redraws a second time.
+            TreeView tv = new TreeView();
+
+            foreach (TreeNode tn in vn)
+            {
+                tv.Nodes.Add(CopyToNode(tn));
+            }
+
+            SetTreeView(tv);
+            #endregion
+        }
+        private TreeNode CopyToNode(TreeNode vn)
+        {
+            #region 克隆以便开启字段记录
+            // Only text, name, tag and tooltip are carried over; other node properties such as
+            // images, colours or checked state are not copied.
+            TreeNode tn = new TreeNode(vn.Text);
+            tn.Name = vn.Name;
+            tn.Tag = vn.Tag;
+            tn.ToolTipText = vn.ToolTipText;
+
+            // Recursion follows the depth of the tree, so a very deep hierarchy uses one stack
+            // frame per level.
+            foreach (TreeNode t in vn.Nodes)
+            {
+                tn.Nodes.Add(CopyToNode(t));
+            }
+            #endregion
+
+            return tn;
+        }
+
+        public ToolTipSettings GetToolTipSettings()
+        {
+            return AppWin.qt;
+        }
+
+        public HierarchyToolStrip GetTopToolStrip()
+        {
+            return ctlToolStripTop;
+        }
+        public void SetTopToolStrip(HierarchyToolStrip hts) { ctlToolStripTop = hts; }
+
+        public HierarchyToolStrip GetLeftToolStrip()
+        {
+            return ctlToolStripLeft;
+        }
+        public void SetLeftToolStrip(HierarchyToolStrip hts) { ctlToolStripLeft = hts; }
+
+        public HierarchyToolStrip GetMenuToolStrip()
+        {
+            return ctlToolStripMenu;
+        }
+        public void SetMenuToolStrip(HierarchyToolStrip hts) { ctlToolStripMenu = hts; }
+
+        public HierarchyStatusStrip GetStatusStrip()
+        {
+            return ctlStatusStrip;
+        }
+        public void SetStatusStrip(HierarchyStatusStrip hts) { ctlStatusStrip = hts; }
+
+        public HierarchyMenuStrip GetChartMenuStrip()
+        {
+            return hierarchy1.BlankMenu;
+        }
+        public void SetChartMenuStrip(HierarchyMenuStrip hms) { hierarchy1.BlankMenu = hms; }
+
+        public HierarchyMenuStrip GetSecondaryMenuStrip()
+        {
+            return hierarchy1.NodeMenu;
+        }
+        public void SetSecondaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.NodeMenu = hms; }
+        public HierarchyMenuStrip GetTertiaryMenuStrip()
+        {
+            return hierarchy1.ChartMenu;
+        }
+        public void SetTertiaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.ChartMenu = hms; }
+
+        public bool IsPreviewVisible()
+        {
+            return m_bPreviewVisible;
+        }
+        public void SetPreviewVisible(bool bval)
+        {
+            // If the pane exists, it is closed and then reopened, so it is rebuilt to match the
+            // new setting.
+            m_bPreviewVisible = bval; btnPreview.Visible = bval;
+
+            if (m_ctlflpPreviews != null)
+            {
+                // When the preview is showing, the first click hides it; the second click shows it
+                // again only if m_bPreviewVisible is still true.
+                if (App.gv == true)
+                    this.btnPreview_Click(null, null);
+
+                this.btnPreview_Click(null, null);
+            }
+        }
+
+        /// <summary>
+        /// Gets whether the full screen button shows or not
+        /// </summary>
+        public bool IsFullScreenVisible()
+        {
+            return m_bFullScreenVisible;
+        }
+        public void SetFullScreenVisible(bool bval)
+        {
+            m_bFullScreenVisible = bval; tbtnFullScreen.Visible = bval;
+        }
+
+        /// <summary>
+        /// Gets the size of preview pane, percentage value
+        /// </summary>
+        public int GetPreviewPercent()
+        {
+            return m_iPreviewPercent;
+        }
+        /// <summary>
+        /// Sets the size of preview pane, percentage value
+        /// </summary>
+        public void SetPreviewPercent(int value)
+        {
+            string valueStr = StringTable.tf(1336514831);
+
+            // Values outside 10 to 50 are refused and nothing changes. For example 40 gives a
+            // fraction of 0.4.
+            if (!ChartEngine.je(valueStr, value, 10, 50))
+                return;
+
+            m_iPreviewPercent = value;
+            // The float fraction drives layout. Dragging the grip later changes only this
+            // fraction, so the percent value can then differ from what is actually shown.
+            m_fPreviewPercent = (float)value / (float)100;
+
+            if (m_ctlflpPreviews != null)
+            {
+                // Hiding and then showing the pane again applies the new size through the resize
+                // path.
+                if (App.gv == true)
+                    this.btnPreview_Click(null, null);
+
+                this.btnPreview_Click(null, null);
+            }
+        }
+
+        public bool IsZoomVisible()
+        {
+            return this.App.gg;
+        }
+        public void SetZoomVisible(bool value)
+        {
+            this.App.gg = value;
+            this.ZoomSlider.Visible = value;
+        }
+        public bool IsFitToWidth()
+        {
+            return this.App.gh;
+        }
+        public void SetFitToWidth(bool value)
+        {
+            this.App.gh = value;
+        }
+        public bool IsAnimated()
+        {
+            return this.App.it;
+        }
+        public void SetAnimated(bool value)
+        {
+            this.App.it = value;
+        }
+        public bool IsExpandable()
+        {
+            return this.App.iu;
+        }
+        public void SetExpandable(bool value)
+        {
+            this.App.iu = value;
+        }
+
+        public int GetZoomPercent()
+        {
+            return App.gi;
+        }
+        public void SetZoomPercent(int value)
+        {
+            string valueStr = StringTable.tf(1336514843);
+
+            // The zoom percent is held to 10 through 50 here; out-of-range values leave the
+            // current value unchanged.
+            if (!ChartEngine.je(valueStr, value, 10, 50))
+                return;
+
+            this.App.gi = value;
+            ZoomSlider.cl(value);
+        }
+
+        public int GetSliderValue()
+        {
+            return ZoomSlider.ze();
+        }
+        public void SetSliderPosition(int value)
+        {
+            string valueStr = StringTable.tf(1336514279);
+
+            // The slider position is accepted only from 1 up to the current zoom percent, so the
+            // zoom percent acts as the slider's upper bound.
+            if (!ChartEngine.je(valueStr, value, 1, this.App.gi))
+                return;
+            ZoomSlider.cj(value);
+            // The scroll handler is called by hand so the chart zoom follows the new slider
+            // position right away.
+            ZoomSlider_Scroll(null, null);
+        }
+
+        public override void Refresh()
+        {
+            App.zo();
+
+            App.zn();
+        }
+
+        internal void TogglePreviewPanel()
+        {
+            // The pane is disposed and taken out of the engine's list at index 1, then rebuilt if
+            // it had been open, so the next show creates a new preview window.
+            if (this.m_bPreviewVisible)
+            {
+                bool vv = App.gv;
+                if (App.gv)
+                    this.btnPreview_Click(null, null);
+                if (m_ctlflpPreviews != null)
+                {
+                    // This assumes the preview registered itself in App.df at index 1 while it was
+                    // open.
+                    App.df.RemoveAt(1);
+                    m_ctlflpPreviews.Dispose();
+                    m_ctlflpPreviews = null;
+
+                    if (vv)
+                        this.btnPreview_Click(null, null);
+                }
+            }
+        }
+
+        internal void ApplyDockingMode()
+        {
+            if (hierarchy1.PreviewMode == 0)
+            {
+                btnResize.Visible = App.fb;
+                if (App.fb == true || App.fa == true)
+                {
+                    // The original dock style is saved only the first time, before Dock is set to
+                    // None, so a second call does not save None as the original.
+                    if (messageWatcher == null)
+                        m_DockStyle = this.Dock;
+                    this.Dock = DockStyle.None;
+
+                    // 不允许多次重复引用
+                    if (messageWatcher == null)
+                    {
+                        messageWatcher = new MessageWatcher(this, true, this.hierarchy1.PreviewMode);
+                        m_broadcastEvent = new EventBroadcastProvider[4];
+                        m_broadcastEvent[0] = EventBroadcastProvider.tp(this, StringTable.tf(1336514289));
+                        m_broadcastEvent[1] = EventBroadcastProvider.tp(this, StringTable.tf(1336514241));
+                        m_broadcastEvent[2] = EventBroadcastProvider.tp(this, StringTable.tf(1336514263));
+                        m_broadcastEvent[3] = EventBroadcastProvider.tp(this, StringTable.tf(1336514215));
+                    }
+                }
+                else if (m_DockStyle.HasValue)
+                    this.Dock = m_DockStyle.Value;
+            }
+        }
+
+        private void HierarchyWin1_Resize(object sender, System.EventArgs e)
+        {
+            // Nothing needs to move until the preview pane has been created.
+            if (m_ctlflpPreviews == null) return;
+
+            if (App.gv == true)
+            {
+                // The pane is hidden while it is moved and resized, which avoids drawing it in
+                // between positions.
+                m_ctlflpPreviews.Visible = false;
+
+                LayoutPreviewPanel();
+                m_ctlflpPreviews.Visible = true;
+            }
+        }
+
+        private void LayoutPreviewPanel()
+        {
+            if (m_ctlflpPreviews == null)
+                return;
+
+            // The pane is scaled in both directions by the same fraction. For example, a 500 by
+            // 300 control at 0.4 gives a 200 by 120 pane.
+            m_ctlflpPreviews.Width =
+                (int)(this.Width * m_fPreviewPercent);
+            m_ctlflpPreviews.Height =
+                (int)(this.Height * m_fPreviewPercent);
+            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Width
+                = m_ctlflpPreviews.Width;
+            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Height
+                = m_ctlflpPreviews.Height;
+            // A 17 pixel margin is left at the bottom and right, the size of the preview button,
+            // so that button stays uncovered.
+            m_ctlflpPreviews.Top
+                = this.Height - m_ctlflpPreviews.Height - 17;
+            m_ctlflpPreviews.Left = this.Width
+                - m_ctlflpPreviews.Width - 17;
+            // When the status strip is shown, the pane is lifted by its height so the strip does
+            // not cover it.
+            if (ctlStatusStrip.Visible == true)
+                m_ctlflpPreviews.Top -= ctlStatusStrip.Height;
+
+            HierarchyWin win = m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+
+            // The preview's zoom slider is scaled by the same fraction as the pane.
+            win.ZoomSlider.Width = (int)(ZoomSlider.Width * m_fPreviewPercent);
+            win.ZoomSlider.Left = 0;
+        }
+
+        private void PreviewGrip_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (this.allowResize == false)
+                return;
+
+            // The resize stops at a fraction of 0.25 when shrinking (e.Y above 0) and at 0.75 when
+            // growing (e.Y below 0). This range differs from the 10 to 50 percent that
+            // SetPreviewPercent accepts.
+            if (this.m_fPreviewPercent <= 0.25 && e.Y > 0
+                || this.m_fPreviewPercent >= 0.75 && e.Y < 0)
+                return;
+
+            Point pt1 = this.PointToScreen(new Point(m_ctlflpPreviews.Right, m_ctlflpPreviews.Bottom));
+            Point pt2 = this.PointToScreen(e.Location);
+            // The grip sits at the pane's top-left corner, so dragging up (negative e.Y) makes the
+            // pane taller. Only the height sets the new fraction. For example, a 120 pixel pane
+            // dragged up by 30 on a 300 pixel control gives 150 / 300 = 0.5.
+            int newVal = m_ctlflpPreviews.Height - e.Y;
+
+            m_fPreviewPercent = (float)newVal / (float)this.Height;
+
+            LayoutPreviewPanel();
+        }
+
+        private void PreviewGrip_MouseDown(object sender, MouseEventArgs e)
+        {
+            this.allowResize = true;
+            // The preview chart is hidden during the drag so it is not redrawn on every mouse
+            // move, then shown and redrawn once the mouse is released.
+            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Visible = false;
+        }
+
+        private void PreviewGrip_MouseUp(object sender, MouseEventArgs e)
+        {
+            this.allowResize = false;
+            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Visible = true;
+            App.zn();
+        }
+
+        private void ZoomSlider_Scroll(object sender, ScrollEventArgs e)
+        {
+            ZoomSlider.Refresh();
+            hierarchy1.SetZoomLevel(ZoomSlider.ze());
+        }
+
+        internal void SetSliderValue(int val)
+        {
+            ZoomSlider.cj(val);
+            this.ZoomSlider_Scroll(null, null);
+        }
+
+        private void llblUni_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Process.Start(StringTable.tf(1336514230));
+        }
+        #region Sender Click
+
+        private void btnPreview_Click(object sender, EventArgs e)
+        {
+            // The pane opens only when it is closed and allowed; every other case closes it, and
+            // that case assumes the pane has already been created.
+            if (!App.gv && m_bPreviewVisible)
+            {
+                btnPreview.Image = ImageResources.BitmapResource06();// button preview
+
+                if (m_ctlflpPreviews == null)
+                {
+                    m_ctlflpPreviews = new Panel();
+                    m_ctlflpPreviews.Name = StringTable.tf(1336514156);// panel
+                    m_ctlflpPreviews.BorderStyle = BorderStyle.FixedSingle;
+                    m_ctlflpPreviews.Visible = false;
+                    this.Controls.Add(m_ctlflpPreviews);
+
+                    m_ctlflpPreviews.Anchor = AnchorStyles.Right |
+                        AnchorStyles.Bottom;
+                    // The preview is a second HierarchyWin sharing the same engine, with its own
+                    // preview, full-screen, move and resize controls turned off, so it cannot
+                    // start a preview of its own.
+                    hwin = new HierarchyWin(App, this.AppWin);
+                    hwin.App = App;
+                    hwin.Name = StringTable.tf(1336514904);
+                    hwin.SetPreviewVisible(false);
+                    hwin.SetFullScreenVisible(false);
+                    hwin.GetSettings().Chart_Movable = false;
+                    hwin.GetSettings().Chart_Resizable = false;
+                    hwin.btnResize.Visible = false;
+                    hwin.Width = m_ctlflpPreviews.Width;
+
+                    hwin.Height = m_ctlflpPreviews.Height;
+
+                    // The preview's after-refresh event is forwarded only if the host had
+                    // subscribed before the pane was first created; later subscriptions do not
+                    // reach the preview.
+                    if (this.heAfterRefresh != null)
+                    {
+                        hwin.heAfterRefresh += new HierarchyPaintEventHandler(OnPreviewAfterRefresh);
+                    }
+                    m_ctlflpPreviews.Controls.Add(hwin);
+                    m_ctlflpPreviews.BringToFront();
+
+
+                    PictureBox pb = new PictureBox();
+                    pb.Image = ImageResources.BitmapResource18();
+                    pb.Size = ImageResources.BitmapResource18().Size;
+                    pb.Anchor = AnchorStyles.Left | AnchorStyles.Top;
+                    pb.Cursor = Cursors.SizeNWSE;
+
+                    // events
+                    pb.MouseDown += new MouseEventHandler(PreviewGrip_MouseDown);
+                    pb.MouseUp += new MouseEventHandler(PreviewGrip_MouseUp);
+                    pb.MouseMove += new MouseEventHandler(PreviewGrip_MouseMove);
+
+                    m_ctlflpPreviews.Controls.Add(pb);
+                    // Index 1 is the grip picture box added just before this, so the grip is drawn
+                    // above the preview chart.
+                    m_ctlflpPreviews.Controls[1].BringToFront();
+                }
+                App.gv = true;
+                // App.gv is set first because the resize handler only lays out the pane while gv
+                // is true.
+                this.HierarchyWin1_Resize(null, null);
+                m_ctlflpPreviews.Visible = true;
+            }
+            else
+            {
+                App.gv = false;
+                m_ctlflpPreviews.Visible = false;
+                btnPreview.Image = ImageResources.BitmapResource21();
+            }
+        }
+
+        private void OnPreviewAfterRefresh(object sender, Rectangle rectangle, Graphics graphics)
+        {
+            // The preview's paint event is sent to the host window of the first entry in App.gx,
+            // so the host sees the preview's drawing through its own handler.
+            App.gx[0].HostWindow.heAfterRefresh(sender, rectangle, graphics);
+        }
+
+        private void ctlToolStripTop_VisibleChanged(object sender, EventArgs e)
+        {
+            // The chart is first reset to fill the whole control height, and the top strip's
+            // height is then taken off, so calling this again does not subtract twice.
+            hierarchy1.Top = 0;
+
+            hierarchy1.Height = this.Height;
+
+            if (hierarchy1.PreviewMode == 0 && ctlToolStripTop.Visible == true)
+            {
+                ctlToolStripTop.Dock = DockStyle.Top;
+                hierarchy1.Top += ctlToolStripTop.Height;
+                hierarchy1.Height -= ctlToolStripTop.Height;
+            }
+        }
+
+        private void ctlToolStripLeft_VisibleChanged(object sender, EventArgs e)
+        {
+            hierarchy1.Left = 0;
+
+            hierarchy1.Width = this.Width;
+
+            if (hierarchy1.PreviewMode == 0 && ctlToolStripLeft.Visible == true)
+            {
+                ctlToolStripLeft.Dock = DockStyle.Left;
+                hierarchy1.Left += ctlToolStripLeft.Width;
+                hierarchy1.Width -= ctlToolStripLeft.Width;
+            }
+        }
+
+        private void ctlToolStripMenu_VisibleChanged(object sender, EventArgs e)
+        {
+            // The menu strip sits below the top strip, so the top layout is redone first and the
+            // menu height is then subtracted from that result.
+            ctlToolStripTop_VisibleChanged(null, null);
+
+            if (hierarchy1.PreviewMode == 0)
+            {
+                if (ctlToolStripMenu.Visible == true)
+                {
+                    ctlToolStripMenu.Dock = DockStyle.Top;
+                    hierarchy1.Top += ctlToolStripMenu.Height;
+                    hierarchy1.Height -= ctlToolStripMenu.Height;
+                }
+            }
+        }
+
+        private void ctlStatusStrip_VisibleChanged(object sender, EventArgs e)
+        {
+            // The layout is rebuilt in order: top strip, then menu strip, then status strip. The
+            // zoom slider and preview button are moved only when the status strip's visibility has
+            // actually changed since the last time, so they are not shifted twice.
+            ctlToolStripMenu_VisibleChanged(null, null);
+
+            if (hierarchy1.PreviewMode == 0)
+            {
+                if (ctlStatusStrip.Visible != m_LastVisibility)
+                {
+                    m_LastVisibility = ctlStatusStrip.Visible;
+
+                    this.LayoutPreviewPanel();
+
+                    if (ctlStatusStrip.Visible == true)
+                    {
+                        ctlStatusStrip.Dock = DockStyle.Bottom;
+                        hierarchy1.Height -= ctlStatusStrip.Height;
+                        ZoomSlider.Top -= ctlStatusStrip.Height;
+                        btnPreview.Top -= ctlStatusStrip.Height;
+                    }
+                    else
+                    {
+                        ZoomSlider.Top += ctlStatusStrip.Height;
+                        btnPreview.Top += ctlStatusStrip.Height;
+                    }
+                }
+            }
+        }
+
+        internal void OnExpandAllClick(object sender, EventArgs e)
+        {
+            hierarchy1.ExpandAllNodes(null, null);
+
+            tsiExpandAll.Enabled = false;
+            tsiCollapseAll.Enabled = true;
+        }
+
+        internal void OnCollapseAllClick(object sender, EventArgs e)
+        {
+            hierarchy1.CollapseAllNodes(null, null);
+
+            tsiExpandAll.Enabled = true;
+            tsiCollapseAll.Enabled = false;
+        }
+
+        private void tsiDrawDirect_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetLayoutDirectDraw(null, null);
+        }
+
+        private void tsiDrawFlexi_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetLayoutFlexiDraw(null, null);
+        }
+
+        private void tsiDrawFlexiExtended_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetLayoutFlexiExtended(null, null);
+        }
+
+        private void tsiDrawWideView_Click(object sender, EventArgs e)
+        {
+            hierarchy1.ToggleCompactLayout(null, null);
+        }
+
+        private void tsiConnectorBranch_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetConnectorBranch(null, null);
+        }
+
+        private void tsiConnectorDirect_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetConnectorDirect(null, null);
+        }
+
+        private void tsiConnectorHook_Click(object sender, EventArgs e)
+        {
+            hierarchy1.SetConnectorHook(null, null);
+        }
+
+        private void toolStripDDBtnNodesDraw_DropDownOpened(object sender, EventArgs e)
+        {
+            // Only the current layout is disabled and checked. The Checked values set here are
+            // then overwritten to be the opposite of Enabled.
+            tsiDrawDirect.Enabled = tsiDrawDirect.Checked =
+                    !(App.ex == ChartLayoutType.DirectDraw);
+            tsiDrawFlexi.Enabled =
+                !(App.ex == ChartLayoutType.FlexiDraw);
+            tsiDrawFlexiExtended.Enabled =
+                !(App.ex == ChartLayoutType.FlexiExtended);
+            tsiDrawWideView.Checked = App.ez;
+
+            tsiDrawDirect.Checked =
+                !tsiDrawDirect.Enabled;
+            tsiDrawFlexi.Checked =
+                !tsiDrawFlexi.Enabled;
+            tsiDrawFlexiExtended.Checked =
+                !tsiDrawFlexiExtended.Enabled;
+        }
+
+        private void toolStripDDBtnNodesConn_DropDownOpened(object sender, EventArgs e)
+        {
+            tsiConnectorBranch.Enabled = tsiConnectorBranch.Checked =
+                    !(App.ew == ConnectorLineType.Branch);
+            tsiConnectorDirect.Enabled = tsiConnectorDirect.Checked =
+                !(App.ew == ConnectorLineType.Direct);
+            tsiConnectorHook.Enabled = tsiConnectorHook.Checked =
+                !(App.ew == ConnectorLineType.Hook);
+
+            tsiConnectorBranch.Checked =
+                !tsiConnectorBranch.Enabled;
+            tsiConnectorDirect.Checked =
+                !tsiConnectorDirect.Enabled;
+            tsiConnectorHook.Checked =
+                !tsiConnectorHook.Enabled;
+        }
+
+        private void tsiWideView_Click(object sender, EventArgs e)
+        {
+            HierarchySettings hs = this.GetSettings();
+            hs.Chart_WideView = !this.GetSettings().Chart_WideView;
+            App.zn();
+        }
+
+        private void tstxtSearch_TextChanged(object sender, EventArgs e)
+        {
+            // A value of -2 marks highlight-all mode. It is reset to -1 and the chart redrawn
+            // before a new search, so the highlighting from the earlier search is removed.
+            if (App.ja == -2)
+            {
+                App.ja = -1;
+                App.zn();
+            }
+
+            App.jf(tstxtSearch.Text, tsbtnMatchCase.Checked, (SearchType)tscmbSearchType.SelectedIndex);
+
+            this.UpdateToolStripSearchInfo();
+        }
+        private void UpdateToolStripSearchInfo()
+        {
+            int count = 0;
+            if (App.iy != null)
+            {
+                count = App.iy.Count;
+            }
+
+            // A single match also disables next, previous and highlight-all, because there is
+            // nothing to step through.
+            if (count == 0 || count == 1)
+            {
+                // no results
+                tsbtnNext.Enabled =
+                    tsbtnPrevious.Enabled =
+                    tsbtnHighlightAll.Enabled = false;
+            }
+            else
+            {
+                // at least one found
+                tsbtnHighlightAll.Enabled = true;
+
+                // The index is checked against the last match position. For example, with 5
+                // matches the index 4 leaves only Previous enabled.
+                if (App.ja == ((count == 0) ? 0 : count - 1))
+                {
+                    // we are at the last found
+                    tsbtnNext.Enabled = false;
+                    tsbtnPrevious.Enabled = true;
+                }
+                else if (App.ja == 0)
+                {
+                    // we are at the first found
+                    tsbtnNext.Enabled = true;
+                    tsbtnPrevious.Enabled = false;
+                }
+                else
+                {
+                    tsbtnNext.Enabled = tsbtnPrevious.Enabled = true;
+                }
+            }
+
+            // A negative index, meaning no current match or highlight-all, leaves the position
+            // label empty.
+            tslblIndex.Text = (App.ja < 0) ? string.Empty :
+                (App.ja + 1).ToString();
+
+            tsbtnHighlightAll.Text = count.ToString();
+        }
+
+        private void tsbtnSearchDetails_Click(object sender, EventArgs e)
+        {
+            tsbtnNext.Visible =
+                tslblIndex.Visible =
+                tsbtnPrevious.Visible =
+                tsbtnHighlightAll.Visible =
+                tsbtnMatchCase.Visible =
+                tscmbSearchType.Visible =
+                !tsbtnNext.Visible;
+
+            if (tsbtnNext.Visible)
+            {
+                this.tstxtSearch_TextChanged(null, null);
+
+                tsbtnSearchDetails.Image = ImageResources.BitmapResource09();
+            }
+            else
+            {
+                tsbtnSearchDetails.Image = ImageResources.BitmapResource11();
+            }
+        }
+
+        internal void OnNextClick(object sender, EventArgs e)
+        {
+            App.je(1);// next
+            this.UpdateToolStripSearchInfo();
+        }
+
+        internal void OnPreviousClick(object sender, EventArgs e)
+        {
+            App.je(-1);// pre
+            this.UpdateToolStripSearchInfo();
+        }
+
+        internal void OnHighlightAllClick(object sender, EventArgs e)
+        {
+            App.je(0);// all
+            tsbtnNext.Enabled =
+            tsbtnPrevious.Enabled = false;
+
+            // Set after the highlight call so that the next text change knows to clear the
+            // highlighting.
+            App.ja = -2;
+        }
+
+        private void tsbtnMatchCase_CheckStateChanged(object sender, EventArgs e)
+        {
+            tsbtnMatchCase.Image = tsbtnMatchCase.Checked ?
+                ImageResources.BitmapResource03() : ImageResources.BitmapResource02();
+            this.tstxtSearch_TextChanged(null, null);
+        }
+
+        private void tscmbSearchType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.tstxtSearch_TextChanged(null, null);
+        }
+
+        private void tstxtSearch_Enter(object sender, EventArgs e)
+        {
+            // The placeholder text is cleared on first focus so it is not searched for as real
+            // input.
+            if (tstxtSearch.Text == StringTable.tf(1336514145))
+            {
+                tstxtSearch.Text = string.Empty;
+            }
+        }
+
+        internal List<TreeNode> Search(string strSearch, bool bCase, SearchType srtype)
+        {
+            tscmbSearchType.SelectedIndex = (int)srtype;
+            tsbtnMatchCase.Checked = bCase;
+            // Setting the text starts the search through the text-changed handler; the type and
+            // case are set before it so that search uses them.
+            tstxtSearch.Text = strSearch;
+
+            return App.iy;
+        }
+
+        internal void ClearSearch()
+        {
+            tstxtSearch.Text = string.Empty;
+            App.iy = null;
+            App.ja = -1;
+            UpdateToolStripSearchInfo();
+        }
+
+        #endregion
+        private void btnHome_Click(object sender, EventArgs e)
+        {
+            App.ix.Clear();
+            // Going home clears the navigation history and shows the full tree again from its root
+            // nodes.
+            App.eo = this.App.el.Nodes;
+            App.jg();
+            App.zn();
+        }
+
+        private void btnResize_MouseDown(object sender, MouseEventArgs e)
+        {
+            this.Cursor = Cursors.PanSE;
+            this.m_picMouseDown = true;
+        }
+
+        private void btnResize_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (this.m_picMouseDown)
+            {
+                this.SuspendLayout();
+
+                // The mouse offset inside the grip is added to the size, so each move grows or
+                // shrinks the control by how far the pointer has moved past the grip.
+                this.Width += e.X;
+                this.Height += e.Y;
+
+                this.Cursor = Cursors.PanSE;
+
+                this.ResumeLayout();
+            }
+        }
+
+        private void btnResize_MouseUp(object sender, MouseEventArgs e)
+        {
+            this.Cursor = Cursors.Default;
+            this.m_picMouseDown = false;
+        }
+
+        private void btnResize_MouseLeave(object sender, EventArgs e)
+        {
+            // Leaving the grip ends the drag, but the cursor stays PanSE until the mouse is
+            // released over the grip.
+            if (this.m_picMouseDown)
+            {
+                this.m_picMouseDown = false;
+            }
+        }
+
+        private void tbtnFullScreen_Click(object sender, EventArgs e)
+        {
+            ScalablePanel p1A = tbtnFullScreen;
+            Control ctlTopLevel = this.TopLevelControl;
+
+            p1A.Embed(ctlTopLevel, this);
+        }
+        #endregion
+    }
+}
