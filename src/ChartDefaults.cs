@@ -45,13 +45,40 @@ internal static class ChartDefaults
 	/// <summary>
 	/// The key strings are resolved once, when the type is initialised.
 	/// </summary>
-	public static string ThemeKey = StringTable.tf(1336512676);
+	public static string ThemeKey = StringTable.GetString(1336512676);
 
-	public static string LayoutKey = StringTable.tf(1336512696);
+	public static string LayoutKey = StringTable.GetString(1336512696);
 
-	public static string ExportKey = StringTable.tf(1336512649);
+	public static string ExportKey = StringTable.GetString(1336512649);
 
-	public static string ImportKey = StringTable.tf(1336512665);
+	public static string ImportKey = StringTable.GetString(1336512665);
 
-	public static string DefaultKey = StringTable.tf(1336512608);
+	public static string DefaultKey = StringTable.GetString(1336512608);
+
+	/// <summary>
+	/// The element of one node and the attributes the XML reader compares by these plain names.
+	/// </summary>
+	public const string CHARTNODE = "node";
+
+	public const string TEXT = "text";
+
+	public const string ID = "id";
+
+	public const string TOOLTIPTEXT = "tooltiptext";
+
+	public const string IMAGE = "image";
+
+	public const string FORMERLYNAME = "formerlyname";
+
+	public const string TAG = "tag";
+
+	/// <summary>
+	/// A node's lines are separated by a new line.
+	/// </summary>
+	public const string NODESEPARATOR = "\n";
+
+	/// <summary>
+	/// In CSV content the user's comma substitute is turned back into a comma.
+	/// </summary>
+	public const string COMMAREPLACECHAR = ",";
 }

@@ -67,12 +67,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private int ocScale = 1;
   public HierarchyMenuStrip BlankMenu = new HierarchyMenuStrip();
   public HierarchyMenuStrip NodeMenu = new HierarchyMenuStrip();
-  private Cursor cursordehand = new Cursor(typeof(HierarchyWin), StringTable.Get(1336512247));
-  private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.Get(1336512220));
+  private Cursor cursordehand = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512247));
+  private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
   public HierarchyChart(HierarchyWin winParent, ChartEngine doc, AppWindow presenter)
   {
+    HostWindow = winParent;
+    Settings = doc;
+    Presenter = presenter;
+    InitializeComponent();
+    MouseWheel += new MouseEventHandler(this.HierarchyChart_MouseWheel);
+    Settings.HostedCharts.Add(this);
   }
 
   protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
@@ -684,7 +690,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.isMouseDown = false;
           // The path button collapses the whole tree in the first view and then expands only this
           // node's ancestors, leaving the node visible with its line of parents.
-          Settings.ChartViews[0].HostWindow.GetData().CollapseAll();
+          Settings.HostedCharts[0].HostWindow.GetData().CollapseAll();
           for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
           {
             parent.Expand();
@@ -821,12 +827,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
               // parent, so the target is no longer inside the moved subtree.
               if (myCurNode.FullPath.StartsWith(objMyNode.FullPath))
               {
-                string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.Get(1336512165), string.Empty);
+                string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
                 // When the trimmed name is empty the target gets a generated name, so it can be
                 // found again by name after the tree changes.
                 if (strNodeVal.Length == 0)
                   strNodeVal = myCurNode.Name =
-                    System.DateTime.Now.ToString(StringTable.Get(1336512190));
+                    System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
                 TreeNodeCollection tnc = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
                 List<TreeNode> objNodes = new List<TreeNode>();
@@ -1273,8 +1279,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     popExpandAll.Enabled = false;
     popCollapseAll.Enabled = true;
     // The toolbar buttons on the first view's host window are kept in step with the context menu.
-    Settings.ChartViews[0].HostWindow.tsiExpandAll.Enabled = false;
-    Settings.ChartViews[0].HostWindow.tsiCollapseAll.Enabled = true;
+    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = false;
+    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = true;
   }
 
   public void CollapseAllNodes(object sender, EventArgs e)
@@ -1286,8 +1292,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Settings.RefreshChart();
     popCollapseAll.Enabled = false;
     popExpandAll.Enabled = true;
-    Settings.ChartViews[0].HostWindow.tsiCollapseAll.Enabled = false;
-    Settings.ChartViews[0].HostWindow.tsiExpandAll.Enabled = true;
+    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = false;
+    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = true;
   }
 
   public void SetLayoutDirectDraw(object sender, EventArgs e)
@@ -1349,8 +1355,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void onFullScreenButtonLoad(object sender, EventArgs ez)
   {
-    Settings.ChartViews[0].HostWindow.tbtnFullScreen.BringToFront();
-    Settings.ChartViews[0].HostWindow.tbtnFullScreen.Refresh();
+    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
+    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
   }
 
   protected override void Dispose(bool disposing)
@@ -1359,8 +1365,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       if(components != null)
       {
-        // Handlers are detached only when components exists; MouseWheel is never attached in
-        // InitializeComponent, so removing it has no effect there.
+        // Handlers are detached only when components exists; MouseWheel is attached in the
+        // constructor rather than in InitializeComponent.
         MouseWheel -= new MouseEventHandler(this.HierarchyChart_MouseWheel);
         MouseMove -= new MouseEventHandler(this.onMouseMove);
         Scroll -= new ScrollEventHandler(this.onScroll);
@@ -1411,46 +1417,46 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // 
     // ImageListHot
     // 
-    this.ImageListHot.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.Get(1336512138))));
+    this.ImageListHot.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.GetString(1336512138))));
     this.ImageListHot.TransparentColor = System.Drawing.Color.Transparent;
-    this.ImageListHot.Images.SetKeyName(0, StringTable.Get(1336512147));
-    this.ImageListHot.Images.SetKeyName(1, StringTable.Get(1336512078));
-    this.ImageListHot.Images.SetKeyName(2, StringTable.Get(1336512037));
-    this.ImageListHot.Images.SetKeyName(3, StringTable.Get(1336512003));
-    this.ImageListHot.Images.SetKeyName(4, StringTable.Get(1336512505));
-    this.ImageListHot.Images.SetKeyName(5, StringTable.Get(1336512463));
-    this.ImageListHot.Images.SetKeyName(6, StringTable.Get(1336512476));
-    this.ImageListHot.Images.SetKeyName(7, StringTable.Get(1336512430));
-    this.ImageListHot.Images.SetKeyName(8, StringTable.Get(1336512440));
-    this.ImageListHot.Images.SetKeyName(9, StringTable.Get(1336512394));
-    this.ImageListHot.Images.SetKeyName(10, StringTable.Get(1336512404));
-    this.ImageListHot.Images.SetKeyName(11, StringTable.Get(1336512353));
-    this.ImageListHot.Images.SetKeyName(12, StringTable.Get(1336512370));
-    this.ImageListHot.Images.SetKeyName(13, StringTable.Get(1336512323));
-    this.ImageListHot.Images.SetKeyName(14, StringTable.Get(1336512336));
-    this.ImageListHot.Images.SetKeyName(15, StringTable.Get(1336512289));
-    this.ImageListHot.Images.SetKeyName(16, StringTable.Get(1336512310));
-    this.ImageListHot.Images.SetKeyName(17, StringTable.Get(1336512263));
-    this.ImageListHot.Images.SetKeyName(18, StringTable.Get(1336512276));
-    this.ImageListHot.Images.SetKeyName(19, StringTable.Get(1336511717));
-    this.ImageListHot.Images.SetKeyName(20, StringTable.Get(1336511738));
-    this.ImageListHot.Images.SetKeyName(21, StringTable.Get(1336511690));
-    this.ImageListHot.Images.SetKeyName(22, StringTable.Get(1336511706));
+    this.ImageListHot.Images.SetKeyName(0, StringTable.GetString(1336512147));
+    this.ImageListHot.Images.SetKeyName(1, StringTable.GetString(1336512078));
+    this.ImageListHot.Images.SetKeyName(2, StringTable.GetString(1336512037));
+    this.ImageListHot.Images.SetKeyName(3, StringTable.GetString(1336512003));
+    this.ImageListHot.Images.SetKeyName(4, StringTable.GetString(1336512505));
+    this.ImageListHot.Images.SetKeyName(5, StringTable.GetString(1336512463));
+    this.ImageListHot.Images.SetKeyName(6, StringTable.GetString(1336512476));
+    this.ImageListHot.Images.SetKeyName(7, StringTable.GetString(1336512430));
+    this.ImageListHot.Images.SetKeyName(8, StringTable.GetString(1336512440));
+    this.ImageListHot.Images.SetKeyName(9, StringTable.GetString(1336512394));
+    this.ImageListHot.Images.SetKeyName(10, StringTable.GetString(1336512404));
+    this.ImageListHot.Images.SetKeyName(11, StringTable.GetString(1336512353));
+    this.ImageListHot.Images.SetKeyName(12, StringTable.GetString(1336512370));
+    this.ImageListHot.Images.SetKeyName(13, StringTable.GetString(1336512323));
+    this.ImageListHot.Images.SetKeyName(14, StringTable.GetString(1336512336));
+    this.ImageListHot.Images.SetKeyName(15, StringTable.GetString(1336512289));
+    this.ImageListHot.Images.SetKeyName(16, StringTable.GetString(1336512310));
+    this.ImageListHot.Images.SetKeyName(17, StringTable.GetString(1336512263));
+    this.ImageListHot.Images.SetKeyName(18, StringTable.GetString(1336512276));
+    this.ImageListHot.Images.SetKeyName(19, StringTable.GetString(1336511717));
+    this.ImageListHot.Images.SetKeyName(20, StringTable.GetString(1336511738));
+    this.ImageListHot.Images.SetKeyName(21, StringTable.GetString(1336511690));
+    this.ImageListHot.Images.SetKeyName(22, StringTable.GetString(1336511706));
     // 
     // Tools_List
     // 
-    this.Tools_List.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.Get(1336511658))));
+    this.Tools_List.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringTable.GetString(1336511658))));
     this.Tools_List.TransparentColor = System.Drawing.Color.Transparent;
-    this.Tools_List.Images.SetKeyName(0, StringTable.Get(1336511666));
-    this.Tools_List.Images.SetKeyName(1, StringTable.Get(1336511619));
+    this.Tools_List.Images.SetKeyName(0, StringTable.GetString(1336511666));
+    this.Tools_List.Images.SetKeyName(1, StringTable.GetString(1336511619));
     // 
     // FullSize
     // 
     this.FullSize.Location = new System.Drawing.Point(3, 148);
-    this.FullSize.Name = StringTable.Get(1336511635);
+    this.FullSize.Name = StringTable.GetString(1336511635);
     this.FullSize.Size = new System.Drawing.Size(75, 25);
     this.FullSize.TabIndex = 0;
-    this.FullSize.Text = StringTable.Get(1336511635);
+    this.FullSize.Text = StringTable.GetString(1336511635);
     this.FullSize.UseVisualStyleBackColor = true;
     this.FullSize.Visible = false;
     this.FullSize.Click += new System.EventHandler(this.FullSize_Click);
@@ -1463,28 +1469,28 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.toolStripSeparator1,
           this.popChartLayout,
           this.popConnectorType});
-    this.ChartMenu.Name = StringTable.Get(1336511585);
+    this.ChartMenu.Name = StringTable.GetString(1336511585);
     this.ChartMenu.Size = new System.Drawing.Size(153, 98);
     // 
     // popExpandAll
     // 
     this.popExpandAll.Image = ImageResources.BitmapResource01();
-    this.popExpandAll.Name = StringTable.Get(1336511607);
+    this.popExpandAll.Name = StringTable.GetString(1336511607);
     this.popExpandAll.Size = new System.Drawing.Size(152, 22);
-    this.popExpandAll.Text = StringTable.Get(1336514323);
+    this.popExpandAll.Text = StringTable.GetString(1336514323);
     this.popExpandAll.Click += new System.EventHandler(this.ExpandAllNodes);
     // 
     // popCollapseAll
     // 
     this.popCollapseAll.Image = ImageResources.BitmapResource10();
-    this.popCollapseAll.Name = StringTable.Get(1336511555);
+    this.popCollapseAll.Name = StringTable.GetString(1336511555);
     this.popCollapseAll.Size = new System.Drawing.Size(152, 22);
-    this.popCollapseAll.Text = StringTable.Get(1336513737);
+    this.popCollapseAll.Text = StringTable.GetString(1336513737);
     this.popCollapseAll.Click += new System.EventHandler(this.CollapseAllNodes);
     // 
     // toolStripSeparator1
     // 
-    this.toolStripSeparator1.Name = StringTable.Get(1336513754);
+    this.toolStripSeparator1.Name = StringTable.GetString(1336513754);
     this.toolStripSeparator1.Size = new System.Drawing.Size(149, 6);
     // 
     // popChartLayout
@@ -1496,41 +1502,41 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.toolStripSeparator2,
           this.popLayoutCompact});
     this.popChartLayout.Image = ImageResources.BitmapResource14();
-    this.popChartLayout.Name = StringTable.Get(1336511529);
+    this.popChartLayout.Name = StringTable.GetString(1336511529);
     this.popChartLayout.Size = new System.Drawing.Size(152, 22);
-    this.popChartLayout.Text = StringTable.Get(1336513625);
+    this.popChartLayout.Text = StringTable.GetString(1336513625);
     // 
     // popLayoutDirectDraw
     // 
-    this.popLayoutDirectDraw.Name = StringTable.Get(1336511497);
+    this.popLayoutDirectDraw.Name = StringTable.GetString(1336511497);
     this.popLayoutDirectDraw.Size = new System.Drawing.Size(145, 22);
-    this.popLayoutDirectDraw.Text = StringTable.Get(1336513589);
+    this.popLayoutDirectDraw.Text = StringTable.GetString(1336513589);
     this.popLayoutDirectDraw.Click += new System.EventHandler(this.SetLayoutDirectDraw);
     // 
     // popLayoutFlexiDraw
     // 
-    this.popLayoutFlexiDraw.Name = StringTable.Get(1336511508);
+    this.popLayoutFlexiDraw.Name = StringTable.GetString(1336511508);
     this.popLayoutFlexiDraw.Size = new System.Drawing.Size(145, 22);
-    this.popLayoutFlexiDraw.Text = StringTable.Get(1336513552);
+    this.popLayoutFlexiDraw.Text = StringTable.GetString(1336513552);
     this.popLayoutFlexiDraw.Click += new System.EventHandler(this.SetLayoutFlexiDraw);
     // 
     // popLayoutFlexiExtended
     // 
-    this.popLayoutFlexiExtended.Name = StringTable.Get(1336511968);
+    this.popLayoutFlexiExtended.Name = StringTable.GetString(1336511968);
     this.popLayoutFlexiExtended.Size = new System.Drawing.Size(145, 22);
-    this.popLayoutFlexiExtended.Text = StringTable.Get(1336513988);
+    this.popLayoutFlexiExtended.Text = StringTable.GetString(1336513988);
     this.popLayoutFlexiExtended.Click += new System.EventHandler(this.SetLayoutFlexiExtended);
     // 
     // toolStripSeparator2
     // 
-    this.toolStripSeparator2.Name = StringTable.Get(1336514003);
+    this.toolStripSeparator2.Name = StringTable.GetString(1336514003);
     this.toolStripSeparator2.Size = new System.Drawing.Size(142, 6);
     // 
     // popLayoutCompact
     // 
-    this.popLayoutCompact.Name = StringTable.Get(1336511940);
+    this.popLayoutCompact.Name = StringTable.GetString(1336511940);
     this.popLayoutCompact.Size = new System.Drawing.Size(145, 22);
-    this.popLayoutCompact.Text = StringTable.Get(1336513920);
+    this.popLayoutCompact.Text = StringTable.GetString(1336513920);
     this.popLayoutCompact.Click += new System.EventHandler(this.ToggleCompactLayout);
     // 
     // popConnectorType
@@ -1540,47 +1546,47 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.popConnectorDirect,
           this.popConnectorHook});
     this.popConnectorType.Image = ImageResources.BitmapResource13();
-    this.popConnectorType.Name = StringTable.Get(1336511917);
+    this.popConnectorType.Name = StringTable.GetString(1336511917);
     this.popConnectorType.Size = new System.Drawing.Size(152, 22);
-    this.popConnectorType.Text = StringTable.Get(1336513874);
+    this.popConnectorType.Text = StringTable.GetString(1336513874);
     // 
     // popConnectorBranch
     // 
-    this.popConnectorBranch.Name = StringTable.Get(1336511880);
+    this.popConnectorBranch.Name = StringTable.GetString(1336511880);
     this.popConnectorBranch.Size = new System.Drawing.Size(107, 22);
-    this.popConnectorBranch.Text = StringTable.Get(1336513792);
+    this.popConnectorBranch.Text = StringTable.GetString(1336513792);
     this.popConnectorBranch.Click += new System.EventHandler(this.SetConnectorBranch);
     // 
     // popConnectorDirect
     // 
-    this.popConnectorDirect.Name = StringTable.Get(1336511890);
+    this.popConnectorDirect.Name = StringTable.GetString(1336511890);
     this.popConnectorDirect.Size = new System.Drawing.Size(107, 22);
-    this.popConnectorDirect.Text = StringTable.Get(1336513278);
+    this.popConnectorDirect.Text = StringTable.GetString(1336513278);
     this.popConnectorDirect.Click += new System.EventHandler(this.SetConnectorDirect);
     // 
     // popConnectorHook
     // 
-    this.popConnectorHook.Name = StringTable.Get(1336511860);
+    this.popConnectorHook.Name = StringTable.GetString(1336511860);
     this.popConnectorHook.Size = new System.Drawing.Size(107, 22);
-    this.popConnectorHook.Text = StringTable.Get(1336513242);
+    this.popConnectorHook.Text = StringTable.GetString(1336513242);
     this.popConnectorHook.Click += new System.EventHandler(this.SetConnectorHook);
     // 
     // PageUp
     // 
     this.PageUp.Location = new System.Drawing.Point(0, 0);
-    this.PageUp.Name = StringTable.Get(1336511836);
+    this.PageUp.Name = StringTable.GetString(1336511836);
     this.PageUp.Size = new System.Drawing.Size(57, 0);
     this.PageUp.TabIndex = 2;
-    this.PageUp.Text = StringTable.Get(1336511836);
+    this.PageUp.Text = StringTable.GetString(1336511836);
     this.PageUp.UseVisualStyleBackColor = true;
     // 
     // PageDown
     // 
     this.PageDown.Location = new System.Drawing.Point(0, 0);
-    this.PageDown.Name = StringTable.Get(1336511784);
+    this.PageDown.Name = StringTable.GetString(1336511784);
     this.PageDown.Size = new System.Drawing.Size(0, 51);
     this.PageDown.TabIndex = 3;
-    this.PageDown.Text = StringTable.Get(1336511784);
+    this.PageDown.Text = StringTable.GetString(1336511784);
     this.PageDown.UseVisualStyleBackColor = true;
     // 
     // HierarchyChart
@@ -1592,7 +1598,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.Controls.Add(this.FullSize);
     this.Controls.Add(this.PageUp);
     this.DoubleBuffered = true;
-    this.Name = StringTable.Get(1336511802);
+    this.Name = StringTable.GetString(1336511802);
     this.Size = new System.Drawing.Size(217, 214);
     this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.onMouseMove);
     this.Scroll += new System.Windows.Forms.ScrollEventHandler(this.onScroll);

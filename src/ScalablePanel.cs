@@ -39,7 +39,7 @@ internal sealed class ScalablePanel : UserControl
 		base.AutoScaleDimensions = new SizeF(6f, 13f);
 		base.AutoScaleMode = AutoScaleMode.Font;
 		BackColor = Color.Transparent;
-		base.Name = StringTable.tf(1336512235);
+		base.Name = StringTable.GetString(1336512235);
 		Paint += OnPanelPaint;
 		MouseEnter += OnPanelMouseEnter;
 		ResumeLayout(false);

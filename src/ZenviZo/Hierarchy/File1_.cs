@@ -102,7 +102,7 @@ namespace ZenviZo.Hierarchy
 
 		public HierarchyFont()
 		{
-			this.font = new Font(StringTable.tf(1336515918), 8.25f);
+			this.font = new Font(StringTable.GetString(1336515918), 8.25f);
 		}
 
 		public HierarchyFont(Font NewFont)
@@ -136,13 +136,13 @@ namespace ZenviZo.Hierarchy
 			{
 				return this.maximumSize;
 			}
-			// The value is checked against 5..50 by ChartEngine.je. A rejected value returns early
+			// The value is checked against 5..50 by ChartEngine.EnsureRange. A rejected value returns early
 			// and keeps the previous limit, so maximumSize never leaves that range through this
 			// setter.
 			set
 			{
-				string caption = StringTable.tf(1336510033);
-				if (!ChartEngine.je(caption, value, 5, 50))
+				string caption = StringTable.GetString(1336510033);
+				if (!ChartEngine.EnsureRange(caption, value, 5, 50))
 				{
 					return;
 				}
@@ -256,11 +256,11 @@ namespace ZenviZo.Hierarchy
 			// skipped when there is no previous control or gx is empty.
 			set
 			{
-				if (this.m_Control != null && this.App.gx.Length > 0)
+				if (this.m_Control != null && this.App.HostedCharts.Count > 0)
 				{
-					if (this.App.gx[0].Controls.Contains(this.m_Control))
+					if (this.App.HostedCharts[0].Controls.Contains(this.m_Control))
 					{
-						this.App.gx[0].Controls.Remove(this.m_Control);
+						this.App.HostedCharts[0].Controls.Remove(this.m_Control);
 					}
 				}
 				this.m_Control = value;
@@ -410,7 +410,7 @@ namespace ZenviZo.Hierarchy
 	}
 
 	/// <summary>
-	/// Name-based access to per-node settings stored in engine.et, keyed by the node handle as a
+	/// Name-based access to per-node settings stored in engine.NodeControls, keyed by the node handle as a
 	/// string.
 	/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
@@ -434,11 +434,11 @@ namespace ZenviZo.Hierarchy
 			get
 			{
 				string handle = this.FindNodeHandle(name);
-				if (!this.engine.et.ContainsKey(handle))
+				if (!this.engine.NodeControls.ContainsKey(handle))
 				{
-					this.engine.et.Add(handle, new HierarchyNode(ref this.engine));
+					this.engine.NodeControls.Add(handle, new HierarchyNode(ref this.engine));
 				}
-				return this.engine.et[handle];
+				return this.engine.NodeControls[handle];
 			}
 		}
 
@@ -450,9 +450,9 @@ namespace ZenviZo.Hierarchy
 		internal string FindNodeHandle(string name)
 		{
 			string text = string.Empty;
-			if (this.engine.ep != null)
+			if (this.engine.hcNodes != null)
 			{
-				foreach (HData current in this.engine.ep.Values)
+				foreach (HData current in this.engine.hcNodes.Values)
 				{
 					if (current.Node.Name == name)
 					{
@@ -469,7 +469,7 @@ namespace ZenviZo.Hierarchy
 		/// </summary>
 		public void Clear()
 		{
-			this.engine.et.Clear();
+			this.engine.NodeControls.Clear();
 		}
 	}
 
@@ -514,13 +514,13 @@ namespace ZenviZo.Hierarchy
 				return this.minimumWidthValue;
 			}
 			// Every setter in this class checks the value against its own range through
-			// ChartEngine.je and silently keeps the old value when the check fails. Minimum and
+			// ChartEngine.EnsureRange and silently keeps the old value when the check fails. Minimum and
 			// maximum are not checked against each other, so a minimum larger than its maximum is
 			// accepted.
 			set
 			{
-				string caption = StringTable.tf(1336516519);
-				if (ChartEngine.je(caption, value, 5, 500))
+				string caption = StringTable.GetString(1336516519);
+				if (ChartEngine.EnsureRange(caption, value, 5, 500))
 				{
 					this.minimumWidthValue = value;
 				}
@@ -542,8 +542,8 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.tf(1336516528);
-				if (ChartEngine.je(caption, value, 5, 500))
+				string caption = StringTable.GetString(1336516528);
+				if (ChartEngine.EnsureRange(caption, value, 5, 500))
 				{
 					this.minimumHeightValue = value;
 				}
@@ -567,8 +567,8 @@ namespace ZenviZo.Hierarchy
 			// stored minimum can never exceed the lowest maximum width.
 			set
 			{
-				string caption = StringTable.tf(1336516508);
-				if (ChartEngine.je(caption, value, 200, 1200))
+				string caption = StringTable.GetString(1336516508);
+				if (ChartEngine.EnsureRange(caption, value, 200, 1200))
 				{
 					this.maximumWidthValue = value;
 				}
@@ -590,8 +590,8 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.tf(1336516457);
-				if (ChartEngine.je(caption, value, 200, 1200))
+				string caption = StringTable.GetString(1336516457);
+				if (ChartEngine.EnsureRange(caption, value, 200, 1200))
 				{
 					this.maximumHeightValue = value;
 				}
@@ -614,8 +614,8 @@ namespace ZenviZo.Hierarchy
 			// A negative value is allowed, down to -500.
 			set
 			{
-				string caption = StringTable.tf(1336516469);
-				if (ChartEngine.je(caption, value, -500, 500))
+				string caption = StringTable.GetString(1336516469);
+				if (ChartEngine.EnsureRange(caption, value, -500, 500))
 				{
 					this.minimumLeftValue = value;
 				}
@@ -637,8 +637,8 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.tf(1336516423);
-				if (ChartEngine.je(caption, value, -500, 500))
+				string caption = StringTable.GetString(1336516423);
+				if (ChartEngine.EnsureRange(caption, value, -500, 500))
 				{
 					this.minimumTopValue = value;
 				}
@@ -662,8 +662,8 @@ namespace ZenviZo.Hierarchy
 			// sits inside both ranges.
 			set
 			{
-				string caption = StringTable.tf(1336516438);
-				if (ChartEngine.je(caption, value, 5, 1200))
+				string caption = StringTable.GetString(1336516438);
+				if (ChartEngine.EnsureRange(caption, value, 5, 1200))
 				{
 					this.maximumLeftValue = value;
 				}
@@ -685,8 +685,8 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.tf(1336516384);
-				if (ChartEngine.je(caption, value, 5, 1200))
+				string caption = StringTable.GetString(1336516384);
+				if (ChartEngine.EnsureRange(caption, value, 5, 1200))
 				{
 					this.maximumTopValue = value;
 				}

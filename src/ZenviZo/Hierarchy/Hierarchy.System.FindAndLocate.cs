@@ -94,7 +94,7 @@ namespace ZenviZo.Hierarchy
         {
             // Uses the first host window only; with no hosts this indexing throws. Results are
             // stored by the engine for the Next, Previous and All calls.
-            return engine.Hosts[0].Window.LocateNodes(Text, CaseSensitive,Search);
+            return engine.HostedCharts[0].HostWindow.Search(Text, CaseSensitive,Search);
         }       
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace ZenviZo.Hierarchy
             if (engine.SearchIndex >= engine.SearchResults.Count-1) return null;
             // The click handler moves SearchIndex; the result is read afterwards so it reflects
             // the new position.
-            engine.Hosts[0].Window.OnNextClick(null, null);
+            engine.HostedCharts[0].HostWindow.OnNextClick(null, null);
             return engine.SearchResults[engine.SearchIndex];
         }
 
@@ -122,7 +122,7 @@ namespace ZenviZo.Hierarchy
         {
             // At the first result, or below it, there is nothing earlier to step back to.
             if (engine.SearchIndex <= 0) return null;
-            engine.Hosts[0].Window.OnPreviousClick(null, null); ;
+            engine.HostedCharts[0].HostWindow.OnPreviousClick(null, null); ;
             return engine.SearchResults[engine.SearchIndex];
         }
 
@@ -135,7 +135,7 @@ namespace ZenviZo.Hierarchy
         {
             // Returns null rather than an empty list when nothing was found.
             if (engine.SearchResults.Count == 0) return null;
-            engine.Hosts[0].Window.OnHighlightAllClick(null, null); 
+            engine.HostedCharts[0].HostWindow.OnHighlightAllClick(null, null); 
             return engine.SearchResults;
         }
 
@@ -145,7 +145,7 @@ namespace ZenviZo.Hierarchy
         public void SearchReset()
         {
             // Resets through the first host window, as the locate calls do.
-            engine.Hosts[0].Window.ResetSearch();
+            engine.HostedCharts[0].HostWindow.ClearSearch();
         }
         #endregion
     }

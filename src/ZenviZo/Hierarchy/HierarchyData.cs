@@ -40,7 +40,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// How the photo files for chart are prepared, default is UsePhoto_ImageList4Levels,  it means the photos of 4 levels are stored in a ImageList, so that you can load the photo by index given in XML file.
         /// </summary>
-        [DefaultValue(PhotoSpecificationType.UsePhoto_ImageList4Levels), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), Description("How the photos for chart nodes are specified.")]
+        [DefaultValue(PhotoSpecificationType.ByIndex), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), Description("How the photos for chart nodes are specified.")]
         public PhotoSpecificationType PhotoSpecification
         {
             get { return m_PhotoSpecification; }
@@ -93,7 +93,7 @@ namespace ZenviZo.Hierarchy
                         m_Chart.m_NodeImages.Images.Add(String.Format("{0}:{1}", m_Chart.m_NodeImages.Images.Count, photo), img);
                         node.ImageIndex = m_Chart.m_NodeImages.Images.Count - 1;
                     }
-                    else if (m_PhotoSpecification == PhotoSpecificationType.UsePhoto_ImageList4Levels)
+                    else if (m_PhotoSpecification == PhotoSpecificationType.ByIndex)
                     {
                         node.ImageIndex = int.Parse(photo);
                     }
@@ -113,7 +113,7 @@ namespace ZenviZo.Hierarchy
 
         private void PrepareChartNodes()
         {
-            m_Chart.m_Nodes = m_tv;
+            m_Chart.SourceTree = m_tv;
             m_Chart.RefreshNodes();
             if (m_Chart.m_HTooltip != null)
             {
@@ -376,7 +376,7 @@ namespace ZenviZo.Hierarchy
                 {
                     s = tn.ImageKey;
                 }
-                else if (m_PhotoSpecification == PhotoSpecificationType.UsePhoto_ImageList4Levels)
+                else if (m_PhotoSpecification == PhotoSpecificationType.ByIndex)
                 {
                     s = tn.ImageIndex.ToString();
                 }
@@ -574,13 +574,13 @@ namespace ZenviZo.Hierarchy
         {
             DataTable dt_status = new DataTable();
             int i = 0;
-            FieldInfo[] DrawGraphicsNodeTextStatus = typeof(DrawGraphicsNodeTextStatus).GetFields();
+            FieldInfo[] DrawGraphicsNodeTextStatus = typeof(DTCOLS).GetFields();
             for (int j = 0; j < DrawGraphicsNodeTextStatus.Length; j++)
             {
                 FieldInfo fStatus = DrawGraphicsNodeTextStatus[j];
                 if (i >= colcount) break;
                 i++;
-                dt_status.Columns.Add(fStatus.GetValue(typeof(DrawGraphicsNodeTextStatus)).ToString());
+                dt_status.Columns.Add(fStatus.GetValue(typeof(DTCOLS)).ToString());
             }
             return dt_status;
         }
@@ -1020,11 +1020,11 @@ namespace ZenviZo.Hierarchy
         {
             if (!m_Chart.m_Initialized)
             {
-                m_Chart.m_Views[0].Menu.OnExpandAll(null, null);
+                m_Chart.HostedCharts[0].HostWindow.OnExpandAllClick(null, null);
                 return;
             }
-            if (m_Chart.m_Nodes == null) return;
-            m_Chart.ExpandChartNodeAll();
+            if (m_Chart.SourceTree == null) return;
+            m_Chart.ExpandAll();
             m_Chart.m_HTooltip.ChartChanged = true;
         }
 
@@ -1035,11 +1035,11 @@ namespace ZenviZo.Hierarchy
         {
             if (!m_Chart.m_Initialized)
             {
-                m_Chart.m_Views[0].Menu.OnCollapseAll(null, null);
+                m_Chart.HostedCharts[0].HostWindow.OnCollapseAllClick(null, null);
                 return;
             }
-            if (m_Chart.m_Nodes == null) return;
-            m_Chart.CollapseChartNodeAll();
+            if (m_Chart.SourceTree == null) return;
+            m_Chart.CollapseAll();
             m_Chart.m_HTooltip.ChartCollapsed = true;
         }
 

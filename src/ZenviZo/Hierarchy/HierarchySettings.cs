@@ -65,7 +65,7 @@ namespace ZenviZo.Hierarchy
             {
                 // Values outside 0-50 are dropped and the previous value stays. The same pattern
                 // holds for every range-checked setter below: only an in-range value is stored.
-                if (ChartEngine.IntMinMax("Node_Highlight", value, 0, 50))
+                if (ChartEngine.EnsureRange("Node_Highlight", value, 0, 50))
                 {
                     this._Settings.Indent = value;
                 }
@@ -81,7 +81,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Node_ImageTransparency", value, 0, 10))
+                if (ChartEngine.EnsureRange("Node_ImageTransparency", value, 0, 10))
                 {
                     this._Settings.nodeImageTransparency = value;
                     // The matrix is rebuilt with slot 1 whenever the node image transparency
@@ -101,7 +101,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510834), value, 0, 10))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510834), value, 0, 10))
                 {
                     this._Settings.photoTransparency = value;
                     // Slot 2 of the matrix follows the photo transparency, the same way slot 1
@@ -122,13 +122,13 @@ namespace ZenviZo.Hierarchy
             {
                 this._Settings.ChartMovable = value;
                 // The chart panel is touched only outside design mode. That path indexes
-                // hierarchyTracker[0], which assumes at least one tracked hierarchy exists at
+                // HostedCharts[0], which assumes at least one hosted chart exists at
                 // runtime.
-                if (!this._Settings.piDesign)
+                if (!ChartEngine.piDesign)
                 {
                     // The chart panel is refreshed immediately so the new movable setting takes
                     // effect on the running chart.
-                    this._Settings.hierarchyTracker[0].hierarchyPanel.bnMove();
+                    this._Settings.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
             }
         }
@@ -144,10 +144,10 @@ namespace ZenviZo.Hierarchy
             {
                 this._Settings.ChartResizable = value;
                 // Same rule as Chart_Movable: the panel is refreshed only at runtime, and
-                // hierarchyTracker[0] must exist then.
-                if (!this._Settings.piDesign)
+                // HostedCharts[0] must exist then.
+                if (!ChartEngine.piDesign)
                 {
-                    this._Settings.hierarchyTracker[0].hierarchyPanel.bnMove();
+                    this._Settings.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
             }
         }
@@ -172,17 +172,17 @@ namespace ZenviZo.Hierarchy
             {
                 // This getter creates an empty ImageList on first read, so it never returns null.
                 // Reading the property alone is enough to allocate the list.
-                if (this._Settings.ipholderimglist4nodes == null)
+                if (this._Settings.m_NodeImages == null)
                 {
-                    this._Settings.ipholderimglist4nodes = new ImageList();
+                    this._Settings.m_NodeImages = new ImageList();
                 }
-                return this._Settings.ipholderimglist4nodes;
+                return this._Settings.m_NodeImages;
             }
             set
             {
                 // Unlike the getter, the setter accepts null. The next read will then replace that
                 // null with a fresh empty list.
-                this._Settings.ipholderimglist4nodes = value;
+                this._Settings.m_NodeImages = value;
             }
         }
 
@@ -260,7 +260,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510665), value, 1, 40))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510665), value, 1, 40))
                 {
                     this._Settings.nodeSize = value;
                     // Larger sizes shrink the factor. For example, 40 gives (100-90)/100 = 0.10,
@@ -280,7 +280,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510681), value, 1, 20))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510681), value, 1, 20))
                 {
                     // The minimum font size may not exceed the current maximum. A value that
                     // breaks this shows a message and changes nothing.
@@ -305,7 +305,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510587), value, 1, 40))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510587), value, 1, 40))
                 {
                     // The maximum font size may not drop below the current minimum. Together with
                     // the check in Node_Size4MinimumFont this keeps min <= max, provided the
@@ -331,7 +331,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510487), value, 0, 15))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510487), value, 0, 15))
                 {
                     this._Settings.nodeMargin = value;
                     // The margin is kept as a fraction, so 5 becomes 0.05.
@@ -349,7 +349,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Chart_Margin", value, 0, 10))
+                if (ChartEngine.EnsureRange("Chart_Margin", value, 0, 10))
                 {
                     this._Settings.pi_chartPadding = value;
                     // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
@@ -367,7 +367,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Chart_FixedLevels", value, 1, 10))
+                if (ChartEngine.EnsureRange("Chart_FixedLevels", value, 1, 10))
                 {
                     this._Settings.pi_fixedLevels = value;
                 }
@@ -384,7 +384,7 @@ namespace ZenviZo.Hierarchy
             set
             {
                 // 0x19 is 25, the same upper bound given in the display name.
-                if (ChartEngine.IntMinMax("Photo_Margin", value, 0, 0x19))
+                if (ChartEngine.EnsureRange("Photo_Margin", value, 0, 0x19))
                 {
                     this._Settings.photoMargin = value;
                     // The margin is kept as a fraction, so 25 becomes 0.25.
@@ -398,11 +398,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.connectorType;
+                return this._Settings.ConnectorType;
             }
             set
             {
-                this._Settings.connectorType = value;
+                this._Settings.ConnectorType = value;
             }
         }
 
@@ -411,11 +411,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chart_Layout;
+                return this._Settings.LayoutMode;
             }
             set
             {
-                this._Settings.chart_Layout = value;
+                this._Settings.LayoutMode = value;
             }
         }
 
@@ -437,11 +437,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.wideView;
+                return this._Settings.CompactLayout;
             }
             set
             {
-                this._Settings.wideView = value;
+                this._Settings.CompactLayout = value;
             }
         }
 
@@ -547,7 +547,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Text_Size", value, 1, 100))
+                if (ChartEngine.EnsureRange("Text_Size", value, 1, 100))
                 {
                     this._Settings.RectTextSize = value;
                     // The text share of the node is kept as a fraction, so the default 75 (0x4b)
@@ -844,11 +844,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isShowExpandCollapseButton;
+                return this._Settings.ShowExpandButtons;
             }
             set
             {
-                this._Settings.isShowExpandCollapseButton = value;
+                this._Settings.ShowExpandButtons = value;
             }
         }
 
@@ -857,11 +857,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isShowExpandRightCollapseLeftButton;
+                return this._Settings.ShowNavigationButtons;
             }
             set
             {
-                this._Settings.isShowExpandRightCollapseLeftButton = value;
+                this._Settings.ShowNavigationButtons = value;
             }
         }
 
@@ -870,11 +870,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.showSubCharts4exp;
+                return this._Settings.AllowDrillDown;
             }
             set
             {
-                this._Settings.showSubCharts4exp = value;
+                this._Settings.AllowDrillDown = value;
             }
         }
 
@@ -888,11 +888,11 @@ namespace ZenviZo.Hierarchy
             set
             {
                 this._Settings.pi_Navi = value;
-                if (!this._Settings.piDesign)
+                if (!ChartEngine.piDesign)
                 {
                     // The navigation control is shown or hidden right away at runtime. In design
                     // mode only the flag is stored.
-                    this._Settings.hierarchyTracker[0].hierarchyPanel.getNavi().Visible = value;
+                    this._Settings.HostedCharts[0].HostWindow.GetMenuToolStrip().Visible = value;
                 }
             }
         }
@@ -902,11 +902,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isShowFocus;
+                return this._Settings.ShowHoverFrame;
             }
             set
             {
-                this._Settings.isShowFocus = value;
+                this._Settings.ShowHoverFrame = value;
             }
         }
 
@@ -915,11 +915,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isShowFocusFill;
+                return this._Settings.ShowHoverFill;
             }
             set
             {
-                this._Settings.isShowFocusFill = value;
+                this._Settings.ShowHoverFill = value;
             }
         }
 
@@ -959,7 +959,7 @@ namespace ZenviZo.Hierarchy
             set
             {
                 // The minimum allowed is 10, even though the description mentions 1.
-                if (ChartEngine.IntMinMax(StringTable.GetString(1336510903), value, 10, 20))
+                if (ChartEngine.EnsureRange(StringTable.GetString(1336510903), value, 10, 20))
                 {
                     this._Settings.x_shadowLayer = value;
                     // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
@@ -990,7 +990,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Chart3D_Angle", value, 10, 20))
+                if (ChartEngine.EnsureRange("Chart3D_Angle", value, 10, 20))
                 {
                     this._Settings.x_shadowAngle = value;
                     // The angle fraction is stored negated, so 10 becomes -0.10.
@@ -1022,11 +1022,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chartOrientation;
+                return this._Settings.Orientation;
             }
             set
             {
-                this._Settings.chartOrientation = value;
+                this._Settings.Orientation = value;
             }
         }
 
@@ -1113,7 +1113,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Tag_Width", value, 0, 50))
+                if (ChartEngine.EnsureRange("Tag_Width", value, 0, 50))
                 {
                     this._Settings.tagWidth = value;
                     // The tag width is kept as a fraction, so the default 20 becomes 0.20.
@@ -1242,7 +1242,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                if (ChartEngine.IntMinMax("Photo_Size", value, 0, 100))
+                if (ChartEngine.EnsureRange("Photo_Size", value, 0, 100))
                 {
                     this._Settings.photoSize = value;
                     // The photo share of the node is kept as a fraction, so the default 40 becomes

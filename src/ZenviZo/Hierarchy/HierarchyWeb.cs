@@ -99,9 +99,9 @@ namespace ZenviZo.Hierarchy
 
       ChartEngine.tmpLogVar = ChartEngine.smallLogo;
 
-      if (!LicenseManager.IsValid(typeof(HierarchyWeb), this, out hcLicense) && this.Site.DesignMode)
+      if (!LicenseManager.IsValid(typeof(HierarchyWeb), this, out hcLicense) && this.Site != null && this.Site.DesignMode)
       {
-        ChartEngine.WriteInDebug("You are using Hierarchy control on a Design surface at least once.<br/> This is a licensing violation!<br/>Purchase a license from Evdanix International Private Limited.");
+        ChartEngine.ShowMessage("You are using Hierarchy control on a Design surface at least once.<br/> This is a licensing violation!<br/>Purchase a license from Evdanix International Private Limited.");
       }
     }
     #endregion
@@ -183,7 +183,7 @@ namespace ZenviZo.Hierarchy
       catch (Exception)
       {
         clearSession();
-        strWebControl.nodes = null;
+        strWebControl.CurrentNodes = null;
         if (heHierarchyDraw != null)
         {
           heHierarchyDraw(this, new EventArgs());
@@ -207,7 +207,7 @@ namespace ZenviZo.Hierarchy
         {
           h = h - imgTitleHeight;
         }
-        res = strWebControl.FlexiDraw((int)(Width.Value * _zfactor), (int)(h * _zfactor), out final_image);
+        res = strWebControl.ExportImage((int)(Width.Value * _zfactor), (int)(h * _zfactor), out final_image);
 
         NodeDataList = strWebControl.hcNodes;
 
@@ -220,7 +220,7 @@ namespace ZenviZo.Hierarchy
         MemoryStream ms = new MemoryStream();
         final_image.Save(ms, ImageFormat.Jpeg);
         Session_SetRaw(chartImgId, ms);
-        if (strWebControl.showToolTipNode)
+        if (strWebControl.ShowNodeToolTip)
         {
           bmp = new Bitmap(200 * NodeDataList.Count, 200);
           Graphics g = Graphics.FromImage(bmp);
@@ -374,7 +374,7 @@ namespace ZenviZo.Hierarchy
           return;
         }
 
-        if (strWebControl.nodes == null)
+        if (strWebControl.CurrentNodes == null)
         {
           strWebControl.treeView = value;
           hsWebTreeToLite(strWebControl.treeView.Nodes, ref sessionTree);
@@ -398,9 +398,9 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        if (strWebControl.dataXmlTree != null)
+        if (strWebControl.SourceTree != null)
         {
-          strWebControl.hpDataXmlContent = hcData.ExportXml(strWebControl.dataXmlTree);
+          strWebControl.hpDataXmlContent = hcData.ExportXml(strWebControl.SourceTree);
         }
         return strWebControl.hpDataXmlContent;
       }
@@ -440,11 +440,11 @@ namespace ZenviZo.Hierarchy
 
     private void hsWebTreeToLite(TreeNodeCollection webNodes, ref TreeLevel<NodeInfo> root)
     {
-      if (strWebControl.nodes != null)
+      if (strWebControl.CurrentNodes != null)
       {
-        strWebControl.nodes.Clear();
+        strWebControl.CurrentNodes.Clear();
       }
-      strWebControl.nodes = new System.Windows.Forms.TreeView().Nodes;
+      strWebControl.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
       root = new TreeLevel<NodeInfo>(new NodeInfo(), null);
       lnodeId = 0;
       foreach (TreeNode tn in webNodes)
@@ -455,7 +455,7 @@ namespace ZenviZo.Hierarchy
         else
           toAdd.Collapse();
 
-        strWebControl.nodes.Add(toAdd);
+        strWebControl.CurrentNodes.Add(toAdd);
       }
 
       strWebControl.ClearHierarchies();
@@ -714,8 +714,8 @@ namespace ZenviZo.Hierarchy
     [DefaultValue(false)]
     public bool hpShowToolTipNode
     {
-      get { return strWebControl.showToolTipNode; }
-      set { strWebControl.showToolTipNode = value; }
+      get { return strWebControl.ShowNodeToolTip; }
+      set { strWebControl.ShowNodeToolTip = value; }
     }
     #endregion
 
@@ -739,8 +739,8 @@ namespace ZenviZo.Hierarchy
     [DefaultValue(false)]
     public bool hpShowToolTip
     {
-      get { return strWebControl.showToolTip; }
-      set { strWebControl.showToolTip = value; }
+      get { return strWebControl.ShowNormalToolTip; }
+      set { strWebControl.ShowNormalToolTip = value; }
     }
 
     #region bool hpShowTitleBar
@@ -906,7 +906,7 @@ namespace ZenviZo.Hierarchy
         string myExp = "hpZoomMaximum";
         int minIp = 100;
         int maxIp = 500;
-        if (ChartEngine.ValueExpCheck(myExp, value, minIp, maxIp))
+        if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp))
         {
           strWebControl.zoomMaximum = value;
         }
@@ -939,7 +939,7 @@ namespace ZenviZo.Hierarchy
         string myExp = "hpZoomValue";
         int minIp = 100;
         int maxIp = this.strWebControl.zoomMaximum;
-        if (ChartEngine.ValueExpCheck(myExp, value, minIp, maxIp) == false)
+        if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp) == false)
         {
           return;
         }
@@ -977,7 +977,7 @@ namespace ZenviZo.Hierarchy
 
           Page.Response.ContentType = "image/jpeg";
 
-          strWebControl.FlexiDraw((int)Width.Value, (int)Height.Value, out designImage);
+          strWebControl.ExportImage((int)Width.Value, (int)Height.Value, out designImage);
 
           NodeDataList = strWebControl.hcNodes;
 
@@ -1064,14 +1064,14 @@ namespace ZenviZo.Hierarchy
             return;
           }
 
-          if (strWebControl.nodes == null || hcRefreshNeeded)
+          if (strWebControl.CurrentNodes == null || hcRefreshNeeded)
           {
             if (heHierarchyData != null)
             {
               heHierarchyData(this, null);
 
-              if (strWebControl.imagesList != null)
-                Session_Set("news", strWebControl.imagesList);
+              if (strWebControl.m_NodeImages != null)
+                Session_Set("news", strWebControl.m_NodeImages);
             }
             else
             {
@@ -1120,7 +1120,7 @@ namespace ZenviZo.Hierarchy
           if (sessionTree == null)
           {
             sessionTree = new TreeLevel<NodeInfo>(new NodeInfo(), null);
-            hsWebTreeToHier(strWebControl.nodes, sessionTree);
+            hsWebTreeToHier(strWebControl.CurrentNodes, sessionTree);
             Session_Set("LITE_META_EXPAND", strWebControl.metaExpand);
           }
           Session_Set("HCCCCC", sessionTree);
@@ -1159,7 +1159,7 @@ namespace ZenviZo.Hierarchy
         }
         sb.AppendFormat(string.Format("<div class='wait' id='_0' style=\"display: none; top: {0}px; left: {1}px; width: {3}px; height: {4}px; \">{2}</div>", (this.Height.Value / 2), ((this.Width.Value - 30) / 2), imgLoadingHtml, this.Width.Value, (this.Height.Value - imgTitleHeight)), new object[0]);
 
-        if (strWebControl.showToolTipNode)
+        if (strWebControl.ShowNodeToolTip)
         {
           sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
         }
@@ -1202,26 +1202,26 @@ namespace ZenviZo.Hierarchy
             sb.Append(" onClick=\"javascript:return;\"");
           }
 
-          if (strWebControl.showToolTipNode || strWebControl.useCssShapes)
+          if (strWebControl.ShowNodeToolTip || strWebControl.useCssShapes)
           {
             string editedShape = string.Empty;
             string pos = string.Empty;
             if (strWebControl.useCssShapes)
             {
               BorderShapeType nodeType;
-              if (node.Node.Level < strWebControl.borderShapes.Count)
+              if (node.Node.Level < strWebControl.borderShapeTypeList.Count)
               {
-                nodeType = strWebControl.borderShapes[node.Node.Level];
+                nodeType = strWebControl.borderShapeTypeList[node.Node.Level];
               }
               else
               {
-                nodeType = strWebControl.borderShapes[0];
+                nodeType = strWebControl.borderShapeTypeList[0];
               }
               editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", NP.Left, NP.Top + imgTitleHeight, NP.Width, NP.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((strWebControl.bfTilt) * NP.Width), (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((strWebControl.bfTilt) * NP.Height - ((NP.Width / 8d) * strWebControl.bfScale)), (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (strWebControl.bfScale * -100f));
               pos = "left: 50%;top:50%; margin-left: -22px; margin-top: -22px;";
             }
 
-            if (strWebControl.showToolTipNode)
+            if (strWebControl.ShowNodeToolTip)
             {
               editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, this.Page.Request.Path, snippid);
               pos += "onmouseout_ToolTipShow('iToolTip1');";
@@ -1231,7 +1231,7 @@ namespace ZenviZo.Hierarchy
 
           sb.AppendFormat("><div class='Node' onMouseOver=\"return jsMouseOverEvent('{0}', '{6}');\" onMouseMove=\"return jsMouseMoveEvent('{0}', '{6}');\" onMouseOut=\"return jsMouseOutEvent('{0}', '{6}');\" title='{1}'  style=\"left: {2}px; top: {3}px; width: {4}px; height: {5}px; border-width:0px; position: relative\" ></div></div>",
                           node.Node.Text,
-                          !strWebControl.showToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText,
+                          !strWebControl.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText,
                           NP.Left,
                           NP.Top,
                           NP.Right,
@@ -1296,20 +1296,20 @@ namespace ZenviZo.Hierarchy
         flags[1] = expandAll ? flagSet : string.Empty;
         flags[2] = collapseAll ? flagOn : string.Empty;
         flags[3] = collapseAll ? flagSet : string.Empty;
-        flags[4] = strWebControl.chartLayout == ChartLayoutType.DirectDraw ? flagOn : string.Empty;
-        flags[5] = strWebControl.chartLayout == ChartLayoutType.DirectDraw ? flagSet : string.Empty;
-        flags[6] = strWebControl.chartLayout == ChartLayoutType.FlexiDraw ? flagOn : string.Empty;
-        flags[7] = strWebControl.chartLayout == ChartLayoutType.FlexiDraw ? flagSet : string.Empty;
-        flags[8] = strWebControl.chartLayout == ChartLayoutType.FlexiExtended ? flagOn : string.Empty;
-        flags[9] = strWebControl.chartLayout == ChartLayoutType.FlexiExtended ? flagSet : string.Empty;
+        flags[4] = strWebControl.LayoutMode == ChartLayoutType.DirectDraw ? flagOn : string.Empty;
+        flags[5] = strWebControl.LayoutMode == ChartLayoutType.DirectDraw ? flagSet : string.Empty;
+        flags[6] = strWebControl.LayoutMode == ChartLayoutType.FlexiDraw ? flagOn : string.Empty;
+        flags[7] = strWebControl.LayoutMode == ChartLayoutType.FlexiDraw ? flagSet : string.Empty;
+        flags[8] = strWebControl.LayoutMode == ChartLayoutType.FlexiExtended ? flagOn : string.Empty;
+        flags[9] = strWebControl.LayoutMode == ChartLayoutType.FlexiExtended ? flagSet : string.Empty;
         flags[10] = strWebControl.trackBranchExpanding ? flagSet : string.Empty;
-        flags[11] = strWebControl.connectorLine == ConnectorLineType.Branch ? flagOn : string.Empty;
-        flags[12] = strWebControl.connectorLine == ConnectorLineType.Branch ? flagSet : string.Empty;
-        flags[13] = strWebControl.connectorLine == ConnectorLineType.Direct ? flagOn : string.Empty;
-        flags[14] = strWebControl.connectorLine == ConnectorLineType.Direct ? flagSet : string.Empty;
-        flags[15] = strWebControl.connectorLine == ConnectorLineType.Hook ? flagOn : string.Empty;
-        flags[16] = strWebControl.connectorLine == ConnectorLineType.Hook ? flagSet : string.Empty;
-        flags[17] = strWebControl.showToolTipNode ? flagSet : string.Empty;
+        flags[11] = strWebControl.ConnectorType == ConnectorLineType.Branch ? flagOn : string.Empty;
+        flags[12] = strWebControl.ConnectorType == ConnectorLineType.Branch ? flagSet : string.Empty;
+        flags[13] = strWebControl.ConnectorType == ConnectorLineType.Direct ? flagOn : string.Empty;
+        flags[14] = strWebControl.ConnectorType == ConnectorLineType.Direct ? flagSet : string.Empty;
+        flags[15] = strWebControl.ConnectorType == ConnectorLineType.Hook ? flagOn : string.Empty;
+        flags[16] = strWebControl.ConnectorType == ConnectorLineType.Hook ? flagSet : string.Empty;
+        flags[17] = strWebControl.ShowNodeToolTip ? flagSet : string.Empty;
         flags[18] = strWebControl.isTransparentSafe ? flagSet : string.Empty;
         flags[19] = strWebControl.isTransparent ? flagSet : string.Empty;
         writer.Write(string.Format(menuFormat, flags));
@@ -1398,12 +1398,12 @@ namespace ZenviZo.Hierarchy
         if (sessionTree != null)
         {
           strWebControl.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
-          strWebControl.nodes = new System.Windows.Forms.TreeView().Nodes;
+          strWebControl.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
           if (open_guid == "jsTreeViewExpandInvoke")
           {
-            hsLiteToTree(sessionTree, strWebControl.nodes, false);
+            hsLiteToTree(sessionTree, strWebControl.CurrentNodes, false);
 
-            clickedTreeNode = strWebControl.nodes.Find(databaseCallbackMenu, true)[0];
+            clickedTreeNode = strWebControl.CurrentNodes.Find(databaseCallbackMenu, true)[0];
             for (System.Windows.Forms.TreeNode tn = clickedTreeNode.Parent; tn != null; tn = tn.Parent)
             {
               tn.Handle.ToString();
@@ -1416,16 +1416,16 @@ namespace ZenviZo.Hierarchy
           }
           else
           {
-            hsLiteToTree(sessionTree, strWebControl.nodes, expandState);
+            hsLiteToTree(sessionTree, strWebControl.CurrentNodes, expandState);
           }
         }
-        if (strWebControl.nodes == null)
+        if (strWebControl.CurrentNodes == null)
         {
           return;
         }
         if (open_guid == "jsNodeClick" || open_guid == "jsTreeViewCollapseInvoke" || open_guid == "ExpandAll")
         {
-          clickedTreeNode = strWebControl.nodes.Find(databaseCallbackMenu, true)[0];
+          clickedTreeNode = strWebControl.CurrentNodes.Find(databaseCallbackMenu, true)[0];
         }
 
         switch (open_guid)
@@ -1448,19 +1448,19 @@ namespace ZenviZo.Hierarchy
             collapseAll = false;
             break;
           case "DirectDrawLayout":
-            strWebControl.chartLayout = ChartLayoutType.DirectDraw;
+            strWebControl.LayoutMode = ChartLayoutType.DirectDraw;
             break;
           case "FlexiDrawLayout":
-            strWebControl.chartLayout = ChartLayoutType.FlexiDraw;
+            strWebControl.LayoutMode = ChartLayoutType.FlexiDraw;
             break;
           case "FlexiExtendedLayout":
-            strWebControl.chartLayout = ChartLayoutType.FlexiExtended;
+            strWebControl.LayoutMode = ChartLayoutType.FlexiExtended;
             break;
           case "EdgeConnectorTreeMode":
             strWebControl.trackBranchExpanding = !strWebControl.trackBranchExpanding;
             break;
           case "ShowToolTipNode":
-            strWebControl.showToolTipNode = !strWebControl.showToolTipNode;
+            strWebControl.ShowNodeToolTip = !strWebControl.ShowNodeToolTip;
             break;
           case "jsFormat":
             strWebControl.isTransparentSafe = !strWebControl.isTransparentSafe;
@@ -1471,13 +1471,13 @@ namespace ZenviZo.Hierarchy
             hcRedrawNeeded = false;
             break;
           case "MenuConnectorLineAuto":
-            strWebControl.connectorLine = ConnectorLineType.Branch;
+            strWebControl.ConnectorType = ConnectorLineType.Branch;
             break;
           case "MenuConnectorLineDirect":
-            strWebControl.connectorLine = ConnectorLineType.Direct;
+            strWebControl.ConnectorType = ConnectorLineType.Direct;
             break;
           case "MenuConnectorLineHook":
-            strWebControl.connectorLine = ConnectorLineType.Hook;
+            strWebControl.ConnectorType = ConnectorLineType.Hook;
             break;
           case "FittoChart":
             string[] propvals = databaseCallbackMenu.Split('&');
@@ -1508,9 +1508,9 @@ namespace ZenviZo.Hierarchy
       initialized = true;
       if (hcRedrawNeeded)
       {
-        if (Session_Get("news") != null && strWebControl.imagesList == null)
+        if (Session_Get("news") != null && strWebControl.m_NodeImages == null)
         {
-          strWebControl.imagesList = Session_Get("news") as System.Windows.Forms.ImageList;
+          strWebControl.m_NodeImages = Session_Get("news") as System.Windows.Forms.ImageList;
         }
         if (heHierarchyDraw != null)
         {
@@ -1528,10 +1528,10 @@ namespace ZenviZo.Hierarchy
       hcAltText.Layout.Animate = collapseAll;
       hcAltText.Layout.AllowDrag = strWebControl.isTransparentSafe;
       hcAltText.Layout.SnapToGrid = strWebControl.isTransparent;
-      hcAltText.Layout.LayoutType = strWebControl.chartLayout;
-      hcAltText.Layout.ConnectorType = strWebControl.connectorLine;
+      hcAltText.Layout.LayoutType = strWebControl.LayoutMode;
+      hcAltText.Layout.ConnectorType = strWebControl.ConnectorType;
       hcAltText.Layout.ShowLabels = strWebControl.trackBranchExpanding;
-      hcAltText.Layout.ShowShadows = strWebControl.showToolTipNode;
+      hcAltText.Layout.ShowShadows = strWebControl.ShowNodeToolTip;
       hcAltText.Layout.Zoom = _zfactor;
       Session_Set("contMenuParams", hcAltText.Layout);
     }
@@ -1547,10 +1547,10 @@ namespace ZenviZo.Hierarchy
         collapseAll = hcAltText.Layout.Animate;
         strWebControl.isTransparentSafe = hcAltText.Layout.AllowDrag;
         strWebControl.isTransparent = hcAltText.Layout.SnapToGrid;
-        strWebControl.chartLayout = hcAltText.Layout.LayoutType;
-        strWebControl.connectorLine = hcAltText.Layout.ConnectorType;
+        strWebControl.LayoutMode = hcAltText.Layout.LayoutType;
+        strWebControl.ConnectorType = hcAltText.Layout.ConnectorType;
         strWebControl.trackBranchExpanding = hcAltText.Layout.ShowLabels;
-        strWebControl.showToolTipNode = hcAltText.Layout.ShowShadows;
+        strWebControl.ShowNodeToolTip = hcAltText.Layout.ShowShadows;
         _zfactor = hcAltText.Layout.Zoom;
       }
     }

@@ -271,7 +271,7 @@ namespace ZenviZo.Hierarchy
             // 
             this.tstxtSearch.Name = "tstxtSearch";
             this.tstxtSearch.Size = new System.Drawing.Size(100, 21);
-            this.tstxtSearch.Text = StringTable.tf(1336514145);
+            this.tstxtSearch.Text = StringTable.GetString(1336514145);
             this.tstxtSearch.ToolTipText = "Search content of Nodes";
             this.tstxtSearch.Enter += new System.EventHandler(this.tstxtSearch_Enter);
             this.tstxtSearch.TextChanged += new System.EventHandler(this.tstxtSearch_TextChanged);

@@ -113,15 +113,15 @@ namespace ZenviZo.Hierarchy
             // Outside the designer, or when the design-time check passes, the control sets up
             // search and layout; otherwise it removes all child controls so nothing further runs
             // in the designer.
-            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime || ChartEngine.je(out errStr))
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime || ChartEngine.ValidateLicense(out errStr))
             {
-                ChartEngine.hb = this.DesignMode;
+                ChartEngine.piDesign = this.DesignMode;
                 this.tscmbSearchType.SelectedIndex = 0;
 
                 // Only the main chart lays out here; the window built for the preview pane has a
                 // non-zero preview mode and skips this step.
                 if (hierarchy1.PreviewMode == 0)
-                    App.zo();
+                    App.RefreshNodes();
                 return;
             }
 
@@ -367,7 +367,7 @@ namespace ZenviZo.Hierarchy
         {
             // This throws if the preview pane has not been created yet, because m_ctlflpPreviews
             // stays null until the preview button is first used.
-            return m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+            return m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
         }
 
         public Graphics GetPreviewGraphics()
@@ -378,7 +378,7 @@ namespace ZenviZo.Hierarchy
             // does not exist.
             if (this.m_ctlflpPreviews != null)
             {
-                HierarchyWin win = this.m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+                HierarchyWin win = this.m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
 
                 if (win != null)
                 {
@@ -389,7 +389,7 @@ namespace ZenviZo.Hierarchy
         }
         public TreeNode FindNode(string strName)
         {
-            TreeNodeCollection tnc = App.eo;
+            TreeNodeCollection tnc = App.CurrentNodes;
             // Find with true searches all descendants, not only the top level; when several nodes
             // share the name, only the first match is returned.
             TreeNode[] results = tnc.Find(strName, true);
@@ -464,7 +464,7 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         public HierarchySettings GetSettings()
         {
-            return App.ga;
+            return App.stSettings;
         }
 
         /// <summary>
@@ -509,32 +509,32 @@ namespace ZenviZo.Hierarchy
 
         public TreeView GetTreeView()
         {
-            if (App.el == null)
+            if (App.SourceTree == null)
             {
-                // Replacing the tree view clears App.eo, so any node collection kept from the old
+                // Replacing the tree view clears App.CurrentNodes, so any node collection kept from the old
                 // view is not used against the new one.
-                App.el = new System.Windows.Forms.TreeView();
-                App.eo = null;
+                App.SourceTree = new System.Windows.Forms.TreeView();
+                App.CurrentNodes = null;
             }
-            return App.el;
+            return App.SourceTree;
         }
 
         public void SetTreeView(TreeView value)
         {
-            // A null value is swapped for an empty tree view, so App.el is never left null after
+            // A null value is swapped for an empty tree view, so App.SourceTree is never left null after
             // this call.
             if (value == null)
-                App.el = new System.Windows.Forms.TreeView();
+                App.SourceTree = new System.Windows.Forms.TreeView();
             else
-                App.el = value;
-            App.zo();
+                App.SourceTree = value;
+            App.RefreshNodes();
 
             // In the designer the chart is also redrawn at once, because the usual runtime load
             // path does not run there.
             if (this.DesignMode)
             {
                 App.jh();
-                App.zn();
+                App.RefreshChart();
             }
         }
 
@@ -542,10 +542,10 @@ namespace ZenviZo.Hierarchy
         {
             // The XML is rebuilt from the live tree each time, so it reflects edits made since the
             // last load, not only the text first given.
-            if (App.el != null)
-                App.em = m_Data.ExportXml(App.el);
+            if (App.SourceTree != null)
+                App.hpDataXmlContent = m_Data.ExportXml(App.SourceTree);
 
-            return App.em;
+            return App.hpDataXmlContent;
         }
 
         public void LoadXmlContent(string strc)
@@ -556,44 +556,44 @@ namespace ZenviZo.Hierarchy
             // redrawn, so a failed load leaves the old content in place.
             if (errStr.Length == 0)
             {
-                App.em = strc;
-                App.zo();
+                App.hpDataXmlContent = strc;
+                App.RefreshNodes();
 
                 if (this.DesignMode)
                 {
                     App.jh();
-                    App.zn();
+                    App.RefreshChart();
                 }
             }
             else
             {
-                ChartEngine.jf(StringTable.tf(1336514858));
+                ChartEngine.ShowMessage(StringTable.GetString(1336514858));
             }
         }
 
         public TreeNodeCollection GetTreeNodes()
         {
-            if (App.el == null)
-                App.el = new System.Windows.Forms.TreeView();
-            return App.el.Nodes;
+            if (App.SourceTree == null)
+                App.SourceTree = new System.Windows.Forms.TreeView();
+            return App.SourceTree.Nodes;
         }
 
         public void SetTreeNodes(TreeNodeCollection value)
         {
             if (value == null)
             {
-                App.el = new System.Windows.Forms.TreeView();
-                App.eo = null;
+                App.SourceTree = new System.Windows.Forms.TreeView();
+                App.CurrentNodes = null;
             }
             else
                 CopyToTreeNodeCollection(ref value);
 
-            App.zo();
+            App.RefreshNodes();
 
             if (this.DesignMode)
             {
                 App.jh();
-                App.zn();
+                App.RefreshChart();
             }
         }
 
@@ -724,11 +724,11 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         public void SetPreviewPercent(int value)
         {
-            string valueStr = StringTable.tf(1336514831);
+            string valueStr = StringTable.GetString(1336514831);
 
             // Values outside 10 to 50 are refused and nothing changes. For example 40 gives a
             // fraction of 0.4.
-            if (!ChartEngine.je(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
                 return;
 
             m_iPreviewPercent = value;
@@ -749,11 +749,11 @@ namespace ZenviZo.Hierarchy
 
         public bool IsZoomVisible()
         {
-            return this.App.gg;
+            return this.App.zoomVisible;
         }
         public void SetZoomVisible(bool value)
         {
-            this.App.gg = value;
+            this.App.zoomVisible = value;
             this.ZoomSlider.Visible = value;
         }
         public bool IsFitToWidth()
@@ -787,11 +787,11 @@ namespace ZenviZo.Hierarchy
         }
         public void SetZoomPercent(int value)
         {
-            string valueStr = StringTable.tf(1336514843);
+            string valueStr = StringTable.GetString(1336514843);
 
             // The zoom percent is held to 10 through 50 here; out-of-range values leave the
             // current value unchanged.
-            if (!ChartEngine.je(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
                 return;
 
             this.App.gi = value;
@@ -804,11 +804,11 @@ namespace ZenviZo.Hierarchy
         }
         public void SetSliderPosition(int value)
         {
-            string valueStr = StringTable.tf(1336514279);
+            string valueStr = StringTable.GetString(1336514279);
 
             // The slider position is accepted only from 1 up to the current zoom percent, so the
             // zoom percent acts as the slider's upper bound.
-            if (!ChartEngine.je(valueStr, value, 1, this.App.gi))
+            if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.gi))
                 return;
             ZoomSlider.cj(value);
             // The scroll handler is called by hand so the chart zoom follows the new slider
@@ -818,9 +818,9 @@ namespace ZenviZo.Hierarchy
 
         public override void Refresh()
         {
-            App.zo();
+            App.RefreshNodes();
 
-            App.zn();
+            App.RefreshChart();
         }
 
         internal void TogglePreviewPanel()
@@ -834,9 +834,9 @@ namespace ZenviZo.Hierarchy
                     this.btnPreview_Click(null, null);
                 if (m_ctlflpPreviews != null)
                 {
-                    // This assumes the preview registered itself in App.df at index 1 while it was
+                    // This assumes the preview registered itself in App.HostedCharts at index 1 while it was
                     // open.
-                    App.df.RemoveAt(1);
+                    App.HostedCharts.RemoveAt(1);
                     m_ctlflpPreviews.Dispose();
                     m_ctlflpPreviews = null;
 
@@ -850,8 +850,8 @@ namespace ZenviZo.Hierarchy
         {
             if (hierarchy1.PreviewMode == 0)
             {
-                btnResize.Visible = App.fb;
-                if (App.fb == true || App.fa == true)
+                btnResize.Visible = App.ChartResizable;
+                if (App.ChartResizable == true || App.ChartMovable == true)
                 {
                     // The original dock style is saved only the first time, before Dock is set to
                     // None, so a second call does not save None as the original.
@@ -864,10 +864,10 @@ namespace ZenviZo.Hierarchy
                     {
                         messageWatcher = new MessageWatcher(this, true, this.hierarchy1.PreviewMode);
                         m_broadcastEvent = new EventBroadcastProvider[4];
-                        m_broadcastEvent[0] = EventBroadcastProvider.tp(this, StringTable.tf(1336514289));
-                        m_broadcastEvent[1] = EventBroadcastProvider.tp(this, StringTable.tf(1336514241));
-                        m_broadcastEvent[2] = EventBroadcastProvider.tp(this, StringTable.tf(1336514263));
-                        m_broadcastEvent[3] = EventBroadcastProvider.tp(this, StringTable.tf(1336514215));
+                        m_broadcastEvent[0] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514289));
+                        m_broadcastEvent[1] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514241));
+                        m_broadcastEvent[2] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514263));
+                        m_broadcastEvent[3] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514215));
                     }
                 }
                 else if (m_DockStyle.HasValue)
@@ -902,9 +902,9 @@ namespace ZenviZo.Hierarchy
                 (int)(this.Width * m_fPreviewPercent);
             m_ctlflpPreviews.Height =
                 (int)(this.Height * m_fPreviewPercent);
-            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Width
+            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Width
                 = m_ctlflpPreviews.Width;
-            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Height
+            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Height
                 = m_ctlflpPreviews.Height;
             // A 17 pixel margin is left at the bottom and right, the size of the preview button,
             // so that button stays uncovered.
@@ -917,7 +917,7 @@ namespace ZenviZo.Hierarchy
             if (ctlStatusStrip.Visible == true)
                 m_ctlflpPreviews.Top -= ctlStatusStrip.Height;
 
-            HierarchyWin win = m_ctlflpPreviews.Controls[StringTable.tf(1336514904)] as HierarchyWin;
+            HierarchyWin win = m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
 
             // The preview's zoom slider is scaled by the same fraction as the pane.
             win.ZoomSlider.Width = (int)(ZoomSlider.Width * m_fPreviewPercent);
@@ -953,14 +953,14 @@ namespace ZenviZo.Hierarchy
             this.allowResize = true;
             // The preview chart is hidden during the drag so it is not redrawn on every mouse
             // move, then shown and redrawn once the mouse is released.
-            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Visible = false;
+            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Visible = false;
         }
 
         private void PreviewGrip_MouseUp(object sender, MouseEventArgs e)
         {
             this.allowResize = false;
-            m_ctlflpPreviews.Controls[StringTable.tf(1336514904)].Visible = true;
-            App.zn();
+            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Visible = true;
+            App.RefreshChart();
         }
 
         private void ZoomSlider_Scroll(object sender, ScrollEventArgs e)
@@ -977,7 +977,7 @@ namespace ZenviZo.Hierarchy
 
         private void llblUni_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start(StringTable.tf(1336514230));
+            Process.Start(StringTable.GetString(1336514230));
         }
         #region Sender Click
 
@@ -992,7 +992,7 @@ namespace ZenviZo.Hierarchy
                 if (m_ctlflpPreviews == null)
                 {
                     m_ctlflpPreviews = new Panel();
-                    m_ctlflpPreviews.Name = StringTable.tf(1336514156);// panel
+                    m_ctlflpPreviews.Name = StringTable.GetString(1336514156);// panel
                     m_ctlflpPreviews.BorderStyle = BorderStyle.FixedSingle;
                     m_ctlflpPreviews.Visible = false;
                     this.Controls.Add(m_ctlflpPreviews);
@@ -1004,7 +1004,7 @@ namespace ZenviZo.Hierarchy
                     // start a preview of its own.
                     hwin = new HierarchyWin(App, this.AppWin);
                     hwin.App = App;
-                    hwin.Name = StringTable.tf(1336514904);
+                    hwin.Name = StringTable.GetString(1336514904);
                     hwin.SetPreviewVisible(false);
                     hwin.SetFullScreenVisible(false);
                     hwin.GetSettings().Chart_Movable = false;
@@ -1057,9 +1057,9 @@ namespace ZenviZo.Hierarchy
 
         private void OnPreviewAfterRefresh(object sender, Rectangle rectangle, Graphics graphics)
         {
-            // The preview's paint event is sent to the host window of the first entry in App.gx,
+            // The preview's paint event is sent to the host window of the first entry in App.HostedCharts,
             // so the host sees the preview's drawing through its own handler.
-            App.gx[0].HostWindow.heAfterRefresh(sender, rectangle, graphics);
+            App.HostedCharts[0].HostWindow.heAfterRefresh(sender, rectangle, graphics);
         }
 
         private void ctlToolStripTop_VisibleChanged(object sender, EventArgs e)
@@ -1196,12 +1196,12 @@ namespace ZenviZo.Hierarchy
             // Only the current layout is disabled and checked. The Checked values set here are
             // then overwritten to be the opposite of Enabled.
             tsiDrawDirect.Enabled = tsiDrawDirect.Checked =
-                    !(App.ex == ChartLayoutType.DirectDraw);
+                    !(App.LayoutMode == ChartLayoutType.DirectDraw);
             tsiDrawFlexi.Enabled =
-                !(App.ex == ChartLayoutType.FlexiDraw);
+                !(App.LayoutMode == ChartLayoutType.FlexiDraw);
             tsiDrawFlexiExtended.Enabled =
-                !(App.ex == ChartLayoutType.FlexiExtended);
-            tsiDrawWideView.Checked = App.ez;
+                !(App.LayoutMode == ChartLayoutType.FlexiExtended);
+            tsiDrawWideView.Checked = App.CompactLayout;
 
             tsiDrawDirect.Checked =
                 !tsiDrawDirect.Enabled;
@@ -1214,11 +1214,11 @@ namespace ZenviZo.Hierarchy
         private void toolStripDDBtnNodesConn_DropDownOpened(object sender, EventArgs e)
         {
             tsiConnectorBranch.Enabled = tsiConnectorBranch.Checked =
-                    !(App.ew == ConnectorLineType.Branch);
+                    !(App.ConnectorType == ConnectorLineType.Branch);
             tsiConnectorDirect.Enabled = tsiConnectorDirect.Checked =
-                !(App.ew == ConnectorLineType.Direct);
+                !(App.ConnectorType == ConnectorLineType.Direct);
             tsiConnectorHook.Enabled = tsiConnectorHook.Checked =
-                !(App.ew == ConnectorLineType.Hook);
+                !(App.ConnectorType == ConnectorLineType.Hook);
 
             tsiConnectorBranch.Checked =
                 !tsiConnectorBranch.Enabled;
@@ -1232,17 +1232,17 @@ namespace ZenviZo.Hierarchy
         {
             HierarchySettings hs = this.GetSettings();
             hs.Chart_WideView = !this.GetSettings().Chart_WideView;
-            App.zn();
+            App.RefreshChart();
         }
 
         private void tstxtSearch_TextChanged(object sender, EventArgs e)
         {
             // A value of -2 marks highlight-all mode. It is reset to -1 and the chart redrawn
             // before a new search, so the highlighting from the earlier search is removed.
-            if (App.ja == -2)
+            if (App.SearchIndex == -2)
             {
-                App.ja = -1;
-                App.zn();
+                App.SearchIndex = -1;
+                App.RefreshChart();
             }
 
             App.jf(tstxtSearch.Text, tsbtnMatchCase.Checked, (SearchType)tscmbSearchType.SelectedIndex);
@@ -1252,9 +1252,9 @@ namespace ZenviZo.Hierarchy
         private void UpdateToolStripSearchInfo()
         {
             int count = 0;
-            if (App.iy != null)
+            if (App.SearchResults != null)
             {
-                count = App.iy.Count;
+                count = App.SearchResults.Count;
             }
 
             // A single match also disables next, previous and highlight-all, because there is
@@ -1273,13 +1273,13 @@ namespace ZenviZo.Hierarchy
 
                 // The index is checked against the last match position. For example, with 5
                 // matches the index 4 leaves only Previous enabled.
-                if (App.ja == ((count == 0) ? 0 : count - 1))
+                if (App.SearchIndex == ((count == 0) ? 0 : count - 1))
                 {
                     // we are at the last found
                     tsbtnNext.Enabled = false;
                     tsbtnPrevious.Enabled = true;
                 }
-                else if (App.ja == 0)
+                else if (App.SearchIndex == 0)
                 {
                     // we are at the first found
                     tsbtnNext.Enabled = true;
@@ -1293,8 +1293,8 @@ namespace ZenviZo.Hierarchy
 
             // A negative index, meaning no current match or highlight-all, leaves the position
             // label empty.
-            tslblIndex.Text = (App.ja < 0) ? string.Empty :
-                (App.ja + 1).ToString();
+            tslblIndex.Text = (App.SearchIndex < 0) ? string.Empty :
+                (App.SearchIndex + 1).ToString();
 
             tsbtnHighlightAll.Text = count.ToString();
         }
@@ -1341,7 +1341,7 @@ namespace ZenviZo.Hierarchy
 
             // Set after the highlight call so that the next text change knows to clear the
             // highlighting.
-            App.ja = -2;
+            App.SearchIndex = -2;
         }
 
         private void tsbtnMatchCase_CheckStateChanged(object sender, EventArgs e)
@@ -1360,7 +1360,7 @@ namespace ZenviZo.Hierarchy
         {
             // The placeholder text is cleared on first focus so it is not searched for as real
             // input.
-            if (tstxtSearch.Text == StringTable.tf(1336514145))
+            if (tstxtSearch.Text == StringTable.GetString(1336514145))
             {
                 tstxtSearch.Text = string.Empty;
             }
@@ -1374,26 +1374,26 @@ namespace ZenviZo.Hierarchy
             // case are set before it so that search uses them.
             tstxtSearch.Text = strSearch;
 
-            return App.iy;
+            return App.SearchResults;
         }
 
         internal void ClearSearch()
         {
             tstxtSearch.Text = string.Empty;
-            App.iy = null;
-            App.ja = -1;
+            App.SearchResults = null;
+            App.SearchIndex = -1;
             UpdateToolStripSearchInfo();
         }
 
         #endregion
         private void btnHome_Click(object sender, EventArgs e)
         {
-            App.ix.Clear();
+            App.NavigationStack.Clear();
             // Going home clears the navigation history and shows the full tree again from its root
             // nodes.
-            App.eo = this.App.el.Nodes;
-            App.jg();
-            App.zn();
+            App.CurrentNodes = this.App.SourceTree.Nodes;
+            App.BuildNodeTable();
+            App.RefreshChart();
         }
 
         private void btnResize_MouseDown(object sender, MouseEventArgs e)

@@ -1,0 +1,132 @@
+namespace ZenviZo.Hierarchy
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The values that HierarchySettings shows. Each starts at the DefaultValue that its property
+    /// declares, so a new chart draws as the property grid says.
+    /// </summary>
+    internal sealed partial class ChartEngine
+    {
+        internal BackgroundTemplate backgroundTemplate = BackgroundTemplate.None;
+        internal Image backgroundStockImage;
+        internal int Indent;
+        internal int nodeImageTransparency;
+        internal int photoTransparency;
+        internal bool ChartMovable;
+        internal bool ChartResizable;
+        internal ImageList ipholderimglist;
+        internal ImageList nodeBackgroundImageList;
+        internal BackgroundType chartBackgroundType = BackgroundType.Brush;
+        internal Image chartBackgroundImage;
+        internal bool isChartBackgroundTile = true;
+        internal bool isNodeBackgroundTile;
+        internal int nodeSize = 40;
+        internal float nodeSizeFactor = (100f - (50 + 40)) / 100f;
+        internal int minFontSize = 8;
+        internal float minFontSizeFloat = 0.8f;
+        internal int maxFontSize = 15;
+        internal float maxFontSizeFloat = 1.5f;
+        internal int nodeMargin = 5;
+        internal float nodeMargin4Float = 0.05f;
+        internal int pi_chartPadding = 1;
+        internal float pi_chartPadding4Float = 0.01f;
+        internal int pi_fixedLevels = 4;
+        internal int photoMargin;
+        internal float photoMargin4Float;
+        internal ConnectorLineType ConnectorType = ConnectorLineType.Branch;
+        internal ChartLayoutType LayoutMode = ChartLayoutType.FlexiExtended;
+        internal ChartStyleType hierarchyStyle = ChartStyleType.Normal;
+        internal bool CompactLayout;
+        internal HierarchyRange hierarchy_Range;
+        internal StringAlignment hAlign_Text = StringAlignment.Center;
+        internal StringAlignment vAlign_Text = StringAlignment.Far;
+        internal StringAlignment hAlign_Title = StringAlignment.Center;
+        internal StringAlignment vAlign_Title = StringAlignment.Near;
+        internal StringAlignment hAlign_Tag = StringAlignment.Center;
+        internal StringAlignment vAlign_Tag = StringAlignment.Center;
+        internal StringFormat dsText = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far };
+        internal StringFormat dsTitle = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
+        internal StringFormat dsTag = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+        internal string excludeNodeTextPattern;
+        internal int RectTextSize = 75;
+        internal float textSizeAsFloat = 0.75f;
+        internal int hAlign_Photo = (int)AlignHorizontalType.Middle;
+        internal int vAlign_Photo = (int)AlignVerticalType.Middle;
+        internal BindingList<HierarchyBrush> borderBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> focusBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> shadeBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> textBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> linesBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> titleBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> nodeBackgroundBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> chart3D_leftBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> chart3D_topBrushList = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> TagBrushes = new BindingList<HierarchyBrush>();
+        internal BindingList<HierarchyBrush> nodeTagBackgroundBrushList = new BindingList<HierarchyBrush>();
+        internal bool isItemHyperlinkEnabled;
+        internal bool isItemHyperlinkUnderline = true;
+        internal Collection<bool> isDisplayLineHyperlinkList = new Collection<bool>();
+        internal HierarchyBrush borderBrush = new HierarchyBrush(ChartDefaults.BorderColor);
+        internal HierarchyBrush connectorBrush = new HierarchyBrush(ChartDefaults.ConnectorColor);
+        internal HierarchyBrush chartBackBrush = new HierarchyBrush(ChartDefaults.BackgroundColor);
+        internal BindingList<HierarchyFont> nodeTextFontList = new BindingList<HierarchyFont>();
+        internal BindingList<HierarchyFont> nodeTitleFontList = new BindingList<HierarchyFont>();
+        internal BindingList<HierarchyFont> tagFontList = new BindingList<HierarchyFont>();
+        internal bool isUseBrush;
+        internal bool isDataHasTextInTitle = true;
+        internal bool isSpaceNewLine;
+        internal BindingList<BackgroundType> backgroundTypeList = new BindingList<BackgroundType>();
+        internal BindingList<BorderShapeType> borderShapeTypeList = new BindingList<BorderShapeType>();
+        internal BindingList<Border3DStyleType> border3DStyleList = new BindingList<Border3DStyleType>();
+        internal BorderShapeType borderShapeType = BorderShapeType.None;
+        internal Border3DStyle border3DStyle = Border3DStyle.Flat;
+        internal bool ShowExpandButtons = true;
+        internal bool ShowNavigationButtons;
+        internal bool AllowDrillDown = true;
+        internal bool pi_Navi;
+        internal bool ShowHoverFrame = true;
+        internal bool ShowHoverFill = true;
+        internal bool isShowRootLine = true;
+        internal bool showRectangleText = true;
+        internal int x_shadowLayer = 10;
+        internal float x_shadowLayerFloat = 0.1f;
+        internal bool show3DText;
+        internal int x_shadowAngle = 10;
+        internal float x_shadowAngleFloat = -0.1f;
+        internal OrientationType Orientation = OrientationType.TopToBottom;
+        internal LineCap connectorStartCap = LineCap.NoAnchor;
+        internal LineCap connectorEndCap = LineCap.NoAnchor;
+        internal int tagWidth = 20;
+        internal float tagWidthFloat = 0.2f;
+        internal bool isTagVisible = true;
+        internal Image expImage = ImageResources.BitmapResource01();
+        internal Image colImage = ImageResources.BitmapResource10();
+        internal Image expImageRight = ImageResources.BitmapResource05();
+        internal Image colImage4Left = ImageResources.BitmapResource04();
+        internal Image ipholderimgForNodes;
+        internal int photoSize = 40;
+        internal float photoSizeAsFloat = 0.4f;
+        internal BindingList<BackgroundTemplate> node_backgroundTemplateList = new BindingList<BackgroundTemplate>();
+
+        /// <summary>
+        /// The stock background images are blank placeholders; a template with none gives null.
+        /// </summary>
+        internal Image GetBackgroundStock(string templateName)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Slot 1 is the node background image transparency and slot 2 the photo transparency,
+        /// each from 0 (opaque) to 10.
+        /// </summary>
+        internal void SetMatrix(int slot, int value)
+        {
+        }
+    }
+}

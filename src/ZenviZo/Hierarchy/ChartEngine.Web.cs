@@ -1,0 +1,49 @@
+namespace ZenviZo.Hierarchy
+{
+    /// <summary>
+    /// The area of the web chart image that is drawn transparent.
+    /// </summary>
+    internal sealed class TransparencyArea
+    {
+        public int X;
+        public int Y;
+        public int Width;
+        public int Height;
+        public int OffsetX;
+        public int OffsetY;
+    }
+
+    internal sealed partial class ChartEngine
+    {
+        internal HierarchyBrush backBrush;
+        internal HierarchyBrush nodeBrush;
+        internal HierarchyBrush nodeBackBrush;
+        internal object tcObj;
+        internal bool isTransparent;
+        internal bool isTransparentSafe;
+        internal bool showContextMenu;
+        internal System.Web.UI.WebControls.TreeView treeView;
+        internal int metaExpand;
+        internal bool zoomByMouse;
+        internal int zoomMaximum = 100;
+        internal int zoomValue = 100;
+        internal bool jsformat;
+        internal bool printChartPopup;
+        internal bool useCssShapes;
+        internal BalanceFactorType balanceFactor = BalanceFactorType.NoReflection;
+        internal float bfTilt;
+        internal float bfScale;
+        internal bool trackBranchExpanding;
+        internal TransparencyArea transparency;
+        internal bool expandAll;
+
+        internal void SetSettings(HierarchySettings settings)
+        {
+            stSettings = settings;
+        }
+
+        internal void ClearHierarchies()
+        {
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace ZenviZo.Hierarchy
+{
+    internal sealed partial class HierarchyWin
+    {
+        /// <summary>
+        /// Creates and joins the parts. Without an engine the control makes its own and is a main
+        /// chart; with one it is a second view of that engine, the preview.
+        /// </summary>
+        private void HierarchyWin1_Init(ChartEngine engine, AppWindow window)
+        {
+            App = engine ?? new ChartEngine(ChartMode.Win);
+            if (App.stSettings == null)
+                App.stSettings = new HierarchySettings(ref App);
+            AppWin = window ?? new AppWindow(ref App);
+            m_Data = new HierarchyData(ref App);
+            m_Tools = new HierarchyTools(ref App);
+
+            HierarchyWin1_InitializeComponent();
+
+            LicenseManager.IsValid(typeof(HierarchyWin), this, out license);
+            llblUni.Visible = license == null;
+
+            hierarchy1 = new HierarchyChart(this, App, AppWin);
+            hierarchy1.PreviewMode = engine == null ? 0 : 1;
+            hierarchy1.Dock = DockStyle.Fill;
+            this.Controls.Add(hierarchy1);
+            hierarchy1.SendToBack();
+
+            hierarchy1.AddNodeClickHandler(new HierarchyEventHandler(OnNodeClick));
+            hierarchy1.AddChartClickHandler(new HierarchyEventHandler(OnChartClick));
+            hierarchy1.AddChartMouseDownHandler(new MouseEventHandler(OnChartMouseDown));
+            hierarchy1.AddChartMouseUpHandler(new MouseEventHandler(OnChartMouseUp));
+            hierarchy1.AddNodeEnterHandler(new HierarchyEventHandler(OnNodeMouseEnter));
+            hierarchy1.AddNodeLeaveHandler(new HierarchyEventHandler(OnNodeMouseLeave));
+            hierarchy1.AddNodeMovedHandler(new HierarchyEventHandler(OnNodeItemMouseEnter));
+            hierarchy1.AddNodeCollapsedHandler(new HierarchyEventHandler(OnNodeItemMouseLeave));
+            hierarchy1.AddNodeSelectedHandler(new HierarchyEventHandler(OnNodeExpandCollapse));
+            hierarchy1.AddChartPaintHandler(new HierarchyPaintEventHandler(OnAfterRefresh));
+            hierarchy1.AddNodeDragDropHandler(new HierarchyDragDropEventHandler(OnNodeDragDropStart));
+            hierarchy1.AddNodeDragDropCompletedHandler(new HierarchyDragDropCompletedEventHandler(OnNodeDragDropCompleted));
+        }
+    }
+}

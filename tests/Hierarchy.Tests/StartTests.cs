@@ -1,0 +1,28 @@
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using ZenviZo.Hierarchy;
+
+public class StartTests
+{
+    /// <summary>
+    /// Builds the control as the example does, loads the sample, and finds its nodes in the engine.
+    /// </summary>
+    [Fact]
+    public void ExampleHostLoadsSampleIntoEngine()
+    {
+        using (Form form = new Form())
+        {
+            HierarchyWin chart = new HierarchyWin();
+            chart.Dock = DockStyle.Fill;
+            form.Controls.Add(chart);
+            string file = Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), "sample.xml");
+            Assert.Equal("", chart.GetData().LoadFromXmlFile(file));
+            form.Show();
+            Assert.Same(chart.App.SourceTree.Nodes, chart.App.CurrentNodes);
+            Assert.Equal("ceo", chart.App.CurrentNodes[0].Name);
+            Assert.NotNull(chart.FindNode("acc"));
+            Assert.Same(chart.hierarchy1, chart.App.HostedCharts[0]);
+        }
+    }
+}
