@@ -18,13 +18,14 @@ namespace ZenviZo.Hierarchy
 
         /// <summary>
         /// The box cannot go past the range, so an out of range value never comes back. When the
-        /// box is left as it opened, the old value is returned unchanged.
+        /// box is left as it opened, the old value is returned unchanged. A float (PenWidth) is
+        /// edited as a whole number and given back as a float.
         /// </summary>
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             IWindowsFormsEditorService service = provider == null ? null
                 : (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
-            if (service == null || !(value is int))
+            if (service == null || !(value is int || value is float))
             {
                 return value;
             }
@@ -32,7 +33,7 @@ namespace ZenviZo.Hierarchy
                 : (IntRangeAttribute)context.PropertyDescriptor.Attributes[typeof(IntRangeAttribute)];
             int min = range == null ? int.MinValue : range.Min;
             int max = range == null ? int.MaxValue : range.Max;
-            int shown = Math.Min(Math.Max((int)value, min), max);
+            decimal shown = Math.Min(Math.Max(Convert.ToDecimal(value), min), max);
 
             using (NumericUpDown upDown = new NumericUpDown())
             {
@@ -48,8 +49,8 @@ namespace ZenviZo.Hierarchy
                 };
                 service.DropDownControl(upDown);
                 // Reading Value takes in any typed text, limited to the range.
-                int result = (int)upDown.Value;
-                return result == shown ? value : result;
+                decimal result = upDown.Value;
+                return result == shown ? value : Convert.ChangeType(result, value.GetType());
             }
         }
     }

@@ -28,9 +28,12 @@ internal abstract class SmartTagActionListBase : DesignerActionList
 		return m_Items;
 	}
 
+	/// <summary>
+	/// The header heads the items of its own category.
+	/// </summary>
 	protected void AddActionHeader(string category)
 	{
-		m_Items.Add(new DesignerActionHeaderItem(category));
+		m_Items.Add(new DesignerActionHeaderItem(category, category));
 	}
 
 	/// <summary>
