@@ -133,7 +133,7 @@ namespace ZenviZo.Hierarchy
             this.ctlToolStripMenu.TabIndex = 10;
             this.ctlToolStripMenu.Text = "menuStrip1";
             this.ctlToolStripMenu.Visible = false;
-            this.ctlToolStripMenu.VisibleChanged += new System.EventHandler(this.ctlToolStripMenu_VisibleChanged);
+            this.ctlToolStripMenu.VisibleChanged += new System.EventHandler(this.ctlStatusStrip_VisibleChanged);
             // 
             // tsiExpandAll
             // 
@@ -443,7 +443,7 @@ namespace ZenviZo.Hierarchy
             this.ctlToolStripTop.TabIndex = 8;
             this.ctlToolStripTop.Text = "menuStrip1";
             this.ctlToolStripTop.Visible = false;
-            this.ctlToolStripTop.VisibleChanged += new System.EventHandler(this.ctlToolStripTop_VisibleChanged);
+            this.ctlToolStripTop.VisibleChanged += new System.EventHandler(this.ctlStatusStrip_VisibleChanged);
             // 
             // ctlToolStripLeft
             //

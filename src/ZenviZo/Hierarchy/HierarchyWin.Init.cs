@@ -25,7 +25,10 @@ namespace ZenviZo.Hierarchy
 
             hierarchy1 = new HierarchyChart(this, App, AppWin);
             hierarchy1.PreviewMode = engine == null ? 0 : 1;
-            hierarchy1.Dock = DockStyle.Fill;
+            // Not docked: the strips' VisibleChanged handlers set its bounds to make room for them,
+            // and the anchors keep those margins when the control is resized.
+            hierarchy1.Bounds = this.ClientRectangle;
+            hierarchy1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.Controls.Add(hierarchy1);
             hierarchy1.SendToBack();
 

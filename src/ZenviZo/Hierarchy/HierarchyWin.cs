@@ -642,25 +642,41 @@ namespace ZenviZo.Hierarchy
         {
             return ctlToolStripTop;
         }
-        public void SetTopToolStrip(HierarchyToolStrip hts) { ctlToolStripTop = hts; }
+        public void SetTopToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripTop, hts, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyToolStrip GetLeftToolStrip()
         {
             return ctlToolStripLeft;
         }
-        public void SetLeftToolStrip(HierarchyToolStrip hts) { ctlToolStripLeft = hts; }
+        public void SetLeftToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripLeft, hts, ctlToolStripLeft_VisibleChanged); }
 
         public HierarchyToolStrip GetMenuToolStrip()
         {
             return ctlToolStripMenu;
         }
-        public void SetMenuToolStrip(HierarchyToolStrip hts) { ctlToolStripMenu = hts; }
+        public void SetMenuToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripMenu, hts, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyStatusStrip GetStatusStrip()
         {
             return ctlStatusStrip;
         }
-        public void SetStatusStrip(HierarchyStatusStrip hts) { ctlStatusStrip = hts; }
+        public void SetStatusStrip(HierarchyStatusStrip hts) { ReplaceStrip(ref ctlStatusStrip, hts, ctlStatusStrip_VisibleChanged); }
+
+        /// <summary>
+        /// Puts the strip in the place of the one in field, moves the VisibleChanged handler over to
+        /// it and lets the handler make room for it.
+        /// </summary>
+        private void ReplaceStrip<T>(ref T field, T strip, EventHandler handler) where T : Control
+        {
+            int index = this.Controls.GetChildIndex(field);
+            field.VisibleChanged -= handler;
+            this.Controls.Remove(field);
+            field = strip;
+            strip.VisibleChanged += handler;
+            this.Controls.Add(strip);
+            this.Controls.SetChildIndex(strip, index);
+            handler(strip, EventArgs.Empty);
+        }
 
         public HierarchyMenuStrip GetChartMenuStrip()
         {
@@ -1118,6 +1134,8 @@ namespace ZenviZo.Hierarchy
 
             if (hierarchy1.PreviewMode == 0)
             {
+                if (ctlStatusStrip.Visible == true)
+                    hierarchy1.Height -= ctlStatusStrip.Height;
                 if (ctlStatusStrip.Visible != m_LastVisibility)
                 {
                     m_LastVisibility = ctlStatusStrip.Visible;
@@ -1127,7 +1145,6 @@ namespace ZenviZo.Hierarchy
                     if (ctlStatusStrip.Visible == true)
                     {
                         ctlStatusStrip.Dock = DockStyle.Bottom;
-                        hierarchy1.Height -= ctlStatusStrip.Height;
                         ZoomSlider.Top -= ctlStatusStrip.Height;
                         btnPreview.Top -= ctlStatusStrip.Height;
                     }
