@@ -43,6 +43,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private bool isMouseDown;
   private Point mouseDownLocation;
   private HierarchyEventArgs dragArgs;
+  private HierarchyEventArgs hoverArgs;
   private System.ComponentModel.IContainer components;
   private ImageList ImageList;
   private ImageList ImageListHot;
@@ -120,8 +121,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     ScrollDirty = true;
   }
 
+  /// <summary>
+  /// A scroll moves the nodes under the hover, so the chart is drawn afresh and hover drawing
+  /// resumes.
+  /// </summary>
   private void onScroll(object sender, ScrollEventArgs se)
   {
+    ScrollDirty = false;
+    this.Invalidate();
   }
 
   public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs nodeclk)
@@ -538,15 +545,148 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void HierarchyChart_Resize(object sender, System.EventArgs ez)
   {
+    Settings.RefreshChart();
   }
 
+  /// <summary>
+  /// A drag on empty chart scrolls the view as mouse up will leave it. Over the nodes it raises
+  /// node and item enter and leave, draws the hover, shows the tooltips and uses the hand cursors.
+  /// </summary>
   private void onMouseMove(object sender, MouseEventArgs e)
   {
+    if (isMouseDown && e.Button != MouseButtons.None)
+    {
+      Cursor = Cursors.SizeAll;
+      this.AutoScrollPosition = new Point(mouseDownLocation.X - e.X, mouseDownLocation.Y - e.Y);
+      return;
+    }
+
+    HierarchyChart chart = this;
+    HierarchyEventArgs hit = HitTestNode(ref e);
+    if (hoverArgs != null && (hit == null || hit.Node != hoverArgs.Node))
+    {
+      // Cleared first, as ClearPreview pumps messages and a nested move must not leave it again.
+      HierarchyEventArgs left = hoverArgs;
+      hoverArgs = null;
+      if (left.NodeItemIndex >= 0)
+        nodeCollapsedHandler(HostWindow, left);
+      nodeLeaveHandler(HostWindow, left);
+      // After a repaint the snapshot is out of date and the hover is already gone.
+      if (ooHoverRect.Width == 0)
+        Snapshot = null;
+      ClearPreview(ref chart, ref left);
+      HideToolTips(hit != null);
+    }
+
+    if (hit == null)
+    {
+      Cursor = Settings.hk ?? Cursors.Default;
+      return;
+    }
+    Cursor = e.Button == MouseButtons.None ? cursordehand : cursordehanddown;
+
+    if (hoverArgs == null)
+    {
+      hoverArgs = hit;
+      CaptureNodeSnapshot(ref hit);
+      DrawNode(ref chart, ref hit, false);
+      nodeEnterHandler(HostWindow, hit);
+      if (hit.NodeItemIndex >= 0)
+        nodeMovedHandler(HostWindow, hit);
+      ShowToolTips();
+    }
+    else if (ooHoverRect.Width == 0)
+    {
+      // A repaint wiped the hover, so it is taken again from the fresh chart.
+      hoverArgs = hit;
+      Snapshot = null;
+      CaptureNodeSnapshot(ref hit);
+      DrawNode(ref chart, ref hit, false);
+    }
+    else if (hit.NodeItemIndex != hoverArgs.NodeItemIndex)
+    {
+      if (hoverArgs.NodeItemIndex >= 0)
+        nodeCollapsedHandler(HostWindow, hoverArgs);
+      hoverArgs = hit;
+      Rectangle rect = ooHoverRect;
+      rect.Inflate(2, 2);
+      using (Graphics g = this.CreateGraphics())
+      {
+        Graphics gfx = g;
+        PaintSnapshot(ref gfx, ref rect);
+      }
+      DrawNode(ref chart, ref hit, true);
+      if (hit.NodeItemIndex >= 0)
+        nodeMovedHandler(HostWindow, hit);
+    }
   }
 
+  /// <summary>
+  /// Shows the tooltips that are switched on for the node under the pointer, below the node.
+  /// </summary>
+  internal void ShowToolTips()
+  {
+    if (hoverArgs == null)
+      return;
+    ToolTipSettings tips = HostWindow.GetToolTipSettings();
+    TreeNode node = hoverArgs.Node;
+    Point at = new Point(hoverArgs.NodeArea.Left, hoverArgs.NodeArea.Bottom);
+
+    if (Settings.ShowNormalToolTip)
+      tips.normalToolTip.toolTipControl.Show(string.IsNullOrEmpty(node.ToolTipText) ? node.Text : node.ToolTipText, this, at);
+
+    if (Settings.ShowNodeToolTip)
+    {
+      TooltipStyle style = tips.nodeToolTip.style;
+      Bitmap picture;
+      Settings.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
+      if (style.NodePicture != null)
+        style.NodePicture.Dispose();
+      style.NodePicture = picture;
+      style.Show(node.Text, this, at);
+    }
+
+    ToolTipForm form = tips.formToolTip.Form;
+    if (tips.formToolTip.Show && form != null)
+    {
+      form.StartPosition = FormStartPosition.Manual;
+      form.Location = this.PointToScreen(at);
+      form.Show();
+    }
+  }
+
+  /// <summary>
+  /// Hides every tooltip, or with all false only those not set to stay until another node.
+  /// </summary>
+  private void HideToolTips(bool all)
+  {
+    ToolTipSettings tips = HostWindow.GetToolTipSettings();
+    if (all || !tips.normalToolTip.ShowAlways)
+      tips.normalToolTip.toolTipControl.Hide(this);
+    if (all || !tips.nodeToolTip.ShowAlways)
+      tips.nodeToolTip.style.Hide(this);
+    if (tips.formToolTip.Form != null && (all || !tips.formToolTip.ShowAlways))
+      tips.formToolTip.Form.Hide();
+  }
+
+  /// <summary>
+  /// A click on the hovered node: mouse down has already raised the node click and refreshed the
+  /// chart, so the tooltips go and the hover is drawn again on the new chart. False when the click
+  /// was not on a node.
+  /// </summary>
   private bool onNodeClick(ref HierarchyEventArgs nodeclk, ref MouseEventArgs e, bool fromMouseClick)
   {
     bool blnResult = false;
+    if (nodeclk.Node == null)
+      return blnResult;
+
+    HideToolTips(true);
+    Redraw();
+    HierarchyChart chart = this;
+    Snapshot = null;
+    CaptureNodeSnapshot(ref nodeclk);
+    DrawNode(ref chart, ref nodeclk, false);
+    blnResult = true;
     return blnResult;
   }
 
