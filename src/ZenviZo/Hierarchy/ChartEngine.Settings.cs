@@ -4,6 +4,7 @@ namespace ZenviZo.Hierarchy
     using System.ComponentModel;
     using System.Drawing;
     using System.Drawing.Drawing2D;
+    using System.Drawing.Imaging;
     using System.Windows.Forms;
 
     /// <summary>
@@ -122,11 +123,24 @@ namespace ZenviZo.Hierarchy
         }
 
         /// <summary>
+        /// The attributes node background images (slot 1) and photos (slot 2) are drawn with.
+        /// </summary>
+        internal ImageAttributes[] imageAttributes = new ImageAttributes[3];
+
+        /// <summary>
         /// Slot 1 is the node background image transparency and slot 2 the photo transparency,
         /// each from 0 (opaque) to 10.
         /// </summary>
         internal void SetMatrix(int slot, int value)
         {
+            imageAttributes[slot] = value == 0 ? null : Transparency(value);
+        }
+
+        private static ImageAttributes Transparency(int value)
+        {
+            ImageAttributes attributes = new ImageAttributes();
+            attributes.SetColorMatrix(new ColorMatrix() { Matrix33 = (10 - value) / 10f });
+            return attributes;
         }
     }
 }
