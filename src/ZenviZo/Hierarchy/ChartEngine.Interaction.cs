@@ -50,14 +50,11 @@ namespace ZenviZo.Hierarchy
         }
 
         /// <summary>
-        /// Creates the selection state on the first load. Only a web engine acts on its tree by
-        /// itself; a WinForms engine stays uninitialized so HierarchyData goes through the main
-        /// window, which also redraws and keeps the buttons in step.
+        /// Creates the selection state on the first load.
         /// </summary>
         internal void SetRestoreSelection()
         {
             m_HTooltip = new TooltipState();
-            m_Initialized = Mode == ChartMode.Web;
         }
     }
 }

@@ -161,11 +161,17 @@ namespace ZenviZo.Hierarchy
         internal float ExpanderAreaRatio;
         internal bool ControlsDisabled;
         internal bool ShowNodeToolTip;
-        internal bool ShowNormalToolTip = true;
+        internal bool ShowNormalToolTip;
 
+        /// <summary>
+        /// Only a web engine acts on its tree by itself; a WinForms engine stays uninitialized so
+        /// HierarchyData goes through the main window, which also redraws and keeps the buttons in
+        /// step.
+        /// </summary>
         internal ChartEngine(ChartMode mode)
         {
             this.Mode = mode;
+            m_Initialized = mode == ChartMode.Web;
         }
 
         /// <summary>
