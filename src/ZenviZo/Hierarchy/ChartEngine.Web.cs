@@ -24,8 +24,8 @@ namespace ZenviZo.Hierarchy
         internal bool showContextMenu;
         internal System.Web.UI.WebControls.TreeView treeView;
         internal int metaExpand;
-        internal bool zoomByMouse;
-        internal int zoomMaximum = 100;
+        internal bool zoomByMouse = true;
+        internal int zoomMaximum = 300;
         internal int zoomValue = 100;
         internal bool jsformat;
         internal bool printChartPopup;
@@ -42,8 +42,14 @@ namespace ZenviZo.Hierarchy
             stSettings = settings;
         }
 
+        /// <summary>
+        /// After the web tree gave new roots: drops the drill-down state and rebuilds the node table.
+        /// </summary>
         internal void ClearHierarchies()
         {
+            NavigationStack.Clear();
+            NavigationKey = null;
+            BuildNodeTable();
         }
     }
 }

@@ -1168,7 +1168,7 @@ namespace ZenviZo.Hierarchy
           sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
         }
 
-        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\"  onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0\">", this.UniqueID);
+        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, this.Page.Request.Path, snippid, hcAltText.Text);
 
         int ctr = 0;
 
@@ -1180,7 +1180,7 @@ namespace ZenviZo.Hierarchy
           ++ctr;
 
           Rectangle NP = node.Rect;
-          sb.Append("<div class='Floater' style='z-index: 1'");
+          sb.AppendFormat("<div class='Floater' style='z-index: 1' data-name='{0}'", node.Node.Name);
           if (hcAltText.Mode == DrillDownModeType.PostBack)
           {
             sb.AppendFormat(" onClick=\"javascript:jsNodeClick('{0}');\"", node.Node.Name);
@@ -1230,12 +1230,12 @@ namespace ZenviZo.Hierarchy
           }
 
           sb.AppendFormat("><div class='Node' onMouseOver=\"return jsMouseOverEvent('{0}', '{6}');\" onMouseMove=\"return jsMouseMoveEvent('{0}', '{6}');\" onMouseOut=\"return jsMouseOutEvent('{0}', '{6}');\" title='{1}'  style=\"left: {2}px; top: {3}px; width: {4}px; height: {5}px; border-width:0px; position: relative\" ></div></div>",
-                          node.Node.Text,
+                          node.Node.Text.Replace("\n", "<bDR/>"),
                           !strWebControl.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText,
                           NP.Left,
                           NP.Top,
-                          NP.Right,
-                          NP.Bottom,
+                          NP.Width,
+                          NP.Height,
                           hcAltText.Target);
 
           if (strWebControl.jsformat || strWebControl.printChartPopup)
@@ -1273,13 +1273,12 @@ namespace ZenviZo.Hierarchy
       ClientScriptManager cs = Page.ClientScript;
       Type cstype = this.GetType();
       writer.Write(string.Format("<script type=\"text/javascript\">var GlBoxZoomHierarchyVars={{width:'{0}'}};</script>", Width));
+      writer.Write("<link href=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.StyleSheet.css") + " rel='stylesheet' type='text/css' />");
 
       if (strWebControl.showContextMenu)
       {
         writer.Write(string.Concat(new string[] {
-          "<link href=",
-          cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.StyleSheet.css"),
-          " rel='stylesheet' type='text/css' /><script type=\"text/javascript\" src=",
+          "<script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.ClientCallbackMenu.js"),
           "></script><script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.ClientCallbackMenuS.js"),

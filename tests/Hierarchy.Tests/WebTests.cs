@@ -1,0 +1,187 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+/// <summary>
+/// Serves the example site (web/) in-process: Default.aspx as a user gets it, and Test.aspx, the same
+/// page that gives its chart a test licence and takes the drill-down mode from the query.
+/// </summary>
+public sealed class WebSite : IDisposable
+{
+    public readonly WebHost Host;
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "hcweb-" + Guid.NewGuid().ToString("N"));
+
+    public WebSite()
+    {
+        string bin = Path.GetDirectoryName(new Uri(typeof(WebSite).Assembly.CodeBase).LocalPath);
+        string web = bin;
+        while (!File.Exists(Path.Combine(web, "web", "Default.aspx")))
+            web = Path.GetDirectoryName(web);
+        web = Path.Combine(web, "web");
+        Directory.CreateDirectory(Path.Combine(dir, "bin"));
+        foreach (string file in Directory.GetFiles(bin, "*.dll"))
+            File.Copy(file, Path.Combine(dir, "bin", Path.GetFileName(file)));
+        foreach (string file in new[] { "Default.aspx", "web.config", "sample.xml" })
+            File.Copy(Path.Combine(web, file), Path.Combine(dir, file));
+        string page = File.ReadAllText(Path.Combine(web, "Default.aspx"));
+        File.WriteAllText(Path.Combine(dir, "Test.aspx"), page.Replace("<!DOCTYPE html>",
+            "<script runat=\"server\">protected override void OnInitComplete(EventArgs e) { base.OnInitComplete(e); WebHost.Unlock(Chart);" +
+            " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]); }</script>\n<!DOCTYPE html>"));
+        Host = WebHost.Start(dir);
+    }
+
+    public void Dispose()
+    {
+        Host.Stop();
+        Directory.Delete(dir, true);
+    }
+}
+
+public class WebTests : IClassFixture<WebSite>
+{
+    private readonly WebHost host;
+
+    public WebTests(WebSite site)
+    {
+        host = site.Host;
+        host.NewSession();
+    }
+
+    private string Get(string page, string query = "")
+    {
+        Reply reply = host.Send(page, query, null);
+        Assert.Equal(200, reply.Status);
+        return reply.Text;
+    }
+
+    /// <summary>
+    /// Posts the page back as the client scripts do: the argument in __EVENTARGUMENT, the value
+    /// in __SCRIPTCALLEVENTARGUMENT, and the hidden state fields of the last page.
+    /// </summary>
+    private string PostBack(string html, string argument, string value)
+    {
+        StringBuilder form = new StringBuilder("__EVENTTARGET=&__EVENTARGUMENT=" + argument + "&__SCRIPTCALLEVENTARGUMENT=" + HttpUtility.UrlEncode(value));
+        foreach (Match m in Regex.Matches(html, "name=\"(__VIEWSTATE|__EVENTVALIDATION)\" id=\"\\w+\" value=\"([^\"]*)\""))
+            form.Append("&" + m.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value)));
+        Reply reply = host.Send("Test.aspx", "", form.ToString());
+        Assert.Equal(200, reply.Status);
+        return reply.Text;
+    }
+
+    private static string[] NodeAreas(string html)
+    {
+        MatchCollection m = Regex.Matches(html, "class='Floater'[^>]*data-name='(\\w+)'");
+        string[] names = new string[m.Count];
+        for (int i = 0; i < m.Count; i++) names[i] = m[i].Groups[1].Value;
+        Array.Sort(names);
+        return names;
+    }
+
+    private static string ImageId(string html)
+    {
+        return Regex.Match(html, "<img src=\"/Test.aspx\\?hchartdemo=initial&amp;hchart_id=([^\"]+)\"").Groups[1].Value;
+    }
+
+    /// <summary>
+    /// The licence provider refuses, so the example page says so instead of drawing.
+    /// </summary>
+    [Fact]
+    public void UnlicensedPageSaysSo()
+    {
+        string html = Get("Default.aspx");
+        Assert.Contains("License not found or invalid!</span>", html);
+        Assert.DoesNotContain("hchart_id", html);
+    }
+
+    /// <summary>
+    /// The page has the title bar, node areas inside the image, and the image, which is served once
+    /// from the session, then answered 304 (the browser keeps it).
+    /// </summary>
+    [Fact]
+    public void RendersChartWithNodeAreasAndImage()
+    {
+        string html = Get("Test.aspx");
+        Assert.Contains("<td class='headr' style=\"height: 25px;\">&nbsp;&nbsp;Hierarchy web example</td>", html);
+        Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "dev", "hr", "ops" }, NodeAreas(html));
+        Match area = Regex.Match(html, "data-name='ceo'.*?<div class='Node'.*?style=\"left: (\\d+)px; top: (\\d+)px; width: (\\d+)px; height: (\\d+)px;");
+        Rectangle rect = new Rectangle(int.Parse(area.Groups[1].Value), int.Parse(area.Groups[2].Value), int.Parse(area.Groups[3].Value), int.Parse(area.Groups[4].Value));
+        Assert.True(!rect.IsEmpty && new Rectangle(0, 0, 800, 475).Contains(rect), rect.ToString());
+        Assert.Contains("onClick=\"javascript:jsNodeClick('ceo');\"", html);
+        Assert.Contains("var hcMenuFlags={", html);
+
+        Reply image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
+        Assert.Equal("image/jpeg", image.Type);
+        using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
+            Assert.Equal(new Size(800, 475), bmp.Size);
+        Assert.Equal(304, host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null).Status);
+    }
+
+    /// <summary>
+    /// jsNodeClick reaches heNodeClick with the node, and the page keeps the drawn chart.
+    /// </summary>
+    [Fact]
+    public void NodeClickReachesHandler()
+    {
+        string html = Get("Test.aspx");
+        string after = PostBack(html, "jsNodeClick", "cto");
+        Assert.Contains("<span id=\"Clicked\">Clicked: cto</span>", after);
+        Assert.Equal(ImageId(html), ImageId(after));
+    }
+
+    /// <summary>
+    /// Expand all shows every node; toggling a node hides its children and raises heNodeExpandCollapse.
+    /// </summary>
+    [Fact]
+    public void ExpandCollapsePostBacks()
+    {
+        string html = PostBack(Get("Test.aspx"), "EnableTopNode", "");
+        Assert.Equal(7, NodeAreas(html).Length);
+        Assert.Contains("expandAll:'11'", html);
+        html = PostBack(html, "jsTreeViewCollapseInvoke", "cto");
+        Assert.Contains("Expanded or collapsed: cto", html);
+        Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "hr" }, NodeAreas(html));
+        Assert.NotEqual("", ImageId(html));
+    }
+
+    /// <summary>
+    /// Layout and connector choices of the menu are drawn and kept in the session between postbacks.
+    /// </summary>
+    [Fact]
+    public void MenuChangesLayoutAndConnector()
+    {
+        string html = PostBack(Get("Test.aspx"), "DirectDrawLayout", "");
+        Assert.Contains("directDraw:'11',flexiDraw:'',flexiExtended:''", html);
+        html = PostBack(html, "MenuConnectorLineHook", "");
+        Assert.Contains("connectorAuto:'',connectorDirect:'',connectorHook:'11'", html);
+        Assert.Contains("directDraw:'11'", html);
+    }
+
+    /// <summary>
+    /// The wheel zoom posts ActualSizeChart with a percent; the next image is drawn that much larger.
+    /// </summary>
+    [Fact]
+    public void WheelZoomScalesImage()
+    {
+        string html = PostBack(Get("Test.aspx"), "ActualSizeChart", "150");
+        Assert.Contains("zoomMaximum:150}", html);
+        Reply image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
+        using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
+            Assert.Equal(new Size(1200, 712), bmp.Size);
+    }
+
+    /// <summary>
+    /// Each drill-down mode gives the node area its own click.
+    /// </summary>
+    [Fact]
+    public void DrillDownModeLinks()
+    {
+        Assert.Contains("data-name='ceo' onClick=\"location.href='default.aspx?ceo';\"", Get("Test.aspx", "mode=NavigateNode"));
+        Assert.Contains("data-name='ceo' onClick=\"location.href=''\"", Get("Test.aspx", "mode=Navigate"));
+        Assert.Contains("data-name='ceo' onClick=\"jsNodeClick('ceo');\"", Get("Test.aspx", "mode=JavaScript"));
+        Assert.Contains("data-name='ceo' onClick=\"javascript:return;\"", Get("Test.aspx", "mode=Inactive"));
+    }
+}
