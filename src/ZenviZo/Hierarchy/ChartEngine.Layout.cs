@@ -163,16 +163,15 @@ namespace ZenviZo.Hierarchy
                     lines.Add(Turn(Connector(b.Parent.Area, b.Area, b.Indent > 0, unit)));
             }
 
-            Dictionary<string, SizeF> sizes = new Dictionary<string, SizeF>();
+            // Fonts fit the smallest node of each level, so a level reads alike.
+            Dictionary<int, SizeF> sizes = new Dictionary<int, SizeF>();
             SizeF smallest = new SizeF(float.MaxValue, float.MaxValue);
             foreach (LayoutBox b in all)
             {
-                SizeF fit = FitFontSizes(b.Node, Turn(b.Area));
-                string key = FontKey(b.Node);
-                SizeF old;
-                if (sizes.TryGetValue(key, out old))
+                SizeF fit = FitFontSizes(b.Node, Turn(b.Area)), old;
+                if (sizes.TryGetValue(b.Node.Level, out old))
                     fit = new SizeF(Math.Min(old.Width, fit.Width), Math.Min(old.Height, fit.Height));
-                sizes[key] = fit;
+                sizes[b.Node.Level] = fit;
                 smallest = new SizeF(Math.Min(smallest.Width, fit.Width), Math.Min(smallest.Height, fit.Height));
             }
 
@@ -185,7 +184,7 @@ namespace ZenviZo.Hierarchy
                 if (!titles.ContainsKey(key))
                 {
                     // The wide view (CompactLayout) draws the whole chart with one font size.
-                    SizeF fit = CompactLayout ? smallest : sizes[key];
+                    SizeF fit = CompactLayout ? smallest : sizes[node.Level];
                     titles.Add(key, GetFont(nodeTitleFontList, node.Level, fit.Width, FontStyle.Bold));
                     texts.Add(key, GetFont(nodeTextFontList, node.Level, fit.Height, FontStyle.Regular));
                 }
