@@ -34,8 +34,12 @@ namespace ZenviZo.Hierarchy
         internal SortedList<string, Font> titleFonts = new SortedList<string, Font>();
         internal SortedList<string, Font> textFonts = new SortedList<string, Font>();
 
+        /// <summary>
+        /// The size the main chart was last painted at, and the size the last layout turned in.
+        /// </summary>
         private int layoutWidth;
         private int layoutHeight;
+        private SizeF layoutTurn;
         private int buttonSize = 16;
         private float previewScale = 1f;
 
@@ -268,8 +272,6 @@ namespace ZenviZo.Hierarchy
             float mid = (p.Bottom + c.Y) / 2;
             return new PointF[] { new PointF(pc, p.Bottom), new PointF(pc, mid), new PointF(cc, mid), new PointF(cc, c.Y) };
         }
-
-        private SizeF layoutTurn;
 
         /// <summary>
         /// Turns a rectangle laid out top to bottom into the chart's orientation.
