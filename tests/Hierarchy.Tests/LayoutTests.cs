@@ -207,6 +207,28 @@ public class LayoutTests
     }
 
     /// <summary>
+    /// The whole chart is laid out and drawn into an image of the asked size with the table in
+    /// the image's coordinates; one node is drawn alone into a picture of its own.
+    /// </summary>
+    [Fact]
+    public void ExportDrawsWholeChartIntoImage()
+    {
+        ChartEngine e = Engine();
+        Bitmap image;
+        Assert.Equal(string.Empty, e.ExportImage(900, 200, out image));
+        Assert.Equal(new Size(900, 200), image.Size);
+        Rectangle b = Rect(e, "b");
+        Assert.True(b.Right > 600 && b.Bottom < 200);
+        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(b.X + 3, b.Y + b.Height / 2).ToArgb());
+        Assert.NotEqual(string.Empty, e.ExportImage(0, 0, out image));
+
+        TreeNode node = Node(e, "a");
+        Assert.Equal(string.Empty, e.FlexiDraw(out image, 200, 200, ref node));
+        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
+        Assert.Equal(ChartDefaults.BackgroundColor.ToArgb(), image.GetPixel(5, 100).ToArgb());
+    }
+
+    /// <summary>
     /// A message and a refused setting show their text on the chart while ShowMessages is on.
     /// </summary>
     [Fact]
