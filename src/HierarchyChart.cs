@@ -42,6 +42,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private HierarchyDragDropCompletedEventHandler nodeDragDropCompletedHandler;
   private bool isMouseDown;
   private Point mouseDownLocation;
+  private Point scrollAtMouseDown;
   private HierarchyEventArgs dragArgs;
   private HierarchyEventArgs hoverArgs;
   private System.ComponentModel.IContainer components;
@@ -557,7 +558,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (isMouseDown && e.Button != MouseButtons.None)
     {
       Cursor = Cursors.SizeAll;
-      this.AutoScrollPosition = new Point(mouseDownLocation.X - e.X, mouseDownLocation.Y - e.Y);
+      this.AutoScrollPosition = new Point(scrollAtMouseDown.X + mouseDownLocation.X - e.X, scrollAtMouseDown.Y + mouseDownLocation.Y - e.Y);
       return;
     }
 
@@ -738,6 +739,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     chartMouseDownHandler(sender, e);
     isMouseDown = true;
     mouseDownLocation = e.Location;
+    scrollAtMouseDown = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y);
 
     // With no nodes laid out only the blank-chart menu can appear, and the chart-click handler is
     // not raised.
@@ -1488,9 +1490,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     chartMouseUpHandler(sender, e);
     PerformNodeDrop(sender, e);
     isMouseDown = false;
-    // After a drag the view scrolls by how far the pointer moved; AutoScrollPosition takes
-    // positive values and the setter clamps them to the scrollable range.
-    this.AutoScrollPosition = new System.Drawing.Point(mouseDownLocation.X - e.X, mouseDownLocation.Y - e.Y);
+    // After a drag the view scrolls by how far the pointer moved from where it was pressed;
+    // AutoScrollPosition takes positive values and the setter clamps them to the scrollable range.
+    this.AutoScrollPosition = new System.Drawing.Point(scrollAtMouseDown.X + mouseDownLocation.X - e.X, scrollAtMouseDown.Y + mouseDownLocation.Y - e.Y);
   }
 
   private void onFullScreenButtonLoad(object sender, EventArgs ez)

@@ -135,6 +135,10 @@ public class MouseTests
             Assert.Equal(new Point(-30, -20), c.AutoScrollPosition);
             Assert.Same(Cursors.SizeAll, c.Cursor);
             Up(c, new Point(p.X - 30, p.Y - 20));
+            // A later click keeps the scrolled view.
+            Down(c, p, MouseButtons.Left);
+            Up(c, p);
+            Assert.Equal(new Point(-30, -20), c.AutoScrollPosition);
 
             c.ScrollDirty = true;
             Call(c, "onScroll", c, new ScrollEventArgs(ScrollEventType.SmallIncrement, 1));
