@@ -267,6 +267,8 @@ public class MouseTests
             Assert.False(win.FindNode("cto").IsExpanded);
             Assert.False(c.NodeDataByHandle.ContainsKey(win.FindNode("dev").Handle.ToString()));
             Assert.Equal(new[] { "cto" }, log.ToArray());
+            // The button's rebuild skips auto-scrolling once; later selections scroll again.
+            Assert.True(win.App.AutoScrollToNode);
 
             win.GetData().CollapseAll();
             Assert.False(win.FindNode("ceo").IsExpanded);

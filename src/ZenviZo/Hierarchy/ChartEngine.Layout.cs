@@ -81,6 +81,8 @@ namespace ZenviZo.Hierarchy
             BuildNodeTable();
             foreach (HierarchyChart chart in HostedCharts)
                 chart.Invalidate();
+            // A rebuild asked for without auto-scrolling is a single one; later selections scroll again.
+            AutoScrollToNode = true;
         }
 
         /// <summary>
