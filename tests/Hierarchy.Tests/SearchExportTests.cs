@@ -14,6 +14,14 @@ public class SearchExportTests
         return nodes == null ? null : string.Join(",", nodes.Select(n => n.Name));
     }
 
+    static bool Shown(HierarchyWin chart, TreeNode node)
+    {
+        HierarchyChart h = chart.hierarchy1;
+        Rectangle r = h.NodeDataByHandle[node.Handle.ToString()].Rect;
+        r.Offset(h.AutoScrollPosition);
+        return h.ClientRectangle.Contains(r.X + r.Width / 2, r.Y + r.Height / 2);
+    }
+
     static void WithChart(System.Action<HierarchyWin, HierarchyTools> test)
     {
         using (Form form = new Form())
@@ -49,20 +57,26 @@ public class SearchExportTests
     }
 
     /// <summary>
-    /// Locate makes the first match current; next and previous stop at the ends; all marks -2.
+    /// Locate makes the first match current and scrolls the zoomed chart to each current match;
+    /// next and previous stop at the ends; all marks -2.
     /// </summary>
     [Fact]
     public void LocateStepsThroughMatchesAndStopsAtEnds()
     {
         WithChart((chart, tools) =>
         {
+            chart.hierarchy1.SetZoomLevel(10);
+            Application.DoEvents();
             Assert.Equal("cto,dev,ops,acc,hr", Names(tools.SearchLocate("o", false, SearchType.TitleOnly)));
             Assert.Equal(0, chart.App.SearchIndex);
+            Assert.True(Shown(chart, chart.App.SearchResults[0]));
             Assert.Null(tools.SearchLocatePrevious());
             Assert.Equal("dev", tools.SearchLocateNext().Name);
             Assert.Equal("ops", tools.SearchLocateNext().Name);
             Assert.Equal("acc", tools.SearchLocateNext().Name);
-            Assert.Equal("hr", tools.SearchLocateNext().Name);
+            TreeNode last = tools.SearchLocateNext();
+            Assert.Equal("hr", last.Name);
+            Assert.True(Shown(chart, last));
             Assert.Null(tools.SearchLocateNext());
             Assert.Equal(4, chart.App.SearchIndex);
             Assert.Equal("acc", tools.SearchLocatePrevious().Name);
@@ -71,6 +85,24 @@ public class SearchExportTests
             tools.SearchReset();
             Assert.Null(chart.App.SearchResults);
             Assert.Equal(-1, chart.App.SearchIndex);
+        });
+    }
+
+    /// <summary>
+    /// A match under a collapsed parent opens the parent so it is laid out.
+    /// </summary>
+    [Fact]
+    public void LocateOpensCollapsedParents()
+    {
+        WithChart((chart, tools) =>
+        {
+            TreeNode cfo = chart.FindNode("cfo");
+            cfo.Collapse();
+            chart.App.RefreshChart();
+            Assert.False(chart.hierarchy1.NodeDataByHandle.ContainsKey(cfo.Nodes[0].Handle.ToString()));
+            Assert.Equal("acc", Names(tools.SearchLocate("babbage")));
+            Assert.True(cfo.IsExpanded);
+            Assert.True(chart.hierarchy1.NodeDataByHandle.ContainsKey(cfo.Nodes[0].Handle.ToString()));
         });
     }
 

@@ -73,7 +73,6 @@ namespace ZenviZo.Hierarchy
             if (node == null || HostedCharts.Count == 0)
                 return;
             HierarchyChart chart = HostedCharts[0];
-            chart.Update();
             if (chart.NodeDataByHandle != null && chart.NodeDataByHandle.ContainsKey(node.Handle.ToString()))
             {
                 HierarchyEventArgs args = new HierarchyEventArgs(node);
