@@ -89,6 +89,33 @@ public class SearchExportTests
     }
 
     /// <summary>
+    /// The chart frames the current match, and every match while all are highlighted.
+    /// </summary>
+    [Fact]
+    public void ChartFramesCurrentOrAllMatches()
+    {
+        WithChart((chart, tools) =>
+        {
+            System.Func<string, bool> framed = name =>
+            {
+                using (Bitmap bmp = new Bitmap(480, 360))
+                {
+                    Graphics g = Graphics.FromImage(bmp);
+                    System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix();
+                    chart.App.PaintChart(ref g, ref m, 480, 360, 0);
+                    Rectangle r = chart.GetNodeBounds(name);
+                    return bmp.GetPixel(r.X - 2, r.Y + r.Height / 2).ToArgb() == ChartDefaults.AccentColor.ToArgb();
+                }
+            };
+            tools.SearchLocate("o", false, SearchType.TitleOnly);
+            Assert.True(framed("cto"));
+            Assert.False(framed("hr"));
+            tools.SearchLocateAll();
+            Assert.True(framed("hr"));
+        });
+    }
+
+    /// <summary>
     /// A match under a collapsed parent opens the parent so it is laid out.
     /// </summary>
     [Fact]
