@@ -291,6 +291,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       Settings.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, !isRepaint);
+      g.Dispose();
       // A frame or fill replaces the transparency overlay; the two are never both drawn.
       return;
     }
@@ -308,6 +309,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
       g.DrawImage(ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency), ooHoverRect);
     }
+    // A control's graphics is freed here, on the thread that drew, never by the finalizer.
+    g.Dispose();
   }
 
   /// <summary>
@@ -327,6 +330,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       tmpsubborderrect.Inflate(2, 2);
 
       this.PaintSnapshot(ref g, ref tmpsubborderrect);
+      g.Dispose();
 
       // Pending messages are pumped here, so other handlers may run before ooNodeToPaint is
       // cleared.

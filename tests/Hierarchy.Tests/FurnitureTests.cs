@@ -85,7 +85,8 @@ public class FurnitureTests
             Assert.Same(preview.hierarchy1, win.App.HostedCharts[1]);
             Assert.Equal(1, preview.hierarchy1.PreviewMode);
             Assert.Equal(new Size(200, 120), preview.Parent.Size);
-            Assert.NotNull(win.GetPreviewGraphics());
+            using (Graphics g = win.GetPreviewGraphics())
+                Assert.NotNull(g);
             Call(preview, "OnAfterRefresh", preview, Rectangle.Empty, null);
             Assert.Same(preview, sender);
 
