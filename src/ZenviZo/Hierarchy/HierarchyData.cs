@@ -63,9 +63,9 @@ namespace ZenviZo.Hierarchy
             {
                 m_PhotoPath = AppDomain.CurrentDomain.BaseDirectory;
             }
-            else if (m_PhotoPath.Length > 1 && m_PhotoPath[1] != ':')
+            else if (!Path.IsPathRooted(m_PhotoPath))
             {
-                m_PhotoPath = AppDomain.CurrentDomain.BaseDirectory + m_PhotoPath.Trim('\\', '/') + "\\";
+                m_PhotoPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, m_PhotoPath.Trim('\\', '/'));
             }
 
             if (m_PhotoSpecification != PhotoSpecificationType.UseCommon && m_Chart.m_NodeImages == null)
@@ -88,7 +88,7 @@ namespace ZenviZo.Hierarchy
                     if (m_PhotoSpecification == PhotoSpecificationType.ByFileName)
                     {
                         string p = photo;
-                        if (p[1] != ':') p = m_PhotoPath + p.TrimStart('\\', '/');
+                        if (!Path.IsPathRooted(p)) p = Path.Combine(m_PhotoPath, p.TrimStart('\\', '/'));
                         Image img = Image.FromFile(p);
                         m_Chart.m_NodeImages.Images.Add(String.Format("{0}:{1}", m_Chart.m_NodeImages.Images.Count, photo), img);
                         node.ImageIndex = m_Chart.m_NodeImages.Images.Count - 1;
@@ -231,6 +231,7 @@ namespace ZenviZo.Hierarchy
                     }
                 }
             }
+            PreparePhoto();
             while (XmlTxtReader.Read())
             {
                 if (XmlTxtReader.NodeType == XmlNodeType.Element)
@@ -322,7 +323,7 @@ namespace ZenviZo.Hierarchy
                 XmlTextWriter xmlWriter = new XmlTextWriter(stringWriter);
                 xmlWriter.Formatting = Formatting.Indented;
                 // xml header
-                xmlWriter.WriteStartDocument();
+                xmlWriter.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
 
                 // chart root
                 xmlWriter.WriteStartElement(ChartDefaults.ThemeKey);
@@ -422,7 +423,7 @@ namespace ZenviZo.Hierarchy
             string r = string.Empty;
             if (FileContent.Length != 0)
             {
-                string[] ss = Regex.Split(FileContent, System.Environment.NewLine); // default line seperator is \r\n
+                string[] ss = Regex.Split(FileContent, "\r?\n");
                 r = LoadFromCsvContent(ref ss, CommaString);
             }
             return r;
@@ -440,9 +441,10 @@ namespace ZenviZo.Hierarchy
                 int n = s.GetLength(0);
                 DataTable dt = new DataTable();
                 for (int i = 0; i < n; i++) { dt.Columns.Add(s[i].ToLower(), typeof(string)); }
-                int m = StringArray.GetLength(0) - 1; // plus one line by default code
+                int m = StringArray.GetLength(0);
                 for (int i = 1; i < m; i++)
                 {
+                    if (StringArray[i].Length == 0) continue;
                     s = StringArray[i].Split(',');
                     DataRow dr = dt.NewRow();
                     if (CommaString != ChartDefaults.COMMAREPLACECHAR && CommaString.Length!=0) // comma replace
@@ -502,15 +504,15 @@ namespace ZenviZo.Hierarchy
                     m_tv.Nodes.Clear();
                 }
                 #region get table column 1's type code to define parent_nodes's default, then covert nulls
-                string _columnname = "[" + DTable.Columns[1].Caption + "]";
+                string _columnname = "{0}";
                 string _defaultnull = "0";
                 TypeCode _nullcode = Type.GetTypeCode(DTable.Columns[1].DataType);
                 if (_nullcode == TypeCode.Char || _nullcode == TypeCode.String)
                 {
-                    _columnname = "[" + DTable.Columns[1].Caption + "]";
+                    _columnname = "'{0}'";
                     _defaultnull = "0";
                 }
-                _columnname = DTable.Columns[1].Caption + "=" + _columnname;
+                _columnname = "[" + DTable.Columns[1].Caption + "]=" + _columnname;
                 for (int i = DTable.Rows.Count - 1; i >= 0; i--)
                 {
                     if (DTable.Rows[i][1].ToString().Length == 0) { DTable.Rows[i][1] = _defaultnull; }
@@ -611,7 +613,7 @@ namespace ZenviZo.Hierarchy
                 m_SequenceNumber = 0;
                 TreeNodeCollection tnc = m_tv.Nodes;
                 string tableheader = string.Empty;
-                LoadFromTables(ref m_Tables, ref tnc, tableheader);
+                r = LoadFromTables(ref m_Tables, ref tnc, tableheader);
                 PrepareChartNodes();
             }
             catch (Exception e)
@@ -636,7 +638,8 @@ namespace ZenviZo.Hierarchy
                     {
                         TreeNodeCollection tnc2 = node.Nodes;
                         // recursion each data table
-                        this.LoadFromTables(ref ht1, ref tnc2, node.SelectedImageKey);
+                        r = this.LoadFromTables(ref ht1, ref tnc2, node.SelectedImageKey);
+                        if (r.Length != 0) return r;
                     }
                 }
             }
@@ -661,15 +664,15 @@ namespace ZenviZo.Hierarchy
                     string _pid = HTable.m_ParentIdField;
                     if (_pid != string.Empty)
                     {
-                        pvalue_col = "[" + dt1.Columns[_pid].Caption + "]";
+                        pvalue_col = "{0}";
                         pvalue = "0";
                         TypeCode _nullcode = Type.GetTypeCode(dt1.Columns[_pid].DataType);
                         if (_nullcode == TypeCode.Char || _nullcode == TypeCode.String)
                         {
-                            pvalue_col = "[" + dt1.Columns[_pid].Caption + "]";
+                            pvalue_col = "'{0}'";
                             pvalue = "0";
                         }
-                        pvalue_col = dt1.Columns[_pid].Caption + "=" + pvalue_col;
+                        pvalue_col = "[" + dt1.Columns[_pid].Caption + "]=" + pvalue_col;
                         for (int i = dt1.Rows.Count - 1; i >= 0; i--)
                         {
                             if (dt1.Rows[i][_pid].ToString().Length == 0) { dt1.Rows[i][_pid] = pvalue; }
@@ -774,11 +777,12 @@ namespace ZenviZo.Hierarchy
                     return r;
                 }
                 DataTable dt = ReflectionToTable(n);
-                for (int i = 0; i < Array.GetLength(0); i++)
+                for (int i = 1; i < Array.GetLength(0); i++)
                 {
+                    if (string.IsNullOrEmpty(Array[i][0])) break;
                     dt.LoadDataRow(Array[i], true);
                 }
-                LoadFromDataTable(ref dt);
+                r = LoadFromDataTable(ref dt);
             }
             catch (Exception e)
             {
@@ -815,8 +819,9 @@ namespace ZenviZo.Hierarchy
                     return r;
                 }
                 DataTable dt = ReflectionToTable(n);
-                for (int i = 0; i < Array.GetLength(0); i++)
+                for (int i = 1; i < Array.GetLength(0); i++)
                 {
+                    if (string.IsNullOrEmpty(Array[i, 0])) break;
                     List<string> l = new List<string>();
                     for (int j = 0; j < n; j++)
                     {
@@ -824,7 +829,7 @@ namespace ZenviZo.Hierarchy
                     }
                     dt.LoadDataRow(l.ToArray(), true);
                 }
-                LoadFromDataTable(ref dt);
+                r = LoadFromDataTable(ref dt);
             }
             catch (Exception e)
             {
