@@ -36,7 +36,7 @@ public class DataTests : IDisposable
     }
 
     /// <summary>
-    /// The engine shows the loaded tree: names and texts of all nodes, and the root's tooltip.
+    /// The engine shows the loaded tree: names and texts of all nodes, the root's tooltip, and a node table entry per node.
     /// </summary>
     void AssertTree(string error, string shape = Tree, bool tooltip = true)
     {
@@ -45,6 +45,8 @@ public class DataTests : IDisposable
         Assert.Equal(shape, Shape(App.CurrentNodes, n => n.Name));
         Assert.Equal(shape.ToUpper(), Shape(App.CurrentNodes, n => n.Text));
         if (tooltip) Assert.Equal("Runs the company", App.CurrentNodes[0].ToolTipText);
+        Assert.Equal(shape.Split(',', '(', ')').Count(n => n.Length > 0), App.hcNodes.Count);
+        Assert.All(App.hcNodes, p => Assert.Equal(p.Key, p.Value.Node.Handle.ToString()));
     }
 
     static string Temp(string name, string[] lines)
@@ -59,6 +61,7 @@ public class DataTests : IDisposable
     {
         AssertTree(Data.LoadFromXmlFile(Temp("tree.xml", new[] { string.Format(Xml, "", "") })));
         AssertTree(Data.LoadFromXmlContent(string.Format(Xml, "", "")));
+        Assert.Same(Data.Nodes["cfo"], App.NodeControls[App.CurrentNodes[0].Nodes[1].Handle.ToString()]);
     }
 
     [Fact]
@@ -193,6 +196,7 @@ public class DataTests : IDisposable
         AssertTree(Data.LoadFromDatabase(ConnectionString, DBMSType.Odbc, "org", "id", "parent_id", "title", "code", "id <> 7"), "ceo(cto(dev,ops),cfo(acc))", false);
         AssertTree(Data.LoadFromDatabase(ConnectionString, DBMSType.Odbc, "org", new[] { "id", "parent_id", "title", "code", "tip" }, ""));
         Assert.NotEqual("", Data.LoadFromDatabase(ConnectionString.Replace("5433", "1"), DBMSType.Odbc, "org", "id", "parent_id", "title"));
+        Assert.Equal("OleDb is not implemented.", Data.LoadFromDatabase("Provider=SQLOLEDB", DBMSType.OleDb, "org", "id", "parent_id", "title"));
     }
 
     [Fact]

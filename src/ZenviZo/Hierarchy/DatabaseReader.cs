@@ -22,6 +22,8 @@ namespace ZenviZo.Hierarchy {
                     this.connection = new OdbcConnection(connectionString);
                     break;
                 case DBMSType.OleDb:
+                    // Mono's OleDbConnection throws from its constructor and again from its finalizer, which ends the process.
+                    if (Type.GetType("Mono.Runtime") != null) throw new NotSupportedException("OleDb is not implemented.");
                     this.connection = new OleDbConnection(connectionString);
                     break;
                 case DBMSType.MSSqlServer:
