@@ -1,8 +1,9 @@
 #!/usr/bin/env bash
-# Builds the library, the example and the tests, runs every test under Mono and Xvfb, and ends
-# with a plain "N passed, N failed" line.
+# Starts the test database, builds the library, the example and the tests, runs every test under
+# Mono and Xvfb, and ends with a plain "N passed, N failed" line.
 set -u
 cd "$(dirname "$0")/.."
+bash tests/db-setup.sh || exit 1
 dotnet build example/HierarchyExample.csproj -c Release -nologo -v q || exit 1
 dotnet build tests/Hierarchy.Tests/Hierarchy.Tests.csproj -c Release -nologo -v q || exit 1
 runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
