@@ -251,9 +251,9 @@ namespace ZenviZo.Hierarchy
 			{
 				return this.m_Control;
 			}
-			// Before replacing the control, detaches the old one from gx[0]. Otherwise it would
+			// Before replacing the control, detaches the old one from HostedCharts[0]. Otherwise it would
 			// stay in that control collection after it is no longer the node's control. This is
-			// skipped when there is no previous control or gx is empty.
+			// skipped when there is no previous control or HostedCharts is empty.
 			set
 			{
 				if (this.m_Control != null && this.App.HostedCharts.Count > 0)
