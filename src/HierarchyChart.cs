@@ -507,10 +507,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     HostWindow.btnHome.Visible= (this.Settings.NavigationStack != null
       && this.Settings.NavigationStack.Count>0);
 
-    // Zeroing the hover size means a full repaint wipes any hover state, and the transparency
-    // overlay in DrawNode skips until the hover rectangle is set again.
+    // Zeroing the hover size and dropping the snapshot means a full repaint wipes any hover state,
+    // and the transparency overlay in DrawNode skips until the hover rectangle is set again.
     ooHoverRect.Width = 0;
     ooHoverRect.Height = 0;
+    Snapshot = null;
     Settings.PreviewMode = PreviewMode;
 
     this.hcControlPaint(e, PreviewMode);
