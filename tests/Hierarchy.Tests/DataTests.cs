@@ -121,6 +121,8 @@ public class DataTests : IDisposable
         Assert.Equal("Runs, the company", App.CurrentNodes[0].ToolTipText);
         Assert.Equal("", Data.LoadFromCsvContent("", ""));
         Assert.NotEqual("", Data.LoadFromCsvContent("Id,ParentId,text\n1,0", ""));
+        Assert.Equal("", Data.LoadFromCsvContent("id,pid,text,name\nO'Neil,,A,a\nb,O'Neil,B,b\n", ""));
+        Assert.Equal("B", App.CurrentNodes[0].Nodes[0].Text);
     }
 
     static DataTable Table()
@@ -197,6 +199,7 @@ public class DataTests : IDisposable
         AssertTree(Data.LoadFromDatabase(ConnectionString, DBMSType.Odbc, "org", new[] { "id", "parent_id", "title", "code", "tip" }, ""));
         Assert.NotEqual("", Data.LoadFromDatabase(ConnectionString.Replace("5433", "1"), DBMSType.Odbc, "org", "id", "parent_id", "title"));
         Assert.Equal("OleDb is not implemented.", Data.LoadFromDatabase("Provider=SQLOLEDB", DBMSType.OleDb, "org", "id", "parent_id", "title"));
+        Assert.Equal("OracleClient is not supported under Mono.", Data.LoadFromDatabase("Data Source=x", DBMSType.Oracle, "org", "id", "parent_id", "title"));
     }
 
     [Fact]
@@ -206,6 +209,8 @@ public class DataTests : IDisposable
         {
             DbConnection c = odbc;
             AssertTree(Data.LoadFromDatabase(c, "SELECT id, parent_id, title, code, tip FROM org ORDER BY id"));
+            // A computed parent column loads read-only; the roots' parent ids are still written.
+            AssertTree(Data.LoadFromDatabase(c, "SELECT id, parent_id::numeric AS parent_id, title, code, tip FROM org ORDER BY id"));
             AssertTree(Data.LoadFromDatabase(c, "org", "id", "parent_id", "title"), Tree.ToUpper(), false);
             AssertTree(Data.LoadFromDatabase(c, "org", "id", "parent_id", "title", "code", ""), Tree, false);
             AssertTree(Data.LoadFromDatabase(c, "org", "id", "parent_id", "title", "code", "", "tip", ""));

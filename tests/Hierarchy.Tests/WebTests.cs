@@ -171,6 +171,11 @@ public class WebTests : IClassFixture<WebSite>
         Reply image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(1200, 712), bmp.Size);
+        // The zoom stops at hpZoomMaximum (300 %).
+        html = PostBack(html, "ActualSizeChart", "900");
+        image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
+        using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
+            Assert.Equal(2400, bmp.Width);
     }
 
     /// <summary>

@@ -30,6 +30,8 @@ namespace ZenviZo.Hierarchy {
                     this.connection = new SqlConnection(connectionString);
                     break;
                 case DBMSType.Oracle:
+                    // Mono's Oracle connection pool throws from its finalizer, which ends the process.
+                    if (Type.GetType("Mono.Runtime") != null) throw new NotSupportedException("OracleClient is not supported under Mono.");
                     this.connection = new OracleConnection(connectionString);
                     break;
             }
@@ -71,6 +73,10 @@ namespace ZenviZo.Hierarchy {
                 using (DbDataReader reader = command.ExecuteReader()) {
                     dt.Load(reader);
                 }
+            }
+            // Computed columns load read-only; the loaders write the roots' empty parent ids.
+            foreach (DataColumn column in dt.Columns) {
+                column.ReadOnly = false;
             }
             return dt;
         }

@@ -538,7 +538,7 @@ namespace ZenviZo.Hierarchy
 
         private void LoadFromDataTable(ref DataTable dt, string _pvalue, TreeNodeCollection tnc, string _columnname)
         {
-            DataRow[] drc = dt.Select(string.Format(_columnname, _pvalue));
+            DataRow[] drc = dt.Select(string.Format(_columnname, _pvalue.Replace("'", "''")));
             int col = dt.Columns.Count; // total column count
             for (int c = 0; c <= drc.Length - 1; c++)
             {
@@ -691,7 +691,7 @@ namespace ZenviZo.Hierarchy
         private void LoadFromTables(ref HierarchyTable ht, ref DataTable dt, string pvalue, TreeNodeCollection tnc, string pvalue_col, string TableHeader)
         {
             TreeNode ptn = null;
-            DataRow[] drc = dt.Select(string.Format(pvalue_col, pvalue));
+            DataRow[] drc = dt.Select(string.Format(pvalue_col, pvalue.Replace("'", "''")));
             int col = dt.Columns.Count; // total column count
             string _pid = ht.m_ForeignIdField;
             for (int c = 0; c <= drc.Length - 1; c++)

@@ -1486,7 +1486,7 @@ namespace ZenviZo.Hierarchy
             Style["background-color"] = propvals[3];
             break;
           case "ActualSizeChart":
-            _zfactor = int.Parse(databaseCallbackMenu) / 100f;
+            _zfactor = Math.Min(int.Parse(databaseCallbackMenu), strWebControl.zoomMaximum) / 100f;
             break;
         }
         saveCtxMenuParams();
