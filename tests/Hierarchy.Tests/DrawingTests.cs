@@ -58,7 +58,7 @@ public class DrawingTests
     private static readonly Dictionary<string, Action<ChartEngine, HierarchySettings>> Chart = new Dictionary<string, Action<ChartEngine, HierarchySettings>>()
     {
         { "Chart_BackgroundType", (e, s) => s.Chart_BackgroundType = BackgroundType.None },
-        { "Chart_BackgroundStock", (e, s) => { s.Chart_BackgroundStock = BackgroundTemplate.Abstract; s.Chart_BackgroundType = BackgroundType.Stock; } },
+        { "Chart_BackgroundStock", (e, s) => { s.Chart_BackgroundStock = BackgroundTemplate.Abstract; Assert.Equal(BackgroundTemplate.Abstract, s.Chart_BackgroundStock); s.Chart_BackgroundType = BackgroundType.Stock; } },
         { "Chart_BackgroundImage", (e, s) => { s.Chart_BackgroundImage = Solid(Color.Red); s.Chart_BackgroundType = BackgroundType.Image; } },
         { "Chart_BorderShape", (e, s) => s.Chart_BorderShape = BorderShapeType.SolidRectangle },
         { "Chart_Border3DStyle", (e, s) => s.Chart_BorderShape = BorderShapeType.Rectangle3D },

@@ -26,6 +26,7 @@ public class LayoutTests
         root.Nodes.Add("b", "B\nz").Nodes.Add("b1", "B1");
         if (deep)
             a1.Nodes.Add("a11", "A11").Nodes.Add("a111", "A111");
+        tv.ExpandAll();
         e.SourceTree = tv;
         e.RefreshNodes();
         Node(e, "b").Collapse();
@@ -240,9 +241,11 @@ public class LayoutTests
         Assert.Equal(40, e.stSettings.Node_Size);
         Bitmap shown = Paint(e);
         Assert.Contains(Enumerable.Range(4, 100), x => shown.GetPixel(x, 10) != plain.GetPixel(x, 10));
+        // Shown once, then gone from the next paint.
+        Assert.Equal(0, Diff(plain, Paint(e)));
         e.stSettings.ShowMessages = false;
+        e.stSettings.Node_Size = 99;
         Assert.Equal(0, Diff(plain, Paint(e)));
         e.stSettings.ShowMessages = true;
-        ChartEngine.lastMessage = string.Empty;
     }
 }

@@ -23,6 +23,11 @@ public class StartTests
             Assert.Equal("ceo", chart.App.CurrentNodes[0].Name);
             Assert.NotNull(chart.FindNode("acc"));
             Assert.Same(chart.hierarchy1, chart.App.HostedCharts[0]);
+            // New data is shown whole; a refresh keeps what the user collapsed.
+            Assert.Equal(7, chart.App.hcNodes.Count);
+            chart.FindNode("cto").Collapse();
+            chart.Refresh();
+            Assert.Equal(5, chart.App.hcNodes.Count);
         }
     }
 }

@@ -45,15 +45,13 @@ namespace ZenviZo.Hierarchy
 
         /// <summary>
         /// After new data: shows the source tree's roots, resets the drill-down state and rebuilds
-        /// the node table. The loaders leave every node collapsed, so new data is shown expanded.
+        /// the node table.
         /// </summary>
         internal void RefreshNodes()
         {
             CurrentNodes = SourceTree == null ? null : SourceTree.Nodes;
             NavigationStack.Clear();
             NavigationKey = null;
-            if (SourceTree != null)
-                SourceTree.ExpandAll();
             BuildNodeTable();
         }
 

@@ -114,12 +114,23 @@ namespace ZenviZo.Hierarchy
         internal float photoSizeAsFloat = 0.4f;
         internal BindingList<BackgroundTemplate> node_backgroundTemplateList = new BindingList<BackgroundTemplate>();
 
+        private Image stockPlaceholder;
+
         /// <summary>
-        /// The stock background images are blank placeholders; a template with none gives null.
+        /// The stock background images are blank placeholders; the None template has none.
         /// </summary>
         internal Image GetBackgroundStock(string templateName)
         {
-            return null;
+            if (templateName == BackgroundTemplate.None.ToString())
+                return null;
+            if (stockPlaceholder == null)
+            {
+                Bitmap blank = new Bitmap(32, 32);
+                using (Graphics g = Graphics.FromImage(blank))
+                    g.Clear(Color.White);
+                stockPlaceholder = blank;
+            }
+            return stockPlaceholder;
         }
 
         /// <summary>

@@ -114,6 +114,8 @@ namespace ZenviZo.Hierarchy
         private void PrepareChartNodes()
         {
             m_Chart.SourceTree = m_tv;
+            // The loaders leave every node collapsed, so new data is shown expanded.
+            m_tv.ExpandAll();
             m_Chart.RefreshNodes();
             if (m_Chart.m_HTooltip != null)
             {

@@ -527,6 +527,8 @@ namespace ZenviZo.Hierarchy
                 App.SourceTree = new System.Windows.Forms.TreeView();
             else
                 App.SourceTree = value;
+            // New data is shown whole; later refreshes keep what the user collapsed.
+            App.SourceTree.ExpandAll();
             App.RefreshNodes();
 
             // In the designer the chart is also redrawn at once, because the usual runtime load
