@@ -43,6 +43,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private bool isMouseDown;
   private Point mouseDownLocation;
   private Point scrollAtMouseDown;
+  private bool inMouseMove;
   private HierarchyEventArgs dragArgs;
   private HierarchyEventArgs hoverArgs;
   private System.ComponentModel.IContainer components;
@@ -508,10 +509,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       && this.Settings.NavigationStack.Count>0);
 
     // Zeroing the hover size and dropping the snapshot means a full repaint wipes any hover state,
-    // and the transparency overlay in DrawNode skips until the hover rectangle is set again.
+    // and the transparency overlay in DrawNode skips until the hover rectangle is set again; the
+    // repainted chart is in step with the scroll, so hover drawing resumes.
     ooHoverRect.Width = 0;
     ooHoverRect.Height = 0;
     Snapshot = null;
+    ScrollDirty = false;
     Settings.PreviewMode = PreviewMode;
 
     this.hcControlPaint(e, PreviewMode);
@@ -559,6 +562,23 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// node and item enter and leave, draws the hover, shows the tooltips and uses the hand cursors.
   /// </summary>
   private void onMouseMove(object sender, MouseEventArgs e)
+  {
+    // A move that arrives while ClearPreview or PaintSnapshot pump messages is left out, so one
+    // hover change is finished before the next begins.
+    if (inMouseMove)
+      return;
+    inMouseMove = true;
+    try
+    {
+      TrackMouse(e);
+    }
+    finally
+    {
+      inMouseMove = false;
+    }
+  }
+
+  private void TrackMouse(MouseEventArgs e)
   {
     if (isMouseDown && e.Button != MouseButtons.None)
     {
@@ -742,6 +762,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     // Mouse-down listeners are called before any hit test and without a null check.
     chartMouseDownHandler(sender, e);
+    // A click's own mouse up can run inside the DoEvents below, so an older drag source goes now.
+    this.dragArgs = null;
     isMouseDown = true;
     mouseDownLocation = e.Location;
     scrollAtMouseDown = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y);
@@ -1058,8 +1080,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   /// <summary>
   /// Tells whether the pointer lies in the gap between a node and its sibling. Missing next or
-  /// previous siblings leave empty rectangles at 0,0; &amp;&amp; binds tighter than ||, so the part
-  /// after || holds without the bounds checks before it.
+  /// previous siblings leave empty rectangles at 0,0; the bounds checks hold for both siblings.
   /// </summary>
   private bool CheckNodeSwitchArea(MouseEventArgs e, HData tobeCheck, Rectangle rec)
   {
@@ -1085,23 +1106,23 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       case OrientationType.TopToBottom:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
-            && tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right;
+            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
+            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
         blnResult = e.Y > rec.Top && e.X < rec.Left && e.X > rec.Right && e.Y < recFistChild.Bottom
-            && tobeCheck.Node.NextNode != null && e.Y > recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y < recPrevNode.Bottom;
+            && (tobeCheck.Node.NextNode != null && e.Y > recNextNode.Top
+            || tobeCheck.Node.PrevNode != null && e.Y < recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
         blnResult = e.X > rec.Left && e.Y < rec.Top && e.Y > rec.Bottom && e.X < recFistChild.Right
-            && tobeCheck.Node.NextNode != null && e.X > recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X < recPrevNode.Right;
+            && (tobeCheck.Node.NextNode != null && e.X > recNextNode.Left
+            || tobeCheck.Node.PrevNode != null && e.X < recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
-            && tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom;
+            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
+            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       default:
         break;

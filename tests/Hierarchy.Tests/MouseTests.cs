@@ -143,6 +143,10 @@ public class MouseTests
             c.ScrollDirty = true;
             Call(c, "onScroll", c, new ScrollEventArgs(ScrollEventType.SmallIncrement, 1));
             Assert.False(c.ScrollDirty);
+            // A wheel zoom repaints the chart, which resumes hover drawing too.
+            c.ScrollDirty = true;
+            c.Refresh();
+            Assert.False(c.ScrollDirty);
         }
     }
 
@@ -384,6 +388,17 @@ public class MouseTests
             Up(c, new Point(dev.X, -5));
             Assert.Null(win.FindNode("dev").Parent);
             Assert.Equal(new[] { "start hr", "hr>cto", "start dev", "dev>" }, log.ToArray());
+            // Past the root edge beside a node with a sibling before it is still the top level.
+            Point cfo = At(win, "cfo");
+            Down(c, At(win, "acc"), MouseButtons.Left);
+            Up(c, new Point(cfo.X, -5));
+            Assert.Null(win.FindNode("acc").Parent);
+
+            // A click whose mouse up runs inside the press leaves no drag source for the next click.
+            win.AddNodeClick((s, a) => Up(c, At(win, a.Node.Name)));
+            Down(c, At(win, "ops"), MouseButtons.Left);
+            Down(c, At(win, "cfo"), MouseButtons.Left);
+            Assert.Equal("cto", win.FindNode("ops").Parent.Name);
         }
     }
 

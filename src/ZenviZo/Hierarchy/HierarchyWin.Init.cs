@@ -11,7 +11,14 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         private void HierarchyWin1_Init(ChartEngine engine, AppWindow window)
         {
-            App = engine ?? new ChartEngine(ChartMode.Win);
+            bool preview = engine != null;
+            if (!preview)
+            {
+                // The WinForms node tooltip starts on, as its Show property's DefaultValue says.
+                engine = new ChartEngine(ChartMode.Win);
+                engine.ShowNodeToolTip = true;
+            }
+            App = engine;
             if (App.stSettings == null)
                 App.stSettings = new HierarchySettings(ref App);
             AppWin = window ?? new AppWindow(ref App);
@@ -24,7 +31,7 @@ namespace ZenviZo.Hierarchy
             llblUni.Visible = license == null;
 
             hierarchy1 = new HierarchyChart(this, App, AppWin);
-            hierarchy1.PreviewMode = engine == null ? 0 : 1;
+            hierarchy1.PreviewMode = preview ? 1 : 0;
             // Not docked: the strips' VisibleChanged handlers set its bounds to make room for them,
             // and the anchors keep those margins when the control is resized.
             hierarchy1.Bounds = this.ClientRectangle;

@@ -814,6 +814,8 @@ namespace ZenviZo.Hierarchy
 
             this.App.gi = value;
             ZoomSlider.cl(value);
+            // A lower maximum can pull the slider down; the chart follows it.
+            ZoomSlider_Scroll(null, null);
         }
 
         public int GetSliderValue()
@@ -869,6 +871,8 @@ namespace ZenviZo.Hierarchy
             if (hierarchy1.PreviewMode == 0)
             {
                 btnResize.Visible = App.ChartResizable;
+                // Anchors do not move a hidden control under Mono, so the grip is put in the corner.
+                btnResize.Location = new Point(Width - btnResize.Width, Height - btnResize.Height);
                 if (App.ChartResizable == true || App.ChartMovable == true)
                 {
                     // The original dock style is saved only the first time, before Dock is set to
