@@ -541,6 +541,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, (float)this.AutoScrollPosition.Y);
 
     Settings.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+    // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.
+    if (nScale != 0)
+      HostWindow.m_fPreviewPercent = Settings.previewScale;
 
     // Draw the user custom content into auxiliar graphic
     chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
@@ -1229,6 +1232,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private int OldCheckPositions(HData htd, MouseEventArgs e)
   {
+    e = Unscaled(e);
     string positionInfo = htd.Positions;
 
     Rectangle mnr = htd.Rect;
@@ -1305,6 +1309,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private int CheckPositions(HData htd, MouseEventArgs e)
   {
+    e = Unscaled(e);
     string positions = htd.Positions;
 
     Rectangle mnr = htd.Rect;
@@ -1417,6 +1422,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // Slanted nodes are drawn shifted down by the slant over half the width, e.g. a factor 0.2 on
     // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
     rct.Y = rct.Y + (int)(Settings.SlantFactor * (rct.Width / 2));
+    rct = Scaled(rct);
     int rx = rct.X + this.AutoScrollPosition.X;
     int ry = rct.Y;
     return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rct.Width, rct.Height);
@@ -1428,9 +1434,29 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private Rectangle GetScrolledRect(Rectangle rct)
   {
+    rct = Scaled(rct);
     int newRX = rct.X + this.AutoScrollPosition.X;
     int newRY = rct.Y;
     return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+  }
+
+  /// <summary>
+  /// A chart rectangle at the scale the chart is drawn at: a preview's scale, else 1.
+  /// </summary>
+  private Rectangle Scaled(Rectangle r)
+  {
+    float s = PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f;
+    return new Rectangle((int)(r.X * s), (int)(r.Y * s), (int)(r.Width * s), (int)(r.Height * s));
+  }
+
+  /// <summary>
+  /// A pointer on a preview moved to where it falls on the full-size chart, for the item tests.
+  /// </summary>
+  private MouseEventArgs Unscaled(MouseEventArgs e)
+  {
+    float s = PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f;
+    Point o = AutoScrollPosition;
+    return new MouseEventArgs(e.Button, e.Clicks, (int)((e.X - o.X) / s) + o.X, (int)((e.Y - o.Y) / s) + o.Y, e.Delta);
   }
 
   private void FullSize_Click(object sender, EventArgs ez)

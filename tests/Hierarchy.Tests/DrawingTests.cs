@@ -267,6 +267,22 @@ public class DrawingTests
     }
 
     /// <summary>
+    /// The tag strip keeps within a round node's outline.
+    /// </summary>
+    [Fact]
+    public void TagStripKeepsToTheNodeShape()
+    {
+        ChartEngine e = LayoutTests.Engine();
+        Tagged(e);
+        e.stSettings.Tag_BackgroundBrushList.Add(Red());
+        e.stSettings.Node_BorderShapeList.Add(BorderShapeType.Circle);
+        Bitmap bmp = LayoutTests.Paint(e);
+        Rectangle r = LayoutTests.Rect(e, "b");
+        Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(r.X + 3, r.Y + r.Height / 2).ToArgb());
+        Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(r.X + 1, r.Y + 1).ToArgb());
+    }
+
+    /// <summary>
     /// The expand button sits just past its node in the chart's direction, outside the node, and
     /// the path and expand-all buttons beside it only with ShowExpandRightCollapseLeft.
     /// </summary>

@@ -451,4 +451,29 @@ public class MouseTests
             Assert.Equal(0, item(105, 141));
         }
     }
+    [Fact]
+    public void PreviewHitsTheNodeAndItemDrawnUnderThePointer()
+    {
+        using (Form form = new Form())
+        {
+            HierarchyWin win = Open(form);
+            Call(win, "btnPreview_Click", null, EventArgs.Empty);
+            HierarchyChart p = win.GetPreviewWindow().hierarchy1;
+            p.Refresh();
+            // The preview draws the whole chart scaled to fit it.
+            float s = Math.Min(p.Width / (float)win.App.ChartWidth, p.Height / (float)win.App.ChartHeight);
+            Point hr = Point.Empty;
+            foreach (HData d in p.NodeDataByHandle.Values)
+            {
+                Point at = new Point((int)((d.Rect.X + d.Rect.Width / 2) * s), (int)((d.Rect.Y + int.Parse(d.Positions.Split(';')[1])) * s));
+                MouseEventArgs e = M(at);
+                HierarchyEventArgs h = win.GetPreviewWindow().GetEventArgsAt(e);
+                Assert.Equal(d.Node.Name + " 2", h.Node.Name + " " + h.NodeItemIndex);
+                if (d.Node.Name == "hr")
+                    hr = at;
+            }
+            Down(p, hr, MouseButtons.Left);
+            Assert.Equal("hr", p.CurrentArgs.Node.Name);
+        }
+    }
 }

@@ -41,7 +41,7 @@ namespace ZenviZo.Hierarchy
         private int layoutHeight;
         private SizeF layoutTurn;
         private int buttonSize = 16;
-        private float previewScale = 1f;
+        internal float previewScale = 1f;
 
         /// <summary>
         /// After new data: shows the source tree's roots, resets the drill-down state and rebuilds
