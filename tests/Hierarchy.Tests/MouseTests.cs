@@ -276,7 +276,7 @@ public class MouseTests
 
             win.GetData().CollapseAll();
             Assert.False(win.FindNode("ceo").IsExpanded);
-            Assert.Equal(1, c.NodeDataByHandle.Count);
+            Assert.Single(c.NodeDataByHandle);
             Assert.False(win.tsiCollapseAll.Enabled);
 
             ((ToolStripMenuItem)Field(c, "popExpandAll")).PerformClick();
@@ -334,7 +334,7 @@ public class MouseTests
             HierarchyChart c = win.hierarchy1;
             Down(c, Button(win, "cfo"), MouseButtons.Right);
             Assert.Equal("cfo", win.App.CurrentNodes[0].Name);
-            Assert.Equal(1, win.App.CurrentNodes.Count);
+            Assert.Single(win.App.CurrentNodes);
             Assert.Equal(2, c.NodeDataByHandle.Count);
 
             Down(c, Button(win, "cfo"), MouseButtons.Right);
