@@ -23,8 +23,7 @@ public class MouseTests
         HierarchyWin win = new HierarchyWin();
         win.Dock = DockStyle.Fill;
         form.Controls.Add(win);
-        string file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(MouseTests).Assembly.CodeBase).LocalPath), "sample.xml");
-        Assert.Equal("", win.GetData().LoadFromXmlFile(file));
+        Assert.Equal("", win.GetData().LoadFromXmlFile(StartTests.SampleFile));
         form.Show();
         win.hierarchy1.Refresh();
         Application.DoEvents();

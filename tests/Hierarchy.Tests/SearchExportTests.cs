@@ -30,8 +30,7 @@ public class SearchExportTests
             HierarchyWin chart = new HierarchyWin();
             chart.Dock = DockStyle.Fill;
             form.Controls.Add(chart);
-            string file = Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(SearchExportTests).Assembly.CodeBase).LocalPath), "sample.xml");
-            Assert.Equal("", chart.GetData().LoadFromXmlFile(file));
+            Assert.Equal("", chart.GetData().LoadFromXmlFile(StartTests.SampleFile));
             form.Show();
             Application.DoEvents();
             test(chart, chart.GetTools());

@@ -6,6 +6,11 @@ using ZenviZo.Hierarchy;
 public class StartTests
 {
     /// <summary>
+    /// The example's sample, copied beside the tests (xunit runs them from a copy, hence CodeBase).
+    /// </summary>
+    internal static readonly string SampleFile = Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), "sample.xml");
+
+    /// <summary>
     /// Builds the control as the example does, loads the sample, and finds its nodes in the engine.
     /// </summary>
     [Fact]
@@ -16,8 +21,7 @@ public class StartTests
             HierarchyWin chart = new HierarchyWin();
             chart.Dock = DockStyle.Fill;
             form.Controls.Add(chart);
-            string file = Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), "sample.xml");
-            Assert.Equal("", chart.GetData().LoadFromXmlFile(file));
+            Assert.Equal("", chart.GetData().LoadFromXmlFile(SampleFile));
             form.Show();
             Assert.Same(chart.App.SourceTree.Nodes, chart.App.CurrentNodes);
             Assert.Equal("ceo", chart.App.CurrentNodes[0].Name);
