@@ -508,12 +508,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     HostWindow.btnHome.Visible= (this.Settings.NavigationStack != null
       && this.Settings.NavigationStack.Count>0);
 
-    // Zeroing the hover size and dropping the snapshot means a full repaint wipes any hover state,
-    // and the transparency overlay in DrawNode skips until the hover rectangle is set again; the
+    // Zeroing the hover size and dropping the snapshot means a repaint over the hover area wipes
+    // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
+    // set again; a paint clipped elsewhere (a hidden tooltip's strip) leaves the hover drawn. The
     // repainted chart is in step with the scroll, so hover drawing resumes.
-    ooHoverRect.Width = 0;
-    ooHoverRect.Height = 0;
-    Snapshot = null;
+    Rectangle hover = ooHoverRect;
+    hover.Inflate(2, 2);
+    if (e.ClipRectangle.IntersectsWith(hover))
+    {
+      ooHoverRect.Width = 0;
+      ooHoverRect.Height = 0;
+      Snapshot = null;
+    }
     ScrollDirty = false;
     Settings.PreviewMode = PreviewMode;
 

@@ -31,7 +31,7 @@ http {
   server {
     listen 127.0.0.1:$PORT;
     root $PWD;
-    index Default.aspx;
+    index default.aspx;
     location / {
       fastcgi_pass 127.0.0.1:$FCGI_PORT;
       include /etc/nginx/fastcgi_params;
@@ -43,6 +43,6 @@ http {
 CONF
 nginx -p "$run" -c "$run/nginx.conf" &
 pids="$pids $!"
-until curl -fso /dev/null "http://127.0.0.1:$PORT/Default.aspx"; do kill -0 $fcgi || exit 1; sleep 1; done
-echo "Serving http://127.0.0.1:$PORT/Default.aspx (Ctrl+C stops)"
+until curl -fso /dev/null "http://127.0.0.1:$PORT/default.aspx"; do kill -0 $fcgi || exit 1; sleep 1; done
+echo "Serving http://127.0.0.1:$PORT/default.aspx (Ctrl+C stops)"
 wait

@@ -132,9 +132,11 @@ public class DesignTimeTests
         using (HierarchyWin chart = new HierarchyWin())
         {
             EditorHost host = new EditorHost(chart.GetSettings(), "ShowExpandCollapse");
-            host.User = c => ((ListBox)c).SelectedItem = false;
+            int shown = 0;
+            host.User = c => { ListBox list = (ListBox)c; shown = list.ClientSize.Height / list.ItemHeight; list.SelectedItem = false; };
             Assert.Equal(UITypeEditorEditStyle.DropDown, host.Editor.GetEditStyle(host));
             Assert.Equal(false, host.Edit(true));
+            Assert.Equal(2, shown);
             Assert.Equal(new object[] { true, false }, ((ListBox)host.Dropped).Items.Cast<object>());
         }
     }

@@ -119,6 +119,38 @@ public class MouseTests
         }
     }
 
+    static Bitmap Shot(HierarchyChart c, string name)
+    {
+        Rectangle r = c.RectangleToScreen(c.GetNodeBounds(name));
+        r.Inflate(2, 2);
+        Bitmap bmp = new Bitmap(r.Width, r.Height);
+        using (Graphics g = Graphics.FromImage(bmp))
+            g.CopyFromScreen(r.Location, Point.Empty, r.Size);
+        return bmp;
+    }
+
+    [Fact]
+    public void HoverFramesClearWhileNodeToolTipsShow()
+    {
+        using (Form form = new Form())
+        {
+            HierarchyWin win = Open(form);
+            HierarchyChart c = win.hierarchy1;
+            Bitmap cfo = Shot(c, "cfo"), hr = Shot(c, "hr");
+            // The hidden tooltip of each node uncovers a strip of the chart, painted as the next is hovered.
+            foreach (string name in new[] { "cto", "cfo", "hr" })
+            {
+                Move(c, At(win, name));
+                Application.DoEvents();
+            }
+            Assert.NotEqual(0, LayoutTests.Diff(hr, Shot(c, "hr")));
+            Move(c, Empty(c));
+            Application.DoEvents();
+            Assert.Equal(0, LayoutTests.Diff(cfo, Shot(c, "cfo")));
+            Assert.Equal(0, LayoutTests.Diff(hr, Shot(c, "hr")));
+        }
+    }
+
     [Fact]
     public void DragOnEmptyChartScrollsAndScrollResumesHover()
     {

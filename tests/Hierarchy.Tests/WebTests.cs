@@ -7,7 +7,7 @@ using System.Web;
 using Xunit;
 
 /// <summary>
-/// Serves the example site (web/) in-process: Default.aspx as a user gets it, and Test.aspx, the same
+/// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
 /// page that gives its chart a test licence and takes the drill-down mode from the query.
 /// </summary>
 public sealed class WebSite : IDisposable
@@ -19,15 +19,15 @@ public sealed class WebSite : IDisposable
     {
         string bin = Path.GetDirectoryName(new Uri(typeof(WebSite).Assembly.CodeBase).LocalPath);
         string web = bin;
-        while (!File.Exists(Path.Combine(web, "web", "Default.aspx")))
+        while (!File.Exists(Path.Combine(web, "web", "default.aspx")))
             web = Path.GetDirectoryName(web);
         web = Path.Combine(web, "web");
         Directory.CreateDirectory(Path.Combine(dir, "bin"));
         foreach (string file in Directory.GetFiles(bin, "*.dll"))
             File.Copy(file, Path.Combine(dir, "bin", Path.GetFileName(file)));
-        foreach (string file in new[] { "Default.aspx", "web.config", "sample.xml" })
+        foreach (string file in new[] { "default.aspx", "web.config", "sample.xml" })
             File.Copy(Path.Combine(web, file), Path.Combine(dir, file));
-        string page = File.ReadAllText(Path.Combine(web, "Default.aspx"));
+        string page = File.ReadAllText(Path.Combine(web, "default.aspx"));
         File.WriteAllText(Path.Combine(dir, "Test.aspx"), page.Replace("<!DOCTYPE html>",
             "<script runat=\"server\">protected override void OnInitComplete(EventArgs e) { base.OnInitComplete(e); WebHost.Unlock(Chart);" +
             " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]); }</script>\n<!DOCTYPE html>"));
@@ -92,7 +92,7 @@ public class WebTests : IClassFixture<WebSite>
     [Fact]
     public void UnlicensedPageSaysSo()
     {
-        string html = Get("Default.aspx");
+        string html = Get("default.aspx");
         Assert.Contains("License not found or invalid!</span>", html);
         Assert.DoesNotContain("hchart_id", html);
     }
@@ -185,6 +185,8 @@ public class WebTests : IClassFixture<WebSite>
     public void DrillDownModeLinks()
     {
         Assert.Contains("data-name='ceo' onClick=\"location.href='default.aspx?ceo';\"", Get("Test.aspx", "mode=NavigateNode"));
+        // The link reaches the example page.
+        Assert.Contains("<html", Get("default.aspx", "ceo"));
         Assert.Contains("data-name='ceo' onClick=\"location.href=''\"", Get("Test.aspx", "mode=Navigate"));
         Assert.Contains("data-name='ceo' onClick=\"jsNodeClick('ceo');\"", Get("Test.aspx", "mode=JavaScript"));
         Assert.Contains("data-name='ceo' onClick=\"javascript:return;\"", Get("Test.aspx", "mode=Inactive"));

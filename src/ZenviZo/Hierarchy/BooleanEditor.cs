@@ -33,7 +33,8 @@ namespace ZenviZo.Hierarchy
                 list.Items.Add(true);
                 list.Items.Add(false);
                 list.SelectedItem = value as bool?;
-                list.Height = list.PreferredHeight;
+                list.IntegralHeight = false;
+                list.Height = list.ItemHeight * list.Items.Count;
                 list.Click += delegate { service.CloseDropDown(); };
                 service.DropDownControl(list);
                 return list.SelectedItem ?? value;

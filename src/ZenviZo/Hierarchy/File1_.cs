@@ -207,7 +207,7 @@ namespace ZenviZo.Hierarchy
 	}
 
 	/// <summary>
-	/// Per-node settings, created lazily by HierarchyNodes and kept in the engine's et dictionary
+	/// Per-node settings, created lazily by HierarchyNodes and kept in the engine's NodeControls dictionary
 	/// under the node handle.
 	/// </summary>
 	[Serializable]
@@ -430,7 +430,7 @@ namespace ZenviZo.Hierarchy
 		public HierarchyNode this[string name]
 		{
 			// Never returns null. A missing entry is created and stored on first read, so later
-			// reads with the same name return the same instance. Reading alone therefore grows et.
+			// reads with the same name return the same instance. Reading alone therefore grows NodeControls.
 			get
 			{
 				string handle = this.FindNodeHandle(name);
@@ -443,8 +443,8 @@ namespace ZenviZo.Hierarchy
 		}
 
 		/// <summary>
-		/// Scans ep in its own order and returns the handle of the first node whose Name matches.
-		/// Duplicate names resolve to that first match only. When ep is null or nothing matches,
+		/// Scans hcNodes in its own order and returns the handle of the first node whose Name matches.
+		/// Duplicate names resolve to that first match only. When hcNodes is null or nothing matches,
 		/// the initial value is returned unchanged.
 		/// </summary>
 		internal string FindNodeHandle(string name)
