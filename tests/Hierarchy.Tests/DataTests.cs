@@ -94,6 +94,7 @@ public class DataTests : IDisposable
     [Fact]
     public void PhotosByFileNameIndexOrKey()
     {
+        Assert.False(System.ComponentModel.TypeDescriptor.GetProperties(Data)["PhotoSpecification"].ShouldSerializeValue(Data));
         string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pics");
         Directory.CreateDirectory(dir);
         using (Bitmap b = new Bitmap(4, 4)) b.Save(Path.Combine(dir, "ceo.png"));

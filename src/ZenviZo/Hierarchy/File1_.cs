@@ -431,9 +431,14 @@ namespace ZenviZo.Hierarchy
 		{
 			// Never returns null. A missing entry is created and stored on first read, so later
 			// reads with the same name return the same instance. Reading alone therefore grows NodeControls.
+			// A name that matches no node gets fresh settings that are not stored.
 			get
 			{
 				string handle = this.FindNodeHandle(name);
+				if (handle.Length == 0)
+				{
+					return new HierarchyNode(ref this.engine);
+				}
 				if (!this.engine.NodeControls.ContainsKey(handle))
 				{
 					this.engine.NodeControls.Add(handle, new HierarchyNode(ref this.engine));

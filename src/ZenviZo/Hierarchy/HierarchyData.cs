@@ -38,9 +38,9 @@ namespace ZenviZo.Hierarchy
         }
 
         /// <summary>
-        /// How the photo files for chart are prepared, default is UsePhoto_ImageList4Levels,  it means the photos of 4 levels are stored in a ImageList, so that you can load the photo by index given in XML file.
+        /// How the photo files for chart are prepared, default is UseCommon; ByIndex means the photos of 4 levels are stored in a ImageList, so that you can load the photo by index given in XML file.
         /// </summary>
-        [DefaultValue(PhotoSpecificationType.ByIndex), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), Description("How the photos for chart nodes are specified.")]
+        [DefaultValue(PhotoSpecificationType.UseCommon), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Hierarchy_Photo"), Description("How the photos for chart nodes are specified.")]
         public PhotoSpecificationType PhotoSpecification
         {
             get { return m_PhotoSpecification; }
@@ -89,7 +89,8 @@ namespace ZenviZo.Hierarchy
                     {
                         string p = photo;
                         if (!Path.IsPathRooted(p)) p = Path.Combine(m_PhotoPath, p.TrimStart('\\', '/'));
-                        Image img = Image.FromFile(p);
+                        Image img;
+                        using (Image file = Image.FromFile(p)) img = new Bitmap(file);
                         m_Chart.m_NodeImages.Images.Add(String.Format("{0}:{1}", m_Chart.m_NodeImages.Images.Count, photo), img);
                         node.ImageIndex = m_Chart.m_NodeImages.Images.Count - 1;
                     }
@@ -194,126 +195,132 @@ namespace ZenviZo.Hierarchy
             TreeNode tnParent = null;
             String photo;
             int cnt;
-            while (XmlTxtReader.Read())
+            try
             {
-                if (XmlTxtReader.NodeType == XmlNodeType.Element)
+                while (XmlTxtReader.Read())
                 {
-                    if (XmlTxtReader.Name == ChartDefaults.LayoutKey)
+                    if (XmlTxtReader.NodeType == XmlNodeType.Element)
                     {
-                        cnt = XmlTxtReader.AttributeCount;
-                        if (cnt > 0)
+                        if (XmlTxtReader.Name == ChartDefaults.LayoutKey)
                         {
-                            for (int i = 0; i < cnt; i++)
+                            cnt = XmlTxtReader.AttributeCount;
+                            if (cnt > 0)
                             {
-                                XmlTxtReader.MoveToAttribute(i);
-                                photo = XmlTxtReader.Value;
-                                if (XmlTxtReader.Name == ChartDefaults.ExportKey)
+                                for (int i = 0; i < cnt; i++)
                                 {
-                                    m_PhotoPath = photo;
-                                }
-                                else if (XmlTxtReader.Name == ChartDefaults.ImportKey)
-                                {
-                                    string[] sp = Enum.GetNames(typeof(PhotoSpecificationType));
-                                    string s = photo.ToLower();
-                                    foreach (string p in sp)
+                                    XmlTxtReader.MoveToAttribute(i);
+                                    photo = XmlTxtReader.Value;
+                                    if (XmlTxtReader.Name == ChartDefaults.ExportKey)
                                     {
-                                        if (p.ToLower() == s)
+                                        m_PhotoPath = photo;
+                                    }
+                                    else if (XmlTxtReader.Name == ChartDefaults.ImportKey)
+                                    {
+                                        string[] sp = Enum.GetNames(typeof(PhotoSpecificationType));
+                                        string s = photo.ToLower();
+                                        foreach (string p in sp)
                                         {
-                                            m_PhotoSpecification = (PhotoSpecificationType)Enum.Parse(typeof(PhotoSpecificationType), photo, true);
-                                            break;
+                                            if (p.ToLower() == s)
+                                            {
+                                                m_PhotoSpecification = (PhotoSpecificationType)Enum.Parse(typeof(PhotoSpecificationType), photo, true);
+                                                break;
+                                            }
                                         }
                                     }
                                 }
                             }
                         }
+                        else if (XmlTxtReader.Name == ChartDefaults.DefaultKey)
+                        {
+                            break;
+                        }
                     }
-                    else if (XmlTxtReader.Name == ChartDefaults.DefaultKey)
+                }
+                PreparePhoto();
+                while (XmlTxtReader.Read())
+                {
+                    if (XmlTxtReader.NodeType == XmlNodeType.Element)
+                    {
+                        if (XmlTxtReader.Name == ChartDefaults.CHARTNODE)
+                        {
+                            TreeNode tn = new TreeNode();
+                            bool IsEmptyElement = XmlTxtReader.IsEmptyElement;
+                            int cnt2 = XmlTxtReader.AttributeCount;
+                            if (cnt2 > 0)
+                            {
+                                for (int i = 0; i < cnt2; i++)
+                                {
+                                    XmlTxtReader.MoveToAttribute(i);
+                                    string s = XmlTxtReader.Value;
+                                    if (XmlTxtReader.Name == "text")
+                                    { tn.Text = s; }
+                                    else if (XmlTxtReader.Name == "id")
+                                    {
+                                        // id속성이 없거나 공백인 경우 임의의 id할당
+                                        tn.Name=s.Trim().Replace(" ",String.Empty);
+                                        if (tn.Name.Length == 0) tn.Name = "node" + (m_SequenceNumber++).ToString();
+                                    }
+                                    else if (XmlTxtReader.Name == "tooltiptext")
+                                    { tn.ToolTipText = s; }
+                                    else if (XmlTxtReader.Name == "image")
+                                    { this.CreateNodeImageAPhoto(s, ref tn); }
+                                    else if (XmlTxtReader.Name == "formerlyname")
+                                    { tn.StateImageKey = s; }
+                                    else if (XmlTxtReader.Name == "tag")
+                                    { tn.Tag = s; }
+                                    else
+                                    {
+                                        // 추가 속성 값은 text 속성 값으로
+                                        if (tn.Text.Length == 0)
+                                        {
+                                            tn.Text = s;
+                                        }
+                                        else
+                                        {
+                                            tn.Text += ChartDefaults.NODESEPARATOR + s;
+                                        }
+                                    }
+                                }
+                            }
+                            if (tn.Name.Length == 0)
+                            {
+                                tn.Name = "node" + (m_SequenceNumber++).ToString();
+                            }
+
+                            if (tnParent != null)
+                            {
+                                tnParent.Nodes.Add(tn);
+                            }
+                            else
+                            {
+                                m_tv.Nodes.Add(tn);
+                            }
+                            if (!IsEmptyElement)
+                            {
+                                tnParent = tn;
+                            }
+                        }
+                    }
+                    else if (XmlTxtReader.NodeType == XmlNodeType.EndElement)
+                    {
+                        if (XmlTxtReader.Name == ChartDefaults.CHARTNODE)
+                        {
+                            tnParent = tnParent.Parent;
+                        }
+                    }
+                    else if (XmlTxtReader.NodeType == XmlNodeType.None)
                     {
                         break;
                     }
                 }
             }
-            PreparePhoto();
-            while (XmlTxtReader.Read())
+            finally
             {
-                if (XmlTxtReader.NodeType == XmlNodeType.Element)
-                {
-                    if (XmlTxtReader.Name == ChartDefaults.CHARTNODE)
-                    {
-                        TreeNode tn = new TreeNode();
-                        bool IsEmptyElement = XmlTxtReader.IsEmptyElement;
-                        int cnt2 = XmlTxtReader.AttributeCount;
-                        if (cnt2 > 0)
-                        {
-                            for (int i = 0; i < cnt2; i++)
-                            {
-                                XmlTxtReader.MoveToAttribute(i);
-                                string s = XmlTxtReader.Value;
-                                if (XmlTxtReader.Name == "text")
-                                { tn.Text = s; }
-                                else if (XmlTxtReader.Name == "id")
-                                {
-                                    // id속성이 없거나 공백인 경우 임의의 id할당
-                                    tn.Name=s.Trim().Replace(" ",String.Empty);
-                                    if (tn.Name.Length == 0) tn.Name = "node" + (m_SequenceNumber++).ToString();
-                                }
-                                else if (XmlTxtReader.Name == "tooltiptext")
-                                { tn.ToolTipText = s; }
-                                else if (XmlTxtReader.Name == "image")
-                                { this.CreateNodeImageAPhoto(s, ref tn); }
-                                else if (XmlTxtReader.Name == "formerlyname")
-                                { tn.StateImageKey = s; }
-                                else if (XmlTxtReader.Name == "tag")
-                                { tn.Tag = s; }
-                                else
-                                {
-                                    // 추가 속성 값은 text 속성 값으로
-                                    if (tn.Text.Length == 0)
-                                    {
-                                        tn.Text = s;
-                                    }
-                                    else
-                                    {
-                                        tn.Text += ChartDefaults.NODESEPARATOR + s;
-                                    }
-                                }
-                            }
-                        }
-                        if (tn.Name.Length == 0)
-                        {
-                            tn.Name = "node" + (m_SequenceNumber++).ToString();
-                        }
-
-                        if (tnParent != null)
-                        {
-                            tnParent.Nodes.Add(tn);
-                        }
-                        else
-                        {
-                            m_tv.Nodes.Add(tn);
-                        }
-                        if (!IsEmptyElement)
-                        {
-                            tnParent = tn;
-                        }
-                    }
-                }
-                else if (XmlTxtReader.NodeType == XmlNodeType.EndElement)
-                {
-                    if (XmlTxtReader.Name == ChartDefaults.CHARTNODE)
-                    {
-                        tnParent = tnParent.Parent;
-                    }
-                }
-                else if (XmlTxtReader.NodeType == XmlNodeType.None)
-                {
-                    break;
-                }
+                // tree view end update
+                m_tv.EndUpdate();
+                // close xml reader
+                XmlTxtReader.Close();
             }
-            // tree view end update
-            m_tv.EndUpdate();
-            // close xml reader
-            XmlTxtReader.Close();
         }
 
         internal string ExportXml(TreeView tv)
