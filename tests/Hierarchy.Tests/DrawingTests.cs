@@ -248,7 +248,7 @@ public class DrawingTests
 
     /// <summary>
     /// Brushes fill what they name: the chart background, a node's background as a gradient built
-    /// for the node's own area, and the connectors.
+    /// for the node's own area (a circular one centred on the node), and the connectors.
     /// </summary>
     [Fact]
     public void BrushesFillTheirArea()
@@ -264,6 +264,10 @@ public class DrawingTests
         Color left = bmp.GetPixel(r.X + 2, r.Y + 2), right = bmp.GetPixel(r.Right - 2, r.Y + 2);
         Assert.True(left.R > 200 && left.B < 60 && right.B > 200 && right.R < 60);
         Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(r.X + r.Width / 2, r.Y - 3).ToArgb());
+        e.stSettings.Node_BackgroundBrushList[0].BrushType = BrushType.CircularGradientBrush;
+        bmp = LayoutTests.Paint(e);
+        Color centre = bmp.GetPixel(r.X + r.Width / 2, r.Y + r.Height / 2);
+        Assert.True(centre.R > 200 && centre.B < 60);
     }
 
     /// <summary>

@@ -28,6 +28,9 @@ namespace ZenviZo.Hierarchy
 		//
 		internal Brush currentBrush = null;
 
+		// A brush given through CustomBrush stays its owner's and is not disposed here.
+		private Brush customBrush = null;
+
 		private BrushType brushType;
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
@@ -86,7 +89,7 @@ namespace ZenviZo.Hierarchy
 			{
 				// Any later property change that reaches HandlePropChange or UpdateBrush replaces
 				// this brush.
-				currentBrush = value;
+				currentBrush = customBrush = value;
 			}
 		}
 
@@ -310,6 +313,7 @@ namespace ZenviZo.Hierarchy
 			realColor2 = Color.FromArgb(color2Transparency, color2);
 			
 			// regenerate the brush
+			Brush old = currentBrush;
 			switch(brushType)
 			{
 				case BrushType.SolidBrush:
@@ -324,6 +328,9 @@ namespace ZenviZo.Hierarchy
 				default:
 					break;
 			}
+			// A brush replaced here is no longer used.
+			if (old != null && old != currentBrush && old != customBrush)
+				old.Dispose();
 		}
 
 		//
@@ -344,6 +351,7 @@ namespace ZenviZo.Hierarchy
 			if ( rect.Width <= 0 || rect.Height <= 0 )
 				return;
 
+			Brush old = currentBrush;
 			switch(brushType)
 			{
 				case BrushType.LinearGradientBrush:
@@ -355,6 +363,9 @@ namespace ZenviZo.Hierarchy
 				default:
 					break;
 			}
+			// A brush replaced here is no longer used.
+			if (old != null && old != currentBrush && old != customBrush)
+				old.Dispose();
 		}
 
 		//
@@ -396,8 +407,10 @@ namespace ZenviZo.Hierarchy
 				p.AddRectangle(rect);
 
 			PathGradientBrush pgBrush = new PathGradientBrush(p);
-			// Integer division, so a 101 x 50 rectangle gives a centre of (50, 25).
-			pgBrush.CenterPoint = new PointF(rect.Width / 2, rect.Height /2);
+			// The brush keeps its own copy of the path.
+			p.Dispose();
+			// Integer division, so a 101 x 50 rectangle at (10, 20) gives a centre of (60, 45).
+			pgBrush.CenterPoint = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height /2);
 			pgBrush.CenterColor = realColor;
 			// A single surround colour is applied to every point of the path.
 			pgBrush.SurroundColors = new Color[] {realColor2};
