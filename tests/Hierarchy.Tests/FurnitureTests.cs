@@ -184,6 +184,34 @@ public class FurnitureTests
             Call(win, "btnResize_MouseUp", null, Mouse(0, 0));
             Assert.Equal(new Size(70, 60), win.Size);
         }
+        // A relay whose parent's On method throws leaves the next raise broadcast.
+        HierarchyWin inner = new HierarchyWin();
+        ThrowingPanel root = new ThrowingPanel();
+        root.Controls.Add(inner);
+        int broadcasts = 0;
+        using (EventBroadcastProvider relay = EventBroadcastProvider.Attach(root, "Click"))
+        {
+            relay.AddBroadcastHandler((o, a) => broadcasts++);
+            Assert.NotNull(Record.Exception(() => Call(inner.hierarchy1, "OnClick", EventArgs.Empty)));
+            Call(inner.hierarchy1, "OnClick", EventArgs.Empty);
+            Assert.Equal(1, broadcasts);
+        }
+    }
+
+    /// <summary>
+    /// A panel whose first click throws.
+    /// </summary>
+    class ThrowingPanel : Panel
+    {
+        bool thrown;
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (thrown)
+                return;
+            thrown = true;
+            throw new InvalidOperationException();
+        }
     }
 
     [Fact]

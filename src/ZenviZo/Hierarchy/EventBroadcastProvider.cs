@@ -68,12 +68,17 @@ namespace ZenviZo.Hierarchy {
 					// For example, "Click" becomes "OnClick".
 					String method = String.Format("On{0}", this.eventName);
 					relaying = true;
-					this.InvokeOnParents((Control)sender, method, ea);
-					relaying = false;
-					ItemArgs args = new ItemArgs(collectedControls.ToArray());
-					this.Broadcast(args);
-					// Cleared so the next raise starts a new list.
-					collectedControls = null;
+					try {
+						this.InvokeOnParents((Control)sender, method, ea);
+						relaying = false;
+						ItemArgs args = new ItemArgs(collectedControls.ToArray());
+						this.Broadcast(args);
+					} finally {
+						// Reset and cleared so the next raise starts a new list, also when an On
+						// method throws.
+						relaying = false;
+						collectedControls = null;
+					}
 				}
 			}
 		}
