@@ -77,7 +77,8 @@ public class FurnitureTests
         {
             HierarchyWin win = Show(form);
             object sender = null;
-            win.AddAfterRefresh((s, r, g) => sender = s);
+            HierarchyPaintEventHandler handler = (s, r, g) => sender = s;
+            win.AddAfterRefresh(handler);
             Call(win, "btnPreview_Click", null, EventArgs.Empty);
             HierarchyWin preview = win.GetPreviewWindow();
             Assert.True(win.IsPreviewActive());
@@ -89,6 +90,9 @@ public class FurnitureTests
                 Assert.NotNull(g);
             Call(preview, "OnAfterRefresh", preview, Rectangle.Empty, null);
             Assert.Same(preview, sender);
+            // The host may drop its handler while the preview still forwards to it.
+            win.RemoveAfterRefresh(handler);
+            Call(preview, "OnAfterRefresh", preview, Rectangle.Empty, null);
 
             win.SetPreviewPercent(9);
             win.SetPreviewPercent(51);

@@ -1080,8 +1080,9 @@ namespace ZenviZo.Hierarchy
         private void OnPreviewAfterRefresh(object sender, Rectangle rectangle, Graphics graphics)
         {
             // The preview's paint event is sent to the host window of the first entry in App.HostedCharts,
-            // so the host sees the preview's drawing through its own handler.
-            App.HostedCharts[0].HostWindow.heAfterRefresh(sender, rectangle, graphics);
+            // so the host sees the preview's drawing through its own handler, if it still has one.
+            if (App.HostedCharts[0].HostWindow.heAfterRefresh != null)
+                App.HostedCharts[0].HostWindow.heAfterRefresh(sender, rectangle, graphics);
         }
 
         private void ctlToolStripTop_VisibleChanged(object sender, EventArgs e)
