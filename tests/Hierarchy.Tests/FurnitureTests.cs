@@ -187,6 +187,11 @@ public class FurnitureTests
             Call(win, "btnResize_MouseMove", null, Mouse(20, 10));
             Call(win, "btnResize_MouseUp", null, Mouse(0, 0));
             Assert.Equal(new Size(70, 60), win.Size);
+
+            // The preview shares the settings; opening it leaves this chart movable and resizable.
+            Call(win, "btnPreview_Click", null, EventArgs.Empty);
+            Assert.True(s.Chart_Movable && s.Chart_Resizable);
+            Assert.True(((Control)Get(win, "btnResize")).Visible);
         }
         // A relay whose parent's On method throws leaves the next raise broadcast.
         HierarchyWin inner = new HierarchyWin();

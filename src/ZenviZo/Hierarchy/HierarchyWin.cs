@@ -1029,8 +1029,13 @@ namespace ZenviZo.Hierarchy
                     hwin.Name = StringTable.GetString(1336514904);
                     hwin.SetPreviewVisible(false);
                     hwin.SetFullScreenVisible(false);
+                    // The settings are the shared engine's, so this chart's own move and resize
+                    // values are put back; the preview never moves or resizes in preview mode.
+                    bool movable = App.ChartMovable, resizable = App.ChartResizable;
                     hwin.GetSettings().Chart_Movable = false;
                     hwin.GetSettings().Chart_Resizable = false;
+                    GetSettings().Chart_Movable = movable;
+                    GetSettings().Chart_Resizable = resizable;
                     hwin.btnResize.Visible = false;
                     hwin.Width = m_ctlflpPreviews.Width;
 
