@@ -149,11 +149,14 @@ internal sealed class ScalablePanel : UserControl
 			int x = 0;
 			int y = 0;
 			graphics.DrawImage(image, x, y, base.Width, base.Height);
+			// Each resource read is a new bitmap, so it is freed once drawn.
+			image.Dispose();
 		}
 		else
 		{
 			// In both states the icon is stretched to fill the whole panel.
-			e.Graphics.DrawImage(ImageResources.BitmapResource19(), 0, 0, base.Width, base.Height);
+			using (Bitmap image = ImageResources.BitmapResource19())
+				e.Graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 		}
 	}
 
