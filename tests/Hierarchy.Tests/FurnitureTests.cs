@@ -77,7 +77,8 @@ public class FurnitureTests
         {
             HierarchyWin win = Show(form);
             object sender = null;
-            win.AddAfterRefresh((s, r, g) => sender = s);
+            HierarchyPaintEventHandler handler = (s, r, g) => sender = s;
+            win.AddAfterRefresh(handler);
             Call(win, "btnPreview_Click", null, EventArgs.Empty);
             HierarchyWin preview = win.GetPreviewWindow();
             Assert.True(win.IsPreviewActive());
@@ -89,6 +90,9 @@ public class FurnitureTests
                 Assert.NotNull(g);
             Call(preview, "OnAfterRefresh", preview, Rectangle.Empty, null);
             Assert.Same(preview, sender);
+            // The host may drop its handler while the preview still forwards to it.
+            win.RemoveAfterRefresh(handler);
+            Call(preview, "OnAfterRefresh", preview, Rectangle.Empty, null);
 
             win.SetPreviewPercent(9);
             win.SetPreviewPercent(51);
@@ -183,6 +187,39 @@ public class FurnitureTests
             Call(win, "btnResize_MouseMove", null, Mouse(20, 10));
             Call(win, "btnResize_MouseUp", null, Mouse(0, 0));
             Assert.Equal(new Size(70, 60), win.Size);
+
+            // The preview shares the settings; opening it leaves this chart movable and resizable.
+            Call(win, "btnPreview_Click", null, EventArgs.Empty);
+            Assert.True(s.Chart_Movable && s.Chart_Resizable);
+            Assert.True(((Control)Get(win, "btnResize")).Visible);
+        }
+        // A relay whose parent's On method throws leaves the next raise broadcast.
+        HierarchyWin inner = new HierarchyWin();
+        ThrowingPanel root = new ThrowingPanel();
+        root.Controls.Add(inner);
+        int broadcasts = 0;
+        using (EventBroadcastProvider relay = EventBroadcastProvider.Attach(root, "Click"))
+        {
+            relay.AddBroadcastHandler((o, a) => broadcasts++);
+            Assert.NotNull(Record.Exception(() => Call(inner.hierarchy1, "OnClick", EventArgs.Empty)));
+            Call(inner.hierarchy1, "OnClick", EventArgs.Empty);
+            Assert.Equal(1, broadcasts);
+        }
+    }
+
+    /// <summary>
+    /// A panel whose first click throws.
+    /// </summary>
+    class ThrowingPanel : Panel
+    {
+        bool thrown;
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (thrown)
+                return;
+            thrown = true;
+            throw new InvalidOperationException();
         }
     }
 
