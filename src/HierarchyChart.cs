@@ -1301,7 +1301,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         {
           string[] nucleusposition = positions[0].Split(',');
           if (nucleusposition.Length != 1)
-            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X, moy))
+            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
               ol = 1;
         }
       }
@@ -1319,10 +1319,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     string positions = htd.Positions;
 
     Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y;
+    int moy = e.Y - mnr.Y - this.AutoScrollPosition.Y;
 
     if (Settings.SlantMode != NodeSlantType.None)
-      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X));
+      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
 
     int ol = 0;
 
@@ -1336,7 +1336,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     string[] configpos = positions.Split(';')[0].Split(',');
 
     if (configpos.Length != 1)
-      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X, moy))
+      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
       {
         ol = 1;
       }

@@ -466,7 +466,8 @@ public class MouseTests
             HierarchyChart c = win.hierarchy1;
             TreeNode n = win.FindNode("hr");
             n.Tag = null;
-            c.NodeDataByHandle = new SortedList<string, HData> { { "k", new HData(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
+            SortedList<string, HData> table = new SortedList<string, HData> { { "k", new HData(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
+            c.NodeDataByHandle = table;
             Func<int, int, int> item = (x, y) => { MouseEventArgs e = M(new Point(x, y)); HierarchyEventArgs h = c.HitTestNode(ref e); return h == null ? -9 : h.NodeItemIndex; };
 
             Assert.Equal(2, item(150, 141));
@@ -480,6 +481,16 @@ public class MouseTests
             n.Tag = "t";
             win.App.ExpanderAreaRatio = 0.1f;
             Assert.Equal(0, item(105, 141));
+
+            // On a scrolled chart the picture is found where it is drawn, by either item test.
+            n.Tag = null;
+            c.SetZoomLevel(5);
+            c.Refresh();
+            c.AutoScrollPosition = new Point(30, 20);
+            c.NodeDataByHandle = table;
+            Assert.Equal(1, item(85, 95));
+            win.App.UseItemHitTest = false;
+            Assert.Equal(1, item(85, 95));
         }
     }
     [Fact]
