@@ -953,9 +953,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         }
 
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
-        // source path is refused; this prefix test also refuses siblings whose path merely begins
-        // with the same text.
-        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath)))
+        // source path and a separator is refused; a sibling whose text merely begins with the
+        // source's text is not.
+        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
@@ -1003,7 +1003,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
               // Moving a node under its own descendant first lifts the node's children up to its
               // parent, so the target is no longer inside the moved subtree.
-              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath))
+              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath + objMyNode.TreeView.PathSeparator))
               {
                 string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
                 // When the trimmed name is empty the target gets a generated name, so it can be

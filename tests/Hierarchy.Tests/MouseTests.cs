@@ -425,6 +425,13 @@ public class MouseTests
             Up(c, new Point(cfo.X, -5));
             Assert.Null(win.FindNode("acc").Parent);
 
+            // A sibling whose text begins with the dragged node's text is no descendant: the node moves with its children.
+            win.FindNode("cfo").Text = win.FindNode("cto").Text + "s";
+            Down(c, At(win, "cto"), MouseButtons.Left);
+            Up(c, At(win, "cfo"));
+            Assert.Equal("cfo", win.FindNode("cto").Parent.Name);
+            Assert.Equal("cto", win.FindNode("ops").Parent.Name);
+
             // A click whose mouse up runs inside the press leaves no drag source for the next click.
             win.AddNodeClick((s, a) => Up(c, At(win, a.Node.Name)));
             Down(c, At(win, "ops"), MouseButtons.Left);
