@@ -552,7 +552,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       HostWindow.m_fPreviewPercent = Settings.previewScale;
 
     // Draw the user custom content into auxiliar graphic
-    chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
+    if (chartPaintHandler != null)
+      chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
 
     // The bitmap is one pixel larger than the virtual area and is drawn at -1,-1, which drops its
     // top row and left column off the visible surface.
@@ -769,8 +770,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void PerformMouseDown(object sender, MouseEventArgs e)
   {
-    // Mouse-down listeners are called before any hit test and without a null check.
-    chartMouseDownHandler(sender, e);
+    // Mouse-down listeners are called before any hit test.
+    if (chartMouseDownHandler != null)
+      chartMouseDownHandler(sender, e);
     // A click's own mouse up can run inside the DoEvents below, so an older drag source goes now.
     this.dragArgs = null;
     isMouseDown = true;
@@ -1545,7 +1547,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void PerformMouseUp(object sender, MouseEventArgs e)
   {
-    chartMouseUpHandler(sender, e);
+    if (chartMouseUpHandler != null)
+      chartMouseUpHandler(sender, e);
     PerformNodeDrop(sender, e);
     isMouseDown = false;
     // After a drag the view scrolls by how far the pointer moved from where it was pressed;

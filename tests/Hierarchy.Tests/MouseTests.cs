@@ -432,6 +432,16 @@ public class MouseTests
             Assert.Equal("cfo", win.FindNode("cto").Parent.Name);
             Assert.Equal("cto", win.FindNode("ops").Parent.Name);
 
+            // With no paint, mouse down or mouse up listener the chart still paints, hits and drops.
+            c.RemoveChartPaintHandler((HierarchyPaintEventHandler)Delegate.CreateDelegate(typeof(HierarchyPaintEventHandler), win, "OnAfterRefresh"));
+            c.RemoveChartMouseDownHandler((MouseEventHandler)Delegate.CreateDelegate(typeof(MouseEventHandler), win, "OnChartMouseDown"));
+            c.RemoveChartMouseUpHandler((MouseEventHandler)Delegate.CreateDelegate(typeof(MouseEventHandler), win, "OnChartMouseUp"));
+            using (Graphics g = c.CreateGraphics())
+                c.hcControlPaint(new PaintEventArgs(g, c.ClientRectangle), 0);
+            Down(c, At(win, "acc"), MouseButtons.Left);
+            Up(c, At(win, "dev"));
+            Assert.Equal("dev", win.FindNode("acc").Parent.Name);
+
             // A click whose mouse up runs inside the press leaves no drag source for the next click.
             win.AddNodeClick((s, a) => Up(c, At(win, a.Node.Name)));
             Down(c, At(win, "ops"), MouseButtons.Left);
