@@ -560,6 +560,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     e.Graphics.DrawImageUnscaled(bmpAuxDrawingArea, -1, -1);
 
     gfxAuxiliarArea.Dispose();
+    bmpAuxDrawingArea.Dispose();
+    position.Dispose();
   }
 
   private void HierarchyChart_Resize(object sender, System.EventArgs ez)
