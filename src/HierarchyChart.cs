@@ -308,7 +308,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       {
         gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
       }
-      g.DrawImage(ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency), ooHoverRect);
+      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency))
+        g.DrawImage(faded, ooHoverRect);
+      tempbmp.Dispose();
     }
     // A control's graphics is freed here, on the thread that drew, never by the finalizer.
     g.Dispose();
@@ -339,6 +341,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       ooNodeToPaint = null;
     }
+    if (Snapshot != null)
+      Snapshot.Dispose();
     Snapshot = null;
   }
 
@@ -1208,6 +1212,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
       else
       {
+        this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1].Dispose();
         this.Settings.NavigationStack.RemoveAt(this.Settings.NavigationStack.Count - 1);
         if (this.Settings.NavigationStack.Count == 0)
         {
