@@ -308,7 +308,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       {
         gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
       }
-      g.DrawImage(ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency), ooHoverRect);
+      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency))
+        g.DrawImage(faded, ooHoverRect);
+      tempbmp.Dispose();
     }
     // A control's graphics is freed here, on the thread that drew, never by the finalizer.
     g.Dispose();
@@ -339,6 +341,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       ooNodeToPaint = null;
     }
+    if (Snapshot != null)
+      Snapshot.Dispose();
     Snapshot = null;
   }
 
@@ -552,13 +556,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       HostWindow.m_fPreviewPercent = Settings.previewScale;
 
     // Draw the user custom content into auxiliar graphic
-    chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
+    if (chartPaintHandler != null)
+      chartPaintHandler(HostWindow, e.ClipRectangle, gfxAuxiliarArea);
 
     // The bitmap is one pixel larger than the virtual area and is drawn at -1,-1, which drops its
     // top row and left column off the visible surface.
     e.Graphics.DrawImageUnscaled(bmpAuxDrawingArea, -1, -1);
 
     gfxAuxiliarArea.Dispose();
+    bmpAuxDrawingArea.Dispose();
+    position.Dispose();
   }
 
   private void HierarchyChart_Resize(object sender, System.EventArgs ez)
@@ -769,8 +776,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void PerformMouseDown(object sender, MouseEventArgs e)
   {
-    // Mouse-down listeners are called before any hit test and without a null check.
-    chartMouseDownHandler(sender, e);
+    // Mouse-down listeners are called before any hit test.
+    if (chartMouseDownHandler != null)
+      chartMouseDownHandler(sender, e);
     // A click's own mouse up can run inside the DoEvents below, so an older drag source goes now.
     this.dragArgs = null;
     isMouseDown = true;
@@ -953,9 +961,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         }
 
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
-        // source path is refused; this prefix test also refuses siblings whose path merely begins
-        // with the same text.
-        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath)))
+        // source path and a separator is refused; a sibling whose text merely begins with the
+        // source's text is not.
+        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
@@ -1003,7 +1011,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
               // Moving a node under its own descendant first lifts the node's children up to its
               // parent, so the target is no longer inside the moved subtree.
-              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath))
+              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath + objMyNode.TreeView.PathSeparator))
               {
                 string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
                 // When the trimmed name is empty the target gets a generated name, so it can be
@@ -1204,6 +1212,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
       else
       {
+        this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1].Dispose();
         this.Settings.NavigationStack.RemoveAt(this.Settings.NavigationStack.Count - 1);
         if (this.Settings.NavigationStack.Count == 0)
         {
@@ -1301,7 +1310,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         {
           string[] nucleusposition = positions[0].Split(',');
           if (nucleusposition.Length != 1)
-            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X, moy))
+            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
               ol = 1;
         }
       }
@@ -1319,10 +1328,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     string positions = htd.Positions;
 
     Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y;
+    int moy = e.Y - mnr.Y - this.AutoScrollPosition.Y;
 
     if (Settings.SlantMode != NodeSlantType.None)
-      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X));
+      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
 
     int ol = 0;
 
@@ -1336,7 +1345,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     string[] configpos = positions.Split(';')[0].Split(',');
 
     if (configpos.Length != 1)
-      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X, moy))
+      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
       {
         ol = 1;
       }
@@ -1545,7 +1554,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void PerformMouseUp(object sender, MouseEventArgs e)
   {
-    chartMouseUpHandler(sender, e);
+    if (chartMouseUpHandler != null)
+      chartMouseUpHandler(sender, e);
     PerformNodeDrop(sender, e);
     isMouseDown = false;
     // After a drag the view scrolls by how far the pointer moved from where it was pressed;

@@ -425,6 +425,23 @@ public class MouseTests
             Up(c, new Point(cfo.X, -5));
             Assert.Null(win.FindNode("acc").Parent);
 
+            // A sibling whose text begins with the dragged node's text is no descendant: the node moves with its children.
+            win.FindNode("cfo").Text = win.FindNode("cto").Text + "s";
+            Down(c, At(win, "cto"), MouseButtons.Left);
+            Up(c, At(win, "cfo"));
+            Assert.Equal("cfo", win.FindNode("cto").Parent.Name);
+            Assert.Equal("cto", win.FindNode("ops").Parent.Name);
+
+            // With no paint, mouse down or mouse up listener the chart still paints, hits and drops.
+            c.RemoveChartPaintHandler((HierarchyPaintEventHandler)Delegate.CreateDelegate(typeof(HierarchyPaintEventHandler), win, "OnAfterRefresh"));
+            c.RemoveChartMouseDownHandler((MouseEventHandler)Delegate.CreateDelegate(typeof(MouseEventHandler), win, "OnChartMouseDown"));
+            c.RemoveChartMouseUpHandler((MouseEventHandler)Delegate.CreateDelegate(typeof(MouseEventHandler), win, "OnChartMouseUp"));
+            using (Graphics g = c.CreateGraphics())
+                c.hcControlPaint(new PaintEventArgs(g, c.ClientRectangle), 0);
+            Down(c, At(win, "acc"), MouseButtons.Left);
+            Up(c, At(win, "dev"));
+            Assert.Equal("dev", win.FindNode("acc").Parent.Name);
+
             // A click whose mouse up runs inside the press leaves no drag source for the next click.
             win.AddNodeClick((s, a) => Up(c, At(win, a.Node.Name)));
             Down(c, At(win, "ops"), MouseButtons.Left);
@@ -466,7 +483,8 @@ public class MouseTests
             HierarchyChart c = win.hierarchy1;
             TreeNode n = win.FindNode("hr");
             n.Tag = null;
-            c.NodeDataByHandle = new SortedList<string, HData> { { "k", new HData(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
+            SortedList<string, HData> table = new SortedList<string, HData> { { "k", new HData(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
+            c.NodeDataByHandle = table;
             Func<int, int, int> item = (x, y) => { MouseEventArgs e = M(new Point(x, y)); HierarchyEventArgs h = c.HitTestNode(ref e); return h == null ? -9 : h.NodeItemIndex; };
 
             Assert.Equal(2, item(150, 141));
@@ -480,6 +498,16 @@ public class MouseTests
             n.Tag = "t";
             win.App.ExpanderAreaRatio = 0.1f;
             Assert.Equal(0, item(105, 141));
+
+            // On a scrolled chart the picture is found where it is drawn, by either item test.
+            n.Tag = null;
+            c.SetZoomLevel(5);
+            c.Refresh();
+            c.AutoScrollPosition = new Point(30, 20);
+            c.NodeDataByHandle = table;
+            Assert.Equal(1, item(85, 95));
+            win.App.UseItemHitTest = false;
+            Assert.Equal(1, item(85, 95));
         }
     }
     [Fact]
