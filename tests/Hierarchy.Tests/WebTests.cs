@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
-/// page that gives its chart a test licence and takes the drill-down mode from the query.
+/// page that gives its chart a test licence and takes the drill-down mode and node tooltips from the query.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -30,7 +30,9 @@ public sealed class WebSite : IDisposable
         string page = File.ReadAllText(Path.Combine(web, "default.aspx"));
         File.WriteAllText(Path.Combine(dir, "Test.aspx"), page.Replace("<!DOCTYPE html>",
             "<script runat=\"server\">protected override void OnInitComplete(EventArgs e) { base.OnInitComplete(e); WebHost.Unlock(Chart);" +
-            " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]); }</script>\n<!DOCTYPE html>"));
+            " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]);" +
+            " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
+            " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
 
@@ -118,6 +120,11 @@ public class WebTests : IClassFixture<WebSite>
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(800, 475), bmp.Size);
         Assert.Equal(304, host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null).Status);
+
+        // With node tooltips, the path (here with an apostrophe) stays a string in the scripts.
+        html = Get("Test.aspx/O'Brien", "tip=1");
+        Assert.Contains("onmouseover='jsMouseOverEventTooltip(\"Chart\", \"/Test.aspx/O\\u0027Brien\", ", html);
+        Assert.Contains("jsMouseOverEventNodeToolTip(this, 'iToolTip1', 0, '/Test.aspx/O\\u0027Brien', ", html);
     }
 
     /// <summary>

@@ -1138,6 +1138,7 @@ namespace ZenviZo.Hierarchy
     {
       try
       {
+        string scriptPath = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(this.Page.Request.Path));
         StringBuilder sb = new StringBuilder();
         sb.Append("<!--HierarchyWeb-->");
         if (imgTitleBarVisible)
@@ -1161,14 +1162,14 @@ namespace ZenviZo.Hierarchy
 
         if (strWebControl.ShowNodeToolTip)
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, snippid, hcAltText.Text);
         }
         else
         {
           sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
         }
 
-        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, this.Page.Request.Path, snippid, hcAltText.Text);
+        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), snippid, hcAltText.Text);
 
         int ctr = 0;
 
@@ -1223,7 +1224,7 @@ namespace ZenviZo.Hierarchy
 
             if (strWebControl.ShowNodeToolTip)
             {
-              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, this.Page.Request.Path, snippid);
+              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, scriptPath, snippid);
               pos += "onmouseout_ToolTipShow('iToolTip1');";
             }
             sb.AppendFormat(" data-shape=\"{0}\" data-pos=\"{1}\"", editedShape, pos);
