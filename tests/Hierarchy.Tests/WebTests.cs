@@ -8,7 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
-/// page that gives its chart a test licence and takes the drill-down mode and node tooltips from the query.
+/// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height and a
+/// session note (shown in the label) from the query.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -32,6 +33,8 @@ public sealed class WebSite : IDisposable
             "<script runat=\"server\">protected override void OnInitComplete(EventArgs e) { base.OnInitComplete(e); WebHost.Unlock(Chart);" +
             " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]);" +
             " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
+            " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
+            " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
             " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
@@ -125,6 +128,17 @@ public class WebTests : IClassFixture<WebSite>
         html = Get("Test.aspx/O'Brien", "tip=1");
         Assert.Contains("onmouseover='jsMouseOverEventTooltip(\"Chart\", \"/Test.aspx/O\\u0027Brien\", ", html);
         Assert.Contains("jsMouseOverEventNodeToolTip(this, 'iToolTip1', 0, '/Test.aspx/O\\u0027Brien', ", html);
+    }
+
+    /// <summary>
+    /// A chart that fails to draw (lower than its title bar) drops its own session state, not the page's.
+    /// </summary>
+    [Fact]
+    public void FailedDrawKeepsOtherSessionData()
+    {
+        Assert.Contains("Note: kept", Get("Test.aspx", "note=kept"));
+        Assert.Contains("No chart to display!", Get("Test.aspx", "height=20px"));
+        Assert.Contains("Note: kept", Get("Test.aspx"));
     }
 
     /// <summary>

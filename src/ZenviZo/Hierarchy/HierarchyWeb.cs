@@ -1579,7 +1579,10 @@ namespace ZenviZo.Hierarchy
 
     private void clearSession()
     {
-      Page.Session.Clear();
+      foreach (string key in new string[] { "LITE_META_EXPAND", "news", "HCCCCC", "LITE_EXPANDED_NODES", "contMenuParams" })
+      {
+        Session_Remove(clos_guid + key);
+      }
     }
 
     private void Session_Remove(string key)
