@@ -188,7 +188,7 @@ public class WebTests : IClassFixture<WebSite>
     public void WheelZoomScalesImage()
     {
         string html = PostBack(Get("Test.aspx"), "ActualSizeChart", "150");
-        Assert.Contains("zoomMaximum:150}", html);
+        Assert.Contains("zoomMaximum:300,zoomValue:150}", html);
         Reply image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(1200, 712), bmp.Size);

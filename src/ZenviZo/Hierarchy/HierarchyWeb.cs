@@ -1320,7 +1320,7 @@ namespace ZenviZo.Hierarchy
         writer.Write("<script type=\"text/javascript\" src=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mousewheel.js") + "></script>");
         writer.Write(string.Concat(new string[] {
           "<script type=\"text/javascript\">",
-          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2}}};", strWebControl.zoomVisible ? 1 : 0, strWebControl.zoomByMouse ? 1 : 0, _zfactor * 100f),
+          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", strWebControl.zoomVisible ? 1 : 0, strWebControl.zoomByMouse ? 1 : 0, strWebControl.zoomMaximum, _zfactor * 100f),
           "</script><script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mouseroll.js"),
           "></script>" }));

@@ -1,14 +1,14 @@
-// Zooms the chart by 10% steps between 100% and 500%: the mouse wheel over the chart (zoomByMouse)
+// Zooms the chart by 10% steps between 100% and hpZoomMaximum: the mouse wheel over the chart (zoomByMouse)
 // and the +/- buttons at its bottom right (zoomVisible) post ActualSizeChart with the new percent.
-// hcClientMouseRollVars.zoomMaximum holds the current zoom.
+// hcClientMouseRollVars.zoomMaximum holds hpZoomMaximum, zoomValue the current zoom.
 (function () {
     var vars = hcClientMouseRollVars;
-    var current = Math.round(vars.zoomMaximum);
+    var current = Math.round(vars.zoomValue);
     var wanted = current;
     var timer = null;
 
     function zoom(step) {
-        wanted = Math.min(500, Math.max(100, wanted + 10 * step));
+        wanted = Math.min(vars.zoomMaximum, Math.max(100, wanted + 10 * step));
         clearTimeout(timer);
         timer = setTimeout(function () {
             if (wanted != current) hcPostBack('ActualSizeChart', String(wanted));
