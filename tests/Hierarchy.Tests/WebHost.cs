@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.UI.WebControls;
 using ZenviZo.Hierarchy;
 
 /// <summary>
@@ -57,6 +58,18 @@ public sealed class WebHost : MarshalByRefObject
     public static void Unlock(HierarchyWeb chart)
     {
         typeof(HierarchyWeb).GetField("hcLicense", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, new TestLicense());
+    }
+
+    /// <summary>
+    /// Gives the chart a web tree, as a page may: ceo over cto, which is collapsed, over dev.
+    /// </summary>
+    public static void LoadWebTree(HierarchyWeb chart)
+    {
+        TreeNode ceo = new TreeNode("CEO", "ceo"), cto = new TreeNode("CTO", "cto");
+        cto.Expanded = false;
+        cto.ChildNodes.Add(new TreeNode("Dev", "dev"));
+        ceo.ChildNodes.Add(cto);
+        chart.hpDataNodeCollection = new TreeNodeCollection { ceo };
     }
 
     private sealed class TestLicense : License

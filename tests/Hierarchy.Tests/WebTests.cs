@@ -8,8 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
-/// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height and a
-/// session note (shown in the label) from the query.
+/// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height, a web
+/// tree and a session note (shown in the label) from the query.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -35,6 +35,7 @@ public sealed class WebSite : IDisposable
             " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
             " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
             " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
+            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart);" +
             " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
@@ -166,6 +167,8 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("Expanded or collapsed: cto", html);
         Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "hr" }, NodeAreas(html));
         Assert.NotEqual("", ImageId(html));
+        // A web tree keeps each node's own state: cto is collapsed though its child is not.
+        Assert.Equal(new[] { "ceo", "cto" }, NodeAreas(Get("Test.aspx", "tree=1")));
     }
 
     /// <summary>

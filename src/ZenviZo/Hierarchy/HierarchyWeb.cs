@@ -495,7 +495,7 @@ namespace ZenviZo.Hierarchy
       foreach (TreeNode tn in child.ChildNodes)
       {
         retTreeNode.Nodes.Add(hsWebTreeToLite(tn, parent.GetChild(index)));
-        if (tn.Expanded == null || (bool)tn.Expanded)
+        if (child.Expanded == null || (bool)child.Expanded)
           retTreeNode.Expand();
         else
           retTreeNode.Collapse();
