@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
+using ZenviZo.Hierarchy;
 
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
@@ -214,5 +215,7 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("data-name='ceo' onClick=\"location.href=''\"", Get("Test.aspx", "mode=Navigate"));
         Assert.Contains("data-name='ceo' onClick=\"jsNodeClick('ceo');\"", Get("Test.aspx", "mode=JavaScript"));
         Assert.Contains("data-name='ceo' onClick=\"javascript:return;\"", Get("Test.aspx", "mode=Inactive"));
+        // A secure base URL gets its slash before the query, as a plain one does.
+        Assert.Equal("https://example.com/", new HierarchyWeb { hpDrillDownURL = "https://example.com" }.hpDrillDownURL);
     }
 }

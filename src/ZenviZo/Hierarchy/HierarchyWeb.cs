@@ -656,7 +656,7 @@ namespace ZenviZo.Hierarchy
         hcAltText.URL = value;
         if (!hcAltText.URL.EndsWith(".aspx"))
         {
-          if (hcAltText.URL.Contains("http://"))
+          if (hcAltText.URL.Contains("http://") || (hcAltText.URL.Contains("https://") && !hcAltText.URL.EndsWith("/")))
           {
             hcAltText.URL += "/";
             return;
