@@ -1245,13 +1245,13 @@ namespace ZenviZo.Hierarchy
             NP = strWebControl.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
             if (strWebControl.jsformat)
             {
-              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", node.Node.Name, NP.Left, NP.Top, NP.Right, NP.Bottom);
+              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", node.Node.Name, NP.Left, NP.Top, NP.Width, NP.Height);
             }
             if (strWebControl.printChartPopup)
             {
-              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Right, other.Bottom);
+              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Width, other.Height);
 
-              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, better.Left, better.Top, better.Right, better.Bottom);
+              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, better.Left, better.Top, better.Width, better.Height);
             }
           }
         }
