@@ -228,6 +228,7 @@ namespace ZenviZo.Hierarchy
           foreach (HData n in NodeDataList.Values)
           {
             System.Windows.Forms.TreeNode tn = n.Node;
+            final_image.Dispose();
             strWebControl.FlexiDraw(out final_image, 200, 200, ref tn);
             g.DrawImage(
               final_image,
@@ -235,6 +236,7 @@ namespace ZenviZo.Hierarchy
               );
             i += 200;
           }
+          g.Dispose();
           final_image.Dispose();
           MemoryStream ms1 = new MemoryStream();
           bmp.Save(ms1, ImageFormat.Jpeg);
@@ -1056,7 +1058,7 @@ namespace ZenviZo.Hierarchy
         }
 
         string snippet;
-        if (hcRedrawNeeded || hcRefreshNeeded)
+        if (hcRedrawNeeded || hcRefreshNeeded || Session_Get("LITE_EXPANDED_NODES") == null)
         {
           if (hcLicense == null)
           {
