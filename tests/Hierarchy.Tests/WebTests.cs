@@ -5,10 +5,12 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
+using ZenviZo.Hierarchy;
 
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
-/// page that gives its chart a test licence and takes the drill-down mode from the query.
+/// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height, a web
+/// tree and a session note (shown in the label) from the query.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -30,7 +32,12 @@ public sealed class WebSite : IDisposable
         string page = File.ReadAllText(Path.Combine(web, "default.aspx"));
         File.WriteAllText(Path.Combine(dir, "Test.aspx"), page.Replace("<!DOCTYPE html>",
             "<script runat=\"server\">protected override void OnInitComplete(EventArgs e) { base.OnInitComplete(e); WebHost.Unlock(Chart);" +
-            " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]); }</script>\n<!DOCTYPE html>"));
+            " if (Request.QueryString[\"mode\"] != null) Chart.hpDrillDownMode = (DrillDownModeType)Enum.Parse(typeof(DrillDownModeType), Request.QueryString[\"mode\"]);" +
+            " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
+            " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
+            " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
+            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart);" +
+            " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
 
@@ -118,6 +125,22 @@ public class WebTests : IClassFixture<WebSite>
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(800, 475), bmp.Size);
         Assert.Equal(304, host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null).Status);
+
+        // With node tooltips, the path (here with an apostrophe) stays a string in the scripts.
+        html = Get("Test.aspx/O'Brien", "tip=1");
+        Assert.Contains("onmouseover='jsMouseOverEventTooltip(\"Chart\", \"/Test.aspx/O\\u0027Brien\", ", html);
+        Assert.Contains("jsMouseOverEventNodeToolTip(this, 'iToolTip1', 0, '/Test.aspx/O\\u0027Brien', ", html);
+    }
+
+    /// <summary>
+    /// A chart that fails to draw (lower than its title bar) drops its own session state, not the page's.
+    /// </summary>
+    [Fact]
+    public void FailedDrawKeepsOtherSessionData()
+    {
+        Assert.Contains("Note: kept", Get("Test.aspx", "note=kept"));
+        Assert.Contains("No chart to display!", Get("Test.aspx", "height=20px"));
+        Assert.Contains("Note: kept", Get("Test.aspx"));
     }
 
     /// <summary>
@@ -145,6 +168,8 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("Expanded or collapsed: cto", html);
         Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "hr" }, NodeAreas(html));
         Assert.NotEqual("", ImageId(html));
+        // A web tree keeps each node's own state: cto is collapsed though its child is not.
+        Assert.Equal(new[] { "ceo", "cto" }, NodeAreas(Get("Test.aspx", "tree=1")));
     }
 
     /// <summary>
@@ -167,7 +192,7 @@ public class WebTests : IClassFixture<WebSite>
     public void WheelZoomScalesImage()
     {
         string html = PostBack(Get("Test.aspx"), "ActualSizeChart", "150");
-        Assert.Contains("zoomMaximum:150}", html);
+        Assert.Contains("zoomMaximum:300,zoomValue:150}", html);
         Reply image = host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null);
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(1200, 712), bmp.Size);
@@ -190,5 +215,7 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("data-name='ceo' onClick=\"location.href=''\"", Get("Test.aspx", "mode=Navigate"));
         Assert.Contains("data-name='ceo' onClick=\"jsNodeClick('ceo');\"", Get("Test.aspx", "mode=JavaScript"));
         Assert.Contains("data-name='ceo' onClick=\"javascript:return;\"", Get("Test.aspx", "mode=Inactive"));
+        // A secure base URL gets its slash before the query, as a plain one does.
+        Assert.Equal("https://example.com/", new HierarchyWeb { hpDrillDownURL = "https://example.com" }.hpDrillDownURL);
     }
 }

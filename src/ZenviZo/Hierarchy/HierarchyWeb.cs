@@ -228,6 +228,7 @@ namespace ZenviZo.Hierarchy
           foreach (HData n in NodeDataList.Values)
           {
             System.Windows.Forms.TreeNode tn = n.Node;
+            final_image.Dispose();
             strWebControl.FlexiDraw(out final_image, 200, 200, ref tn);
             g.DrawImage(
               final_image,
@@ -235,6 +236,7 @@ namespace ZenviZo.Hierarchy
               );
             i += 200;
           }
+          g.Dispose();
           final_image.Dispose();
           MemoryStream ms1 = new MemoryStream();
           bmp.Save(ms1, ImageFormat.Jpeg);
@@ -495,7 +497,7 @@ namespace ZenviZo.Hierarchy
       foreach (TreeNode tn in child.ChildNodes)
       {
         retTreeNode.Nodes.Add(hsWebTreeToLite(tn, parent.GetChild(index)));
-        if (tn.Expanded == null || (bool)tn.Expanded)
+        if (child.Expanded == null || (bool)child.Expanded)
           retTreeNode.Expand();
         else
           retTreeNode.Collapse();
@@ -656,7 +658,7 @@ namespace ZenviZo.Hierarchy
         hcAltText.URL = value;
         if (!hcAltText.URL.EndsWith(".aspx"))
         {
-          if (hcAltText.URL.Contains("http://"))
+          if (hcAltText.URL.Contains("http://") || (hcAltText.URL.Contains("https://") && !hcAltText.URL.EndsWith("/")))
           {
             hcAltText.URL += "/";
             return;
@@ -1056,7 +1058,7 @@ namespace ZenviZo.Hierarchy
         }
 
         string snippet;
-        if (hcRedrawNeeded || hcRefreshNeeded)
+        if (hcRedrawNeeded || hcRefreshNeeded || Session_Get("LITE_EXPANDED_NODES") == null)
         {
           if (hcLicense == null)
           {
@@ -1138,6 +1140,7 @@ namespace ZenviZo.Hierarchy
     {
       try
       {
+        string scriptPath = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(this.Page.Request.Path));
         StringBuilder sb = new StringBuilder();
         sb.Append("<!--HierarchyWeb-->");
         if (imgTitleBarVisible)
@@ -1161,14 +1164,14 @@ namespace ZenviZo.Hierarchy
 
         if (strWebControl.ShowNodeToolTip)
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, snippid, hcAltText.Text);
         }
         else
         {
           sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
         }
 
-        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, this.Page.Request.Path, snippid, hcAltText.Text);
+        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), snippid, hcAltText.Text);
 
         int ctr = 0;
 
@@ -1223,7 +1226,7 @@ namespace ZenviZo.Hierarchy
 
             if (strWebControl.ShowNodeToolTip)
             {
-              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, this.Page.Request.Path, snippid);
+              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, scriptPath, snippid);
               pos += "onmouseout_ToolTipShow('iToolTip1');";
             }
             sb.AppendFormat(" data-shape=\"{0}\" data-pos=\"{1}\"", editedShape, pos);
@@ -1244,13 +1247,13 @@ namespace ZenviZo.Hierarchy
             NP = strWebControl.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
             if (strWebControl.jsformat)
             {
-              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", node.Node.Name, NP.Left, NP.Top, NP.Right, NP.Bottom);
+              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", node.Node.Name, NP.Left, NP.Top, NP.Width, NP.Height);
             }
             if (strWebControl.printChartPopup)
             {
-              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Right, other.Bottom);
+              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Width, other.Height);
 
-              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, better.Left, better.Top, better.Right, better.Bottom);
+              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, better.Left, better.Top, better.Width, better.Height);
             }
           }
         }
@@ -1319,7 +1322,7 @@ namespace ZenviZo.Hierarchy
         writer.Write("<script type=\"text/javascript\" src=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mousewheel.js") + "></script>");
         writer.Write(string.Concat(new string[] {
           "<script type=\"text/javascript\">",
-          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2}}};", strWebControl.zoomVisible ? 1 : 0, strWebControl.zoomByMouse ? 1 : 0, _zfactor * 100f),
+          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", strWebControl.zoomVisible ? 1 : 0, strWebControl.zoomByMouse ? 1 : 0, strWebControl.zoomMaximum, _zfactor * 100f),
           "</script><script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mouseroll.js"),
           "></script>" }));
@@ -1578,7 +1581,10 @@ namespace ZenviZo.Hierarchy
 
     private void clearSession()
     {
-      Page.Session.Clear();
+      foreach (string key in new string[] { "LITE_META_EXPAND", "news", "HCCCCC", "LITE_EXPANDED_NODES", "contMenuParams" })
+      {
+        Session_Remove(clos_guid + key);
+      }
     }
 
     private void Session_Remove(string key)
