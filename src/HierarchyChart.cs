@@ -522,6 +522,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       ooHoverRect.Width = 0;
       ooHoverRect.Height = 0;
+      if (Snapshot != null)
+        Snapshot.Dispose();
       Snapshot = null;
     }
     ScrollDirty = false;
@@ -614,8 +616,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         nodeCollapsedHandler(HostWindow, left);
       nodeLeaveHandler(HostWindow, left);
       // After a repaint the snapshot is out of date and the hover is already gone.
-      if (ooHoverRect.Width == 0)
+      if (ooHoverRect.Width == 0 && Snapshot != null)
+      {
+        Snapshot.Dispose();
         Snapshot = null;
+      }
       ClearPreview(ref chart, ref left);
       HideToolTips(hit != null);
     }
@@ -641,6 +646,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       // A repaint wiped the hover, so it is taken again from the fresh chart.
       hoverArgs = hit;
+      if (Snapshot != null)
+        Snapshot.Dispose();
       Snapshot = null;
       CaptureNodeSnapshot(ref hit);
       DrawNode(ref chart, ref hit, false);
@@ -725,6 +732,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     HideToolTips(true);
     Redraw();
     HierarchyChart chart = this;
+    if (Snapshot != null)
+      Snapshot.Dispose();
     Snapshot = null;
     CaptureNodeSnapshot(ref nodeclk);
     DrawNode(ref chart, ref nodeclk, false);
@@ -1424,12 +1433,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Point ToChartPoint(MouseEventArgs e)
   {
     int scale = 1;
-    Matrix matrix = new Matrix(scale, 0f, 0f, scale, 0f, 0f);
-    matrix.Translate(this.AutoScrollPosition.X * (1f / scale), this.AutoScrollPosition.Y * (1f / scale));
-    matrix.Invert();
-    Point[] points = new Point[] { new Point(e.X, e.Y) };
-    matrix.TransformPoints(points);
-    return points[0];
+    using (Matrix matrix = new Matrix(scale, 0f, 0f, scale, 0f, 0f))
+    {
+      matrix.Translate(this.AutoScrollPosition.X * (1f / scale), this.AutoScrollPosition.Y * (1f / scale));
+      matrix.Invert();
+      Point[] points = new Point[] { new Point(e.X, e.Y) };
+      matrix.TransformPoints(points);
+      return points[0];
+    }
   }
 
   private Rectangle GetDisplayRect(Rectangle rct)
