@@ -125,6 +125,8 @@ public class WebTests : IClassFixture<WebSite>
         using (Bitmap bmp = new Bitmap(new MemoryStream(image.Body)))
             Assert.Equal(new Size(800, 475), bmp.Size);
         Assert.Equal(304, host.Send("Test.aspx", "hchartdemo=initial&hchart_id=" + ImageId(html), null).Status);
+        // A new render, even within the same second, has an image address of its own.
+        Assert.NotEqual(ImageId(html), ImageId(Get("Test.aspx")));
 
         // With node tooltips, the path (here with an apostrophe) stays a string in the scripts.
         html = Get("Test.aspx/O'Brien", "tip=1");

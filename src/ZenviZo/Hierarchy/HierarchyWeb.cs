@@ -283,7 +283,7 @@ namespace ZenviZo.Hierarchy
       // Save additional state.
       if (clos_guid == null)
       {
-        clos_guid = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddhh.mmss");
+        clos_guid = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
       }
       myState[1] = clos_guid;
       return myState;
@@ -1087,7 +1087,7 @@ namespace ZenviZo.Hierarchy
             onHeHierarchyDraw();
           }
 
-          chtId = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddhh.mmss");
+          chtId = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
           string strError = flexiDraw(chtId);
 
           if (strError.Length != 0)
