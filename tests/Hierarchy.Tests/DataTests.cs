@@ -121,6 +121,7 @@ public class DataTests : IDisposable
         AssertTree(Data.LoadFromCsvContent(string.Join("\r\n", lines).Replace(";", "#") + "\r\n", "#"), tooltip: false);
         Assert.Equal("Runs, the company", App.CurrentNodes[0].ToolTipText);
         Assert.Equal("", Data.LoadFromCsvContent("", ""));
+        Assert.NotEqual("", Data.LoadFromCsvFile(Path.Combine(Path.GetTempPath(), "hierarchy-none.csv"), ""));
         Assert.NotEqual("", Data.LoadFromCsvContent("Id,ParentId,text\n1,0", ""));
         Assert.Equal("", Data.LoadFromCsvContent("id,pid,text,name\nO'Neil,,A,a\nb,O'Neil,B,b\n", ""));
         Assert.Equal("B", App.CurrentNodes[0].Nodes[0].Text);

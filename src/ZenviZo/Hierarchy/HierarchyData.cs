@@ -415,8 +415,15 @@ namespace ZenviZo.Hierarchy
             string r = string.Empty;
             if (FilePath.Length != 0)
             {
-                string[] ss = File.ReadAllLines(FilePath);
-                r = LoadFromCsvContent(ref ss, CommaString);
+                try
+                {
+                    string[] ss = File.ReadAllLines(FilePath);
+                    r = LoadFromCsvContent(ref ss, CommaString);
+                }
+                catch (Exception e)
+                {
+                    r = e.Message;
+                }
             }
             return r;
         }
