@@ -954,7 +954,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           foreach (HData temp in NodeDataByHandle.Values)
           {
             Rectangle rec = GetDisplayRect(temp.Rect);
-            if (CheckNodeSwitchArea(e, temp, rec))
+            // A gap beside the dragged node or inside its own subtree is no place to move it to.
+            if (!(temp.Node.FullPath + temp.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + temp.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, temp, rec))
             {
               objToBeCheck = temp;
               break;
@@ -1136,14 +1137,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
-        blnResult = e.Y > rec.Top && e.X < rec.Left && e.X > rec.Right && e.Y < recFistChild.Bottom
-            && (tobeCheck.Node.NextNode != null && e.Y > recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y < recPrevNode.Bottom);
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
+            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
-        blnResult = e.X > rec.Left && e.Y < rec.Top && e.Y > rec.Bottom && e.X < recFistChild.Right
-            && (tobeCheck.Node.NextNode != null && e.X > recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X < recPrevNode.Right);
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
+            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
@@ -1568,10 +1569,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (chartMouseUpHandler != null)
       chartMouseUpHandler(sender, e);
     PerformNodeDrop(sender, e);
+    // After a drag on the empty chart the view scrolls by how far the pointer moved from where it
+    // was pressed; AutoScrollPosition takes positive values and the setter clamps them to the
+    // scrollable range. A press on a node leaves the view as it is.
+    if (isMouseDown)
+      this.AutoScrollPosition = new System.Drawing.Point(scrollAtMouseDown.X + mouseDownLocation.X - e.X, scrollAtMouseDown.Y + mouseDownLocation.Y - e.Y);
     isMouseDown = false;
-    // After a drag the view scrolls by how far the pointer moved from where it was pressed;
-    // AutoScrollPosition takes positive values and the setter clamps them to the scrollable range.
-    this.AutoScrollPosition = new System.Drawing.Point(scrollAtMouseDown.X + mouseDownLocation.X - e.X, scrollAtMouseDown.Y + mouseDownLocation.Y - e.Y);
   }
 
   private void onFullScreenButtonLoad(object sender, EventArgs ez)

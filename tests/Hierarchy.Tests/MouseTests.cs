@@ -119,7 +119,7 @@ public class MouseTests
         }
     }
 
-    static Bitmap Shot(HierarchyChart c, string name)
+    internal static Bitmap Shot(HierarchyChart c, string name)
     {
         Rectangle r = c.RectangleToScreen(c.GetNodeBounds(name));
         r.Inflate(2, 2);
@@ -170,6 +170,12 @@ public class MouseTests
             Down(c, p, MouseButtons.Left);
             Up(c, p);
             Assert.Equal(new Point(-30, -20), c.AutoScrollPosition);
+            // A press on a node and its release a little further leave the view as the press left it.
+            Point ceo = At(win, "ceo");
+            Down(c, ceo, MouseButtons.Left);
+            Point view = c.AutoScrollPosition;
+            Up(c, new Point(ceo.X + 3, ceo.Y + 3));
+            Assert.Equal(view, c.AutoScrollPosition);
 
             c.ScrollDirty = true;
             Call(c, "onScroll", c, new ScrollEventArgs(ScrollEventType.SmallIncrement, 1));
@@ -451,6 +457,22 @@ public class MouseTests
     }
 
     [Fact]
+    public void SiblingGapDropReordersInEveryOrientation()
+    {
+        foreach (OrientationType orientation in Enum.GetValues(typeof(OrientationType)))
+            using (Form form = new Form())
+            {
+                HierarchyWin win = Open(form);
+                win.GetSettings().Chart_Orientation = orientation;
+                win.hierarchy1.Refresh();
+                Down(win.hierarchy1, At(win, "hr"), MouseButtons.Left);
+                Point cto = At(win, "cto"), cfo = At(win, "cfo");
+                Up(win.hierarchy1, new Point((cto.X + cfo.X) / 2, (cto.Y + cfo.Y) / 2));
+                Assert.Equal(orientation + " 1", orientation + " " + win.FindNode("hr").Index);
+            }
+    }
+
+    [Fact]
     public void DropsOnItselfOnADescendantOrCancelledLeaveTheTree()
     {
         using (Form form = new Form())
@@ -466,6 +488,10 @@ public class MouseTests
             Up(c, At(win, "cto"));
             Down(c, At(win, "cto"), MouseButtons.Left);
             Up(c, At(win, "dev"));
+            // Nor is the gap between its own children.
+            Rectangle dev = c.GetNodeBounds("dev"), ops = c.GetNodeBounds("ops");
+            Down(c, At(win, "cto"), MouseButtons.Left);
+            Up(c, new Point((dev.Right + ops.Left) / 2, Centre(ops).Y));
             Assert.Empty(log);
             Down(c, At(win, "hr"), MouseButtons.Left);
             Up(c, At(win, "cto"));

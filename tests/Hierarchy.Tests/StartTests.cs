@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -27,6 +28,14 @@ public class StartTests
             Assert.Equal("ceo", chart.App.CurrentNodes[0].Name);
             Assert.NotNull(chart.FindNode("acc"));
             Assert.Same(chart.hierarchy1, chart.App.HostedCharts[0]);
+            // New data loaded into the shown chart is painted at once.
+            Application.DoEvents();
+            using (Bitmap before = MouseTests.Shot(chart.hierarchy1, "ceo"))
+            {
+                chart.LoadXmlContent(File.ReadAllText(SampleFile).Replace("Chief Executive", "Executive Chief"));
+                Application.DoEvents();
+                Assert.NotEqual(0, LayoutTests.Diff(before, MouseTests.Shot(chart.hierarchy1, "ceo")));
+            }
             // New data is shown whole; a refresh keeps what the user collapsed.
             Assert.Equal(7, chart.App.hcNodes.Count);
             chart.FindNode("cto").Collapse();

@@ -44,15 +44,15 @@ namespace ZenviZo.Hierarchy
         internal float previewScale = 1f;
 
         /// <summary>
-        /// After new data: shows the source tree's roots, resets the drill-down state and rebuilds
-        /// the node table.
+        /// After new data: shows the source tree's roots, resets the drill-down state, rebuilds
+        /// the node table and repaints the charts.
         /// </summary>
         internal void RefreshNodes()
         {
             CurrentNodes = SourceTree == null ? null : SourceTree.Nodes;
             NavigationStack.Clear();
             NavigationKey = null;
-            BuildNodeTable();
+            RefreshChart();
         }
 
         /// <summary>
