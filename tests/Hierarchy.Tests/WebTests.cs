@@ -10,7 +10,7 @@ using ZenviZo.Hierarchy;
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
 /// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height, a web
-/// tree and a session note (shown in the label) from the query.
+/// tree and a session note (shown in the label) from the query, and has a link button that sets the label.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -37,6 +37,7 @@ public sealed class WebSite : IDisposable
             " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
             " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
             " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart);" +
+            " LinkButton link = new LinkButton { ID = \"Link\" }; link.Click += (s, a) => Clicked.Text = \"Link clicked\"; form1.Controls.Add(link);" +
             " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
@@ -67,11 +68,12 @@ public class WebTests : IClassFixture<WebSite>
 
     /// <summary>
     /// Posts the page back as the client scripts do: the argument in __EVENTARGUMENT, the value
-    /// in __SCRIPTCALLEVENTARGUMENT, and the hidden state fields of the last page.
+    /// in __SCRIPTCALLEVENTARGUMENT, and the hidden state fields of the last page; or, with a target,
+    /// as that control's __doPostBack does.
     /// </summary>
-    private string PostBack(string html, string argument, string value)
+    private string PostBack(string html, string argument, string value, string target = "")
     {
-        StringBuilder form = new StringBuilder("__EVENTTARGET=&__EVENTARGUMENT=" + argument + "&__SCRIPTCALLEVENTARGUMENT=" + HttpUtility.UrlEncode(value));
+        StringBuilder form = new StringBuilder("__EVENTTARGET=" + target + "&__EVENTARGUMENT=" + argument + "&__SCRIPTCALLEVENTARGUMENT=" + HttpUtility.UrlEncode(value));
         foreach (Match m in Regex.Matches(html, "name=\"(__VIEWSTATE|__EVENTVALIDATION)\" id=\"\\w+\" value=\"([^\"]*)\""))
             form.Append("&" + m.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value)));
         Reply reply = host.Send("Test.aspx", "", form.ToString());
@@ -146,7 +148,7 @@ public class WebTests : IClassFixture<WebSite>
     }
 
     /// <summary>
-    /// jsNodeClick reaches heNodeClick with the node, and the page keeps the drawn chart.
+    /// jsNodeClick reaches heNodeClick with the node, and the page keeps the drawn chart; the link's postback reaches the link.
     /// </summary>
     [Fact]
     public void NodeClickReachesHandler()
@@ -155,6 +157,7 @@ public class WebTests : IClassFixture<WebSite>
         string after = PostBack(html, "jsNodeClick", "cto");
         Assert.Contains("<span id=\"Clicked\">Clicked: cto</span>", after);
         Assert.Equal(ImageId(html), ImageId(after));
+        Assert.Contains("<span id=\"Clicked\">Link clicked</span>", PostBack(html, "", "", "Link"));
     }
 
     /// <summary>

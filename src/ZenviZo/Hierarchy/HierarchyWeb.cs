@@ -130,7 +130,9 @@ namespace ZenviZo.Hierarchy
 
       PostBackStr = Page.ClientScript.GetPostBackEventReference(this, "HierarchyWeb");
       this.Page.RegisterRequiresControlState(this);
-      this.Page.RegisterRequiresRaiseEvent(this);
+      // The chart's scripts post with no target; a postback of another control is that control's.
+      if (string.IsNullOrEmpty(Page.Request.Form["__EVENTTARGET"]))
+        this.Page.RegisterRequiresRaiseEvent(this);
 
       base.OnInit(e);
     }
