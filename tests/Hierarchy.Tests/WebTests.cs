@@ -158,6 +158,8 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("<span id=\"Clicked\">Clicked: cto</span>", after);
         Assert.Equal(ImageId(html), ImageId(after));
         Assert.Contains("<span id=\"Clicked\">Link clicked</span>", PostBack(html, "", "", "Link"));
+        // So does a click on a chart of a web tree.
+        Assert.Contains("Clicked: cto", PostBack(Get("Test.aspx", "tree=1"), "jsNodeClick", "cto"));
     }
 
     /// <summary>

@@ -1125,8 +1125,8 @@ namespace ZenviZo.Hierarchy
           {
             sessionTree = new TreeLevel<NodeInfo>(new NodeInfo(), null);
             hsWebTreeToHier(strWebControl.CurrentNodes, sessionTree);
-            Session_Set("LITE_META_EXPAND", strWebControl.metaExpand);
           }
+          Session_Set("LITE_META_EXPAND", strWebControl.metaExpand);
           Session_Set("HCCCCC", sessionTree);
           Session_Set("LITE_EXPANDED_NODES", snippet);
           saveCtxMenuParams();
