@@ -10,7 +10,7 @@ using ZenviZo.Hierarchy;
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
 /// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height, a web
-/// tree and a session note (shown in the label) from the query, and has a link button that sets the label.
+/// tree, hpRefreshNeeded and a session note (shown in the label) from the query, and has a link button that sets the label.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -36,7 +36,7 @@ public sealed class WebSite : IDisposable
             " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
             " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
             " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
-            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart);" +
+            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart); Chart.hpRefreshNeeded = Request.QueryString[\"refresh\"] != null;" +
             " LinkButton link = new LinkButton { ID = \"Link\" }; link.Click += (s, a) => Clicked.Text = \"Link clicked\"; form1.Controls.Add(link);" +
             " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
@@ -160,6 +160,8 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("<span id=\"Clicked\">Link clicked</span>", PostBack(html, "", "", "Link"));
         // So does a click on a chart of a web tree.
         Assert.Contains("Clicked: cto", PostBack(Get("Test.aspx", "tree=1"), "jsNodeClick", "cto"));
+        // With hpRefreshNeeded, the data reloaded over the web tree (sample.xml) is the one clicked.
+        Assert.Contains("Clicked: hr", PostBack(Get("Test.aspx", "tree=1&refresh=1"), "jsNodeClick", "hr"));
     }
 
     /// <summary>

@@ -1072,6 +1072,7 @@ namespace ZenviZo.Hierarchy
           {
             if (heHierarchyData != null)
             {
+              sessionTree = null;
               heHierarchyData(this, null);
 
               if (strWebControl.m_NodeImages != null)
