@@ -182,7 +182,8 @@ public class WebTests : IClassFixture<WebSite>
     }
 
     /// <summary>
-    /// Layout and connector choices of the menu are drawn and kept in the session between postbacks.
+    /// Layout and connector choices of the menu are drawn and kept in the session between postbacks;
+    /// Semi-transparent fades the chart until it is turned off.
     /// </summary>
     [Fact]
     public void MenuChangesLayoutAndConnector()
@@ -192,6 +193,9 @@ public class WebTests : IClassFixture<WebSite>
         html = PostBack(html, "MenuConnectorLineHook", "");
         Assert.Contains("connectorAuto:'',connectorDirect:'',connectorHook:'11'", html);
         Assert.Contains("directDraw:'11'", html);
+        html = PostBack(html, "jsFormat", "");
+        Assert.Contains("<span id=\"Chart\" class=\"ImageStyleSafe\"", html);
+        Assert.DoesNotContain("class=\"ImageStyleSafe\"", PostBack(html, "jsFormat", ""));
     }
 
     /// <summary>

@@ -172,6 +172,10 @@ namespace ZenviZo.Hierarchy
           else
           {
             this.Style["cursor"] = "pointer";
+            if (this.CssClass.StartsWith("ImageStyle"))
+            {
+              this.CssClass = string.Empty;
+            }
           }
         }
 
