@@ -61,13 +61,14 @@ public sealed class WebHost : MarshalByRefObject
     }
 
     /// <summary>
-    /// Gives the chart a web tree, as a page may: ceo over cto, which is collapsed, over dev.
+    /// Gives the chart a web tree, as a page may: ceo over Dan O'Brien and cto, which is collapsed, over dev.
     /// </summary>
     public static void LoadWebTree(HierarchyWeb chart)
     {
         TreeNode ceo = new TreeNode("CEO", "ceo"), cto = new TreeNode("CTO", "cto");
         cto.Expanded = false;
         cto.ChildNodes.Add(new TreeNode("Dev", "dev"));
+        ceo.ChildNodes.Add(new TreeNode("Dan O'Brien", "dan"));
         ceo.ChildNodes.Add(cto);
         chart.hpDataNodeCollection = new TreeNodeCollection { ceo };
     }

@@ -134,6 +134,8 @@ public class WebTests : IClassFixture<WebSite>
         html = Get("Test.aspx/O'Brien", "tip=1");
         Assert.Contains("onmouseover='jsMouseOverEventTooltip(\"Chart\", \"/Test.aspx/O\\u0027Brien\", ", html);
         Assert.Contains("jsMouseOverEventNodeToolTip(this, 'iToolTip1', 0, '/Test.aspx/O\\u0027Brien', ", html);
+        // So does a node text with one.
+        Assert.Contains("onMouseOver=\"return jsMouseOverEvent('Dan O\\u0027Brien', '');\"", Get("Test.aspx", "tree=1"));
     }
 
     /// <summary>
@@ -178,7 +180,7 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "hr" }, NodeAreas(html));
         Assert.NotEqual("", ImageId(html));
         // A web tree keeps each node's own state: cto is collapsed though its child is not.
-        Assert.Equal(new[] { "ceo", "cto" }, NodeAreas(Get("Test.aspx", "tree=1")));
+        Assert.Equal(new[] { "ceo", "cto", "dan" }, NodeAreas(Get("Test.aspx", "tree=1")));
     }
 
     /// <summary>

@@ -1190,22 +1190,23 @@ namespace ZenviZo.Hierarchy
           ++ctr;
 
           Rectangle NP = node.Rect;
-          sb.AppendFormat("<div class='Floater' style='z-index: 1' data-name='{0}'", node.Node.Name);
+          string name = HttpUtility.HtmlAttributeEncode(node.Node.Name), scriptName = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Name));
+          sb.AppendFormat("<div class='Floater' style='z-index: 1' data-name='{0}'", name);
           if (hcAltText.Mode == DrillDownModeType.PostBack)
           {
-            sb.AppendFormat(" onClick=\"javascript:jsNodeClick('{0}');\"", node.Node.Name);
+            sb.AppendFormat(" onClick=\"javascript:jsNodeClick('{0}');\"", scriptName);
           }
           else if (hcAltText.Mode == DrillDownModeType.Navigate)
           {
-            sb.AppendFormat(" onClick=\"location.href='{0}'\"", node.Node.StateImageKey);
+            sb.AppendFormat(" onClick=\"location.href='{0}'\"", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.StateImageKey)));
           }
           else if (hcAltText.Mode == DrillDownModeType.NavigateNode)
           {
-            sb.AppendFormat(" onClick=\"location.href='{0}?{1}';\"", hcAltText.URL, node.Node.Name);
+            sb.AppendFormat(" onClick=\"location.href='{0}?{1}';\"", hcAltText.URL, scriptName);
           }
           else if (hcAltText.Mode == DrillDownModeType.JavaScript)
           {
-            sb.AppendFormat(" onClick=\"jsNodeClick('{0}');\"", node.Node.Name);
+            sb.AppendFormat(" onClick=\"jsNodeClick('{0}');\"", scriptName);
           }
           else
           {
@@ -1240,8 +1241,8 @@ namespace ZenviZo.Hierarchy
           }
 
           sb.AppendFormat("><div class='Node' onMouseOver=\"return jsMouseOverEvent('{0}', '{6}');\" onMouseMove=\"return jsMouseMoveEvent('{0}', '{6}');\" onMouseOut=\"return jsMouseOutEvent('{0}', '{6}');\" title='{1}'  style=\"left: {2}px; top: {3}px; width: {4}px; height: {5}px; border-width:0px; position: relative\" ></div></div>",
-                          node.Node.Text.Replace("\n", "<bDR/>"),
-                          !strWebControl.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText,
+                          HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Text.Replace("\n", "<bDR/>"))),
+                          HttpUtility.HtmlAttributeEncode(!strWebControl.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText),
                           NP.Left,
                           NP.Top,
                           NP.Width,
@@ -1254,7 +1255,7 @@ namespace ZenviZo.Hierarchy
             NP = strWebControl.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
             if (strWebControl.jsformat)
             {
-              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", node.Node.Name, NP.Left, NP.Top, NP.Width, NP.Height);
+              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", name, NP.Left, NP.Top, NP.Width, NP.Height);
             }
             if (strWebControl.printChartPopup)
             {
