@@ -160,7 +160,7 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Contains("<span id=\"Clicked\">Clicked: cto</span>", after);
         Assert.Equal(ImageId(html), ImageId(after));
         Assert.Contains("<span id=\"Clicked\">Link clicked</span>", PostBack(html, "", "", "Link"));
-        // So does a click on a chart of a web tree.
+        // A click on a chart of a web tree reaches heNodeClick too.
         Assert.Contains("Clicked: cto", PostBack(Get("Test.aspx", "tree=1"), "jsNodeClick", "cto"));
         // With hpRefreshNeeded, the data reloaded over the web tree (sample.xml) is the one clicked.
         Assert.Contains("Clicked: hr", PostBack(Get("Test.aspx", "tree=1&refresh=1"), "jsNodeClick", "hr"));
