@@ -10,7 +10,7 @@ using ZenviZo.Hierarchy;
 /// <summary>
 /// Serves the example site (web/) in-process: default.aspx as a user gets it, and Test.aspx, the same
 /// page that gives its chart a test licence and takes the drill-down mode, node tooltips, height, a web
-/// tree and a session note (shown in the label) from the query.
+/// tree, hpRefreshNeeded and a session note (shown in the label) from the query, and has a link button that sets the label.
 /// </summary>
 public sealed class WebSite : IDisposable
 {
@@ -36,7 +36,8 @@ public sealed class WebSite : IDisposable
             " Chart.hpShowToolTipNode = Request.QueryString[\"tip\"] != null;" +
             " if (Request.QueryString[\"height\"] != null) Chart.Height = Unit.Parse(Request.QueryString[\"height\"]);" +
             " if (Request.QueryString[\"note\"] != null) Session[\"note\"] = Request.QueryString[\"note\"]; if (Session[\"note\"] != null) Clicked.Text = \"Note: \" + Session[\"note\"];" +
-            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart);" +
+            " if (Request.QueryString[\"tree\"] != null) WebHost.LoadWebTree(Chart); Chart.hpRefreshNeeded = Request.QueryString[\"refresh\"] != null;" +
+            " LinkButton link = new LinkButton { ID = \"Link\" }; link.Click += (s, a) => Clicked.Text = \"Link clicked\"; form1.Controls.Add(link);" +
             " }</script>\n<!DOCTYPE html>"));
         Host = WebHost.Start(dir);
     }
@@ -67,11 +68,12 @@ public class WebTests : IClassFixture<WebSite>
 
     /// <summary>
     /// Posts the page back as the client scripts do: the argument in __EVENTARGUMENT, the value
-    /// in __SCRIPTCALLEVENTARGUMENT, and the hidden state fields of the last page.
+    /// in __SCRIPTCALLEVENTARGUMENT, and the hidden state fields of the last page; or, with a target,
+    /// as that control's __doPostBack does.
     /// </summary>
-    private string PostBack(string html, string argument, string value)
+    private string PostBack(string html, string argument, string value, string target = "")
     {
-        StringBuilder form = new StringBuilder("__EVENTTARGET=&__EVENTARGUMENT=" + argument + "&__SCRIPTCALLEVENTARGUMENT=" + HttpUtility.UrlEncode(value));
+        StringBuilder form = new StringBuilder("__EVENTTARGET=" + target + "&__EVENTARGUMENT=" + argument + "&__SCRIPTCALLEVENTARGUMENT=" + HttpUtility.UrlEncode(value));
         foreach (Match m in Regex.Matches(html, "name=\"(__VIEWSTATE|__EVENTVALIDATION)\" id=\"\\w+\" value=\"([^\"]*)\""))
             form.Append("&" + m.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value)));
         Reply reply = host.Send("Test.aspx", "", form.ToString());
@@ -132,6 +134,8 @@ public class WebTests : IClassFixture<WebSite>
         html = Get("Test.aspx/O'Brien", "tip=1");
         Assert.Contains("onmouseover='jsMouseOverEventTooltip(\"Chart\", \"/Test.aspx/O\\u0027Brien\", ", html);
         Assert.Contains("jsMouseOverEventNodeToolTip(this, 'iToolTip1', 0, '/Test.aspx/O\\u0027Brien', ", html);
+        // So does a node text with one.
+        Assert.Contains("onMouseOver=\"return jsMouseOverEvent('Dan O\\u0027Brien', '');\"", Get("Test.aspx", "tree=1"));
     }
 
     /// <summary>
@@ -146,7 +150,7 @@ public class WebTests : IClassFixture<WebSite>
     }
 
     /// <summary>
-    /// jsNodeClick reaches heNodeClick with the node, and the page keeps the drawn chart.
+    /// jsNodeClick reaches heNodeClick with the node, and the page keeps the drawn chart; the link's postback reaches the link.
     /// </summary>
     [Fact]
     public void NodeClickReachesHandler()
@@ -155,6 +159,11 @@ public class WebTests : IClassFixture<WebSite>
         string after = PostBack(html, "jsNodeClick", "cto");
         Assert.Contains("<span id=\"Clicked\">Clicked: cto</span>", after);
         Assert.Equal(ImageId(html), ImageId(after));
+        Assert.Contains("<span id=\"Clicked\">Link clicked</span>", PostBack(html, "", "", "Link"));
+        // A click on a chart of a web tree reaches heNodeClick too.
+        Assert.Contains("Clicked: cto", PostBack(Get("Test.aspx", "tree=1"), "jsNodeClick", "cto"));
+        // With hpRefreshNeeded, the data reloaded over the web tree (sample.xml) is the one clicked.
+        Assert.Contains("Clicked: hr", PostBack(Get("Test.aspx", "tree=1&refresh=1"), "jsNodeClick", "hr"));
     }
 
     /// <summary>
@@ -171,11 +180,12 @@ public class WebTests : IClassFixture<WebSite>
         Assert.Equal(new[] { "acc", "ceo", "cfo", "cto", "hr" }, NodeAreas(html));
         Assert.NotEqual("", ImageId(html));
         // A web tree keeps each node's own state: cto is collapsed though its child is not.
-        Assert.Equal(new[] { "ceo", "cto" }, NodeAreas(Get("Test.aspx", "tree=1")));
+        Assert.Equal(new[] { "ceo", "cto", "dan" }, NodeAreas(Get("Test.aspx", "tree=1")));
     }
 
     /// <summary>
-    /// Layout and connector choices of the menu are drawn and kept in the session between postbacks.
+    /// Layout and connector choices of the menu are drawn and kept in the session between postbacks;
+    /// Semi-transparent fades the chart until it is turned off.
     /// </summary>
     [Fact]
     public void MenuChangesLayoutAndConnector()
@@ -185,6 +195,9 @@ public class WebTests : IClassFixture<WebSite>
         html = PostBack(html, "MenuConnectorLineHook", "");
         Assert.Contains("connectorAuto:'',connectorDirect:'',connectorHook:'11'", html);
         Assert.Contains("directDraw:'11'", html);
+        html = PostBack(html, "jsFormat", "");
+        Assert.Contains("<span id=\"Chart\" class=\"ImageStyleSafe\"", html);
+        Assert.DoesNotContain("class=\"ImageStyleSafe\"", PostBack(html, "jsFormat", ""));
     }
 
     /// <summary>
