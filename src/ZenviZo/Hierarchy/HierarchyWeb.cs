@@ -30,10 +30,10 @@ namespace ZenviZo.Hierarchy
   {
     #region declarations
 
-    private ChartEngine strWebControl;
+    private ChartEngine engine;
     private HierarchyData hcData;
     private HierarchyTools hcTools;
-    private AppearanceSettings hcAltText;
+    private AppearanceSettings hcAppearance;
     private bool wcDrawn, initialized;
 
     private License hcLicense;
@@ -78,24 +78,24 @@ namespace ZenviZo.Hierarchy
     public HierarchyWeb()
       : base()
     {
-      strWebControl = new ChartEngine(ChartMode.Web);
-      hcAltText = new AppearanceSettings();
-      hcData = new HierarchyData(ref strWebControl);
-      hcTools = new HierarchyTools(ref strWebControl);
-      strWebControl.SetSettings(new HierarchySettings(ref strWebControl));
+      engine = new ChartEngine(ChartMode.Web);
+      hcAppearance = new AppearanceSettings();
+      hcData = new HierarchyData(ref engine);
+      hcTools = new HierarchyTools(ref engine);
+      engine.SetSettings(new HierarchySettings(ref engine));
 
-      if (strWebControl.backBrush == null)
+      if (engine.backBrush == null)
       {
-        strWebControl.backBrush = new HierarchyBrush(ChartDefaults.SelectionColor);
-        strWebControl.backBrush.Color2 = ChartDefaults.PositiveColor;
-        strWebControl.backBrush.BrushType = BrushType.LinearGradientBrush;
-        strWebControl.backBrush.GradientOrientation = GradientModeType.Vertical;
+        engine.backBrush = new HierarchyBrush(ChartDefaults.SelectionColor);
+        engine.backBrush.Color2 = ChartDefaults.PositiveColor;
+        engine.backBrush.BrushType = BrushType.LinearGradientBrush;
+        engine.backBrush.GradientOrientation = GradientModeType.Vertical;
       }
-      if (strWebControl.nodeBrush == null) strWebControl.nodeBrush = new HierarchyBrush(ChartDefaults.TextColor);
+      if (engine.nodeBrush == null) engine.nodeBrush = new HierarchyBrush(ChartDefaults.TextColor);
 
-      if (strWebControl.nodeBackBrush == null) strWebControl.nodeBackBrush = new HierarchyBrush(ChartDefaults.LinkColor);
+      if (engine.nodeBackBrush == null) engine.nodeBackBrush = new HierarchyBrush(ChartDefaults.LinkColor);
 
-      strWebControl.tcObj = this;
+      engine.tcObj = this;
 
       ChartEngine.tmpLogVar = ChartEngine.smallLogo;
 
@@ -149,7 +149,7 @@ namespace ZenviZo.Hierarchy
         this.BackColor = m_backcolor;
         if ((this.Site == null) || !this.Site.DesignMode)
         {
-          if (strWebControl.isTransparent || strWebControl.isTransparentSafe)
+          if (engine.isTransparent || engine.isTransparentSafe)
           {
             this.Style["cursor"] = "hand";
             if (this.Style["background-color"] == null)
@@ -160,11 +160,11 @@ namespace ZenviZo.Hierarchy
             {
               this.Style["background-image"] = "";
             }
-            if (strWebControl.isTransparent)
+            if (engine.isTransparent)
             {
               this.CssClass = "ImageStyle";
             }
-            if (strWebControl.isTransparentSafe)
+            if (engine.isTransparentSafe)
             {
               this.CssClass = "ImageStyleSafe";
             }
@@ -189,7 +189,7 @@ namespace ZenviZo.Hierarchy
       catch (Exception)
       {
         clearSession();
-        strWebControl.CurrentNodes = null;
+        engine.CurrentNodes = null;
         if (heHierarchyDraw != null)
         {
           heHierarchyDraw(this, new EventArgs());
@@ -213,9 +213,9 @@ namespace ZenviZo.Hierarchy
         {
           h = h - imgTitleHeight;
         }
-        res = strWebControl.ExportImage((int)(Width.Value * _zfactor), (int)(h * _zfactor), out final_image);
+        res = engine.ExportImage((int)(Width.Value * _zfactor), (int)(h * _zfactor), out final_image);
 
-        NodeDataList = strWebControl.hcNodes;
+        NodeDataList = engine.hcNodes;
 
         if (res != string.Empty)
         {
@@ -226,7 +226,7 @@ namespace ZenviZo.Hierarchy
         MemoryStream ms = new MemoryStream();
         final_image.Save(ms, ImageFormat.Jpeg);
         Session_SetRaw(chartImgId, ms);
-        if (strWebControl.ShowNodeToolTip)
+        if (engine.ShowNodeToolTip)
         {
           bmp = new Bitmap(200 * NodeDataList.Count, 200);
           Graphics g = Graphics.FromImage(bmp);
@@ -235,7 +235,7 @@ namespace ZenviZo.Hierarchy
           {
             System.Windows.Forms.TreeNode tn = n.Node;
             final_image.Dispose();
-            strWebControl.FlexiDraw(out final_image, 200, 200, ref tn);
+            engine.FlexiDraw(out final_image, 200, 200, ref tn);
             g.DrawImage(
               final_image,
               new Rectangle(i, 0, 200, 200)
@@ -325,7 +325,7 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.stSettings;
+        return engine.stSettings;
       }
     }
 
@@ -372,24 +372,24 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.treeView;
+        return engine.treeView;
       }
       set
       {
         if (value == null)
         {
-          strWebControl.treeView = new TreeView();
+          engine.treeView = new TreeView();
           return;
         }
 
-        if (strWebControl.CurrentNodes == null)
+        if (engine.CurrentNodes == null)
         {
-          strWebControl.treeView = value;
-          hsWebTreeToLite(strWebControl.treeView.Nodes, ref sessionTree);
-          Session_Set("LITE_META_EXPAND", strWebControl.metaExpand);
+          engine.treeView = value;
+          hsWebTreeToLite(engine.treeView.Nodes, ref sessionTree);
+          Session_Set("LITE_META_EXPAND", engine.metaExpand);
           return;
         }
-        strWebControl.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
+        engine.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
       }
     }
     #endregion
@@ -406,18 +406,18 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        if (strWebControl.SourceTree != null)
+        if (engine.SourceTree != null)
         {
-          strWebControl.hpDataXmlContent = hcData.ExportXml(strWebControl.SourceTree);
+          engine.hpDataXmlContent = hcData.ExportXml(engine.SourceTree);
         }
-        return strWebControl.hpDataXmlContent;
+        return engine.hpDataXmlContent;
       }
       set
       {
 
         string msg = hcData.LoadFromXmlContent(value);
         if (msg.Length == 0)
-          strWebControl.hpDataXmlContent = value;
+          engine.hpDataXmlContent = value;
       }
     }
     #endregion
@@ -432,10 +432,10 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        if (strWebControl.treeView == null)
-          strWebControl.treeView = new TreeView();
+        if (engine.treeView == null)
+          engine.treeView = new TreeView();
 
-        return strWebControl.treeView.Nodes;
+        return engine.treeView.Nodes;
       }
       set
       {
@@ -448,11 +448,11 @@ namespace ZenviZo.Hierarchy
 
     private void hsWebTreeToLite(TreeNodeCollection webNodes, ref TreeLevel<NodeInfo> root)
     {
-      if (strWebControl.CurrentNodes != null)
+      if (engine.CurrentNodes != null)
       {
-        strWebControl.CurrentNodes.Clear();
+        engine.CurrentNodes.Clear();
       }
-      strWebControl.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
+      engine.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
       root = new TreeLevel<NodeInfo>(new NodeInfo(), null);
       lnodeId = 0;
       foreach (TreeNode tn in webNodes)
@@ -463,10 +463,10 @@ namespace ZenviZo.Hierarchy
         else
           toAdd.Collapse();
 
-        strWebControl.CurrentNodes.Add(toAdd);
+        engine.CurrentNodes.Add(toAdd);
       }
 
-      strWebControl.ClearHierarchies();
+      engine.ClearHierarchies();
     }
 
     private System.Windows.Forms.TreeNode hsWebTreeToLite(TreeNode child, TreeLevel<NodeInfo> parent)
@@ -601,11 +601,11 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return this.hcAltText.Text;
+        return this.hcAppearance.Text;
       }
       set
       {
-        hcAltText.Text = value;
+        hcAppearance.Text = value;
       }
     }
     #endregion
@@ -638,11 +638,11 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return this.hcAltText.Mode;
+        return this.hcAppearance.Mode;
       }
       set
       {
-        hcAltText.Mode = value;
+        hcAppearance.Mode = value;
       }
     }
     #endregion
@@ -657,19 +657,19 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return this.hcAltText.URL;
+        return this.hcAppearance.URL;
       }
       set
       {
-        hcAltText.URL = value;
-        if (!hcAltText.URL.EndsWith(".aspx"))
+        hcAppearance.URL = value;
+        if (!hcAppearance.URL.EndsWith(".aspx"))
         {
-          if (hcAltText.URL.Contains("http://") || (hcAltText.URL.Contains("https://") && !hcAltText.URL.EndsWith("/")))
+          if (hcAppearance.URL.Contains("http://") || (hcAppearance.URL.Contains("https://") && !hcAppearance.URL.EndsWith("/")))
           {
-            hcAltText.URL += "/";
+            hcAppearance.URL += "/";
             return;
           }
-          hcAltText.URL += "default.aspx";
+          hcAppearance.URL += "default.aspx";
         }
       }
     }
@@ -686,11 +686,11 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return this.hcAltText.Target;
+        return this.hcAppearance.Target;
       }
       set
       {
-        hcAltText.Target = value;
+        hcAppearance.Target = value;
       }
     }
     #endregion
@@ -722,8 +722,8 @@ namespace ZenviZo.Hierarchy
     [DefaultValue(false)]
     public bool hpShowToolTipNode
     {
-      get { return strWebControl.ShowNodeToolTip; }
-      set { strWebControl.ShowNodeToolTip = value; }
+      get { return engine.ShowNodeToolTip; }
+      set { engine.ShowNodeToolTip = value; }
     }
     #endregion
 
@@ -735,8 +735,8 @@ namespace ZenviZo.Hierarchy
     [DefaultValue(false)]
     public bool hpShowContextMenu
     {
-      get { return strWebControl.showContextMenu; }
-      set { strWebControl.showContextMenu = value; }
+      get { return engine.showContextMenu; }
+      set { engine.showContextMenu = value; }
     }
     #endregion
 
@@ -747,8 +747,8 @@ namespace ZenviZo.Hierarchy
     [DefaultValue(false)]
     public bool hpShowToolTip
     {
-      get { return strWebControl.ShowNormalToolTip; }
-      set { strWebControl.ShowNormalToolTip = value; }
+      get { return engine.ShowNormalToolTip; }
+      set { engine.ShowNormalToolTip = value; }
     }
 
     #region bool hpShowTitleBar
@@ -862,11 +862,11 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.zoomVisible;
+        return engine.zoomVisible;
       }
       set
       {
-        strWebControl.zoomVisible = value;
+        engine.zoomVisible = value;
       }
     }
     #endregion
@@ -883,11 +883,11 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.zoomByMouse;
+        return engine.zoomByMouse;
       }
       set
       {
-        strWebControl.zoomByMouse = value;
+        engine.zoomByMouse = value;
       }
     }
     #endregion
@@ -907,7 +907,7 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.zoomMaximum;
+        return engine.zoomMaximum;
       }
       set
       {
@@ -916,7 +916,7 @@ namespace ZenviZo.Hierarchy
         int maxIp = 500;
         if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp))
         {
-          strWebControl.zoomMaximum = value;
+          engine.zoomMaximum = value;
         }
         else
         {
@@ -940,20 +940,20 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return strWebControl.zoomValue;
+        return engine.zoomValue;
       }
       set
       {
         string myExp = "hpZoomValue";
         int minIp = 100;
-        int maxIp = this.strWebControl.zoomMaximum;
+        int maxIp = this.engine.zoomMaximum;
         if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp) == false)
         {
           return;
         }
         else
         {
-          strWebControl.zoomValue = value;
+          engine.zoomValue = value;
           _zfactor = (float)value / 100;
         }
       }
@@ -985,9 +985,9 @@ namespace ZenviZo.Hierarchy
 
           Page.Response.ContentType = "image/jpeg";
 
-          strWebControl.ExportImage((int)Width.Value, (int)Height.Value, out designImage);
+          engine.ExportImage((int)Width.Value, (int)Height.Value, out designImage);
 
-          NodeDataList = strWebControl.hcNodes;
+          NodeDataList = engine.hcNodes;
 
           designImage.Save(this.Page.Response.OutputStream, ImageFormat.Jpeg);
         }
@@ -1053,7 +1053,7 @@ namespace ZenviZo.Hierarchy
                   "<font face=\"Verdana\" color=\"red\" size=\"2\">" + "There's an error with the Hierarchy web control named '" +
                   this.ID + "'.</font> <font face=\"Verdana\" size=\"2\">" +
                   "<br/>Error: " +
-                  this.hcAltText.Text +
+                  this.hcAppearance.Text +
                   "</font></div>");
 
             writer.Write("</td></tr></table>");
@@ -1072,15 +1072,15 @@ namespace ZenviZo.Hierarchy
             return;
           }
 
-          if (strWebControl.CurrentNodes == null || hcRefreshNeeded)
+          if (engine.CurrentNodes == null || hcRefreshNeeded)
           {
             if (heHierarchyData != null)
             {
               sessionTree = null;
               heHierarchyData(this, null);
 
-              if (strWebControl.m_NodeImages != null)
-                Session_Set("news", strWebControl.m_NodeImages);
+              if (engine.m_NodeImages != null)
+                Session_Set("news", engine.m_NodeImages);
             }
             else
             {
@@ -1124,14 +1124,14 @@ namespace ZenviZo.Hierarchy
         writeInlineExtraContent(ref writer);
         writer.Write(string.Format("<!--Copyright(c) Evdanix Software (F) LTD {0}-->", ChartEngine.CopyrightYear()));
 
-        if (strWebControl.jsformat || strWebControl.printChartPopup || (hcAltText.Mode == DrillDownModeType.PostBack) || strWebControl.showContextMenu)
+        if (engine.jsformat || engine.printChartPopup || (hcAppearance.Mode == DrillDownModeType.PostBack) || engine.showContextMenu)
         {
           if (sessionTree == null)
           {
             sessionTree = new TreeLevel<NodeInfo>(new NodeInfo(), null);
-            hsWebTreeToHier(strWebControl.CurrentNodes, sessionTree);
+            hsWebTreeToHier(engine.CurrentNodes, sessionTree);
           }
-          Session_Set("LITE_META_EXPAND", strWebControl.metaExpand);
+          Session_Set("LITE_META_EXPAND", engine.metaExpand);
           Session_Set("HCCCCC", sessionTree);
           Session_Set("LITE_EXPANDED_NODES", snippet);
           saveCtxMenuParams();
@@ -1169,21 +1169,21 @@ namespace ZenviZo.Hierarchy
         }
         sb.AppendFormat(string.Format("<div class='wait' id='_0' style=\"display: none; top: {0}px; left: {1}px; width: {3}px; height: {4}px; \">{2}</div>", (this.Height.Value / 2), ((this.Width.Value - 30) / 2), imgLoadingHtml, this.Width.Value, (this.Height.Value - imgTitleHeight)), new object[0]);
 
-        if (strWebControl.ShowNodeToolTip)
+        if (engine.ShowNodeToolTip)
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, snippid, hcAltText.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, snippid, hcAppearance.Text);
         }
         else
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAltText.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAppearance.Text);
         }
 
-        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), snippid, hcAltText.Text);
+        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), snippid, hcAppearance.Text);
 
         int ctr = 0;
 
-        if (hcAltText.URL.Length == 0)
-          hcAltText.URL = "default.aspx";
+        if (hcAppearance.URL.Length == 0)
+          hcAppearance.URL = "default.aspx";
 
         foreach (HData node in NodeDataList.Values)
         {
@@ -1192,19 +1192,19 @@ namespace ZenviZo.Hierarchy
           Rectangle NP = node.Rect;
           string name = HttpUtility.HtmlAttributeEncode(node.Node.Name), scriptName = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Name));
           sb.AppendFormat("<div class='Floater' style='z-index: 1' data-name='{0}'", name);
-          if (hcAltText.Mode == DrillDownModeType.PostBack)
+          if (hcAppearance.Mode == DrillDownModeType.PostBack)
           {
             sb.AppendFormat(" onClick=\"javascript:jsNodeClick('{0}');\"", scriptName);
           }
-          else if (hcAltText.Mode == DrillDownModeType.Navigate)
+          else if (hcAppearance.Mode == DrillDownModeType.Navigate)
           {
             sb.AppendFormat(" onClick=\"location.href='{0}'\"", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.StateImageKey)));
           }
-          else if (hcAltText.Mode == DrillDownModeType.NavigateNode)
+          else if (hcAppearance.Mode == DrillDownModeType.NavigateNode)
           {
-            sb.AppendFormat(" onClick=\"location.href='{0}?{1}';\"", hcAltText.URL, scriptName);
+            sb.AppendFormat(" onClick=\"location.href='{0}?{1}';\"", hcAppearance.URL, scriptName);
           }
-          else if (hcAltText.Mode == DrillDownModeType.JavaScript)
+          else if (hcAppearance.Mode == DrillDownModeType.JavaScript)
           {
             sb.AppendFormat(" onClick=\"jsNodeClick('{0}');\"", scriptName);
           }
@@ -1213,26 +1213,26 @@ namespace ZenviZo.Hierarchy
             sb.Append(" onClick=\"javascript:return;\"");
           }
 
-          if (strWebControl.ShowNodeToolTip || strWebControl.useCssShapes)
+          if (engine.ShowNodeToolTip || engine.useCssShapes)
           {
             string editedShape = string.Empty;
             string pos = string.Empty;
-            if (strWebControl.useCssShapes)
+            if (engine.useCssShapes)
             {
               BorderShapeType nodeType;
-              if (node.Node.Level < strWebControl.borderShapeTypeList.Count)
+              if (node.Node.Level < engine.borderShapeTypeList.Count)
               {
-                nodeType = strWebControl.borderShapeTypeList[node.Node.Level];
+                nodeType = engine.borderShapeTypeList[node.Node.Level];
               }
               else
               {
-                nodeType = strWebControl.borderShapeTypeList[0];
+                nodeType = engine.borderShapeTypeList[0];
               }
-              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", NP.Left, NP.Top + imgTitleHeight, NP.Width, NP.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((strWebControl.bfTilt) * NP.Width), (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((strWebControl.bfTilt) * NP.Height - ((NP.Width / 8d) * strWebControl.bfScale)), (strWebControl.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (strWebControl.bfScale * -100f));
+              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", NP.Left, NP.Top + imgTitleHeight, NP.Width, NP.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((engine.bfTilt) * NP.Width), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((engine.bfTilt) * NP.Height - ((NP.Width / 8d) * engine.bfScale)), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (engine.bfScale * -100f));
               pos = "left: 50%;top:50%; margin-left: -22px; margin-top: -22px;";
             }
 
-            if (strWebControl.ShowNodeToolTip)
+            if (engine.ShowNodeToolTip)
             {
               editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, scriptPath, snippid);
               pos += "onmouseout_ToolTipShow('iToolTip1');";
@@ -1242,22 +1242,22 @@ namespace ZenviZo.Hierarchy
 
           sb.AppendFormat("><div class='Node' onMouseOver=\"return jsMouseOverEvent('{0}', '{6}');\" onMouseMove=\"return jsMouseMoveEvent('{0}', '{6}');\" onMouseOut=\"return jsMouseOutEvent('{0}', '{6}');\" title='{1}'  style=\"left: {2}px; top: {3}px; width: {4}px; height: {5}px; border-width:0px; position: relative\" ></div></div>",
                           HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Text.Replace("\n", "<bDR/>"))),
-                          HttpUtility.HtmlAttributeEncode(!strWebControl.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText),
+                          HttpUtility.HtmlAttributeEncode(!engine.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText),
                           NP.Left,
                           NP.Top,
                           NP.Width,
                           NP.Height,
-                          hcAltText.Target);
+                          hcAppearance.Target);
 
-          if (strWebControl.jsformat || strWebControl.printChartPopup)
+          if (engine.jsformat || engine.printChartPopup)
           {
             Rectangle better, other;
-            NP = strWebControl.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
-            if (strWebControl.jsformat)
+            NP = engine.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
+            if (engine.jsformat)
             {
               sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", name, NP.Left, NP.Top, NP.Width, NP.Height);
             }
-            if (strWebControl.printChartPopup)
+            if (engine.printChartPopup)
             {
               sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Width, other.Height);
 
@@ -1286,7 +1286,7 @@ namespace ZenviZo.Hierarchy
       writer.Write(string.Format("<script type=\"text/javascript\">var GlBoxZoomHierarchyVars={{width:'{0}'}};</script>", Width));
       writer.Write("<link href=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.StyleSheet.css") + " rel='stylesheet' type='text/css' />");
 
-      if (strWebControl.showContextMenu)
+      if (engine.showContextMenu)
       {
         writer.Write(string.Concat(new string[] {
           "<script type=\"text/javascript\" src=",
@@ -1306,61 +1306,61 @@ namespace ZenviZo.Hierarchy
         flags[1] = expandAll ? flagSet : string.Empty;
         flags[2] = collapseAll ? flagOn : string.Empty;
         flags[3] = collapseAll ? flagSet : string.Empty;
-        flags[4] = strWebControl.LayoutMode == ChartLayoutType.DirectDraw ? flagOn : string.Empty;
-        flags[5] = strWebControl.LayoutMode == ChartLayoutType.DirectDraw ? flagSet : string.Empty;
-        flags[6] = strWebControl.LayoutMode == ChartLayoutType.FlexiDraw ? flagOn : string.Empty;
-        flags[7] = strWebControl.LayoutMode == ChartLayoutType.FlexiDraw ? flagSet : string.Empty;
-        flags[8] = strWebControl.LayoutMode == ChartLayoutType.FlexiExtended ? flagOn : string.Empty;
-        flags[9] = strWebControl.LayoutMode == ChartLayoutType.FlexiExtended ? flagSet : string.Empty;
-        flags[10] = strWebControl.trackBranchExpanding ? flagSet : string.Empty;
-        flags[11] = strWebControl.ConnectorType == ConnectorLineType.Branch ? flagOn : string.Empty;
-        flags[12] = strWebControl.ConnectorType == ConnectorLineType.Branch ? flagSet : string.Empty;
-        flags[13] = strWebControl.ConnectorType == ConnectorLineType.Direct ? flagOn : string.Empty;
-        flags[14] = strWebControl.ConnectorType == ConnectorLineType.Direct ? flagSet : string.Empty;
-        flags[15] = strWebControl.ConnectorType == ConnectorLineType.Hook ? flagOn : string.Empty;
-        flags[16] = strWebControl.ConnectorType == ConnectorLineType.Hook ? flagSet : string.Empty;
-        flags[17] = strWebControl.ShowNodeToolTip ? flagSet : string.Empty;
-        flags[18] = strWebControl.isTransparentSafe ? flagSet : string.Empty;
-        flags[19] = strWebControl.isTransparent ? flagSet : string.Empty;
+        flags[4] = engine.LayoutMode == ChartLayoutType.DirectDraw ? flagOn : string.Empty;
+        flags[5] = engine.LayoutMode == ChartLayoutType.DirectDraw ? flagSet : string.Empty;
+        flags[6] = engine.LayoutMode == ChartLayoutType.FlexiDraw ? flagOn : string.Empty;
+        flags[7] = engine.LayoutMode == ChartLayoutType.FlexiDraw ? flagSet : string.Empty;
+        flags[8] = engine.LayoutMode == ChartLayoutType.FlexiExtended ? flagOn : string.Empty;
+        flags[9] = engine.LayoutMode == ChartLayoutType.FlexiExtended ? flagSet : string.Empty;
+        flags[10] = engine.trackBranchExpanding ? flagSet : string.Empty;
+        flags[11] = engine.ConnectorType == ConnectorLineType.Branch ? flagOn : string.Empty;
+        flags[12] = engine.ConnectorType == ConnectorLineType.Branch ? flagSet : string.Empty;
+        flags[13] = engine.ConnectorType == ConnectorLineType.Direct ? flagOn : string.Empty;
+        flags[14] = engine.ConnectorType == ConnectorLineType.Direct ? flagSet : string.Empty;
+        flags[15] = engine.ConnectorType == ConnectorLineType.Hook ? flagOn : string.Empty;
+        flags[16] = engine.ConnectorType == ConnectorLineType.Hook ? flagSet : string.Empty;
+        flags[17] = engine.ShowNodeToolTip ? flagSet : string.Empty;
+        flags[18] = engine.isTransparentSafe ? flagSet : string.Empty;
+        flags[19] = engine.isTransparent ? flagSet : string.Empty;
         writer.Write(string.Format(menuFormat, flags));
       }
 
-      if (strWebControl.zoomVisible || strWebControl.zoomByMouse)
+      if (engine.zoomVisible || engine.zoomByMouse)
       {
         writer.Write("<script type=\"text/javascript\" src=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mousewheel.js") + "></script>");
         writer.Write(string.Concat(new string[] {
           "<script type=\"text/javascript\">",
-          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", strWebControl.zoomVisible ? 1 : 0, strWebControl.zoomByMouse ? 1 : 0, strWebControl.zoomMaximum, _zfactor * 100f),
+          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", engine.zoomVisible ? 1 : 0, engine.zoomByMouse ? 1 : 0, engine.zoomMaximum, _zfactor * 100f),
           "</script><script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mouseroll.js"),
           "></script>" }));
       }
 
       writer.Write("<script type='text/javascript'>var hcTransparentSafe=0; var hcTransparent=0;</script>");
-      if (strWebControl.isTransparentSafe)
+      if (engine.isTransparentSafe)
       {
         writer.Write("<script type='text/javascript'>hcTransparentSafe=1;</script>");
       }
-      if (strWebControl.isTransparent)
+      if (engine.isTransparent)
       {
         writer.Write("<script type='text/javascript'>hcTransparent=1;</script>");
-        if (strWebControl.transparency != null)
+        if (engine.transparency != null)
         {
-          if (strWebControl.isTransparentSafe || strWebControl.isTransparent)
+          if (engine.isTransparentSafe || engine.isTransparent)
           {
             writer.Write(string.Concat(new string[] {
               "<script type='text/javascript'>var hcTransparentArea={x:",
-              strWebControl.transparency.X.ToString(),
+              engine.transparency.X.ToString(),
               ",y:",
-              strWebControl.transparency.Y.ToString(),
+              engine.transparency.Y.ToString(),
               ",w:",
-              strWebControl.transparency.Width.ToString(),
+              engine.transparency.Width.ToString(),
               ",h:",
-              strWebControl.transparency.Height.ToString(),
+              engine.transparency.Height.ToString(),
               ",ox:",
-              strWebControl.transparency.OffsetX.ToString(),
+              engine.transparency.OffsetX.ToString(),
               ",oy:",
-              strWebControl.transparency.OffsetY.ToString(),
+              engine.transparency.OffsetY.ToString(),
               "};</script>" }));
           }
         }
@@ -1407,13 +1407,13 @@ namespace ZenviZo.Hierarchy
         sessionTree = Session_Get("HCCCCC") as TreeLevel<NodeInfo>;
         if (sessionTree != null)
         {
-          strWebControl.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
-          strWebControl.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
+          engine.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
+          engine.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
           if (open_guid == "jsTreeViewExpandInvoke")
           {
-            hsLiteToTree(sessionTree, strWebControl.CurrentNodes, false);
+            hsLiteToTree(sessionTree, engine.CurrentNodes, false);
 
-            clickedTreeNode = strWebControl.CurrentNodes.Find(databaseCallbackMenu, true)[0];
+            clickedTreeNode = engine.CurrentNodes.Find(databaseCallbackMenu, true)[0];
             for (System.Windows.Forms.TreeNode tn = clickedTreeNode.Parent; tn != null; tn = tn.Parent)
             {
               tn.Handle.ToString();
@@ -1426,16 +1426,16 @@ namespace ZenviZo.Hierarchy
           }
           else
           {
-            hsLiteToTree(sessionTree, strWebControl.CurrentNodes, expandState);
+            hsLiteToTree(sessionTree, engine.CurrentNodes, expandState);
           }
         }
-        if (strWebControl.CurrentNodes == null)
+        if (engine.CurrentNodes == null)
         {
           return;
         }
         if (open_guid == "jsNodeClick" || open_guid == "jsTreeViewCollapseInvoke" || open_guid == "ExpandAll")
         {
-          clickedTreeNode = strWebControl.CurrentNodes.Find(databaseCallbackMenu, true)[0];
+          clickedTreeNode = engine.CurrentNodes.Find(databaseCallbackMenu, true)[0];
         }
 
         switch (open_guid)
@@ -1458,36 +1458,36 @@ namespace ZenviZo.Hierarchy
             collapseAll = false;
             break;
           case "DirectDrawLayout":
-            strWebControl.LayoutMode = ChartLayoutType.DirectDraw;
+            engine.LayoutMode = ChartLayoutType.DirectDraw;
             break;
           case "FlexiDrawLayout":
-            strWebControl.LayoutMode = ChartLayoutType.FlexiDraw;
+            engine.LayoutMode = ChartLayoutType.FlexiDraw;
             break;
           case "FlexiExtendedLayout":
-            strWebControl.LayoutMode = ChartLayoutType.FlexiExtended;
+            engine.LayoutMode = ChartLayoutType.FlexiExtended;
             break;
           case "EdgeConnectorTreeMode":
-            strWebControl.trackBranchExpanding = !strWebControl.trackBranchExpanding;
+            engine.trackBranchExpanding = !engine.trackBranchExpanding;
             break;
           case "ShowToolTipNode":
-            strWebControl.ShowNodeToolTip = !strWebControl.ShowNodeToolTip;
+            engine.ShowNodeToolTip = !engine.ShowNodeToolTip;
             break;
           case "jsFormat":
-            strWebControl.isTransparentSafe = !strWebControl.isTransparentSafe;
+            engine.isTransparentSafe = !engine.isTransparentSafe;
             hcRedrawNeeded = false;
             break;
           case "PrintChartPopup":
-            strWebControl.isTransparent = !strWebControl.isTransparent;
+            engine.isTransparent = !engine.isTransparent;
             hcRedrawNeeded = false;
             break;
           case "MenuConnectorLineAuto":
-            strWebControl.ConnectorType = ConnectorLineType.Branch;
+            engine.ConnectorType = ConnectorLineType.Branch;
             break;
           case "MenuConnectorLineDirect":
-            strWebControl.ConnectorType = ConnectorLineType.Direct;
+            engine.ConnectorType = ConnectorLineType.Direct;
             break;
           case "MenuConnectorLineHook":
-            strWebControl.ConnectorType = ConnectorLineType.Hook;
+            engine.ConnectorType = ConnectorLineType.Hook;
             break;
           case "FittoChart":
             string[] propvals = databaseCallbackMenu.Split('&');
@@ -1497,7 +1497,7 @@ namespace ZenviZo.Hierarchy
             Style["background-color"] = propvals[3];
             break;
           case "ActualSizeChart":
-            _zfactor = Math.Min(int.Parse(databaseCallbackMenu), strWebControl.zoomMaximum) / 100f;
+            _zfactor = Math.Min(int.Parse(databaseCallbackMenu), engine.zoomMaximum) / 100f;
             break;
         }
         saveCtxMenuParams();
@@ -1518,9 +1518,9 @@ namespace ZenviZo.Hierarchy
       initialized = true;
       if (hcRedrawNeeded)
       {
-        if (Session_Get("news") != null && strWebControl.m_NodeImages == null)
+        if (Session_Get("news") != null && engine.m_NodeImages == null)
         {
-          strWebControl.m_NodeImages = Session_Get("news") as System.Windows.Forms.ImageList;
+          engine.m_NodeImages = Session_Get("news") as System.Windows.Forms.ImageList;
         }
         if (heHierarchyDraw != null)
         {
@@ -1533,35 +1533,35 @@ namespace ZenviZo.Hierarchy
     #region private void saveCtxMenuParams()
     private void saveCtxMenuParams()
     {
-      hcAltText.Layout = new LayoutOptions();
-      hcAltText.Layout.AutoLayout = expandAll;
-      hcAltText.Layout.Animate = collapseAll;
-      hcAltText.Layout.AllowDrag = strWebControl.isTransparentSafe;
-      hcAltText.Layout.SnapToGrid = strWebControl.isTransparent;
-      hcAltText.Layout.LayoutType = strWebControl.LayoutMode;
-      hcAltText.Layout.ConnectorType = strWebControl.ConnectorType;
-      hcAltText.Layout.ShowLabels = strWebControl.trackBranchExpanding;
-      hcAltText.Layout.ShowShadows = strWebControl.ShowNodeToolTip;
-      hcAltText.Layout.Zoom = _zfactor;
-      Session_Set("contMenuParams", hcAltText.Layout);
+      hcAppearance.Layout = new LayoutOptions();
+      hcAppearance.Layout.AutoLayout = expandAll;
+      hcAppearance.Layout.Animate = collapseAll;
+      hcAppearance.Layout.AllowDrag = engine.isTransparentSafe;
+      hcAppearance.Layout.SnapToGrid = engine.isTransparent;
+      hcAppearance.Layout.LayoutType = engine.LayoutMode;
+      hcAppearance.Layout.ConnectorType = engine.ConnectorType;
+      hcAppearance.Layout.ShowLabels = engine.trackBranchExpanding;
+      hcAppearance.Layout.ShowShadows = engine.ShowNodeToolTip;
+      hcAppearance.Layout.Zoom = _zfactor;
+      Session_Set("contMenuParams", hcAppearance.Layout);
     }
     #endregion
 
     #region private void readCtxMenuParams()
     private void readCtxMenuParams()
     {
-      hcAltText.Layout = Session_Get("contMenuParams") as LayoutOptions;
-      if (hcAltText.Layout != null)
+      hcAppearance.Layout = Session_Get("contMenuParams") as LayoutOptions;
+      if (hcAppearance.Layout != null)
       {
-        strWebControl.expandAll = expandAll = hcAltText.Layout.AutoLayout;
-        collapseAll = hcAltText.Layout.Animate;
-        strWebControl.isTransparentSafe = hcAltText.Layout.AllowDrag;
-        strWebControl.isTransparent = hcAltText.Layout.SnapToGrid;
-        strWebControl.LayoutMode = hcAltText.Layout.LayoutType;
-        strWebControl.ConnectorType = hcAltText.Layout.ConnectorType;
-        strWebControl.trackBranchExpanding = hcAltText.Layout.ShowLabels;
-        strWebControl.ShowNodeToolTip = hcAltText.Layout.ShowShadows;
-        _zfactor = hcAltText.Layout.Zoom;
+        engine.expandAll = expandAll = hcAppearance.Layout.AutoLayout;
+        collapseAll = hcAppearance.Layout.Animate;
+        engine.isTransparentSafe = hcAppearance.Layout.AllowDrag;
+        engine.isTransparent = hcAppearance.Layout.SnapToGrid;
+        engine.LayoutMode = hcAppearance.Layout.LayoutType;
+        engine.ConnectorType = hcAppearance.Layout.ConnectorType;
+        engine.trackBranchExpanding = hcAppearance.Layout.ShowLabels;
+        engine.ShowNodeToolTip = hcAppearance.Layout.ShowShadows;
+        _zfactor = hcAppearance.Layout.Zoom;
       }
     }
     #endregion
