@@ -56,9 +56,9 @@ namespace ZenviZo.Hierarchy
     private Bitmap final_image;
 
     private int lnodeId;
-    private string open_guid;
-    private string databaseCallbackMenu;
-    private TreeLevel<NodeInfo> snodex;
+    private string postBackArgument;
+    private string postBackValue;
+    private TreeLevel<NodeInfo> clickedLevel;
 
     private bool hcRedrawNeeded = true;
     private bool imgTitleBarVisible = true;
@@ -181,7 +181,7 @@ namespace ZenviZo.Hierarchy
 
         if (hcLicense == null) return;
 
-        if ((this.open_guid != null) && (this.open_guid != "jsNodeClick"))
+        if ((this.postBackArgument != null) && (this.postBackArgument != "jsNodeClick"))
         {
           onHeHierarchyDraw();
         }
@@ -553,14 +553,14 @@ namespace ZenviZo.Hierarchy
         {
           newTN.Collapse();
           item.Value.Expanded = false;
-          if (open_guid == "jsTreeViewExpandInvoke" && info.Name == databaseCallbackMenu)
+          if (postBackArgument == "jsTreeViewExpandInvoke" && info.Name == postBackValue)
           {
-            snodex = item;
+            clickedLevel = item;
           }
         }
-        else if (info.Name == databaseCallbackMenu)
+        else if (info.Name == postBackValue)
         {
-          if (open_guid == "jsTreeViewCollapseInvoke")
+          if (postBackArgument == "jsTreeViewCollapseInvoke")
           {
             if (item.Value.Expanded)
               newTN.Collapse();
@@ -568,7 +568,7 @@ namespace ZenviZo.Hierarchy
               newTN.Expand();
             item.Value.Expanded = !item.Value.Expanded;
           }
-          else if (open_guid == "ExpandAll")
+          else if (postBackArgument == "ExpandAll")
           {
             newTN.Expand();
             childState = true;
@@ -1378,27 +1378,27 @@ namespace ZenviZo.Hierarchy
         ClientScriptManager cs = Page.ClientScript;
         cs.RegisterClientScriptBlock(this.GetType(), "isEventInvoked", "var isEventInvoked = true;", true);
         readCtxMenuParams();
-        open_guid = this.Page.Request.Form["__EVENTARGUMENT"];
-        databaseCallbackMenu = this.Page.Request.Form["__SCRIPTCALLEVENTARGUMENT"];
-        if (databaseCallbackMenu.Contains("MarkParamChanges="))
+        postBackArgument = this.Page.Request.Form["__EVENTARGUMENT"];
+        postBackValue = this.Page.Request.Form["__SCRIPTCALLEVENTARGUMENT"];
+        if (postBackValue.Contains("MarkParamChanges="))
         {
-          if (open_guid != "FittoChart")
+          if (postBackArgument != "FittoChart")
           {
-            string[] p = databaseCallbackMenu.Split('&');
+            string[] p = postBackValue.Split('&');
             Style["background-image"] = p[1];
             Style["background-color"] = p[2];
-            databaseCallbackMenu = p[0];
+            postBackValue = p[0];
           }
         }
 
         bool? expandState = null;
-        if (open_guid == "EnableTopNode")
+        if (postBackArgument == "EnableTopNode")
         {
           expandState = true;
           expandAll = true;
           collapseAll = false;
         }
-        else if (open_guid == "DisableTopNode")
+        else if (postBackArgument == "DisableTopNode")
         {
           expandState = false;
           collapseAll = true;
@@ -1409,17 +1409,17 @@ namespace ZenviZo.Hierarchy
         {
           engine.metaExpand = int.Parse(Session_Get("LITE_META_EXPAND").ToString());
           engine.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
-          if (open_guid == "jsTreeViewExpandInvoke")
+          if (postBackArgument == "jsTreeViewExpandInvoke")
           {
             hsLiteToTree(sessionTree, engine.CurrentNodes, false);
 
-            clickedTreeNode = engine.CurrentNodes.Find(databaseCallbackMenu, true)[0];
+            clickedTreeNode = engine.CurrentNodes.Find(postBackValue, true)[0];
             for (System.Windows.Forms.TreeNode tn = clickedTreeNode.Parent; tn != null; tn = tn.Parent)
             {
               tn.Handle.ToString();
               tn.Expand();
             }
-            for (TreeLevel<NodeInfo> level = snodex.Parent; level != null; level = level.Parent)
+            for (TreeLevel<NodeInfo> level = clickedLevel.Parent; level != null; level = level.Parent)
             {
               level.Value.Expanded = true;
             }
@@ -1433,12 +1433,12 @@ namespace ZenviZo.Hierarchy
         {
           return;
         }
-        if (open_guid == "jsNodeClick" || open_guid == "jsTreeViewCollapseInvoke" || open_guid == "ExpandAll")
+        if (postBackArgument == "jsNodeClick" || postBackArgument == "jsTreeViewCollapseInvoke" || postBackArgument == "ExpandAll")
         {
-          clickedTreeNode = engine.CurrentNodes.Find(databaseCallbackMenu, true)[0];
+          clickedTreeNode = engine.CurrentNodes.Find(postBackValue, true)[0];
         }
 
-        switch (open_guid)
+        switch (postBackArgument)
         {
           case "jsNodeClick":
             hcRedrawNeeded = false;
@@ -1490,14 +1490,14 @@ namespace ZenviZo.Hierarchy
             engine.ConnectorType = ConnectorLineType.Hook;
             break;
           case "FittoChart":
-            string[] propvals = databaseCallbackMenu.Split('&');
+            string[] propvals = postBackValue.Split('&');
             Width = new Unit(propvals[0]);
             Height = new Unit(propvals[1]);
             Style["background-image"] = propvals[2];
             Style["background-color"] = propvals[3];
             break;
           case "ActualSizeChart":
-            _zfactor = Math.Min(int.Parse(databaseCallbackMenu), engine.zoomMaximum) / 100f;
+            _zfactor = Math.Min(int.Parse(postBackValue), engine.zoomMaximum) / 100f;
             break;
         }
         saveCtxMenuParams();
