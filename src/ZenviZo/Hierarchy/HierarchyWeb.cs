@@ -34,14 +34,14 @@ namespace ZenviZo.Hierarchy
     private HierarchyData hcData;
     private HierarchyTools hcTools;
     private AppearanceSettings hcAppearance;
-    private bool wcDrawn, initialized;
+    private bool imageServed, initialized;
 
     private License hcLicense;
 
     internal bool expandAll, collapseAll;
     private bool hcRefreshNeeded;
-    private string chtId;
-    private string clos_guid;
+    private string chartImageId;
+    private string sessionKeyPrefix;
 
     internal SortedList<String, HData> NodeDataList;
     internal int nodeSpacing;
@@ -53,9 +53,9 @@ namespace ZenviZo.Hierarchy
 
     private bool chartIsOnRender;
 
-    private Bitmap final_image;
+    private Bitmap chartImage;
 
-    private int lnodeId;
+    private int nextNodeId;
     private string postBackArgument;
     private string postBackValue;
     private TreeLevel<NodeInfo> clickedLevel;
@@ -67,7 +67,7 @@ namespace ZenviZo.Hierarchy
     private string imgTitleHtml = string.Empty;
     private string imgLoadingHtml = "Loading...";
     private Color m_backcolor = Color.LightBlue;
-    private float _zfactor = 1f;
+    private float zoomFactor = 1f;
 
     #endregion
 
@@ -213,18 +213,18 @@ namespace ZenviZo.Hierarchy
         {
           h = h - imgTitleHeight;
         }
-        res = engine.ExportImage((int)(Width.Value * _zfactor), (int)(h * _zfactor), out final_image);
+        res = engine.ExportImage((int)(Width.Value * zoomFactor), (int)(h * zoomFactor), out chartImage);
 
         NodeDataList = engine.hcNodes;
 
         if (res != string.Empty)
         {
-          final_image = null;
+          chartImage = null;
           return res;
         }
 
         MemoryStream ms = new MemoryStream();
-        final_image.Save(ms, ImageFormat.Jpeg);
+        chartImage.Save(ms, ImageFormat.Jpeg);
         Session_SetRaw(chartImgId, ms);
         if (engine.ShowNodeToolTip)
         {
@@ -234,16 +234,16 @@ namespace ZenviZo.Hierarchy
           foreach (HData n in NodeDataList.Values)
           {
             System.Windows.Forms.TreeNode tn = n.Node;
-            final_image.Dispose();
-            engine.FlexiDraw(out final_image, 200, 200, ref tn);
+            chartImage.Dispose();
+            engine.FlexiDraw(out chartImage, 200, 200, ref tn);
             g.DrawImage(
-              final_image,
+              chartImage,
               new Rectangle(i, 0, 200, 200)
               );
             i += 200;
           }
           g.Dispose();
-          final_image.Dispose();
+          chartImage.Dispose();
           MemoryStream ms1 = new MemoryStream();
           bmp.Save(ms1, ImageFormat.Jpeg);
           Session_SetRaw(chartImgId + ".ntd", ms1);
@@ -258,9 +258,9 @@ namespace ZenviZo.Hierarchy
         {
           bmp.Dispose();
         }
-        if (final_image != null)
+        if (chartImage != null)
         {
-          final_image.Dispose();
+          chartImage.Dispose();
         }
       }
       return res;
@@ -276,7 +276,7 @@ namespace ZenviZo.Hierarchy
         return;
       }
       base.LoadControlState(myState[0]);
-      clos_guid = myState[1] as string;
+      sessionKeyPrefix = myState[1] as string;
     }
     #endregion
 
@@ -287,11 +287,11 @@ namespace ZenviZo.Hierarchy
       myState[0] = base.SaveControlState();
 
       // Save additional state.
-      if (clos_guid == null)
+      if (sessionKeyPrefix == null)
       {
-        clos_guid = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
+        sessionKeyPrefix = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
       }
-      myState[1] = clos_guid;
+      myState[1] = sessionKeyPrefix;
       return myState;
     }
     #endregion
@@ -454,7 +454,7 @@ namespace ZenviZo.Hierarchy
       }
       engine.CurrentNodes = new System.Windows.Forms.TreeView().Nodes;
       root = new TreeLevel<NodeInfo>(new NodeInfo(), null);
-      lnodeId = 0;
+      nextNodeId = 0;
       foreach (TreeNode tn in webNodes)
       {
         System.Windows.Forms.TreeNode toAdd = hsWebTreeToLite(tn, root);
@@ -478,7 +478,7 @@ namespace ZenviZo.Hierarchy
       retTreeNode.Name = child.Value.Trim().Replace("<bDR/>", "\n");
 
       if ((retTreeNode.Name.Length == 0) || (retTreeNode.Name == "HT_TOP_NODE"))
-        retTreeNode.Name = "GuiD" + (lnodeId++);
+        retTreeNode.Name = "GuiD" + (nextNodeId++);
 
       retTreeNode.Tag = child.DataItem;
 
@@ -954,7 +954,7 @@ namespace ZenviZo.Hierarchy
         else
         {
           engine.zoomValue = value;
-          _zfactor = (float)value / 100;
+          zoomFactor = (float)value / 100;
         }
       }
     }
@@ -993,12 +993,12 @@ namespace ZenviZo.Hierarchy
         }
         else
         {
-          chtId = this.Page.Request.QueryString["hchart_id"];
+          chartImageId = this.Page.Request.QueryString["hchart_id"];
 
           if (qstr == "initial" || qstr == "refresh")
           {
             Page.Response.ContentType = "image/jpeg";
-            MemoryStream ms = Session_GetRaw(chtId) as MemoryStream;
+            MemoryStream ms = Session_GetRaw(chartImageId) as MemoryStream;
 
             if (ms != null)
             {
@@ -1007,7 +1007,7 @@ namespace ZenviZo.Hierarchy
               Page.Response.Cache.SetMaxAge(System.TimeSpan.FromDays(1));
               Page.Response.Cache.SetNoServerCaching();
               ms.WriteTo(this.Page.Response.OutputStream);
-              Session_Remove(chtId);
+              Session_Remove(chartImageId);
             }
             else
             {
@@ -1015,7 +1015,7 @@ namespace ZenviZo.Hierarchy
               Page.Response.StatusCode = 304;
               Page.Response.SuppressContent = true;
             }
-            wcDrawn = true;
+            imageServed = true;
           }
         }
       }
@@ -1028,7 +1028,7 @@ namespace ZenviZo.Hierarchy
     #region protected override void Render(HtmlTextWriter writer)
     protected override void Render(HtmlTextWriter writer)
     {
-      if (wcDrawn)
+      if (imageServed)
       {
         return;
       }
@@ -1042,7 +1042,7 @@ namespace ZenviZo.Hierarchy
     {
       try
       {
-        if (wcDrawn)
+        if (imageServed)
           return;
         if ((this.Site != null) && this.Site.DesignMode)
         {
@@ -1094,8 +1094,8 @@ namespace ZenviZo.Hierarchy
             onHeHierarchyDraw();
           }
 
-          chtId = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
-          string strError = flexiDraw(chtId);
+          chartImageId = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
+          string strError = flexiDraw(chartImageId);
 
           if (strError.Length != 0)
           {
@@ -1105,7 +1105,7 @@ namespace ZenviZo.Hierarchy
             }
             else
             {
-              if (final_image == null)
+              if (chartImage == null)
               {
                 writer.Write("No chart to display!");
               }
@@ -1114,7 +1114,7 @@ namespace ZenviZo.Hierarchy
             return;
           }
 
-          getHtmlStr(out snippet, chtId);
+          getHtmlStr(out snippet, chartImageId);
         }
         else
         {
@@ -1330,7 +1330,7 @@ namespace ZenviZo.Hierarchy
         writer.Write("<script type=\"text/javascript\" src=" + cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mousewheel.js") + "></script>");
         writer.Write(string.Concat(new string[] {
           "<script type=\"text/javascript\">",
-          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", engine.zoomVisible ? 1 : 0, engine.zoomByMouse ? 1 : 0, engine.zoomMaximum, _zfactor * 100f),
+          string.Format("var hcClientMouseRollVars={{zoomVisible:{0},zoomByMouse:{1},zoomMaximum:{2},zoomValue:{3}}};", engine.zoomVisible ? 1 : 0, engine.zoomByMouse ? 1 : 0, engine.zoomMaximum, zoomFactor * 100f),
           "</script><script type=\"text/javascript\" src=",
           cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WMouseRollClientScript_.mouseroll.js"),
           "></script>" }));
@@ -1497,7 +1497,7 @@ namespace ZenviZo.Hierarchy
             Style["background-color"] = propvals[3];
             break;
           case "ActualSizeChart":
-            _zfactor = Math.Min(int.Parse(postBackValue), engine.zoomMaximum) / 100f;
+            zoomFactor = Math.Min(int.Parse(postBackValue), engine.zoomMaximum) / 100f;
             break;
         }
         saveCtxMenuParams();
@@ -1542,7 +1542,7 @@ namespace ZenviZo.Hierarchy
       hcAppearance.Layout.ConnectorType = engine.ConnectorType;
       hcAppearance.Layout.ShowLabels = engine.trackBranchExpanding;
       hcAppearance.Layout.ShowShadows = engine.ShowNodeToolTip;
-      hcAppearance.Layout.Zoom = _zfactor;
+      hcAppearance.Layout.Zoom = zoomFactor;
       Session_Set("contMenuParams", hcAppearance.Layout);
     }
     #endregion
@@ -1561,7 +1561,7 @@ namespace ZenviZo.Hierarchy
         engine.ConnectorType = hcAppearance.Layout.ConnectorType;
         engine.trackBranchExpanding = hcAppearance.Layout.ShowLabels;
         engine.ShowNodeToolTip = hcAppearance.Layout.ShowShadows;
-        _zfactor = hcAppearance.Layout.Zoom;
+        zoomFactor = hcAppearance.Layout.Zoom;
       }
     }
     #endregion
@@ -1569,12 +1569,12 @@ namespace ZenviZo.Hierarchy
     #region session helpers
     private void Session_Set(string key, object value)
     {
-      Page.Session[clos_guid + key] = value;
+      Page.Session[sessionKeyPrefix + key] = value;
     }
 
     private object Session_Get(string key)
     {
-      return Page.Session[clos_guid + key];
+      return Page.Session[sessionKeyPrefix + key];
     }
 
     private void Session_SetRaw(string key, object value)
@@ -1591,7 +1591,7 @@ namespace ZenviZo.Hierarchy
     {
       foreach (string key in new string[] { "LITE_META_EXPAND", "news", "HCCCCC", "LITE_EXPANDED_NODES", "contMenuParams" })
       {
-        Session_Remove(clos_guid + key);
+        Session_Remove(sessionKeyPrefix + key);
       }
     }
 
