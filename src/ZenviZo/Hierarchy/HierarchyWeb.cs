@@ -201,8 +201,8 @@ namespace ZenviZo.Hierarchy
     }
     #endregion
 
-    #region private string flexiDraw(string chartImgId)
-    private string flexiDraw(string chartImgId)
+    #region private string drawChartImages(string chartImgId)
+    private string drawChartImages(string chartImgId)
     {
       Bitmap bmp = null;
       string res = string.Empty;
@@ -511,7 +511,7 @@ namespace ZenviZo.Hierarchy
       return retTreeNode;
     }
 
-    private void hsWebTreeToHier(System.Windows.Forms.TreeNodeCollection tnroot, TreeLevel<NodeInfo> parent)
+    private void hsTreeToLite(System.Windows.Forms.TreeNodeCollection tnroot, TreeLevel<NodeInfo> parent)
     {
       if (tnroot == null)
       {
@@ -525,7 +525,7 @@ namespace ZenviZo.Hierarchy
 
         if (child.Nodes.Count > 0)
         {
-          hsWebTreeToHier(child.Nodes, parent.GetChild(index));
+          hsTreeToLite(child.Nodes, parent.GetChild(index));
         }
       }
     }
@@ -1095,7 +1095,7 @@ namespace ZenviZo.Hierarchy
           }
 
           chartImageId = this.UniqueID + DateTime.Now.ToString("yyyyMMMMddHH.mmssfff");
-          string strError = flexiDraw(chartImageId);
+          string strError = drawChartImages(chartImageId);
 
           if (strError.Length != 0)
           {
@@ -1129,7 +1129,7 @@ namespace ZenviZo.Hierarchy
           if (sessionTree == null)
           {
             sessionTree = new TreeLevel<NodeInfo>(new NodeInfo(), null);
-            hsWebTreeToHier(engine.CurrentNodes, sessionTree);
+            hsTreeToLite(engine.CurrentNodes, sessionTree);
           }
           Session_Set("LITE_META_EXPAND", engine.metaExpand);
           Session_Set("HCCCCC", sessionTree);
@@ -1143,7 +1143,7 @@ namespace ZenviZo.Hierarchy
       }
     }
 
-    private void getHtmlStr(out string value, string snippid)
+    private void getHtmlStr(out string value, string imageId)
     {
       try
       {
@@ -1171,14 +1171,14 @@ namespace ZenviZo.Hierarchy
 
         if (engine.ShowNodeToolTip)
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, snippid, hcAppearance.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='jsMouseOverEventTooltip(\"{0}\", \"{1}\", \"{2}\")' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; height:200px; visibility: hidden;\" ></div>", this.UniqueID, scriptPath, imageId, hcAppearance.Text);
         }
         else
         {
-          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, snippid, hcAppearance.Text);
+          sb.AppendFormat("<div class=\"tooltip1\" id='iToolTip1' onmouseover='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"visible\";' onmouseout='javascript:document.getElementById(\"iToolTip1\").style.visibility=\"hidden\";' style=\"width: 200px; visibility: hidden;\" ></div>", this.UniqueID, this.Page.Request.Path, imageId, hcAppearance.Text);
         }
 
-        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), snippid, hcAppearance.Text);
+        sb.AppendFormat("<div style=\"padding:0\"> <div id=\"{0}\" class=\"hcChart\" onscroll=\"javascript:hsClientScrollEvent(this.id)\" style=\"position: relative; overflow: auto; padding:0; border-width:0; height: {1}px\"><img src=\"{2}?hchartdemo=initial&amp;hchart_id={3}\" alt=\"{4}\" />", this.UniqueID, this.Height.Value - imgTitleHeight, HttpUtility.HtmlAttributeEncode(this.Page.Request.Path), imageId, hcAppearance.Text);
 
         int ctr = 0;
 
@@ -1234,7 +1234,7 @@ namespace ZenviZo.Hierarchy
 
             if (engine.ShowNodeToolTip)
             {
-              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, scriptPath, snippid);
+              editedShape += string.Format("jsMouseOverEventNodeToolTip(this, 'iToolTip1', {0}, '{1}', '{2}', 0);", ctr - 1, scriptPath, imageId);
               pos += "onmouseout_ToolTipShow('iToolTip1');";
             }
             sb.AppendFormat(" data-shape=\"{0}\" data-pos=\"{1}\"", editedShape, pos);
