@@ -967,11 +967,11 @@ namespace ZenviZo.Hierarchy
       ClientScriptManager cs = Page.ClientScript;
       Type cstype = this.GetType();
 
-      string qstr = this.Page.Request.QueryString["hchartdemo"];
+      string imageRequest = this.Page.Request.QueryString["hchartdemo"];
 
-      if (qstr != "initial")
+      if (imageRequest != "initial")
       {
-        if (qstr != "refresh" && cs.IsClientScriptBlockRegistered("GlBoxZoomHierarchyClientCallbackRoutine") == false)
+        if (imageRequest != "refresh" && cs.IsClientScriptBlockRegistered("GlBoxZoomHierarchyClientCallbackRoutine") == false)
           cs.RegisterClientScriptInclude(cstype, "GlBoxZoomHierarchyClientCallbackRoutine", cs.GetWebResourceUrl(cstype, "ZenviZo.Hierarchy._WClientScript_.js"));
       }
 
@@ -995,7 +995,7 @@ namespace ZenviZo.Hierarchy
         {
           chartImageId = this.Page.Request.QueryString["hchart_id"];
 
-          if (qstr == "initial" || qstr == "refresh")
+          if (imageRequest == "initial" || imageRequest == "refresh")
           {
             Page.Response.ContentType = "image/jpeg";
             MemoryStream ms = Session_GetRaw(chartImageId) as MemoryStream;
@@ -1189,7 +1189,7 @@ namespace ZenviZo.Hierarchy
         {
           ++ctr;
 
-          Rectangle NP = node.Rect;
+          Rectangle nodeRect = node.Rect;
           string name = HttpUtility.HtmlAttributeEncode(node.Node.Name), scriptName = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Name));
           sb.AppendFormat("<div class='Floater' style='z-index: 1' data-name='{0}'", name);
           if (hcAppearance.Mode == DrillDownModeType.PostBack)
@@ -1228,7 +1228,7 @@ namespace ZenviZo.Hierarchy
               {
                 nodeType = engine.borderShapeTypeList[0];
               }
-              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", NP.Left, NP.Top + imgTitleHeight, NP.Width, NP.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((engine.bfTilt) * NP.Width), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((engine.bfTilt) * NP.Height - ((NP.Width / 8d) * engine.bfScale)), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (engine.bfScale * -100f));
+              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", nodeRect.Left, nodeRect.Top + imgTitleHeight, nodeRect.Width, nodeRect.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((engine.bfTilt) * nodeRect.Width), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((engine.bfTilt) * nodeRect.Height - ((nodeRect.Width / 8d) * engine.bfScale)), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (engine.bfScale * -100f));
               pos = "left: 50%;top:50%; margin-left: -22px; margin-top: -22px;";
             }
 
@@ -1243,25 +1243,25 @@ namespace ZenviZo.Hierarchy
           sb.AppendFormat("><div class='Node' onMouseOver=\"return jsMouseOverEvent('{0}', '{6}');\" onMouseMove=\"return jsMouseMoveEvent('{0}', '{6}');\" onMouseOut=\"return jsMouseOutEvent('{0}', '{6}');\" title='{1}'  style=\"left: {2}px; top: {3}px; width: {4}px; height: {5}px; border-width:0px; position: relative\" ></div></div>",
                           HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(node.Node.Text.Replace("\n", "<bDR/>"))),
                           HttpUtility.HtmlAttributeEncode(!engine.ShowNormalToolTip ? string.Empty : node.Node.ToolTipText.Length == 0 ? node.Node.Text.Replace("\n", "<bDR/>") : node.Node.ToolTipText),
-                          NP.Left,
-                          NP.Top,
-                          NP.Width,
-                          NP.Height,
+                          nodeRect.Left,
+                          nodeRect.Top,
+                          nodeRect.Width,
+                          nodeRect.Height,
                           hcAppearance.Target);
 
           if (engine.jsformat || engine.printChartPopup)
           {
-            Rectangle better, other;
-            NP = engine.GetNodeWithTitle(NP, nodeSpacing, out better, out other);
+            Rectangle titleRect, textRect;
+            nodeRect = engine.GetNodeWithTitle(nodeRect, nodeSpacing, out titleRect, out textRect);
             if (engine.jsformat)
             {
-              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", name, NP.Left, NP.Top, NP.Width, NP.Height);
+              sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", name, nodeRect.Left, nodeRect.Top, nodeRect.Width, nodeRect.Height);
             }
             if (engine.printChartPopup)
             {
-              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, other.Left, other.Top, other.Width, other.Height);
+              sb.AppendFormat("<div class=\"Floater1\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.s%>=chr); border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, textRect.Left, textRect.Top, textRect.Width, textRect.Height);
 
-              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, better.Left, better.Top, better.Width, better.Height);
+              sb.AppendFormat("<div class=\"Floater2\" style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-image: url(@URL@?<%=this.currImgDefault.e%>=chr); border-style: none; border-width: 0px; padding: 0px; z-index: 100%;\"><table class=\"pop\"><tr><td></td></tr></table></div>\r\n", node.Node.Name, titleRect.Left, titleRect.Top, titleRect.Width, titleRect.Height);
             }
           }
         }
