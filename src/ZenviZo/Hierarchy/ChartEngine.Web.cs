@@ -18,7 +18,7 @@ namespace ZenviZo.Hierarchy
         internal HierarchyBrush backBrush;
         internal HierarchyBrush nodeBrush;
         internal HierarchyBrush nodeBackBrush;
-        internal object tcObj;
+        internal object ownerControl;
         internal bool isTransparent;
         internal bool isTransparentSafe;
         internal bool showContextMenu;
@@ -27,7 +27,7 @@ namespace ZenviZo.Hierarchy
         internal bool zoomByMouse = true;
         internal int zoomMaximum = 300;
         internal int zoomValue = 100;
-        internal bool jsformat;
+        internal bool showNodeLinks;
         internal bool printChartPopup;
         internal bool useCssShapes;
         internal BalanceFactorType balanceFactor = BalanceFactorType.NoReflection;

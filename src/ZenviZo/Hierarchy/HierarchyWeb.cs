@@ -95,7 +95,7 @@ namespace ZenviZo.Hierarchy
 
       if (engine.nodeBackBrush == null) engine.nodeBackBrush = new HierarchyBrush(ChartDefaults.LinkColor);
 
-      engine.tcObj = this;
+      engine.ownerControl = this;
 
       ChartEngine.tmpLogVar = ChartEngine.smallLogo;
 
@@ -1124,7 +1124,7 @@ namespace ZenviZo.Hierarchy
         writeInlineExtraContent(ref writer);
         writer.Write(string.Format("<!--Copyright(c) Evdanix Software (F) LTD {0}-->", ChartEngine.CopyrightYear()));
 
-        if (engine.jsformat || engine.printChartPopup || (hcAppearance.Mode == DrillDownModeType.PostBack) || engine.showContextMenu)
+        if (engine.showNodeLinks || engine.printChartPopup || (hcAppearance.Mode == DrillDownModeType.PostBack) || engine.showContextMenu)
         {
           if (sessionTree == null)
           {
@@ -1249,11 +1249,11 @@ namespace ZenviZo.Hierarchy
                           nodeRect.Height,
                           hcAppearance.Target);
 
-          if (engine.jsformat || engine.printChartPopup)
+          if (engine.showNodeLinks || engine.printChartPopup)
           {
             Rectangle titleRect, textRect;
             nodeRect = engine.GetNodeWithTitle(nodeRect, nodeSpacing, out titleRect, out textRect);
-            if (engine.jsformat)
+            if (engine.showNodeLinks)
             {
               sb.AppendFormat("<div class=\"toplink\" title=\"chart node := {0}\"  style=\"position: absolute; top: {2}px; left: {1}px; width: {3}px; height: {4}px; background-color: transparent; border-style: none; border-width: 1px; padding: 0px; z-index: 100%;\"><a href=\"@URL@#{0}\"></a></div>\r\n", name, nodeRect.Left, nodeRect.Top, nodeRect.Width, nodeRect.Height);
             }
