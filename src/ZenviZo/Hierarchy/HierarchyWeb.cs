@@ -911,10 +911,7 @@ namespace ZenviZo.Hierarchy
       }
       set
       {
-        string myExp = "hpZoomMaximum";
-        int minIp = 100;
-        int maxIp = 500;
-        if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp))
+        if (ChartEngine.EnsureRange("hpZoomMaximum", value, 100, 500))
         {
           engine.zoomMaximum = value;
         }
@@ -944,10 +941,7 @@ namespace ZenviZo.Hierarchy
       }
       set
       {
-        string myExp = "hpZoomValue";
-        int minIp = 100;
-        int maxIp = this.engine.zoomMaximum;
-        if (ChartEngine.EnsureRange(myExp, value, minIp, maxIp) == false)
+        if (ChartEngine.EnsureRange("hpZoomValue", value, 100, this.engine.zoomMaximum) == false)
         {
           return;
         }
