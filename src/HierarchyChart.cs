@@ -627,7 +627,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     if (hit == null)
     {
-      Cursor = Settings.hk ?? Cursors.Default;
+      Cursor = Settings.ChartCursor ?? Cursors.Default;
       return;
     }
     Cursor = e.Button == MouseButtons.None ? cursordehand : cursordehanddown;

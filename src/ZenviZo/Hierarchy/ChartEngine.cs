@@ -133,18 +133,18 @@ namespace ZenviZo.Hierarchy
         internal bool m_Initialized;
         internal NodeBrushes hj = new NodeBrushes();
         internal DrawOptions Options = new DrawOptions();
-        internal Cursor hk;
+        internal Cursor ChartCursor;
 
         /// <summary>
         /// Preview pane shown, zoom bar shown, fit to width, animated, expandable, and the zoom
         /// percent that bounds the zoom bar.
         /// </summary>
-        internal bool gv;
+        internal bool PreviewShown;
         internal bool zoomVisible = true;
-        internal bool gh;
-        internal bool it;
-        internal bool iu;
-        internal int gi = ChartDefaults.NodeSpacing;
+        internal bool FitToWidth;
+        internal bool Animated;
+        internal bool Expandable;
+        internal int ZoomPercent = ChartDefaults.NodeSpacing;
 
         internal int ChartWidth;
         internal int ChartHeight;

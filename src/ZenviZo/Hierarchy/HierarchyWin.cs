@@ -361,7 +361,7 @@ namespace ZenviZo.Hierarchy
         }
         public bool IsPreviewActive()
         {
-            return App.gv;
+            return App.PreviewShown;
         }
         public HierarchyWin GetPreviewWindow()
         {
@@ -484,11 +484,11 @@ namespace ZenviZo.Hierarchy
 
         public Cursor GetCursor()
         {
-            return App.hk;
+            return App.ChartCursor;
         }
         public void SetChartCursor(Cursor value)
         {
-            App.hk = value;
+            App.ChartCursor = value;
         }
 
         public HierarchyBrush GetNodeBrush()
@@ -711,7 +711,7 @@ namespace ZenviZo.Hierarchy
             {
                 // When the preview is showing, the first click hides it; the second click shows it
                 // again only if m_bPreviewVisible is still true.
-                if (App.gv == true)
+                if (App.PreviewShown == true)
                     this.btnPreview_Click(null, null);
 
                 this.btnPreview_Click(null, null);
@@ -758,7 +758,7 @@ namespace ZenviZo.Hierarchy
             {
                 // Hiding and then showing the pane again applies the new size through the resize
                 // path.
-                if (App.gv == true)
+                if (App.PreviewShown == true)
                     this.btnPreview_Click(null, null);
 
                 this.btnPreview_Click(null, null);
@@ -776,32 +776,32 @@ namespace ZenviZo.Hierarchy
         }
         public bool IsFitToWidth()
         {
-            return this.App.gh;
+            return this.App.FitToWidth;
         }
         public void SetFitToWidth(bool value)
         {
-            this.App.gh = value;
+            this.App.FitToWidth = value;
         }
         public bool IsAnimated()
         {
-            return this.App.it;
+            return this.App.Animated;
         }
         public void SetAnimated(bool value)
         {
-            this.App.it = value;
+            this.App.Animated = value;
         }
         public bool IsExpandable()
         {
-            return this.App.iu;
+            return this.App.Expandable;
         }
         public void SetExpandable(bool value)
         {
-            this.App.iu = value;
+            this.App.Expandable = value;
         }
 
         public int GetZoomPercent()
         {
-            return App.gi;
+            return App.ZoomPercent;
         }
         public void SetZoomPercent(int value)
         {
@@ -812,7 +812,7 @@ namespace ZenviZo.Hierarchy
             if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
                 return;
 
-            this.App.gi = value;
+            this.App.ZoomPercent = value;
             ZoomSlider.cl(value);
             // A lower maximum can pull the slider down; the chart follows it.
             ZoomSlider_Scroll(null, null);
@@ -828,7 +828,7 @@ namespace ZenviZo.Hierarchy
 
             // The slider position is accepted only from 1 up to the current zoom percent, so the
             // zoom percent acts as the slider's upper bound.
-            if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.gi))
+            if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.ZoomPercent))
                 return;
             ZoomSlider.cj(value);
             // The scroll handler is called by hand so the chart zoom follows the new slider
@@ -849,8 +849,8 @@ namespace ZenviZo.Hierarchy
             // it had been open, so the next show creates a new preview window.
             if (this.m_bPreviewVisible)
             {
-                bool vv = App.gv;
-                if (App.gv)
+                bool vv = App.PreviewShown;
+                if (App.PreviewShown)
                     this.btnPreview_Click(null, null);
                 if (m_ctlflpPreviews != null)
                 {
@@ -902,7 +902,7 @@ namespace ZenviZo.Hierarchy
             // Nothing needs to move until the preview pane has been created.
             if (m_ctlflpPreviews == null) return;
 
-            if (App.gv == true)
+            if (App.PreviewShown == true)
             {
                 // The pane is hidden while it is moved and resized, which avoids drawing it in
                 // between positions.
@@ -1007,7 +1007,7 @@ namespace ZenviZo.Hierarchy
         {
             // The pane opens only when it is closed and allowed; every other case closes it, and
             // that case assumes the pane has already been created.
-            if (!App.gv && m_bPreviewVisible)
+            if (!App.PreviewShown && m_bPreviewVisible)
             {
                 btnPreview.Image = ImageResources.BitmapResource06();// button preview
 
@@ -1068,15 +1068,15 @@ namespace ZenviZo.Hierarchy
                     // above the preview chart.
                     m_ctlflpPreviews.Controls[1].BringToFront();
                 }
-                App.gv = true;
-                // App.gv is set first because the resize handler only lays out the pane while gv
+                App.PreviewShown = true;
+                // App.PreviewShown is set first because the resize handler only lays out the pane while PreviewShown
                 // is true.
                 this.HierarchyWin1_Resize(null, null);
                 m_ctlflpPreviews.Visible = true;
             }
             else
             {
-                App.gv = false;
+                App.PreviewShown = false;
                 m_ctlflpPreviews.Visible = false;
                 btnPreview.Image = ImageResources.BitmapResource21();
             }
