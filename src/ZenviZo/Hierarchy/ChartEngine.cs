@@ -38,8 +38,8 @@ namespace ZenviZo.Hierarchy
     /// </summary>
     internal sealed class NodeBrushes
     {
-        public HierarchyBrush rl;
-        public HierarchyBrush rm;
+        public HierarchyBrush NodeBrush;
+        public HierarchyBrush HighlightBrush;
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ namespace ZenviZo.Hierarchy
         internal ImageList m_NodeImages;
         internal TooltipState m_HTooltip;
         internal bool m_Initialized;
-        internal NodeBrushes hj = new NodeBrushes();
+        internal NodeBrushes NodeBrushes = new NodeBrushes();
         internal DrawOptions Options = new DrawOptions();
         internal Cursor ChartCursor;
 

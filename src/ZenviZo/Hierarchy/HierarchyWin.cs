@@ -495,16 +495,16 @@ namespace ZenviZo.Hierarchy
         {
             // The brush is created on first access and cached on the engine, so later calls return
             // the same instance.
-            if (App.hj.rl == null)
-                App.hj.rl = new HierarchyBrush(ChartDefaults.ErrorColor);
-            return App.hj.rl;
+            if (App.NodeBrushes.NodeBrush == null)
+                App.NodeBrushes.NodeBrush = new HierarchyBrush(ChartDefaults.ErrorColor);
+            return App.NodeBrushes.NodeBrush;
         }
 
         public HierarchyBrush GetHighlightBrush()
         {
-            if (App.hj.rm == null)
-                App.hj.rm = new HierarchyBrush(ChartDefaults.TitleColor);
-            return App.hj.rm;
+            if (App.NodeBrushes.HighlightBrush == null)
+                App.NodeBrushes.HighlightBrush = new HierarchyBrush(ChartDefaults.TitleColor);
+            return App.NodeBrushes.HighlightBrush;
         }
 
         public TreeView GetTreeView()
