@@ -86,7 +86,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// The design-time redraw: paints every chart at once.
         /// </summary>
-        internal void jh()
+        internal void RepaintCharts()
         {
             foreach (HierarchyChart chart in HostedCharts)
                 chart.Refresh();

@@ -38,7 +38,7 @@ namespace ZenviZo.Hierarchy
         /// Searches from the tool strip: keeps the results, makes the first one current (-1 when
         /// there is none) and shows it.
         /// </summary>
-        internal void jf(string text, bool caseSensitive, SearchType type)
+        internal void SearchAndShow(string text, bool caseSensitive, SearchType type)
         {
             SearchResults = SearchNodes(text, caseSensitive, type);
             SearchIndex = SearchResults.Count == 0 ? -1 : 0;
@@ -49,7 +49,7 @@ namespace ZenviZo.Hierarchy
         /// 1 moves to the next match and -1 to the previous one, stopping at the ends; 0
         /// highlights all matches (index -2).
         /// </summary>
-        internal void je(int direction)
+        internal void MoveSearchMatch(int direction)
         {
             if (SearchResults == null || SearchResults.Count == 0)
                 return;

@@ -535,7 +535,7 @@ namespace ZenviZo.Hierarchy
             // path does not run there.
             if (this.DesignMode)
             {
-                App.jh();
+                App.RepaintCharts();
                 App.RefreshChart();
             }
         }
@@ -563,7 +563,7 @@ namespace ZenviZo.Hierarchy
 
                 if (this.DesignMode)
                 {
-                    App.jh();
+                    App.RepaintCharts();
                     App.RefreshChart();
                 }
             }
@@ -594,7 +594,7 @@ namespace ZenviZo.Hierarchy
 
             if (this.DesignMode)
             {
-                App.jh();
+                App.RepaintCharts();
                 App.RefreshChart();
             }
         }
@@ -1274,7 +1274,7 @@ namespace ZenviZo.Hierarchy
                 App.RefreshChart();
             }
 
-            App.jf(tstxtSearch.Text, tsbtnMatchCase.Checked, (SearchType)tscmbSearchType.SelectedIndex);
+            App.SearchAndShow(tstxtSearch.Text, tsbtnMatchCase.Checked, (SearchType)tscmbSearchType.SelectedIndex);
 
             this.UpdateToolStripSearchInfo();
         }
@@ -1352,19 +1352,19 @@ namespace ZenviZo.Hierarchy
 
         internal void OnNextClick(object sender, EventArgs e)
         {
-            App.je(1);// next
+            App.MoveSearchMatch(1);// next
             this.UpdateToolStripSearchInfo();
         }
 
         internal void OnPreviousClick(object sender, EventArgs e)
         {
-            App.je(-1);// pre
+            App.MoveSearchMatch(-1);// pre
             this.UpdateToolStripSearchInfo();
         }
 
         internal void OnHighlightAllClick(object sender, EventArgs e)
         {
-            App.je(0);// all
+            App.MoveSearchMatch(0);// all
             tsbtnNext.Enabled =
             tsbtnPrevious.Enabled = false;
 
