@@ -5,11 +5,11 @@ namespace ZenviZo.Hierarchy
     /// </summary>
     internal sealed class AppWindow
     {
-        internal ToolTipSettings qt;
+        internal ToolTipSettings ToolTipSettings;
 
         internal AppWindow(ref ChartEngine engine)
         {
-            qt = new ToolTipSettings(ref engine);
+            ToolTipSettings = new ToolTipSettings(ref engine);
         }
     }
 }

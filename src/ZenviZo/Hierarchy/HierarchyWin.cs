@@ -637,7 +637,7 @@ namespace ZenviZo.Hierarchy
 
         public ToolTipSettings GetToolTipSettings()
         {
-            return AppWin.qt;
+            return AppWin.ToolTipSettings;
         }
 
         public HierarchyToolStrip GetTopToolStrip()
