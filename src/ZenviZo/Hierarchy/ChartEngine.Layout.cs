@@ -257,20 +257,20 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         private PointF[] Connector(RectangleF p, RectangleF c, bool stacked, float unit)
         {
-            float pc = p.X + p.Width / 2, cc = c.X + c.Width / 2, cm = c.Y + c.Height / 2;
+            float parentMidX = p.X + p.Width / 2, childMidX = c.X + c.Width / 2, childMidY = c.Y + c.Height / 2;
             if (stacked)
-                return new PointF[] { new PointF(p.X + unit / 2, p.Bottom), new PointF(p.X + unit / 2, cm), new PointF(c.X, cm) };
+                return new PointF[] { new PointF(p.X + unit / 2, p.Bottom), new PointF(p.X + unit / 2, childMidY), new PointF(c.X, childMidY) };
             if (ConnectorType == ConnectorLineType.Direct)
-                return new PointF[] { new PointF(pc, p.Bottom), new PointF(cc, c.Y) };
+                return new PointF[] { new PointF(parentMidX, p.Bottom), new PointF(childMidX, c.Y) };
             if (ConnectorType == ConnectorLineType.Hook)
             {
-                if (Math.Abs(cc - pc) < p.Width / 2)
-                    return new PointF[] { new PointF(cc, p.Bottom), new PointF(cc, c.Y) };
-                float side = cc < pc ? p.X : p.Right, pm = p.Y + p.Height / 2;
-                return new PointF[] { new PointF(side, pm), new PointF(cc, pm), new PointF(cc, c.Y) };
+                if (Math.Abs(childMidX - parentMidX) < p.Width / 2)
+                    return new PointF[] { new PointF(childMidX, p.Bottom), new PointF(childMidX, c.Y) };
+                float side = childMidX < parentMidX ? p.X : p.Right, parentMidY = p.Y + p.Height / 2;
+                return new PointF[] { new PointF(side, parentMidY), new PointF(childMidX, parentMidY), new PointF(childMidX, c.Y) };
             }
             float mid = (p.Bottom + c.Y) / 2;
-            return new PointF[] { new PointF(pc, p.Bottom), new PointF(pc, mid), new PointF(cc, mid), new PointF(cc, c.Y) };
+            return new PointF[] { new PointF(parentMidX, p.Bottom), new PointF(parentMidX, mid), new PointF(childMidX, mid), new PointF(childMidX, c.Y) };
         }
 
         /// <summary>
