@@ -15,7 +15,7 @@ namespace ZenviZo.Hierarchy
     {
         internal BackgroundTemplate backgroundTemplate = BackgroundTemplate.None;
         internal Image backgroundStockImage;
-        internal int Indent;
+        internal int NodeHighlight;
         internal int nodeImageTransparency;
         internal int photoTransparency;
         internal bool ChartMovable;
@@ -89,7 +89,7 @@ namespace ZenviZo.Hierarchy
         internal bool ShowExpandButtons = true;
         internal bool ShowNavigationButtons;
         internal bool AllowDrillDown = true;
-        internal bool pi_Navi;
+        internal bool ShowToolBar;
         internal bool ShowHoverFrame = true;
         internal bool ShowHoverFill = true;
         internal bool isShowRootLine = true;

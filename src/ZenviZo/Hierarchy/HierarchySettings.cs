@@ -57,9 +57,9 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                // The highlight magnitude is stored in the engine's Indent field. The range check
+                // The highlight magnitude is stored in the engine's NodeHighlight field. The range check
                 // in the setter is the only guard on this value.
-                return this._Settings.Indent;
+                return this._Settings.NodeHighlight;
             }
             set
             {
@@ -67,7 +67,7 @@ namespace ZenviZo.Hierarchy
                 // holds for every range-checked setter below: only an in-range value is stored.
                 if (ChartEngine.EnsureRange("Node_Highlight", value, 0, 50))
                 {
-                    this._Settings.Indent = value;
+                    this._Settings.NodeHighlight = value;
                 }
             }
         }
@@ -883,11 +883,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.pi_Navi;
+                return this._Settings.ShowToolBar;
             }
             set
             {
-                this._Settings.pi_Navi = value;
+                this._Settings.ShowToolBar = value;
                 if (!ChartEngine.piDesign)
                 {
                     // The navigation control is shown or hidden right away at runtime. In design
