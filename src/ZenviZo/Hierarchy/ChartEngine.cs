@@ -87,7 +87,7 @@ namespace ZenviZo.Hierarchy
         internal static string lastMessage = string.Empty;
 
         internal static Image smallLogo;
-        internal static Image tmpLogVar;
+        internal static Image currentLogo;
 
         internal readonly ChartMode Mode;
 

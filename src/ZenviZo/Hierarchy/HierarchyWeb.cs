@@ -97,7 +97,7 @@ namespace ZenviZo.Hierarchy
 
       strWebControl.tcObj = this;
 
-      ChartEngine.tmpLogVar = ChartEngine.smallLogo;
+      ChartEngine.currentLogo = ChartEngine.smallLogo;
 
       if (!LicenseManager.IsValid(typeof(HierarchyWeb), this, out hcLicense) && this.Site != null && this.Site.DesignMode)
       {
