@@ -373,12 +373,10 @@ namespace ZenviZo.Hierarchy
 		//
 		private void CreateLinearGradientBrush(Rectangle rect)
 		{
-			Color sc = realColor;
-			Color ec = realColor2;
 			//
 			// Initialize the linear gradient brush
 			//
-			LinearGradientBrush	lgBrush = new LinearGradientBrush(rect, sc, ec, linearGradientMode);
+			LinearGradientBrush	lgBrush = new LinearGradientBrush(rect, realColor, realColor2, linearGradientMode);
 			
 			switch(gradientOrientation)
 			{	
@@ -432,8 +430,7 @@ namespace ZenviZo.Hierarchy
 		//
 		internal void CreateHatchBrush()
 		{
-			HatchBrush hBrush = new HatchBrush(hatchStyleEnum, realColor, realColor2);
-			this.currentBrush = hBrush;
+			this.currentBrush = new HatchBrush(hatchStyleEnum, realColor, realColor2);
 		}
 
 		// 
@@ -448,8 +445,7 @@ namespace ZenviZo.Hierarchy
 			else
 				i = image;
 
-			TextureBrush tBrush = new TextureBrush(i);
-			this.currentBrush = tBrush;
+			this.currentBrush = new TextureBrush(i);
 		}
 
 		#endregion
