@@ -37,9 +37,9 @@ namespace ZenviZo.Hierarchy
             // IsExporting is set only for the duration of the export; if ExportImage throws, the
             // flag stays true because there is no finally block.
             engine.Options.IsExporting = true;
-            string tmp = engine.ExportImage(Width, Height, out BitmapImage);
+            string error = engine.ExportImage(Width, Height, out BitmapImage);
             engine.Options.IsExporting = false;
-            return tmp;
+            return error;
         }
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace ZenviZo.Hierarchy
         {
             // Same flag bracketing as GetChartImage, with the same behaviour on an exception.
             engine.Options.IsExporting = true;
-            string tmp = engine.ExportImage(FilePath, ExportFormat, Width, Height);
+            string error = engine.ExportImage(FilePath, ExportFormat, Width, Height);
             engine.Options.IsExporting = false;
-            return tmp;
+            return error;
         }
 
         /// <summary>
