@@ -122,7 +122,7 @@ namespace ZenviZo.Hierarchy
         {
             // At the first result, or below it, there is nothing earlier to step back to.
             if (engine.SearchIndex <= 0) return null;
-            engine.HostedCharts[0].HostWindow.OnPreviousClick(null, null); ;
+            engine.HostedCharts[0].HostWindow.OnPreviousClick(null, null);
             return engine.SearchResults[engine.SearchIndex];
         }
 
