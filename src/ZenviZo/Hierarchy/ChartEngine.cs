@@ -38,8 +38,8 @@ namespace ZenviZo.Hierarchy
     /// </summary>
     internal sealed class NodeBrushes
     {
-        public HierarchyBrush rl;
-        public HierarchyBrush rm;
+        public HierarchyBrush NodeBrush;
+        public HierarchyBrush HighlightBrush;
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ namespace ZenviZo.Hierarchy
         internal static string lastMessage = string.Empty;
 
         internal static Image smallLogo;
-        internal static Image tmpLogVar;
+        internal static Image currentLogo;
 
         internal readonly ChartMode Mode;
 
@@ -131,20 +131,20 @@ namespace ZenviZo.Hierarchy
         internal ImageList m_NodeImages;
         internal TooltipState m_HTooltip;
         internal bool m_Initialized;
-        internal NodeBrushes hj = new NodeBrushes();
+        internal NodeBrushes NodeBrushes = new NodeBrushes();
         internal DrawOptions Options = new DrawOptions();
-        internal Cursor hk;
+        internal Cursor ChartCursor;
 
         /// <summary>
         /// Preview pane shown, zoom bar shown, fit to width, animated, expandable, and the zoom
         /// percent that bounds the zoom bar.
         /// </summary>
-        internal bool gv;
+        internal bool PreviewShown;
         internal bool zoomVisible = true;
-        internal bool gh;
-        internal bool it;
-        internal bool iu;
-        internal int gi = ChartDefaults.NodeSpacing;
+        internal bool FitToWidth;
+        internal bool Animated;
+        internal bool Expandable;
+        internal int ZoomPercent = ChartDefaults.NodeSpacing;
 
         internal int ChartWidth;
         internal int ChartHeight;
