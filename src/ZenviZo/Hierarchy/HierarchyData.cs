@@ -74,7 +74,7 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        private string CreateNodeImageAPhoto(string photo, ref TreeNode node)
+        private string SetNodePhoto(string photo, ref TreeNode node)
         {
             string res = String.Empty;
             if (photo.Length == 0)
@@ -87,10 +87,10 @@ namespace ZenviZo.Hierarchy
                 {
                     if (m_PhotoSpecification == PhotoSpecificationType.ByFileName)
                     {
-                        string p = photo;
-                        if (!Path.IsPathRooted(p)) p = Path.Combine(m_PhotoPath, p.TrimStart('\\', '/'));
+                        string path = photo;
+                        if (!Path.IsPathRooted(path)) path = Path.Combine(m_PhotoPath, path.TrimStart('\\', '/'));
                         Image img;
-                        using (Image file = Image.FromFile(p)) img = new Bitmap(file);
+                        using (Image file = Image.FromFile(path)) img = new Bitmap(file);
                         m_Chart.m_NodeImages.Images.Add(String.Format("{0}:{1}", m_Chart.m_NodeImages.Images.Count, photo), img);
                         node.ImageIndex = m_Chart.m_NodeImages.Images.Count - 1;
                     }
@@ -193,8 +193,8 @@ namespace ZenviZo.Hierarchy
             XmlTxtReader.XmlResolver = null;
             m_tv.BeginUpdate();
             TreeNode tnParent = null;
-            String photo;
-            int cnt;
+            String attributeValue;
+            int layoutAttributeCount;
             try
             {
                 while (XmlTxtReader.Read())
@@ -203,26 +203,26 @@ namespace ZenviZo.Hierarchy
                     {
                         if (XmlTxtReader.Name == ChartDefaults.LayoutKey)
                         {
-                            cnt = XmlTxtReader.AttributeCount;
-                            if (cnt > 0)
+                            layoutAttributeCount = XmlTxtReader.AttributeCount;
+                            if (layoutAttributeCount > 0)
                             {
-                                for (int i = 0; i < cnt; i++)
+                                for (int i = 0; i < layoutAttributeCount; i++)
                                 {
                                     XmlTxtReader.MoveToAttribute(i);
-                                    photo = XmlTxtReader.Value;
+                                    attributeValue = XmlTxtReader.Value;
                                     if (XmlTxtReader.Name == ChartDefaults.ExportKey)
                                     {
-                                        m_PhotoPath = photo;
+                                        m_PhotoPath = attributeValue;
                                     }
                                     else if (XmlTxtReader.Name == ChartDefaults.ImportKey)
                                     {
-                                        string[] sp = Enum.GetNames(typeof(PhotoSpecificationType));
-                                        string s = photo.ToLower();
-                                        foreach (string p in sp)
+                                        string[] names = Enum.GetNames(typeof(PhotoSpecificationType));
+                                        string s = attributeValue.ToLower();
+                                        foreach (string name in names)
                                         {
-                                            if (p.ToLower() == s)
+                                            if (name.ToLower() == s)
                                             {
-                                                m_PhotoSpecification = (PhotoSpecificationType)Enum.Parse(typeof(PhotoSpecificationType), photo, true);
+                                                m_PhotoSpecification = (PhotoSpecificationType)Enum.Parse(typeof(PhotoSpecificationType), attributeValue, true);
                                                 break;
                                             }
                                         }
@@ -245,10 +245,10 @@ namespace ZenviZo.Hierarchy
                         {
                             TreeNode tn = new TreeNode();
                             bool IsEmptyElement = XmlTxtReader.IsEmptyElement;
-                            int cnt2 = XmlTxtReader.AttributeCount;
-                            if (cnt2 > 0)
+                            int nodeAttributeCount = XmlTxtReader.AttributeCount;
+                            if (nodeAttributeCount > 0)
                             {
-                                for (int i = 0; i < cnt2; i++)
+                                for (int i = 0; i < nodeAttributeCount; i++)
                                 {
                                     XmlTxtReader.MoveToAttribute(i);
                                     string s = XmlTxtReader.Value;
@@ -263,7 +263,7 @@ namespace ZenviZo.Hierarchy
                                     else if (XmlTxtReader.Name == "tooltiptext")
                                     { tn.ToolTipText = s; }
                                     else if (XmlTxtReader.Name == "image")
-                                    { this.CreateNodeImageAPhoto(s, ref tn); }
+                                    { this.SetNodePhoto(s, ref tn); }
                                     else if (XmlTxtReader.Name == "formerlyname")
                                     { tn.StateImageKey = s; }
                                     else if (XmlTxtReader.Name == "tag")
@@ -345,7 +345,7 @@ namespace ZenviZo.Hierarchy
 
                 // chart nodes, subnodes were treated by recursion
                 xmlWriter.WriteStartElement(ChartDefaults.DefaultKey);
-                this.GetXMLString(tv.Nodes, xmlWriter);
+                this.WriteXmlNodes(tv.Nodes, xmlWriter);
                 xmlWriter.WriteEndElement();
 
                 // end root chart element
@@ -360,7 +360,7 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private void GetXMLString(TreeNodeCollection tnc, XmlTextWriter xtw)
+        private void WriteXmlNodes(TreeNodeCollection tnc, XmlTextWriter xtw)
         {
             for (int i = 0; i < tnc.Count; i++)
             {
@@ -369,7 +369,7 @@ namespace ZenviZo.Hierarchy
                 xtw.WriteAttributeString(ChartDefaults.TEXT, tn.Text);
                 xtw.WriteAttributeString(ChartDefaults.ID, tn.Name);
                 xtw.WriteAttributeString(ChartDefaults.TOOLTIPTEXT, tn.ToolTipText);
-                string s = string.Empty;
+                string image = string.Empty;
                 if (m_PhotoSpecification == PhotoSpecificationType.ByFileName)
                 {
                     string index = tn.ImageIndex.ToString();
@@ -377,20 +377,20 @@ namespace ZenviZo.Hierarchy
                     {
                         if (key.StartsWith(index))
                         {
-                            s = key.Substring(key.IndexOf(':') + 1);
+                            image = key.Substring(key.IndexOf(':') + 1);
                             break;
                         }
                     }
                 }
                 else if (m_PhotoSpecification == PhotoSpecificationType.ByKeyName)
                 {
-                    s = tn.ImageKey;
+                    image = tn.ImageKey;
                 }
                 else if (m_PhotoSpecification == PhotoSpecificationType.ByIndex)
                 {
-                    s = tn.ImageIndex.ToString();
+                    image = tn.ImageIndex.ToString();
                 }
-                xtw.WriteAttributeString(ChartDefaults.IMAGE, s);
+                xtw.WriteAttributeString(ChartDefaults.IMAGE, image);
                 xtw.WriteAttributeString(ChartDefaults.FORMERLYNAME, tn.StateImageKey);
                 if (tn.Tag != null)
                 {
@@ -398,7 +398,7 @@ namespace ZenviZo.Hierarchy
                 }
                 if (tn.Nodes.Count > 0)
                 {
-                    this.GetXMLString(tn.Nodes, xtw);
+                    this.WriteXmlNodes(tn.Nodes, xtw);
                 }
                 xtw.WriteEndElement();
             }
@@ -417,8 +417,8 @@ namespace ZenviZo.Hierarchy
             {
                 try
                 {
-                    string[] ss = File.ReadAllLines(FilePath);
-                    r = LoadFromCsvContent(ref ss, CommaString);
+                    string[] lines = File.ReadAllLines(FilePath);
+                    r = LoadFromCsvContent(ref lines, CommaString);
                 }
                 catch (Exception e)
                 {
@@ -439,13 +439,13 @@ namespace ZenviZo.Hierarchy
             string r = string.Empty;
             if (FileContent.Length != 0)
             {
-                string[] ss = Regex.Split(FileContent, "\r?\n");
-                r = LoadFromCsvContent(ref ss, CommaString);
+                string[] lines = Regex.Split(FileContent, "\r?\n");
+                r = LoadFromCsvContent(ref lines, CommaString);
             }
             return r;
         }
 
-        private string LoadFromCsvContent(ref string[] StringArray, string CommaString)
+        private string LoadFromCsvContent(ref string[] Lines, string CommaString)
         {
             string r = string.Empty;
             try
@@ -453,29 +453,29 @@ namespace ZenviZo.Hierarchy
                 PreparePhoto();
                 m_tv.Nodes.Clear();
                 m_SequenceNumber = 0;
-                String[] s = StringArray[0].Split(','); // first line as table header
-                int n = s.GetLength(0);
+                String[] fields = Lines[0].Split(','); // first line as table header
+                int n = fields.GetLength(0);
                 DataTable dt = new DataTable();
-                for (int i = 0; i < n; i++) { dt.Columns.Add(s[i].ToLower(), typeof(string)); }
-                int m = StringArray.GetLength(0);
+                for (int i = 0; i < n; i++) { dt.Columns.Add(fields[i].ToLower(), typeof(string)); }
+                int m = Lines.GetLength(0);
                 for (int i = 1; i < m; i++)
                 {
-                    if (StringArray[i].Length == 0) continue;
-                    s = StringArray[i].Split(',');
+                    if (Lines[i].Length == 0) continue;
+                    fields = Lines[i].Split(',');
                     DataRow dr = dt.NewRow();
                     if (CommaString != ChartDefaults.COMMAREPLACECHAR && CommaString.Length!=0) // comma replace
                     {
-                        for (int ii = 0; ii < n; ii++)
+                        for (int column = 0; column < n; column++)
                         {
-                            if (s[ii].Contains(CommaString))
+                            if (fields[column].Contains(CommaString))
                             {
-                                s[ii] = s[ii].Replace(CommaString, ChartDefaults.COMMAREPLACECHAR);
+                                fields[column] = fields[column].Replace(CommaString, ChartDefaults.COMMAREPLACECHAR);
                             }
                         }
                     }
-                    for (int ii = 0; ii < n; ii++)
+                    for (int column = 0; column < n; column++)
                     {
-                        dr[ii] = s[ii];
+                        dr[column] = fields[column];
                     }
                     dt.Rows.Add(dr);
                 }
@@ -520,29 +520,29 @@ namespace ZenviZo.Hierarchy
                     m_tv.Nodes.Clear();
                 }
                 #region get table column 1's type code to define parent_nodes's default, then covert nulls
-                string _columnname = "{0}";
-                string _defaultnull = "0";
-                TypeCode _nullcode = Type.GetTypeCode(DTable.Columns[1].DataType);
-                if (_nullcode == TypeCode.Char || _nullcode == TypeCode.String)
+                string filter = "{0}";
+                string rootParentId = "0";
+                TypeCode typeCode = Type.GetTypeCode(DTable.Columns[1].DataType);
+                if (typeCode == TypeCode.Char || typeCode == TypeCode.String)
                 {
-                    _columnname = "'{0}'";
-                    _defaultnull = "0";
+                    filter = "'{0}'";
+                    rootParentId = "0";
                 }
-                _columnname = "[" + DTable.Columns[1].Caption + "]=" + _columnname;
+                filter = "[" + DTable.Columns[1].Caption + "]=" + filter;
                 for (int i = DTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    if (DTable.Rows[i][1].ToString().Length == 0) { DTable.Rows[i][1] = _defaultnull; }
+                    if (DTable.Rows[i][1].ToString().Length == 0) { DTable.Rows[i][1] = rootParentId; }
                 }
                 #endregion
                 if (IsRootLevel)
                 {
                     m_SequenceNumber = 0;
-                    LoadFromDataTable(ref DTable, _defaultnull, m_tv.Nodes, _columnname);
+                    LoadFromDataTable(ref DTable, rootParentId, m_tv.Nodes, filter);
                     PrepareChartNodes();
                 }
                 else
                 {
-                    LoadFromDataTable(ref DTable, _defaultnull, tnc, _columnname);
+                    LoadFromDataTable(ref DTable, rootParentId, tnc, filter);
                 }
             }
             catch (Exception e)
@@ -552,29 +552,29 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private void LoadFromDataTable(ref DataTable dt, string _pvalue, TreeNodeCollection tnc, string _columnname)
+        private void LoadFromDataTable(ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter)
         {
-            DataRow[] drc = dt.Select(string.Format(_columnname, _pvalue.Replace("'", "''")));
-            int col = dt.Columns.Count; // total column count
-            for (int c = 0; c <= drc.Length - 1; c++)
+            DataRow[] rows = dt.Select(string.Format(filter, parentId.Replace("'", "''")));
+            int columnCount = dt.Columns.Count; // total column count
+            for (int c = 0; c <= rows.Length - 1; c++)
             {
-                DataRow dr = drc[c];
+                DataRow dr = rows[c];
                 TreeNode tn = new TreeNode();
                 tn.Text = dr[2].ToString();
-                if (col > 3) //id
+                if (columnCount > 3) //id
                 {
                     tn.Name = dr[3].ToString().Trim().Replace(" ", String.Empty);
                     if (tn.Name.Length == 0) tn.Name = "node" + (m_SequenceNumber++).ToString();
-                    if (col > 4) //tooltiptext
+                    if (columnCount > 4) //tooltiptext
                     {
                         tn.ToolTipText = dr[4].ToString();
-                        if (col > 5) //image
+                        if (columnCount > 5) //image
                         {
-                            CreateNodeImageAPhoto(dr[5].ToString(), ref tn);
-                            if (col > 6) //formerlyname
+                            SetNodePhoto(dr[5].ToString(), ref tn);
+                            if (columnCount > 6) //formerlyname
                             {
                                 tn.StateImageKey = dr[6].ToString();
-                                if (col > 7) //tags
+                                if (columnCount > 7) //tags
                                 {
                                     tn.Tag = dr[7].ToString();
                                 }
@@ -584,23 +584,23 @@ namespace ZenviZo.Hierarchy
                 }
                 tnc.Add(tn);
                 // recursion
-                this.LoadFromDataTable(ref dt, dr[0].ToString(), tn.Nodes, _columnname);
+                this.LoadFromDataTable(ref dt, dr[0].ToString(), tn.Nodes, filter);
             }
         }
 
-        private static DataTable ReflectionToTable(int colcount)
+        private static DataTable ReflectionToTable(int columnCount)
         {
-            DataTable dt_status = new DataTable();
+            DataTable table = new DataTable();
             int i = 0;
-            FieldInfo[] DrawGraphicsNodeTextStatus = typeof(DTCOLS).GetFields();
-            for (int j = 0; j < DrawGraphicsNodeTextStatus.Length; j++)
+            FieldInfo[] fields = typeof(DTCOLS).GetFields();
+            for (int j = 0; j < fields.Length; j++)
             {
-                FieldInfo fStatus = DrawGraphicsNodeTextStatus[j];
-                if (i >= colcount) break;
+                FieldInfo field = fields[j];
+                if (i >= columnCount) break;
                 i++;
-                dt_status.Columns.Add(fStatus.GetValue(typeof(DTCOLS)).ToString());
+                table.Columns.Add(field.GetValue(typeof(DTCOLS)).ToString());
             }
-            return dt_status;
+            return table;
         }
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private string LoadFromTables(ref HierarchyTable HTables, ref TreeNodeCollection tnc, string TableHeader)
+        private string LoadFromTables(ref HierarchyTable HTables, ref TreeNodeCollection tnc, string ForeignId)
         {
             string r = string.Empty;
             try
@@ -647,14 +647,14 @@ namespace ZenviZo.Hierarchy
                 if (HTables.TABLELIST == null || HTables.TABLELIST.Count == 0) return r;
                 foreach (HierarchyTable ht in HTables.TABLELIST.Values)
                 {
-                    HierarchyTable ht1 = ht;
-                    r = this.LoadFromTable(ref ht1, ref tnc, TableHeader);
+                    HierarchyTable table = ht;
+                    r = this.LoadFromTable(ref table, ref tnc, ForeignId);
                     if (r.Length != 0) return r;
                     foreach (TreeNode node in tnc)
                     {
-                        TreeNodeCollection tnc2 = node.Nodes;
+                        TreeNodeCollection childNodes = node.Nodes;
                         // recursion each data table
-                        r = this.LoadFromTables(ref ht1, ref tnc2, node.SelectedImageKey);
+                        r = this.LoadFromTables(ref table, ref childNodes, node.SelectedImageKey);
                         if (r.Length != 0) return r;
                     }
                 }
@@ -666,35 +666,35 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private string LoadFromTable(ref HierarchyTable HTable, ref TreeNodeCollection tnc, string TableHeader)
+        private string LoadFromTable(ref HierarchyTable HTable, ref TreeNodeCollection tnc, string ForeignId)
         {
             string r = string.Empty;
             try
             {
-                string pvalue = string.Empty;
-                string pvalue_col = string.Empty;
-                DataTable dt1 = HTable.dataTable;
-                if (dt1 != null)
+                string parentId = string.Empty;
+                string filter = string.Empty;
+                DataTable table = HTable.dataTable;
+                if (table != null)
                 {
                     // get parent id column's type code to define parent_nodes's default, then covert nulls
-                    string _pid = HTable.m_ParentIdField;
-                    if (_pid != string.Empty)
+                    string parentIdField = HTable.m_ParentIdField;
+                    if (parentIdField != string.Empty)
                     {
-                        pvalue_col = "{0}";
-                        pvalue = "0";
-                        TypeCode _nullcode = Type.GetTypeCode(dt1.Columns[_pid].DataType);
-                        if (_nullcode == TypeCode.Char || _nullcode == TypeCode.String)
+                        filter = "{0}";
+                        parentId = "0";
+                        TypeCode typeCode = Type.GetTypeCode(table.Columns[parentIdField].DataType);
+                        if (typeCode == TypeCode.Char || typeCode == TypeCode.String)
                         {
-                            pvalue_col = "'{0}'";
-                            pvalue = "0";
+                            filter = "'{0}'";
+                            parentId = "0";
                         }
-                        pvalue_col = "[" + dt1.Columns[_pid].Caption + "]=" + pvalue_col;
-                        for (int i = dt1.Rows.Count - 1; i >= 0; i--)
+                        filter = "[" + table.Columns[parentIdField].Caption + "]=" + filter;
+                        for (int i = table.Rows.Count - 1; i >= 0; i--)
                         {
-                            if (dt1.Rows[i][_pid].ToString().Length == 0) { dt1.Rows[i][_pid] = pvalue; }
+                            if (table.Rows[i][parentIdField].ToString().Length == 0) { table.Rows[i][parentIdField] = parentId; }
                         }
                     }
-                    if (dt1 != null) this.LoadFromTables(ref HTable, ref dt1, pvalue, tnc, pvalue_col, TableHeader);
+                    if (table != null) this.LoadFromTables(ref HTable, ref table, parentId, tnc, filter, ForeignId);
                 }
             }
             catch (Exception e)
@@ -704,47 +704,47 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private void LoadFromTables(ref HierarchyTable ht, ref DataTable dt, string pvalue, TreeNodeCollection tnc, string pvalue_col, string TableHeader)
+        private void LoadFromTables(ref HierarchyTable ht, ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter, string ForeignId)
         {
-            TreeNode ptn = null;
-            DataRow[] drc = dt.Select(string.Format(pvalue_col, pvalue.Replace("'", "''")));
-            int col = dt.Columns.Count; // total column count
-            string _pid = ht.m_ForeignIdField;
-            for (int c = 0; c <= drc.Length - 1; c++)
+            TreeNode joinedNode = null;
+            DataRow[] rows = dt.Select(string.Format(filter, parentId.Replace("'", "''")));
+            int columnCount = dt.Columns.Count; // total column count
+            string foreignIdField = ht.m_ForeignIdField;
+            for (int c = 0; c <= rows.Length - 1; c++)
             {
-                DataRow dr = drc[c];
+                DataRow dr = rows[c];
                 TreeNode tn;
-                if (_pid != string.Empty && dr[_pid].ToString() != TableHeader)
+                if (foreignIdField != string.Empty && dr[foreignIdField].ToString() != ForeignId)
                 {
-                    if (!ht.m_TextField.Contains(":") || c != drc.Length - 1 || !(ptn != null && ptn.Text != string.Empty))
+                    if (!ht.m_TextField.Contains(":") || c != rows.Length - 1 || !(joinedNode != null && joinedNode.Text != string.Empty))
                     {
                         continue;
                     }
-                    tn = ptn;
+                    tn = joinedNode;
                 }
                 else
                 {
-                    char[] spc = { Encoding.GetEncoding(437).GetChars(new byte[1] { 179 })[0] };
+                    char[] separator = { Encoding.GetEncoding(437).GetChars(new byte[1] { 179 })[0] };
                     if (ht.m_TextField.Contains(":"))
                     {
-                        if (ptn == null) ptn = new TreeNode();
-                        string[] sa = ht.m_TextField.Split(':');
-                        if (ptn.Text == string.Empty)
+                        if (joinedNode == null) joinedNode = new TreeNode();
+                        string[] fields = ht.m_TextField.Split(':');
+                        if (joinedNode.Text == string.Empty)
                         {
-                            foreach (string s in sa)
+                            foreach (string s in fields)
                             {
-                                ptn.Text = string.Format("{0}{1}{2}", ptn.Text, s, spc[0]);
+                                joinedNode.Text = string.Format("{0}{1}{2}", joinedNode.Text, s, separator[0]);
                             }
-                            ptn.Text = ptn.Text.TrimEnd(spc[0]);
+                            joinedNode.Text = joinedNode.Text.TrimEnd(separator[0]);
                         }
-                        ptn.Text += ChartDefaults.NODESEPARATOR;
-                        foreach (string s in sa)
+                        joinedNode.Text += ChartDefaults.NODESEPARATOR;
+                        foreach (string s in fields)
                         {
-                            ptn.Text = string.Format("{0}{1}{2}", ptn.Text, dr[s], spc[0]);
+                            joinedNode.Text = string.Format("{0}{1}{2}", joinedNode.Text, dr[s], separator[0]);
                         }
-                        ptn.Text = ptn.Text.TrimEnd(spc[0]);
-                        if (c != drc.Length - 1) continue;
-                        tn = ptn;
+                        joinedNode.Text = joinedNode.Text.TrimEnd(separator[0]);
+                        if (c != rows.Length - 1) continue;
+                        tn = joinedNode;
                     }
                     else
                     {
@@ -755,13 +755,13 @@ namespace ZenviZo.Hierarchy
                 if (ht.m_IdField != string.Empty) tn.SelectedImageKey = dr[ht.m_IdField].ToString();
                 if (ht.m_TagField != null && ht.m_TagField != string.Empty) tn.Tag = dr[ht.m_TagField].ToString(); else tn.Tag = ht.m_TableName;
                 if (ht.m_ValueField != null) tn.Name = dr[ht.m_ValueField].ToString().Trim().Replace(" ", String.Empty);
-                else tn.Name = tn.Tag.ToString() + ":" + (ht.m_IdField.Length != 0 ? tn.SelectedImageKey : TableHeader);
+                else tn.Name = tn.Tag.ToString() + ":" + (ht.m_IdField.Length != 0 ? tn.SelectedImageKey : ForeignId);
                 if (ht.m_ToolTipField != null) tn.ToolTipText = dr[ht.m_ToolTipField].ToString();
-                if (ht.m_ImageNameField != null) CreateNodeImageAPhoto(dr[ht.m_ImageNameField].ToString(), ref tn);
+                if (ht.m_ImageNameField != null) SetNodePhoto(dr[ht.m_ImageNameField].ToString(), ref tn);
                 if (ht.m_UrlField != null) tn.StateImageKey = dr[ht.m_UrlField].ToString();
                 tnc.Add(tn);
                 // recursive
-                if (pvalue_col != string.Empty) LoadFromTables(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, pvalue_col, TableHeader);
+                if (filter != string.Empty) LoadFromTables(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, filter, ForeignId);
             }
         }
 
@@ -838,12 +838,12 @@ namespace ZenviZo.Hierarchy
                 for (int i = 1; i < Array.GetLength(0); i++)
                 {
                     if (string.IsNullOrEmpty(Array[i, 0])) break;
-                    List<string> l = new List<string>();
+                    List<string> values = new List<string>();
                     for (int j = 0; j < n; j++)
                     {
-                        l.Add(Array[i, j]);
+                        values.Add(Array[i, j]);
                     }
-                    dt.LoadDataRow(l.ToArray(), true);
+                    dt.LoadDataRow(values.ToArray(), true);
                 }
                 r = LoadFromDataTable(ref dt);
             }
@@ -888,9 +888,9 @@ namespace ZenviZo.Hierarchy
             string r = string.Empty;
             try
             {
-                DatabaseReader dc = new DatabaseReader(ConnectionString, DBMSType);
-                r = this.LoadFromDatabase(dc.DbProvider(), TableName, IdField, ParentIdField, TextField, ValueField, WhereCondition);
-                dc.Close();
+                DatabaseReader reader = new DatabaseReader(ConnectionString, DBMSType);
+                r = this.LoadFromDatabase(reader.DbProvider(), TableName, IdField, ParentIdField, TextField, ValueField, WhereCondition);
+                reader.Close();
             }
             catch (Exception e)
             {
@@ -968,16 +968,16 @@ namespace ZenviZo.Hierarchy
                     r = "No db connection, Connection.ConnectionString property returns \"\".";
                     return r;
                 }
-                DatabaseReader dc = new DatabaseReader(ref Connection);
+                DatabaseReader reader = new DatabaseReader(ref Connection);
                 if (Connection.State != ConnectionState.Open)
                 {
-                    r = dc.OpenConnection();
+                    r = reader.OpenConnection();
                     if (r != string.Empty)
                     {
                         return r;
                     }
                 }
-                DataTable dt = dc.ReadData(Query);
+                DataTable dt = reader.ReadData(Query);
                 r = LoadFromDataTable(ref dt);
             }
             catch (Exception e)
@@ -1002,9 +1002,9 @@ namespace ZenviZo.Hierarchy
             string r = string.Empty;
             try
             {
-                DatabaseReader dc = new DatabaseReader(ConnectionString, DBMSType);
-                r = this.LoadFromDatabase(dc.DbProvider(), TableName, FieldsArray, WhereCondition);
-                dc.Close();
+                DatabaseReader reader = new DatabaseReader(ConnectionString, DBMSType);
+                r = this.LoadFromDatabase(reader.DbProvider(), TableName, FieldsArray, WhereCondition);
+                reader.Close();
             }
             catch (Exception e)
             {
@@ -1029,9 +1029,9 @@ namespace ZenviZo.Hierarchy
             {
                 query.AppendFormat("{0},", s);
             }
-            string query1 = query.ToString().TrimEnd(',') + " FROM " + TableName;
-            if (WhereCondition.Length != 0) query1 += string.Format(" WHERE {0}", WhereCondition);
-            return this.LoadFromDatabase(Connection, query1);
+            string sql = query.ToString().TrimEnd(',') + " FROM " + TableName;
+            if (WhereCondition.Length != 0) sql += string.Format(" WHERE {0}", WhereCondition);
+            return this.LoadFromDatabase(Connection, sql);
         }
 
         /// <summary>
