@@ -49,7 +49,7 @@ namespace ZenviZo.Hierarchy
         {
             // Remove returns false for an unknown tag; the result is not used, so missing tags are
             // ignored.
-            bool result = engine.NodeTags.Remove(Tag); 
+            engine.NodeTags.Remove(Tag); 
         }
         #endregion
     }

@@ -628,8 +628,7 @@ namespace ZenviZo.Hierarchy
                 }
                 m_SequenceNumber = 0;
                 TreeNodeCollection tnc = m_tv.Nodes;
-                string tableheader = string.Empty;
-                r = LoadFromTables(ref m_Tables, ref tnc, tableheader);
+                r = LoadFromTables(ref m_Tables, ref tnc, string.Empty);
                 PrepareChartNodes();
             }
             catch (Exception e)
@@ -708,7 +707,6 @@ namespace ZenviZo.Hierarchy
         {
             TreeNode joinedNode = null;
             DataRow[] rows = dt.Select(string.Format(filter, parentId.Replace("'", "''")));
-            int columnCount = dt.Columns.Count; // total column count
             string foreignIdField = ht.m_ForeignIdField;
             for (int c = 0; c <= rows.Length - 1; c++)
             {

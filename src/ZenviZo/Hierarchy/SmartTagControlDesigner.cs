@@ -24,8 +24,7 @@ class SmartTagControlDesigner<DesignerActionList_Class> : ControlDesigner
 	{
 		get
 		{
-			ActionListCreator<DesignerActionList_Class> generic = m_ActionListCreator;
-			return generic.GetActionLists(Component);
+			return m_ActionListCreator.GetActionLists(Component);
 		}
 	}
 }

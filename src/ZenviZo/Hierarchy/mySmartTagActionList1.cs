@@ -24,10 +24,9 @@ class mySmartTagActionList1 : SmartTagActionListBase
 		}
 		set
 		{
-			HierarchyWin control = m_Control;
 			// The getter reads the control directly, but the setter goes by the name "BackColor",
 			// so renaming the control property means changing this string too.
-			SetPropertyByName(control, "BackColor", value);
+			SetPropertyByName(m_Control, "BackColor", value);
 		}
 	}
 
@@ -39,8 +38,7 @@ class mySmartTagActionList1 : SmartTagActionListBase
 		}
 		set
 		{
-			HierarchyWin control = m_Control;
-			SetPropertyByName(control, "ForeColor", value);
+			SetPropertyByName(m_Control, "ForeColor", value);
 		}
 	}
 	public TreeNodeCollection hpDataNodeCollection
@@ -53,15 +51,13 @@ class mySmartTagActionList1 : SmartTagActionListBase
 		}
 		set
 		{
-			HierarchyWin control = m_Control;
-			SetPropertyByName(control, "hpDataNodeCollection", value);
+			SetPropertyByName(m_Control, "hpDataNodeCollection", value);
 		}
 	}
 
 	public void RefreshTheControl()
 	{
-		HierarchyWin control = m_Control;
-		control.Refresh();
+		m_Control.Refresh();
 	}
 
 	public override void AddActionItems()
