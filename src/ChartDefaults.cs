@@ -6,9 +6,9 @@ using System.Drawing;
 /// </summary>
 internal static class ChartDefaults
 {
-	public static int LineWidth = 1;
+	public static int MinimumZoom = 1;
 
-	public static int NodeSpacing = 30;
+	public static int MaximumZoom = 30;
 
 	public static Color BorderColor = Color.Black;
 
@@ -38,22 +38,22 @@ internal static class ChartDefaults
 
 	public static Color MutedColor = Color.Gray;
 
-	public static Color HighlightColor = Color.LightCyan;
+	public static Color NodeColor = Color.LightCyan;
 
 	public static Color SecondaryTextColor = Color.Gray;
 
 	/// <summary>
-	/// The key strings are resolved once, when the type is initialised.
+	/// The XML element and attribute names are resolved once, when the type is initialised.
 	/// </summary>
-	public static string ThemeKey = StringTable.GetString(1336512676);
+	public static string RootElement = StringTable.GetString(1336512676);
 
-	public static string LayoutKey = StringTable.GetString(1336512696);
+	public static string ChartElement = StringTable.GetString(1336512696);
 
-	public static string ExportKey = StringTable.GetString(1336512649);
+	public static string PhotoPathAttribute = StringTable.GetString(1336512649);
 
-	public static string ImportKey = StringTable.GetString(1336512665);
+	public static string PhotoSpecificationAttribute = StringTable.GetString(1336512665);
 
-	public static string DefaultKey = StringTable.GetString(1336512608);
+	public static string NodesElement = StringTable.GetString(1336512608);
 
 	/// <summary>
 	/// The element of one node and the attributes the XML reader compares by these plain names.

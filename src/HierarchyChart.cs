@@ -104,17 +104,17 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // gives 1 or -1 and a fast spin gives a larger step, e.g. -240 with a delta of 120 gives -2.
     int iDelta = e.Delta / SystemInformation.MouseWheelScrollDelta;
 
-    // The scale is held between ChartDefaults.LineWidth and ChartDefaults.NodeSpacing; when it
+    // The scale is held between ChartDefaults.MinimumZoom and ChartDefaults.MaximumZoom; when it
     // already sits on a bound and the wheel pushes further out, the method returns before touching
     // the slider or marking the scroll dirty.
-    if(this.ocScale == ChartDefaults.LineWidth && iDelta <= -1 || ocScale == ChartDefaults.NodeSpacing && iDelta >= 1)
+    if(this.ocScale == ChartDefaults.MinimumZoom && iDelta <= -1 || ocScale == ChartDefaults.MaximumZoom && iDelta >= 1)
       return;
 
     this.ocScale += iDelta;
 
     // A multi-notch step can jump past either bound, so the sum is clamped after it is added.
-    if(this.ocScale < ChartDefaults.LineWidth) this.ocScale = ChartDefaults.LineWidth;
-    if (this.ocScale > ChartDefaults.NodeSpacing) this.ocScale = ChartDefaults.NodeSpacing;
+    if(this.ocScale < ChartDefaults.MinimumZoom) this.ocScale = ChartDefaults.MinimumZoom;
+    if (this.ocScale > ChartDefaults.MaximumZoom) this.ocScale = ChartDefaults.MaximumZoom;
 
     HostWindow.SetSliderValue(ocScale);
 

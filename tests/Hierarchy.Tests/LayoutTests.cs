@@ -88,7 +88,7 @@ public class LayoutTests
 
             Assert.Equal(5, view.NodeDataByHandle.Count);
             Assert.Same(chart.App.hcNodes, view.NodeDataByHandle);
-            Color node = ChartDefaults.HighlightColor, back = ChartDefaults.BackgroundColor;
+            Color node = ChartDefaults.NodeColor, back = ChartDefaults.BackgroundColor;
             foreach (HData d in view.NodeDataByHandle.Values)
             {
                 Assert.True(new Rectangle(Point.Empty, bmp.Size).Contains(d.Rect));
@@ -220,12 +220,12 @@ public class LayoutTests
         Assert.Equal(new Size(900, 200), image.Size);
         Rectangle b = Rect(e, "b");
         Assert.True(b.Right > 600 && b.Bottom < 200);
-        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(b.X + 3, b.Y + b.Height / 2).ToArgb());
+        Assert.Equal(ChartDefaults.NodeColor.ToArgb(), image.GetPixel(b.X + 3, b.Y + b.Height / 2).ToArgb());
         Assert.NotEqual(string.Empty, e.ExportImage(0, 0, out image));
 
         TreeNode node = Node(e, "a");
         Assert.Equal(string.Empty, e.FlexiDraw(out image, 200, 200, ref node));
-        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
+        Assert.Equal(ChartDefaults.NodeColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
         Assert.Equal(ChartDefaults.BackgroundColor.ToArgb(), image.GetPixel(5, 100).ToArgb());
     }
 

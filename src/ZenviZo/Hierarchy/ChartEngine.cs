@@ -144,7 +144,7 @@ namespace ZenviZo.Hierarchy
         internal bool gh;
         internal bool it;
         internal bool iu;
-        internal int gi = ChartDefaults.NodeSpacing;
+        internal int gi = ChartDefaults.MaximumZoom;
 
         internal int ChartWidth;
         internal int ChartHeight;

@@ -201,7 +201,7 @@ namespace ZenviZo.Hierarchy
                 {
                     if (XmlTxtReader.NodeType == XmlNodeType.Element)
                     {
-                        if (XmlTxtReader.Name == ChartDefaults.LayoutKey)
+                        if (XmlTxtReader.Name == ChartDefaults.ChartElement)
                         {
                             layoutAttributeCount = XmlTxtReader.AttributeCount;
                             if (layoutAttributeCount > 0)
@@ -210,11 +210,11 @@ namespace ZenviZo.Hierarchy
                                 {
                                     XmlTxtReader.MoveToAttribute(i);
                                     attributeValue = XmlTxtReader.Value;
-                                    if (XmlTxtReader.Name == ChartDefaults.ExportKey)
+                                    if (XmlTxtReader.Name == ChartDefaults.PhotoPathAttribute)
                                     {
                                         m_PhotoPath = attributeValue;
                                     }
-                                    else if (XmlTxtReader.Name == ChartDefaults.ImportKey)
+                                    else if (XmlTxtReader.Name == ChartDefaults.PhotoSpecificationAttribute)
                                     {
                                         string[] names = Enum.GetNames(typeof(PhotoSpecificationType));
                                         string s = attributeValue.ToLower();
@@ -230,7 +230,7 @@ namespace ZenviZo.Hierarchy
                                 }
                             }
                         }
-                        else if (XmlTxtReader.Name == ChartDefaults.DefaultKey)
+                        else if (XmlTxtReader.Name == ChartDefaults.NodesElement)
                         {
                             break;
                         }
@@ -335,16 +335,16 @@ namespace ZenviZo.Hierarchy
                 xmlWriter.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
 
                 // chart root
-                xmlWriter.WriteStartElement(ChartDefaults.ThemeKey);
+                xmlWriter.WriteStartElement(ChartDefaults.RootElement);
 
                 // chart attributes
-                xmlWriter.WriteStartElement(ChartDefaults.LayoutKey);
-                xmlWriter.WriteAttributeString(ChartDefaults.ExportKey, m_PhotoPath);
-                xmlWriter.WriteAttributeString(ChartDefaults.ImportKey, m_PhotoSpecification.ToString());
+                xmlWriter.WriteStartElement(ChartDefaults.ChartElement);
+                xmlWriter.WriteAttributeString(ChartDefaults.PhotoPathAttribute, m_PhotoPath);
+                xmlWriter.WriteAttributeString(ChartDefaults.PhotoSpecificationAttribute, m_PhotoSpecification.ToString());
                 xmlWriter.WriteEndElement();
 
                 // chart nodes, subnodes were treated by recursion
-                xmlWriter.WriteStartElement(ChartDefaults.DefaultKey);
+                xmlWriter.WriteStartElement(ChartDefaults.NodesElement);
                 this.WriteXmlNodes(tv.Nodes, xmlWriter);
                 xmlWriter.WriteEndElement();
 

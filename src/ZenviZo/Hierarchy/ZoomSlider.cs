@@ -17,7 +17,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Starts at the wheel zoom's upper bound (HierarchyChart_MouseWheel).
 		/// </summary>
-		private int maximum = ChartDefaults.NodeSpacing;
+		private int maximum = ChartDefaults.MaximumZoom;
 		private uint smallChange = 1u;
 		private uint largeChange = 5u;
 		private Size barRoundSize = new Size(8, 8);
