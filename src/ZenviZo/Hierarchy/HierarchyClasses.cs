@@ -229,7 +229,7 @@ namespace ZenviZo.Hierarchy
 
 		internal HierarchyBrush m_hbBrush4TagBG;
 
-		private BackgroundTemplate tmpBG;
+		private BackgroundTemplate backgroundStock;
 
 		private object m_objNodeData;
 
@@ -384,11 +384,11 @@ namespace ZenviZo.Hierarchy
 		{
 			get
 			{
-				return this.tmpBG;
+				return this.backgroundStock;
 			}
 			set
 			{
-				this.tmpBG = value;
+				this.backgroundStock = value;
 			}
 		}
 
