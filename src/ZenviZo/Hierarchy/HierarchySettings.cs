@@ -18,15 +18,15 @@ namespace ZenviZo.Hierarchy
         /// The engine that holds every value shown here. It is assigned once in the constructor and
         /// never replaced, so all property access goes to that single engine.
         /// </summary>
-        private ChartEngine _Settings;
+        private ChartEngine engine;
 
         /// <summary>
         /// Only code in the same assembly can create this facade. The ref parameter is read once;
         /// reassigning the caller's variable afterwards does not affect this object.
         /// </summary>
-        internal HierarchySettings(ref ChartEngine sets)
+        internal HierarchySettings(ref ChartEngine engine)
         {
-            this._Settings = sets;
+            this.engine = engine;
         }
 
         [Category("Hierarchy_Background"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DefaultValue(typeof(BackgroundTemplate), "None"), Description("Chart backround template.")]
@@ -34,21 +34,21 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.backgroundTemplate;
+                return this.engine.backgroundTemplate;
             }
             set
             {
                 // The stock image is looked up by the enum name before the template is stored. The
                 // lookup must run first because its result decides which template value is kept.
-                this._Settings.backgroundStockImage = this._Settings.GetBackgroundStock(value.ToString());
+                this.engine.backgroundStockImage = this.engine.GetBackgroundStock(value.ToString());
                 // If no stock image exists for the name, the template falls back to None. This
                 // keeps the stored template consistent with the missing image, so the getter never
                 // reports a template that has nothing behind it.
-                if (this._Settings.backgroundStockImage == null)
+                if (this.engine.backgroundStockImage == null)
                 {
                     value = BackgroundTemplate.None;
                 }
-                this._Settings.backgroundTemplate = value;
+                this.engine.backgroundTemplate = value;
             }
         }
 
@@ -59,7 +59,7 @@ namespace ZenviZo.Hierarchy
             {
                 // The highlight magnitude is stored in the engine's Indent field. The range check
                 // in the setter is the only guard on this value.
-                return this._Settings.Indent;
+                return this.engine.Indent;
             }
             set
             {
@@ -67,7 +67,7 @@ namespace ZenviZo.Hierarchy
                 // holds for every range-checked setter below: only an in-range value is stored.
                 if (ChartEngine.EnsureRange("Node_Highlight", value, 0, 50))
                 {
-                    this._Settings.Indent = value;
+                    this.engine.Indent = value;
                 }
             }
         }
@@ -77,17 +77,17 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeImageTransparency;
+                return this.engine.nodeImageTransparency;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Node_ImageTransparency", value, 0, 10))
                 {
-                    this._Settings.nodeImageTransparency = value;
+                    this.engine.nodeImageTransparency = value;
                     // The matrix is rebuilt with slot 1 whenever the node image transparency
                     // changes. Skipping this call would leave drawing on the old transparency even
                     // though the property shows the new one.
-                    this._Settings.SetMatrix(1, value);
+                    this.engine.SetMatrix(1, value);
                 }
             }
         }
@@ -97,16 +97,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.photoTransparency;
+                return this.engine.photoTransparency;
             }
             set
             {
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510834), value, 0, 10))
                 {
-                    this._Settings.photoTransparency = value;
+                    this.engine.photoTransparency = value;
                     // Slot 2 of the matrix follows the photo transparency, the same way slot 1
                     // follows the node image transparency above.
-                    this._Settings.SetMatrix(2, value);
+                    this.engine.SetMatrix(2, value);
                 }
             }
         }
@@ -116,11 +116,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ChartMovable;
+                return this.engine.ChartMovable;
             }
             set
             {
-                this._Settings.ChartMovable = value;
+                this.engine.ChartMovable = value;
                 // The chart panel is touched only outside design mode. That path indexes
                 // HostedCharts[0], which assumes at least one hosted chart exists at
                 // runtime.
@@ -128,7 +128,7 @@ namespace ZenviZo.Hierarchy
                 {
                     // The chart panel is refreshed immediately so the new movable setting takes
                     // effect on the running chart.
-                    this._Settings.HostedCharts[0].HostWindow.ApplyDockingMode();
+                    this.engine.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
             }
         }
@@ -138,16 +138,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ChartResizable;
+                return this.engine.ChartResizable;
             }
             set
             {
-                this._Settings.ChartResizable = value;
+                this.engine.ChartResizable = value;
                 // Same rule as Chart_Movable: the panel is refreshed only at runtime, and
                 // HostedCharts[0] must exist then.
                 if (!ChartEngine.piDesign)
                 {
-                    this._Settings.HostedCharts[0].HostWindow.ApplyDockingMode();
+                    this.engine.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
             }
         }
@@ -157,11 +157,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ipholderimglist;
+                return this.engine.ipholderimglist;
             }
             set
             {
-                this._Settings.ipholderimglist = value;
+                this.engine.ipholderimglist = value;
             }
         }
 
@@ -172,17 +172,17 @@ namespace ZenviZo.Hierarchy
             {
                 // This getter creates an empty ImageList on first read, so it never returns null.
                 // Reading the property alone is enough to allocate the list.
-                if (this._Settings.m_NodeImages == null)
+                if (this.engine.m_NodeImages == null)
                 {
-                    this._Settings.m_NodeImages = new ImageList();
+                    this.engine.m_NodeImages = new ImageList();
                 }
-                return this._Settings.m_NodeImages;
+                return this.engine.m_NodeImages;
             }
             set
             {
                 // Unlike the getter, the setter accepts null. The next read will then replace that
                 // null with a fresh empty list.
-                this._Settings.m_NodeImages = value;
+                this.engine.m_NodeImages = value;
             }
         }
 
@@ -191,11 +191,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeBackgroundImageList;
+                return this.engine.nodeBackgroundImageList;
             }
             set
             {
-                this._Settings.nodeBackgroundImageList = value;
+                this.engine.nodeBackgroundImageList = value;
             }
         }
 
@@ -204,11 +204,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chartBackgroundType;
+                return this.engine.chartBackgroundType;
             }
             set
             {
-                this._Settings.chartBackgroundType = value;
+                this.engine.chartBackgroundType = value;
             }
         }
 
@@ -217,11 +217,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chartBackgroundImage;
+                return this.engine.chartBackgroundImage;
             }
             set
             {
-                this._Settings.chartBackgroundImage = value;
+                this.engine.chartBackgroundImage = value;
             }
         }
 
@@ -230,11 +230,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isChartBackgroundTile;
+                return this.engine.isChartBackgroundTile;
             }
             set
             {
-                this._Settings.isChartBackgroundTile = value;
+                this.engine.isChartBackgroundTile = value;
             }
         }
 
@@ -243,11 +243,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isNodeBackgroundTile;
+                return this.engine.isNodeBackgroundTile;
             }
             set
             {
-                this._Settings.isNodeBackgroundTile = value;
+                this.engine.isNodeBackgroundTile = value;
             }
         }
 
@@ -256,17 +256,17 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeSize;
+                return this.engine.nodeSize;
             }
             set
             {
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510665), value, 1, 40))
                 {
-                    this._Settings.nodeSize = value;
+                    this.engine.nodeSize = value;
                     // Larger sizes shrink the factor. For example, 40 gives (100-90)/100 = 0.10,
                     // and 1 gives (100-51)/100 = 0.49. Across the allowed range the factor stays
                     // between 0.10 and 0.49.
-                    this._Settings.nodeSizeFactor = (100f - (50 + value)) / 100f;
+                    this.engine.nodeSizeFactor = (100f - (50 + value)) / 100f;
                 }
             }
         }
@@ -276,7 +276,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.minFontSize;
+                return this.engine.minFontSize;
             }
             set
             {
@@ -284,14 +284,14 @@ namespace ZenviZo.Hierarchy
                 {
                     // The minimum font size may not exceed the current maximum. A value that
                     // breaks this shows a message and changes nothing.
-                    if (value > this._Settings.maxFontSize)
+                    if (value > this.engine.maxFontSize)
                     {
                         ChartEngine.ShowMessage(StringTable.GetString(1336510653));
                         return;
                     }
-                    this._Settings.minFontSize = value;
+                    this.engine.minFontSize = value;
                     // The float form is the value divided by 10, so 8 becomes 0.8.
-                    this._Settings.minFontSizeFloat = ((float) value) / 10f;
+                    this.engine.minFontSizeFloat = ((float) value) / 10f;
                 }
             }
         }
@@ -301,7 +301,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.maxFontSize;
+                return this.engine.maxFontSize;
             }
             set
             {
@@ -310,14 +310,14 @@ namespace ZenviZo.Hierarchy
                     // The maximum font size may not drop below the current minimum. Together with
                     // the check in Node_Size4MinimumFont this keeps min <= max, provided the
                     // stored values already respected that rule.
-                    if (value < this._Settings.minFontSize)
+                    if (value < this.engine.minFontSize)
                     {
                         ChartEngine.ShowMessage(StringTable.GetString(1336510559));
                         return;
                     }
-                    this._Settings.maxFontSize = value;
+                    this.engine.maxFontSize = value;
                     // The float form is the value divided by 10, so 15 becomes 1.5.
-                    this._Settings.maxFontSizeFloat = ((float) value) / 10f;
+                    this.engine.maxFontSizeFloat = ((float) value) / 10f;
                 }
             }
         }
@@ -327,15 +327,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeMargin;
+                return this.engine.nodeMargin;
             }
             set
             {
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510487), value, 0, 15))
                 {
-                    this._Settings.nodeMargin = value;
+                    this.engine.nodeMargin = value;
                     // The margin is kept as a fraction, so 5 becomes 0.05.
-                    this._Settings.nodeMargin4Float = ((float) value) / 100f;
+                    this.engine.nodeMargin4Float = ((float) value) / 100f;
                 }
             }
         }
@@ -345,15 +345,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.pi_chartPadding;
+                return this.engine.pi_chartPadding;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_Margin", value, 0, 10))
                 {
-                    this._Settings.pi_chartPadding = value;
+                    this.engine.pi_chartPadding = value;
                     // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
-                    this._Settings.pi_chartPadding4Float = ((float) value) / 100f;
+                    this.engine.pi_chartPadding4Float = ((float) value) / 100f;
                 }
             }
         }
@@ -363,13 +363,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.pi_fixedLevels;
+                return this.engine.pi_fixedLevels;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_FixedLevels", value, 1, 10))
                 {
-                    this._Settings.pi_fixedLevels = value;
+                    this.engine.pi_fixedLevels = value;
                 }
             }
         }
@@ -379,16 +379,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.photoMargin;
+                return this.engine.photoMargin;
             }
             set
             {
                 // 0x19 is 25, the same upper bound given in the display name.
                 if (ChartEngine.EnsureRange("Photo_Margin", value, 0, 0x19))
                 {
-                    this._Settings.photoMargin = value;
+                    this.engine.photoMargin = value;
                     // The margin is kept as a fraction, so 25 becomes 0.25.
-                    this._Settings.photoMargin4Float = ((float) value) / 100f;
+                    this.engine.photoMargin4Float = ((float) value) / 100f;
                 }
             }
         }
@@ -398,11 +398,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ConnectorType;
+                return this.engine.ConnectorType;
             }
             set
             {
-                this._Settings.ConnectorType = value;
+                this.engine.ConnectorType = value;
             }
         }
 
@@ -411,11 +411,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.LayoutMode;
+                return this.engine.LayoutMode;
             }
             set
             {
-                this._Settings.LayoutMode = value;
+                this.engine.LayoutMode = value;
             }
         }
 
@@ -424,11 +424,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.hierarchyStyle;
+                return this.engine.hierarchyStyle;
             }
             set
             {
-                this._Settings.hierarchyStyle = value;
+                this.engine.hierarchyStyle = value;
             }
         }
 
@@ -437,11 +437,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.CompactLayout;
+                return this.engine.CompactLayout;
             }
             set
             {
-                this._Settings.CompactLayout = value;
+                this.engine.CompactLayout = value;
             }
         }
 
@@ -453,11 +453,11 @@ namespace ZenviZo.Hierarchy
                 // The range object is created on first read, so this property never returns null.
                 // It has no setter, so the designer edits this same object in place (serialization
                 // is set to Content).
-                if (this._Settings.hierarchy_Range == null)
+                if (this.engine.hierarchy_Range == null)
                 {
-                    this._Settings.hierarchy_Range = new HierarchyRange();
+                    this.engine.hierarchy_Range = new HierarchyRange();
                 }
-                return this._Settings.hierarchy_Range;
+                return this.engine.hierarchy_Range;
             }
         }
 
@@ -466,16 +466,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignHorizontalType) this._Settings.hAlign_Text;
+                return (AlignHorizontalType) this.engine.hAlign_Text;
             }
             set
             {
                 // The value is cast straight to StringAlignment, so the order of
                 // AlignHorizontalType must match StringAlignment's members.
-                this._Settings.hAlign_Text = (StringAlignment) value;
+                this.engine.hAlign_Text = (StringAlignment) value;
                 // The string format used for text is updated together with the stored field, so
                 // both always hold the same alignment.
-                this._Settings.dsText.Alignment = this._Settings.hAlign_Text;
+                this.engine.dsText.Alignment = this.engine.hAlign_Text;
             }
         }
 
@@ -484,11 +484,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.excludeNodeTextPattern;
+                return this.engine.excludeNodeTextPattern;
             }
             set
             {
-                this._Settings.excludeNodeTextPattern = value;
+                this.engine.excludeNodeTextPattern = value;
             }
         }
 
@@ -497,14 +497,14 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignVerticalType) this._Settings.vAlign_Text;
+                return (AlignVerticalType) this.engine.vAlign_Text;
             }
             set
             {
-                this._Settings.vAlign_Text = (StringAlignment) value;
+                this.engine.vAlign_Text = (StringAlignment) value;
                 // The line alignment of the text string format follows the vertical alignment
                 // field in the same way.
-                this._Settings.dsText.LineAlignment = this._Settings.vAlign_Text;
+                this.engine.dsText.LineAlignment = this.engine.vAlign_Text;
             }
         }
 
@@ -513,13 +513,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignHorizontalType) this._Settings.hAlign_Title;
+                return (AlignHorizontalType) this.engine.hAlign_Title;
             }
             set
             {
-                this._Settings.hAlign_Title = (StringAlignment) value;
+                this.engine.hAlign_Title = (StringAlignment) value;
                 // The title string format is kept in step with the stored title alignment.
-                this._Settings.dsTitle.Alignment = this._Settings.hAlign_Title;
+                this.engine.dsTitle.Alignment = this.engine.hAlign_Title;
             }
         }
 
@@ -528,13 +528,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignVerticalType) this._Settings.vAlign_Title;
+                return (AlignVerticalType) this.engine.vAlign_Title;
             }
             set
             {
-                this._Settings.vAlign_Title = (StringAlignment) value;
+                this.engine.vAlign_Title = (StringAlignment) value;
                 // The title line alignment is kept in step with the stored vertical alignment.
-                this._Settings.dsTitle.LineAlignment = this._Settings.vAlign_Title;
+                this.engine.dsTitle.LineAlignment = this.engine.vAlign_Title;
             }
         }
 
@@ -543,16 +543,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.RectTextSize;
+                return this.engine.RectTextSize;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Text_Size", value, 1, 100))
                 {
-                    this._Settings.RectTextSize = value;
+                    this.engine.RectTextSize = value;
                     // The text share of the node is kept as a fraction, so the default 75 (0x4b)
                     // becomes 0.75. Whatever remains goes to the title.
-                    this._Settings.textSizeAsFloat = ((float) value) / 100f;
+                    this.engine.textSizeAsFloat = ((float) value) / 100f;
                 }
             }
         }
@@ -562,13 +562,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignHorizontalType) this._Settings.hAlign_Photo;
+                return (AlignHorizontalType) this.engine.hAlign_Photo;
             }
             set
             {
                 // The photo alignment is stored as a plain int, not as a StringAlignment, so no
                 // string format needs updating here.
-                this._Settings.hAlign_Photo = (int) value;
+                this.engine.hAlign_Photo = (int) value;
             }
         }
 
@@ -577,11 +577,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignVerticalType) this._Settings.vAlign_Photo;
+                return (AlignVerticalType) this.engine.vAlign_Photo;
             }
             set
             {
-                this._Settings.vAlign_Photo = (int) value;
+                this.engine.vAlign_Photo = (int) value;
             }
         }
 
@@ -592,7 +592,7 @@ namespace ZenviZo.Hierarchy
             {
                 // The brush collections have no setter. The designer changes the engine's list in
                 // place, so the engine must create these lists before anyone reads them.
-                return this._Settings.borderBrushList;
+                return this.engine.borderBrushList;
             }
         }
 
@@ -601,11 +601,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isItemHyperlinkEnabled;
+                return this.engine.isItemHyperlinkEnabled;
             }
             set
             {
-                this._Settings.isItemHyperlinkEnabled = value;
+                this.engine.isItemHyperlinkEnabled = value;
             }
         }
 
@@ -614,11 +614,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isItemHyperlinkUnderline;
+                return this.engine.isItemHyperlinkUnderline;
             }
             set
             {
-                this._Settings.isItemHyperlinkUnderline = value;
+                this.engine.isItemHyperlinkUnderline = value;
             }
         }
 
@@ -627,12 +627,12 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isDisplayLineHyperlinkList;
+                return this.engine.isDisplayLineHyperlinkList;
             }
             set
             {
                 // This list can be replaced, and null is passed through unchanged.
-                this._Settings.isDisplayLineHyperlinkList = value;
+                this.engine.isDisplayLineHyperlinkList = value;
             }
         }
 
@@ -641,7 +641,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.borderBrush;
+                return this.engine.borderBrush;
             }
         }
 
@@ -650,7 +650,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.focusBrushList;
+                return this.engine.focusBrushList;
             }
         }
 
@@ -659,7 +659,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.shadeBrushList;
+                return this.engine.shadeBrushList;
             }
         }
 
@@ -668,7 +668,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.connectorBrush;
+                return this.engine.connectorBrush;
             }
         }
 
@@ -677,7 +677,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.textBrushList;
+                return this.engine.textBrushList;
             }
         }
 
@@ -686,7 +686,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.linesBrushList;
+                return this.engine.linesBrushList;
             }
         }
 
@@ -695,7 +695,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.titleBrushList;
+                return this.engine.titleBrushList;
             }
         }
 
@@ -704,11 +704,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeTextFontList;
+                return this.engine.nodeTextFontList;
             }
             set
             {
-                this._Settings.nodeTextFontList = value;
+                this.engine.nodeTextFontList = value;
             }
         }
 
@@ -717,11 +717,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isUseBrush;
+                return this.engine.isUseBrush;
             }
             set
             {
-                this._Settings.isUseBrush = value;
+                this.engine.isUseBrush = value;
             }
         }
 
@@ -730,11 +730,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeTitleFontList;
+                return this.engine.nodeTitleFontList;
             }
             set
             {
-                this._Settings.nodeTitleFontList = value;
+                this.engine.nodeTitleFontList = value;
             }
         }
 
@@ -743,7 +743,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeBackgroundBrushList;
+                return this.engine.nodeBackgroundBrushList;
             }
         }
 
@@ -752,11 +752,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chartBackBrush;
+                return this.engine.chartBackBrush;
             }
             set
             {
-                this._Settings.chartBackBrush = value;
+                this.engine.chartBackBrush = value;
             }
         }
 
@@ -765,11 +765,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isDataHasTextInTitle;
+                return this.engine.isDataHasTextInTitle;
             }
             set
             {
-                this._Settings.isDataHasTextInTitle = value;
+                this.engine.isDataHasTextInTitle = value;
             }
         }
 
@@ -778,11 +778,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isSpaceNewLine;
+                return this.engine.isSpaceNewLine;
             }
             set
             {
-                this._Settings.isSpaceNewLine = value;
+                this.engine.isSpaceNewLine = value;
             }
         }
 
@@ -791,7 +791,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.backgroundTypeList;
+                return this.engine.backgroundTypeList;
             }
         }
 
@@ -800,7 +800,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.borderShapeTypeList;
+                return this.engine.borderShapeTypeList;
             }
         }
 
@@ -809,7 +809,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.border3DStyleList;
+                return this.engine.border3DStyleList;
             }
         }
 
@@ -818,11 +818,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.borderShapeType;
+                return this.engine.borderShapeType;
             }
             set
             {
-                this._Settings.borderShapeType = value;
+                this.engine.borderShapeType = value;
             }
         }
 
@@ -831,11 +831,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (Border3DStyleType) this._Settings.border3DStyle;
+                return (Border3DStyleType) this.engine.border3DStyle;
             }
             set
             {
-                this._Settings.border3DStyle = (Border3DStyle) value;
+                this.engine.border3DStyle = (Border3DStyle) value;
             }
         }
 
@@ -844,11 +844,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ShowExpandButtons;
+                return this.engine.ShowExpandButtons;
             }
             set
             {
-                this._Settings.ShowExpandButtons = value;
+                this.engine.ShowExpandButtons = value;
             }
         }
 
@@ -857,11 +857,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ShowNavigationButtons;
+                return this.engine.ShowNavigationButtons;
             }
             set
             {
-                this._Settings.ShowNavigationButtons = value;
+                this.engine.ShowNavigationButtons = value;
             }
         }
 
@@ -870,11 +870,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.AllowDrillDown;
+                return this.engine.AllowDrillDown;
             }
             set
             {
-                this._Settings.AllowDrillDown = value;
+                this.engine.AllowDrillDown = value;
             }
         }
 
@@ -883,16 +883,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.pi_Navi;
+                return this.engine.pi_Navi;
             }
             set
             {
-                this._Settings.pi_Navi = value;
+                this.engine.pi_Navi = value;
                 if (!ChartEngine.piDesign)
                 {
                     // The navigation control is shown or hidden right away at runtime. In design
                     // mode only the flag is stored.
-                    this._Settings.HostedCharts[0].HostWindow.GetMenuToolStrip().Visible = value;
+                    this.engine.HostedCharts[0].HostWindow.GetMenuToolStrip().Visible = value;
                 }
             }
         }
@@ -902,11 +902,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ShowHoverFrame;
+                return this.engine.ShowHoverFrame;
             }
             set
             {
-                this._Settings.ShowHoverFrame = value;
+                this.engine.ShowHoverFrame = value;
             }
         }
 
@@ -915,11 +915,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ShowHoverFill;
+                return this.engine.ShowHoverFill;
             }
             set
             {
-                this._Settings.ShowHoverFill = value;
+                this.engine.ShowHoverFill = value;
             }
         }
 
@@ -928,11 +928,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isShowRootLine;
+                return this.engine.isShowRootLine;
             }
             set
             {
-                this._Settings.isShowRootLine = value;
+                this.engine.isShowRootLine = value;
             }
         }
 
@@ -941,11 +941,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.showRectangleText;
+                return this.engine.showRectangleText;
             }
             set
             {
-                this._Settings.showRectangleText = value;
+                this.engine.showRectangleText = value;
             }
         }
 
@@ -954,16 +954,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.x_shadowLayer;
+                return this.engine.x_shadowLayer;
             }
             set
             {
                 // The minimum allowed is 10, even though the description mentions 1.
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510903), value, 10, 20))
                 {
-                    this._Settings.x_shadowLayer = value;
+                    this.engine.x_shadowLayer = value;
                     // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
-                    this._Settings.x_shadowLayerFloat = ((float) value) / 100f;
+                    this.engine.x_shadowLayerFloat = ((float) value) / 100f;
                 }
             }
         }
@@ -973,11 +973,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.show3DText;
+                return this.engine.show3DText;
             }
             set
             {
-                this._Settings.show3DText = value;
+                this.engine.show3DText = value;
             }
         }
 
@@ -986,15 +986,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.x_shadowAngle;
+                return this.engine.x_shadowAngle;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart3D_Angle", value, 10, 20))
                 {
-                    this._Settings.x_shadowAngle = value;
+                    this.engine.x_shadowAngle = value;
                     // The angle fraction is stored negated, so 10 becomes -0.10.
-                    this._Settings.x_shadowAngleFloat = (float) -(((float) value) / 100f);
+                    this.engine.x_shadowAngleFloat = (float) -(((float) value) / 100f);
                 }
             }
         }
@@ -1004,7 +1004,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chart3D_leftBrushList;
+                return this.engine.chart3D_leftBrushList;
             }
         }
 
@@ -1013,7 +1013,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.chart3D_topBrushList;
+                return this.engine.chart3D_topBrushList;
             }
         }
 
@@ -1022,11 +1022,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.Orientation;
+                return this.engine.Orientation;
             }
             set
             {
-                this._Settings.Orientation = value;
+                this.engine.Orientation = value;
             }
         }
 
@@ -1050,13 +1050,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (ConnectorCapStyleType) this._Settings.connectorStartCap;
+                return (ConnectorCapStyleType) this.engine.connectorStartCap;
             }
             set
             {
                 // The cap style is cast to LineCap by its underlying value, so the order of
                 // ConnectorCapStyleType must match LineCap.
-                this._Settings.connectorStartCap = (LineCap) value;
+                this.engine.connectorStartCap = (LineCap) value;
             }
         }
 
@@ -1065,11 +1065,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (ConnectorCapStyleType) this._Settings.connectorEndCap;
+                return (ConnectorCapStyleType) this.engine.connectorEndCap;
             }
             set
             {
-                this._Settings.connectorEndCap = (LineCap) value;
+                this.engine.connectorEndCap = (LineCap) value;
             }
         }
 
@@ -1078,7 +1078,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.TagBrushes;
+                return this.engine.TagBrushes;
             }
         }
 
@@ -1087,7 +1087,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.nodeTagBackgroundBrushList;
+                return this.engine.nodeTagBackgroundBrushList;
             }
         }
 
@@ -1096,11 +1096,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.tagFontList;
+                return this.engine.tagFontList;
             }
             set
             {
-                this._Settings.tagFontList = value;
+                this.engine.tagFontList = value;
             }
         }
 
@@ -1109,15 +1109,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.tagWidth;
+                return this.engine.tagWidth;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Tag_Width", value, 0, 50))
                 {
-                    this._Settings.tagWidth = value;
+                    this.engine.tagWidth = value;
                     // The tag width is kept as a fraction, so the default 20 becomes 0.20.
-                    this._Settings.tagWidthFloat = ((float) value) / 100f;
+                    this.engine.tagWidthFloat = ((float) value) / 100f;
                 }
             }
         }
@@ -1127,11 +1127,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.isTagVisible;
+                return this.engine.isTagVisible;
             }
             set
             {
-                this._Settings.isTagVisible = value;
+                this.engine.isTagVisible = value;
             }
         }
 
@@ -1140,13 +1140,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignHorizontalType) this._Settings.hAlign_Tag;
+                return (AlignHorizontalType) this.engine.hAlign_Tag;
             }
             set
             {
-                this._Settings.hAlign_Tag = (StringAlignment) value;
+                this.engine.hAlign_Tag = (StringAlignment) value;
                 // The tag string format is kept in step with the stored tag alignment.
-                this._Settings.dsTag.Alignment = this._Settings.hAlign_Tag;
+                this.engine.dsTag.Alignment = this.engine.hAlign_Tag;
             }
         }
 
@@ -1155,13 +1155,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return (AlignVerticalType) this._Settings.vAlign_Tag;
+                return (AlignVerticalType) this.engine.vAlign_Tag;
             }
             set
             {
-                this._Settings.vAlign_Tag = (StringAlignment) value;
+                this.engine.vAlign_Tag = (StringAlignment) value;
                 // The tag line alignment is kept in step with the stored vertical alignment.
-                this._Settings.dsTag.LineAlignment = this._Settings.vAlign_Tag;
+                this.engine.dsTag.LineAlignment = this.engine.vAlign_Tag;
             }
         }
 
@@ -1170,14 +1170,14 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.expImage;
+                return this.engine.expImage;
             }
             set
             {
                 // Assigning null restores the built-in image instead of clearing it, so the stored
                 // button image is never null after a set. The three button setters below follow
                 // the same rule.
-                this._Settings.expImage = (value == null) ? ImageResources.BitmapResource01() : value;
+                this.engine.expImage = (value == null) ? ImageResources.BitmapResource01() : value;
             }
         }
 
@@ -1186,11 +1186,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.colImage;
+                return this.engine.colImage;
             }
             set
             {
-                this._Settings.colImage = (value == null) ? ImageResources.BitmapResource10() : value;
+                this.engine.colImage = (value == null) ? ImageResources.BitmapResource10() : value;
             }
         }
 
@@ -1199,11 +1199,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.expImageRight;
+                return this.engine.expImageRight;
             }
             set
             {
-                this._Settings.expImageRight = (value == null) ? ImageResources.BitmapResource05() : value;
+                this.engine.expImageRight = (value == null) ? ImageResources.BitmapResource05() : value;
             }
         }
 
@@ -1212,11 +1212,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.colImage4Left;
+                return this.engine.colImage4Left;
             }
             set
             {
-                this._Settings.colImage4Left = (value == null) ? ImageResources.BitmapResource04() : value;
+                this.engine.colImage4Left = (value == null) ? ImageResources.BitmapResource04() : value;
             }
         }
 
@@ -1225,11 +1225,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.ipholderimgForNodes;
+                return this.engine.ipholderimgForNodes;
             }
             set
             {
-                this._Settings.ipholderimgForNodes = value;
+                this.engine.ipholderimgForNodes = value;
             }
         }
 
@@ -1238,16 +1238,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.photoSize;
+                return this.engine.photoSize;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Photo_Size", value, 0, 100))
                 {
-                    this._Settings.photoSize = value;
+                    this.engine.photoSize = value;
                     // The photo share of the node is kept as a fraction, so the default 40 becomes
                     // 0.40.
-                    this._Settings.photoSizeAsFloat = ((float) value) / 100f;
+                    this.engine.photoSizeAsFloat = ((float) value) / 100f;
                 }
             }
         }
@@ -1257,7 +1257,7 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this._Settings.node_backgroundTemplateList;
+                return this.engine.node_backgroundTemplateList;
             }
         }
     }
