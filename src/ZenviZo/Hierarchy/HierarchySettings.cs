@@ -291,7 +291,7 @@ namespace ZenviZo.Hierarchy
                     }
                     this.engine.minFontSize = value;
                     // The float form is the value divided by 10, so 8 becomes 0.8.
-                    this.engine.minFontSizeFloat = ((float) value) / 10f;
+                    this.engine.minFontSizeFloat = value / 10f;
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace ZenviZo.Hierarchy
                     }
                     this.engine.maxFontSize = value;
                     // The float form is the value divided by 10, so 15 becomes 1.5.
-                    this.engine.maxFontSizeFloat = ((float) value) / 10f;
+                    this.engine.maxFontSizeFloat = value / 10f;
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.nodeMargin = value;
                     // The margin is kept as a fraction, so 5 becomes 0.05.
-                    this.engine.nodeMargin4Float = ((float) value) / 100f;
+                    this.engine.nodeMargin4Float = value / 100f;
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.pi_chartPadding = value;
                     // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
-                    this.engine.pi_chartPadding4Float = ((float) value) / 100f;
+                    this.engine.pi_chartPadding4Float = value / 100f;
                 }
             }
         }
@@ -388,7 +388,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.photoMargin = value;
                     // The margin is kept as a fraction, so 25 becomes 0.25.
-                    this.engine.photoMargin4Float = ((float) value) / 100f;
+                    this.engine.photoMargin4Float = value / 100f;
                 }
             }
         }
@@ -552,7 +552,7 @@ namespace ZenviZo.Hierarchy
                     this.engine.RectTextSize = value;
                     // The text share of the node is kept as a fraction, so the default 75 (0x4b)
                     // becomes 0.75. Whatever remains goes to the title.
-                    this.engine.textSizeAsFloat = ((float) value) / 100f;
+                    this.engine.textSizeAsFloat = value / 100f;
                 }
             }
         }
@@ -963,7 +963,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.x_shadowLayer = value;
                     // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
-                    this.engine.x_shadowLayerFloat = ((float) value) / 100f;
+                    this.engine.x_shadowLayerFloat = value / 100f;
                 }
             }
         }
@@ -994,7 +994,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.x_shadowAngle = value;
                     // The angle fraction is stored negated, so 10 becomes -0.10.
-                    this.engine.x_shadowAngleFloat = (float) -(((float) value) / 100f);
+                    this.engine.x_shadowAngleFloat = -(value / 100f);
                 }
             }
         }
@@ -1117,7 +1117,7 @@ namespace ZenviZo.Hierarchy
                 {
                     this.engine.tagWidth = value;
                     // The tag width is kept as a fraction, so the default 20 becomes 0.20.
-                    this.engine.tagWidthFloat = ((float) value) / 100f;
+                    this.engine.tagWidthFloat = value / 100f;
                 }
             }
         }
@@ -1247,7 +1247,7 @@ namespace ZenviZo.Hierarchy
                     this.engine.photoSize = value;
                     // The photo share of the node is kept as a fraction, so the default 40 becomes
                     // 0.40.
-                    this.engine.photoSizeAsFloat = ((float) value) / 100f;
+                    this.engine.photoSizeAsFloat = value / 100f;
                 }
             }
         }
