@@ -374,7 +374,7 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Photo margin on a scale of [0-25]."), Category("Hierarchy_Photo"), IntRange(0, 0x19), DefaultValue(0), DisplayName("Photo_Margin[0-25]")]
+        [Editor(typeof(IntegerEditor), typeof(UITypeEditor)), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Photo margin on a scale of [0-25]."), Category("Hierarchy_Photo"), IntRange(0, 25), DefaultValue(0), DisplayName("Photo_Margin[0-25]")]
         public int Photo_Margin
         {
             get
@@ -383,8 +383,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                // 0x19 is 25, the same upper bound given in the display name.
-                if (ChartEngine.EnsureRange("Photo_Margin", value, 0, 0x19))
+                if (ChartEngine.EnsureRange("Photo_Margin", value, 0, 25))
                 {
                     this.engine.photoMargin = value;
                     // The margin is kept as a fraction, so 25 becomes 0.25.
@@ -538,7 +537,7 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        [Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Text rectangle size percentage [1-100] with respect to node-size. Remaining will be allocated for title."), DefaultValue(0x4b), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), IntRange(1, 100), DisplayName("Text_Size[1-100]")]
+        [Category("Hierarchy_Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Description("Text rectangle size percentage [1-100] with respect to node-size. Remaining will be allocated for title."), DefaultValue(75), Editor(typeof(IntegerEditor), typeof(UITypeEditor)), IntRange(1, 100), DisplayName("Text_Size[1-100]")]
         public int Text_Size
         {
             get
@@ -550,7 +549,7 @@ namespace ZenviZo.Hierarchy
                 if (ChartEngine.EnsureRange("Text_Size", value, 1, 100))
                 {
                     this.engine.RectTextSize = value;
-                    // The text share of the node is kept as a fraction, so the default 75 (0x4b)
+                    // The text share of the node is kept as a fraction, so the default 75
                     // becomes 0.75. Whatever remains goes to the title.
                     this.engine.textSizeAsFloat = value / 100f;
                 }
