@@ -170,7 +170,7 @@ public class DesignTimeTests
             ComponentDesigner designer = (ComponentDesigner)TypeDescriptor.CreateDesigner(chart, typeof(IDesigner));
             designer.Initialize(chart);
             DesignerActionList list = designer.ActionLists[0];
-            Assert.IsType<mySmartTagActionList1>(list);
+            Assert.IsType<HierarchyWinActionList>(list);
             Assert.Same(chart, list.Component);
             Assert.True(list.AutoShow);
             DesignerActionItem[] items = list.GetSortedActionItems().Cast<DesignerActionItem>().ToArray();
@@ -191,7 +191,7 @@ public class DesignTimeTests
     {
         using (HierarchyWin chart = new HierarchyWin())
         {
-            mySmartTagActionList1 list = (mySmartTagActionList1)new ActionListCreator<mySmartTagActionList1>().GetActionLists(chart)[0];
+            HierarchyWinActionList list = (HierarchyWinActionList)new ActionListCreator<HierarchyWinActionList>().GetActionLists(chart)[0];
             list.BackColor = Color.Red;
             list.ForeColor = Color.Green;
             Assert.Equal(Color.Red, chart.BackColor);
@@ -205,7 +205,7 @@ public class DesignTimeTests
     [Fact]
     public void SmartTagListRefusesOtherComponents()
     {
-        Exception e = Record.Exception(() => new ActionListCreator<mySmartTagActionList1>().GetActionLists(new Button()));
+        Exception e = Record.Exception(() => new ActionListCreator<HierarchyWinActionList>().GetActionLists(new Button()));
         Assert.IsType<InvalidCastException>(e.InnerException);
     }
 

@@ -16,7 +16,7 @@ namespace ZenviZo.Hierarchy
     [ToolboxBitmap(typeof(HierarchyWin), "pic.hchart.bmp")]
     [Guid("096EEF81-24B1-4664-A864-4D0CD9BDE4ED")]
     [DefaultProperty("Image")]
-    [Designer(typeof(SmartTagControlDesigner<mySmartTagActionList1>))]
+    [Designer(typeof(SmartTagControlDesigner<HierarchyWinActionList>))]
     [LicenseProvider(typeof(ChartLicenseProvider))]
     [DefaultEvent("heNodeClick")]
     [Serializable]

@@ -4,11 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 namespace ZenviZo.Hierarchy
 {
-class mySmartTagActionList1 : SmartTagActionListBase
+class HierarchyWinActionList : SmartTagActionListBase
 {
 	private HierarchyWin m_Control;
 
-	public mySmartTagActionList1(IComponent component) : base(component)
+	public HierarchyWinActionList(IComponent component) : base(component)
 	{
 		AutoShow = true;
 		// The cast throws InvalidCastException when the component is not a HierarchyWin, so this
