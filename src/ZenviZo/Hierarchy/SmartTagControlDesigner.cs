@@ -7,13 +7,13 @@ namespace ZenviZo.Hierarchy
 /// The type argument picks which action list the smart tag shows, so one designer class serves any
 /// list type.
 /// </summary>
-class SmartTagControlDesigner<DesignerActionList_Class> : ControlDesigner
-	where DesignerActionList_Class : DesignerActionList
+class SmartTagControlDesigner<TActionList> : ControlDesigner
+	where TActionList : DesignerActionList
 {
 	/// <summary>
 	/// Each designer instance keeps its own creator.
 	/// </summary>
-	private ActionListCreator<DesignerActionList_Class> m_ActionListCreator = new ActionListCreator<DesignerActionList_Class>();
+	private ActionListCreator<TActionList> m_ActionListCreator = new ActionListCreator<TActionList>();
 
 	public SmartTagControlDesigner()
 		: base()
