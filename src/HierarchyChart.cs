@@ -21,7 +21,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private static bool ocExport;
   private bool hoControlPainting;
   public Bitmap Snapshot;
-  public SortedList<string, HData> NodeDataByHandle;
+  public SortedList<string, DrawnNode> NodeDataByHandle;
   public SortedList<string, Font> PrimaryFonts;
   public SortedList<string, Font> SecondaryFonts;
   public int PreviewMode;
@@ -160,7 +160,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   public void CaptureNodeSnapshot(ref HierarchyEventArgs nodeofhover)
   {
-    HData hdata;
+    DrawnNode hdata;
     try
     {
       // A lookup failure means the node table is out of date, so the chart is rebuilt and no
@@ -201,7 +201,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs reaonhover, bool isRepaint)
   {
-    HData hdata;
+    DrawnNode hdata;
     try
     {
       if (NodeDataByHandle.Count == 0)
@@ -369,7 +369,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Rectangle rec = new Rectangle();
     if(NodeDataByHandle != null)
     {
-      foreach (HData temp in NodeDataByHandle.Values)
+      foreach (DrawnNode temp in NodeDataByHandle.Values)
       {
         if(temp.Node.Name == name)
         {
@@ -807,7 +807,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.CurrentArgs = null;
     bool blnProcessed = false;
 
-    foreach (HData temp in NodeDataByHandle.Values)
+    foreach (DrawnNode temp in NodeDataByHandle.Values)
     {
       Rectangle rectNode = this.GetDisplayRect(temp.Rect);
       // Strict comparisons leave a click exactly on the border of a node unmatched.
@@ -943,7 +943,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       if (this.dragArgs != null)
       {
         strNode = this.dragArgs.Node.Name;
-        HData objToBeCheck = null;
+        DrawnNode objToBeCheck = null;
         bool blnOutside = false;
         bool blnProceed;
 
@@ -951,7 +951,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         {
           blnOutside = this.CheckNodeDropArea(e);
 
-          foreach (HData temp in NodeDataByHandle.Values)
+          foreach (DrawnNode temp in NodeDataByHandle.Values)
           {
             Rectangle rec = GetDisplayRect(temp.Rect);
             // A gap beside the dragged node or inside its own subtree is no place to move it to.
@@ -1109,7 +1109,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Tells whether the pointer lies in the gap between a node and its sibling. Missing next or
   /// previous siblings leave empty rectangles at 0,0; the bounds checks hold for both siblings.
   /// </summary>
-  private bool CheckNodeSwitchArea(MouseEventArgs e, HData tobeCheck, Rectangle rec)
+  private bool CheckNodeSwitchArea(MouseEventArgs e, DrawnNode tobeCheck, Rectangle rec)
   {
     bool blnResult = false;
     TreeNode firstChild;
@@ -1170,7 +1170,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     try
     {
-      foreach (HData htd in this.NodeDataByHandle.Values)
+      foreach (DrawnNode htd in this.NodeDataByHandle.Values)
       {
         Rectangle rectNode = this.GetDisplayRect(htd.Rect);
 
@@ -1255,7 +1255,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
   /// 2 or above for a line.
   /// </summary>
-  private int OldCheckPositions(HData htd, MouseEventArgs e)
+  private int OldCheckPositions(DrawnNode htd, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positionInfo = htd.Positions;
@@ -1332,7 +1332,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// <summary>
   /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
   /// </summary>
-  private int CheckPositions(HData htd, MouseEventArgs e)
+  private int CheckPositions(DrawnNode htd, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positions = htd.Positions;

@@ -318,7 +318,7 @@ public class DrawingTests
         e.stSettings.Photo_Image4Nodes = Solid(Color.Red);
         e.stSettings.Photo_HorizontalAlign = AlignHorizontalType.Left;
         Bitmap bmp = LayoutTests.Paint(e);
-        HData a = e.hcNodes[LayoutTests.Node(e, "a").Handle.ToString()];
+        DrawnNode a = e.hcNodes[LayoutTests.Node(e, "a").Handle.ToString()];
         string[] p = a.Positions.Split(';');
         int[] photo = p[0].Split(',').Select(int.Parse).ToArray();
         Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(a.Rect.X + photo[0] + photo[2] - 2, a.Rect.Y + photo[1] + photo[2] / 2).ToArgb());

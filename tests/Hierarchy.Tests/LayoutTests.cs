@@ -89,7 +89,7 @@ public class LayoutTests
             Assert.Equal(5, view.NodeDataByHandle.Count);
             Assert.Same(chart.App.hcNodes, view.NodeDataByHandle);
             Color node = ChartDefaults.NodeColor, back = ChartDefaults.BackgroundColor;
-            foreach (HData d in view.NodeDataByHandle.Values)
+            foreach (DrawnNode d in view.NodeDataByHandle.Values)
             {
                 Assert.True(new Rectangle(Point.Empty, bmp.Size).Contains(d.Rect));
                 Assert.Equal(node.ToArgb(), bmp.GetPixel(d.Rect.X + 3, d.Rect.Y + d.Rect.Height / 2).ToArgb());
@@ -121,9 +121,9 @@ public class LayoutTests
         e.stSettings.Chart_Orientation = orientation;
         e.stSettings.Chart_FixedLevels = 2;
         Paint(e, 500, 400);
-        List<HData> all = e.hcNodes.Values.ToList();
+        List<DrawnNode> all = e.hcNodes.Values.ToList();
         Assert.Equal(7, all.Count);
-        foreach (HData d in all)
+        foreach (DrawnNode d in all)
         {
             Assert.True(new Rectangle(0, 0, 500, 400).Contains(d.Rect));
             Assert.DoesNotContain(all, o => o != d && o.Node.Level == d.Node.Level && o.Rect.IntersectsWith(d.Rect));

@@ -68,7 +68,7 @@ public class MouseTests
             Point p = new Point(c.Width - 30, y);
             MouseEventArgs e = M(p);
             bool free = c.HitTestNode(ref e) == null;
-            foreach (HData d in c.NodeDataByHandle.Values)
+            foreach (DrawnNode d in c.NodeDataByHandle.Values)
             {
                 Rectangle path, expand;
                 free &= !c.Settings.GetButtonArea(d.Rect, 0, out path, out expand).Contains(p) && !path.Contains(p) && !expand.Contains(p);
@@ -509,7 +509,7 @@ public class MouseTests
             HierarchyChart c = win.hierarchy1;
             TreeNode n = win.FindNode("hr");
             n.Tag = null;
-            SortedList<string, HData> table = new SortedList<string, HData> { { "k", new HData(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
+            SortedList<string, DrawnNode> table = new SortedList<string, DrawnNode> { { "k", new DrawnNode(new Rectangle(100, 100, 100, 80), ref n, "10,10,20;40;10;3;30") } };
             c.NodeDataByHandle = table;
             Func<int, int, int> item = (x, y) => { MouseEventArgs e = M(new Point(x, y)); HierarchyEventArgs h = c.HitTestNode(ref e); return h == null ? -9 : h.NodeItemIndex; };
 
@@ -548,7 +548,7 @@ public class MouseTests
             // The preview draws the whole chart scaled to fit it.
             float s = Math.Min(p.Width / (float)win.App.ChartWidth, p.Height / (float)win.App.ChartHeight);
             Point hr = Point.Empty;
-            foreach (HData d in p.NodeDataByHandle.Values)
+            foreach (DrawnNode d in p.NodeDataByHandle.Values)
             {
                 Point at = new Point((int)((d.Rect.X + d.Rect.Width / 2) * s), (int)((d.Rect.Y + int.Parse(d.Positions.Split(';')[1])) * s));
                 MouseEventArgs e = M(at);

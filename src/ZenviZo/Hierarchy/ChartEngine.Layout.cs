@@ -179,7 +179,7 @@ namespace ZenviZo.Hierarchy
                 smallest = new SizeF(Math.Min(smallest.Width, fit.Width), Math.Min(smallest.Height, fit.Height));
             }
 
-            SortedList<string, HData> table = new SortedList<string, HData>();
+            SortedList<string, DrawnNode> table = new SortedList<string, DrawnNode>();
             SortedList<string, Font> titles = new SortedList<string, Font>(), texts = new SortedList<string, Font>();
             foreach (LayoutBox b in all)
             {
@@ -193,7 +193,7 @@ namespace ZenviZo.Hierarchy
                     texts.Add(key, GetFont(nodeTextFontList, node.Level, fit.Height, FontStyle.Regular));
                 }
                 Rectangle rect = Rectangle.Round(Turn(b.Area));
-                table[node.Handle.ToString()] = new HData(rect, ref node, Positions(GetParts(node, rect, titles[key], texts[key]), rect));
+                table[node.Handle.ToString()] = new DrawnNode(rect, ref node, Positions(GetParts(node, rect, titles[key], texts[key]), rect));
             }
 
             connectorLines = lines;

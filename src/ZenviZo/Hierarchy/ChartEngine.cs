@@ -112,7 +112,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// The laid-out node table, keyed by TreeNode.Handle.ToString().
         /// </summary>
-        internal SortedList<string, HData> hcNodes = new SortedList<string, HData>();
+        internal SortedList<string, DrawnNode> hcNodes = new SortedList<string, DrawnNode>();
 
         /// <summary>
         /// Per-node settings keyed by TreeNode.Handle.ToString(), and by the user's tag.

@@ -457,7 +457,7 @@ namespace ZenviZo.Hierarchy
 			string text = string.Empty;
 			if (this.engine.hcNodes != null)
 			{
-				foreach (HData current in this.engine.hcNodes.Values)
+				foreach (DrawnNode current in this.engine.hcNodes.Values)
 				{
 					if (current.Node.Name == name)
 					{

@@ -43,7 +43,7 @@ namespace ZenviZo.Hierarchy
     private string chtId;
     private string clos_guid;
 
-    internal SortedList<String, HData> NodeDataList;
+    internal SortedList<String, DrawnNode> NodeDataList;
     internal int nodeSpacing;
 
     private System.Windows.Forms.TreeNode clickedTreeNode;
@@ -231,7 +231,7 @@ namespace ZenviZo.Hierarchy
           bmp = new Bitmap(200 * NodeDataList.Count, 200);
           Graphics g = Graphics.FromImage(bmp);
           int i = 0;
-          foreach (HData n in NodeDataList.Values)
+          foreach (DrawnNode n in NodeDataList.Values)
           {
             System.Windows.Forms.TreeNode tn = n.Node;
             final_image.Dispose();
@@ -1185,7 +1185,7 @@ namespace ZenviZo.Hierarchy
         if (hcAltText.URL.Length == 0)
           hcAltText.URL = "default.aspx";
 
-        foreach (HData node in NodeDataList.Values)
+        foreach (DrawnNode node in NodeDataList.Values)
         {
           ++ctr;
 

@@ -7,7 +7,7 @@ namespace ZenviZo.Hierarchy {
     ///  Holds a drawn rectangle, its tree node and its position text.
     /// </summary>
     [Serializable]
-    internal sealed class HData {
+    internal sealed class DrawnNode {
         public Rectangle Rect;
         public TreeNode Node;
         public String Positions;
@@ -15,10 +15,10 @@ namespace ZenviZo.Hierarchy {
         /// <summary>
         /// The node is only read; later changes to the caller's variable do not reach Node.
         /// </summary>
-        public HData(Rectangle r, ref TreeNode n, String p) {
-            this.Rect = r;
-            this.Node = n;
-            this.Positions = p;
+        public DrawnNode(Rectangle rect, ref TreeNode node, String positions) {
+            this.Rect = rect;
+            this.Node = node;
+            this.Positions = positions;
         }
     }
 }
