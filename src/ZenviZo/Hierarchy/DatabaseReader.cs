@@ -47,7 +47,7 @@ namespace ZenviZo.Hierarchy {
         /// <summary>
         /// Returns the connection.
         /// </summary>
-        public DbConnection DbProvider() {
+        public DbConnection GetConnection() {
             return this.connection;
         }
 

@@ -887,7 +887,7 @@ namespace ZenviZo.Hierarchy
             try
             {
                 DatabaseReader reader = new DatabaseReader(ConnectionString, DBMSType);
-                r = this.LoadFromDatabase(reader.DbProvider(), TableName, IdField, ParentIdField, TextField, ValueField, WhereCondition);
+                r = this.LoadFromDatabase(reader.GetConnection(), TableName, IdField, ParentIdField, TextField, ValueField, WhereCondition);
                 reader.Close();
             }
             catch (Exception e)
@@ -1001,7 +1001,7 @@ namespace ZenviZo.Hierarchy
             try
             {
                 DatabaseReader reader = new DatabaseReader(ConnectionString, DBMSType);
-                r = this.LoadFromDatabase(reader.DbProvider(), TableName, FieldsArray, WhereCondition);
+                r = this.LoadFromDatabase(reader.GetConnection(), TableName, FieldsArray, WhereCondition);
                 reader.Close();
             }
             catch (Exception e)
