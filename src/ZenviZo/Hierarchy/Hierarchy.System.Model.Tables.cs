@@ -113,24 +113,24 @@ namespace ZenviZo.Hierarchy
 		/// </summary>
 		public HierarchyTable Add(string TableName, string IdField, string ParentIdField, string ForeignIdField, string TextField)
 		{
-			HierarchyTable System_TABLE = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField);
+			HierarchyTable table = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField);
 			// Adding a table name that already exists throws ArgumentException and the new table
 			// is discarded.
-			this.TABLELIST.Add(TableName, System_TABLE);
-			return System_TABLE;
+			this.TABLELIST.Add(TableName, table);
+			return table;
 		}
 		public HierarchyTable Add(string TableName, string IdField, string ParentIdField, string ForeignIdField, string TextField, string ValueField, string WhereCondition, string ToolTipField, string ImageNameField, string UrlField, string TagField)
 		{
-			HierarchyTable System_TABLE = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField, 
+			HierarchyTable table = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField, 
                                                             ValueField, WhereCondition, ToolTipField, ImageNameField, UrlField, TagField);
-			this.TABLELIST.Add(TableName, System_TABLE);
-			return System_TABLE;
+			this.TABLELIST.Add(TableName, table);
+			return table;
 		}
 		public HierarchyTable Add(string TableName, string IdField, string ParentIdField, string ForeignIdField, string TextField, ref System.Data.DataTable dt)
 		{
-			HierarchyTable System_TABLE = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField,ref dt);
-			this.TABLELIST.Add(TableName, System_TABLE);
-			return System_TABLE;
+			HierarchyTable table = new HierarchyTable(TableName, IdField, ParentIdField, ForeignIdField, TextField,ref dt);
+			this.TABLELIST.Add(TableName, table);
+			return table;
 		}
 		/// <summary>
 		/// Removing a name that is not present does nothing.
