@@ -88,8 +88,8 @@ public class LayoutTests
 
             Assert.Equal(5, view.NodeDataByHandle.Count);
             Assert.Same(chart.App.hcNodes, view.NodeDataByHandle);
-            Color node = ChartDefaults.HighlightColor, back = ChartDefaults.BackgroundColor;
-            foreach (HData d in view.NodeDataByHandle.Values)
+            Color node = ChartDefaults.NodeColor, back = ChartDefaults.BackgroundColor;
+            foreach (DrawnNode d in view.NodeDataByHandle.Values)
             {
                 Assert.True(new Rectangle(Point.Empty, bmp.Size).Contains(d.Rect));
                 Assert.Equal(node.ToArgb(), bmp.GetPixel(d.Rect.X + 3, d.Rect.Y + d.Rect.Height / 2).ToArgb());
@@ -121,9 +121,9 @@ public class LayoutTests
         e.stSettings.Chart_Orientation = orientation;
         e.stSettings.Chart_FixedLevels = 2;
         Paint(e, 500, 400);
-        List<HData> all = e.hcNodes.Values.ToList();
+        List<DrawnNode> all = e.hcNodes.Values.ToList();
         Assert.Equal(7, all.Count);
-        foreach (HData d in all)
+        foreach (DrawnNode d in all)
         {
             Assert.True(new Rectangle(0, 0, 500, 400).Contains(d.Rect));
             Assert.DoesNotContain(all, o => o != d && o.Node.Level == d.Node.Level && o.Rect.IntersectsWith(d.Rect));
@@ -220,12 +220,12 @@ public class LayoutTests
         Assert.Equal(new Size(900, 200), image.Size);
         Rectangle b = Rect(e, "b");
         Assert.True(b.Right > 600 && b.Bottom < 200);
-        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(b.X + 3, b.Y + b.Height / 2).ToArgb());
+        Assert.Equal(ChartDefaults.NodeColor.ToArgb(), image.GetPixel(b.X + 3, b.Y + b.Height / 2).ToArgb());
         Assert.NotEqual(string.Empty, e.ExportImage(0, 0, out image));
 
         TreeNode node = Node(e, "a");
         Assert.Equal(string.Empty, e.FlexiDraw(out image, 200, 200, ref node));
-        Assert.Equal(ChartDefaults.HighlightColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
+        Assert.Equal(ChartDefaults.NodeColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
         Assert.Equal(ChartDefaults.BackgroundColor.ToArgb(), image.GetPixel(5, 100).ToArgb());
     }
 

@@ -43,7 +43,7 @@ namespace ZenviZo.Hierarchy
     private string chartImageId;
     private string sessionKeyPrefix;
 
-    internal SortedList<String, HData> NodeDataList;
+    internal SortedList<String, DrawnNode> NodeDataList;
     internal int nodeSpacing;
 
     private System.Windows.Forms.TreeNode clickedTreeNode;
@@ -231,7 +231,7 @@ namespace ZenviZo.Hierarchy
           bmp = new Bitmap(200 * NodeDataList.Count, 200);
           Graphics g = Graphics.FromImage(bmp);
           int i = 0;
-          foreach (HData n in NodeDataList.Values)
+          foreach (DrawnNode n in NodeDataList.Values)
           {
             System.Windows.Forms.TreeNode tn = n.Node;
             chartImage.Dispose();
@@ -1179,7 +1179,7 @@ namespace ZenviZo.Hierarchy
         if (hcAppearance.URL.Length == 0)
           hcAppearance.URL = "default.aspx";
 
-        foreach (HData node in NodeDataList.Values)
+        foreach (DrawnNode node in NodeDataList.Values)
         {
           ++ctr;
 

@@ -229,7 +229,7 @@ namespace ZenviZo.Hierarchy
 
 		internal HierarchyBrush m_hbBrush4TagBG;
 
-		private BackgroundTemplate tmpBG;
+		private BackgroundTemplate backgroundStock;
 
 		private object m_objNodeData;
 
@@ -384,11 +384,11 @@ namespace ZenviZo.Hierarchy
 		{
 			get
 			{
-				return this.tmpBG;
+				return this.backgroundStock;
 			}
 			set
 			{
-				this.tmpBG = value;
+				this.backgroundStock = value;
 			}
 		}
 
@@ -457,7 +457,7 @@ namespace ZenviZo.Hierarchy
 			string text = string.Empty;
 			if (this.engine.hcNodes != null)
 			{
-				foreach (HData current in this.engine.hcNodes.Values)
+				foreach (DrawnNode current in this.engine.hcNodes.Values)
 				{
 					if (current.Node.Name == name)
 					{
