@@ -74,10 +74,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
-  public HierarchyChart(HierarchyWin winParent, ChartEngine doc, AppWindow presenter)
+  public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
   {
     HostWindow = winParent;
-    Settings = doc;
+    Settings = engine;
     Presenter = presenter;
     InitializeComponent();
     MouseWheel += new MouseEventHandler(this.HierarchyChart_MouseWheel);
@@ -158,14 +158,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.ScrollControlIntoView(this.FullSize);
   }
 
-  public void CaptureNodeSnapshot(ref HierarchyEventArgs nodeofhover)
+  public void CaptureNodeSnapshot(ref HierarchyEventArgs args)
   {
     HData hdata;
     try
     {
       // A lookup failure means the node table is out of date, so the chart is rebuilt and no
       // snapshot is taken.
-      hdata = NodeDataByHandle[nodeofhover.Node.Handle.ToString()];
+      hdata = NodeDataByHandle[args.Node.Handle.ToString()];
     }
     catch (Exception)
     {
@@ -180,8 +180,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // ClearPreview, so the restored image also covers the hover frame.
     rec.Inflate(2, 2);
 
-    Point location_ = new Point(rec.X, rec.Y);
-    location_ = this.PointToScreen(location_);
+    Point screenPoint = new Point(rec.X, rec.Y);
+    screenPoint = this.PointToScreen(screenPoint);
 
     // Only the first capture is kept; the bitmap stays until ClearPreview sets it back to null, so
     // a later hover over another node reuses the same image.
@@ -190,7 +190,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Snapshot = new Bitmap(rec.Width, rec.Height);
       using (Graphics g = Graphics.FromImage(Snapshot))
       {
-        g.CopyFromScreen(location_, Point.Empty, rec.Size);
+        g.CopyFromScreen(screenPoint, Point.Empty, rec.Size);
       }
     }
   }
@@ -199,14 +199,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Draws hover feedback straight onto the control surface, outside the paint cycle: an item
   /// highlight, then either a frame or fill, or else a transparent overlay of the screen beneath.
   /// </summary>
-  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs reaonhover, bool isRepaint)
+  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
   {
     HData hdata;
     try
     {
       if (NodeDataByHandle.Count == 0)
         return;
-      hdata = NodeDataByHandle[reaonhover.Node.Handle.ToString()];
+      hdata = NodeDataByHandle[args.Node.Handle.ToString()];
     }
     catch (Exception)
     {
@@ -215,7 +215,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     }
 
     Rectangle rect = GetScrolledRect(hdata.Rect);
-    TreeNode node = reaonhover.Node;
+    TreeNode node = args.Node;
     // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
     // and PerformMouseClick still see the current node.
     this.ooNodeToPaint = node;
@@ -239,7 +239,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     // Item highlighting applies only to item indices above 1; 0 and 1 stand for the expander and
     // picture regions in the hit tests below.
-    if (Settings.UseItemHitTest && reaonhover.NodeItemIndex > 1)
+    if (Settings.UseItemHitTest && args.NodeItemIndex > 1)
     {
       Rectangle itemRect = ooHoverRect;
       // The one-pixel shifts differ by orientation so the item rectangle lines up with how the
@@ -284,7 +284,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
 
       string itemText;
-      Settings.DrawNodeItem(ref g, ref node, itemRect, out itemText, reaonhover.NodeItemIndex, false,
+      Settings.DrawNodeItem(ref g, ref node, itemRect, out itemText, args.NodeItemIndex, false,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, ref primaryFont, ref secondaryFont);
     }
 
@@ -570,7 +570,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     position.Dispose();
   }
 
-  private void HierarchyChart_Resize(object sender, System.EventArgs ez)
+  private void HierarchyChart_Resize(object sender, System.EventArgs e)
   {
     Settings.RefreshChart();
   }
@@ -832,12 +832,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
         // The item index comes from the older positions format when item hit testing is on, and
         // from the plain picture test otherwise.
-        int currenlocation;
+        int itemIndex;
         if (this.Settings.UseItemHitTest)
-          currenlocation = this.OldCheckPositions(temp, e);
+          itemIndex = this.OldCheckPositions(temp, e);
         else
-          currenlocation = this.CheckPositions(temp, e);
-        this.CurrentArgs.NodeItemIndex = currenlocation;
+          itemIndex = this.CheckPositions(temp, e);
+        this.CurrentArgs.NodeItemIndex = itemIndex;
 
         nodeClickHandler(HostWindow, this.CurrentArgs);
         // Pumping before the refresh lets the click handlers' UI work show before the chart is
@@ -1030,7 +1030,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   strNodeVal = myCurNode.Name =
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
-                TreeNodeCollection tnc = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
+                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
                 List<TreeNode> objNodes = new List<TreeNode>();
                 foreach (TreeNode temp in objMyNode.Nodes)
                 {
@@ -1038,7 +1038,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   // Originals are gathered and removed after the loop, because removing them while
                   // iterating objMyNode.Nodes would change the collection during enumeration.
                   objNodes.Add(temp);
-                  tnc.Add(newnde);
+                  siblings.Add(newnde);
                   newnde.ExpandAll();
                 }
                 foreach (TreeNode temp in objNodes)
@@ -1117,12 +1117,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       firstChild = tobeCheck.Node.Parent.FirstNode;
     else
       firstChild = this.Settings.CurrentNodes[0];
-    Rectangle recFistChild;
+    Rectangle recFirstChild;
     Rectangle recNextNode = new Rectangle();
     Rectangle recPrevNode = new Rectangle();
 
     // Throws if the first sibling has no laid-out entry in the table.
-    recFistChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
+    recFirstChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
 
     if (tobeCheck.Node.NextNode != null)
       recNextNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.NextNode.Handle.ToString()].Rect);
@@ -1132,22 +1132,22 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     switch (Settings.Orientation)
     {
       case OrientationType.TopToBottom:
-        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
             && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
             || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
-        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
             && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
             || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
-        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
             && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
             || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
-        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
             && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
             || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
@@ -1166,24 +1166,24 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (this.NodeDataByHandle == null)
       return null;
 
-    HierarchyEventArgs hea = null;
+    HierarchyEventArgs hit = null;
 
     try
     {
-      foreach (HData htd in this.NodeDataByHandle.Values)
+      foreach (HData hdata in this.NodeDataByHandle.Values)
       {
-        Rectangle rectNode = this.GetDisplayRect(htd.Rect);
+        Rectangle rectNode = this.GetDisplayRect(hdata.Rect);
 
         if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
         {
-          hea = new HierarchyEventArgs(htd.Node, rectNode, e, 0);
+          hit = new HierarchyEventArgs(hdata.Node, rectNode, e, 0);
 
-          int ol;
+          int itemIndex;
           if (Settings.UseItemHitTest)
-            ol = this.OldCheckPositions(htd, e);
+            itemIndex = this.OldCheckPositions(hdata, e);
           else
-            ol = this.CheckPositions(htd, e);
-          hea.NodeItemIndex = ol;
+            itemIndex = this.CheckPositions(hdata, e);
+          hit.NodeItemIndex = itemIndex;
 
           break;
         }
@@ -1193,7 +1193,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
     }
 
-    return hea;
+    return hit;
   }
 
   /// <summary>
@@ -1255,36 +1255,36 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
   /// 2 or above for a line.
   /// </summary>
-  private int OldCheckPositions(HData htd, MouseEventArgs e)
+  private int OldCheckPositions(HData hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
-    string positionInfo = htd.Positions;
+    string positionInfo = hdata.Positions;
 
-    Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y;
+    Rectangle nodeRect = hdata.Rect;
+    int offsetY = e.Y - nodeRect.Y;
 
     if (Settings.SlantMode != NodeSlantType.None)
-      moy = moy - (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
+      offsetY = offsetY - (int)(Settings.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
-    int ol = -1;
+    int itemIndex = -1;
 
     // The expander strip is active only on nodes with a Tag; it covers the leftmost
     // ExpanderAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
-    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
-      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+    if (Settings.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Settings.ExpanderAreaRatio)
       {
-        ol = 0;
-        return ol;
+        itemIndex = 0;
+        return itemIndex;
       }
 
     string keyNode;
     try
     {
-      keyNode = htd.Node.Handle.ToString();
+      keyNode = hdata.Node.Handle.ToString();
     }
     catch (Exception)
     {
-      return ol;
+      return itemIndex;
     }
 
     // Positions are tested only when the node hosts no live control; otherwise the result stays
@@ -1292,21 +1292,21 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (Settings.ControlsDisabled || !this.Settings.NodeControls.ContainsKey(keyNode) || this.Settings.NodeControls[keyNode].m_Control == null)
     {
       string[] positions = positionInfo.Split(';');
-      moy = moy - this.AutoScrollPosition.Y;
+      offsetY = offsetY - this.AutoScrollPosition.Y;
 
-      if (positions.Length > 4 && mnr.Height - moy < int.Parse(positions[4]))
+      if (positions.Length > 4 && nodeRect.Height - offsetY < int.Parse(positions[4]))
       {
-        moy = mnr.Height - moy;
+        offsetY = nodeRect.Height - offsetY;
         if (int.Parse(positions[4]) == 0)
-          ol = 1;
+          itemIndex = 1;
         else
         {
-          int posn = int.Parse(positions[3]);
+          int lineCount = int.Parse(positions[3]);
 
-          if (posn != 0)
-            ol = 2 + posn - moy / (int.Parse(positions[4]) / posn);
+          if (lineCount != 0)
+            itemIndex = 2 + lineCount - offsetY / (int.Parse(positions[4]) / lineCount);
           else
-            ol = 3;
+            itemIndex = 3;
         }
       }
       else
@@ -1314,53 +1314,53 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         int y = int.Parse(positions[1]);
         int h = int.Parse(positions[2]);
 
-        if (System.Math.Abs(y - moy) < h / 2)
-          ol = 2;
+        if (System.Math.Abs(y - offsetY) < h / 2)
+          itemIndex = 2;
         else
         {
-          string[] nucleusposition = positions[0].Split(',');
-          if (nucleusposition.Length != 1)
-            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
-              ol = 1;
+          string[] pictureBox = positions[0].Split(',');
+          if (pictureBox.Length != 1)
+            if (new Rectangle(int.Parse(pictureBox[0]), int.Parse(pictureBox[1]), int.Parse(pictureBox[2]), int.Parse(pictureBox[2])).Contains(e.X - nodeRect.X - this.AutoScrollPosition.X, offsetY))
+              itemIndex = 1;
         }
       }
     }
 
-    return ol;
+    return itemIndex;
   }
 
   /// <summary>
   /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
   /// </summary>
-  private int CheckPositions(HData htd, MouseEventArgs e)
+  private int CheckPositions(HData hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
-    string positions = htd.Positions;
+    string positions = hdata.Positions;
 
-    Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y - this.AutoScrollPosition.Y;
+    Rectangle nodeRect = hdata.Rect;
+    int offsetY = e.Y - nodeRect.Y - this.AutoScrollPosition.Y;
 
     if (Settings.SlantMode != NodeSlantType.None)
-      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
+      offsetY -= (int)(Settings.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
-    int ol = 0;
+    int itemIndex = 0;
 
-    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
-      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+    if (Settings.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Settings.ExpanderAreaRatio)
       {
-        ol = 0;
-        return ol;
+        itemIndex = 0;
+        return itemIndex;
       }
 
-    string[] configpos = positions.Split(';')[0].Split(',');
+    string[] pictureBox = positions.Split(';')[0].Split(',');
 
-    if (configpos.Length != 1)
-      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
+    if (pictureBox.Length != 1)
+      if (new Rectangle(int.Parse(pictureBox[0]), int.Parse(pictureBox[1]), int.Parse(pictureBox[2]), int.Parse(pictureBox[2])).Contains(e.X - nodeRect.X - this.AutoScrollPosition.X, offsetY))
       {
-        ol = 1;
+        itemIndex = 1;
       }
 
-    return ol;
+    return itemIndex;
   }
 
   /// <summary>
@@ -1444,27 +1444,27 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     }
   }
 
-  private Rectangle GetDisplayRect(Rectangle rct)
+  private Rectangle GetDisplayRect(Rectangle rect)
   {
     // Slanted nodes are drawn shifted down by the slant over half the width, e.g. a factor 0.2 on
     // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
-    rct.Y = rct.Y + (int)(Settings.SlantFactor * (rct.Width / 2));
-    rct = Scaled(rct);
-    int rx = rct.X + this.AutoScrollPosition.X;
-    int ry = rct.Y;
-    return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+    rect.Y = rect.Y + (int)(Settings.SlantFactor * (rect.Width / 2));
+    rect = Scaled(rect);
+    int rx = rect.X + this.AutoScrollPosition.X;
+    int ry = rect.Y;
+    return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>
   /// The same scroll shift as GetDisplayRect without the slant correction, used for screen capture
   /// and hover drawing.
   /// </summary>
-  private Rectangle GetScrolledRect(Rectangle rct)
+  private Rectangle GetScrolledRect(Rectangle rect)
   {
-    rct = Scaled(rct);
-    int newRX = rct.X + this.AutoScrollPosition.X;
-    int newRY = rct.Y;
-    return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+    rect = Scaled(rect);
+    int newRX = rect.X + this.AutoScrollPosition.X;
+    int newRY = rect.Y;
+    return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>
@@ -1486,7 +1486,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     return new MouseEventArgs(e.Button, e.Clicks, (int)((e.X - o.X) / s) + o.X, (int)((e.Y - o.Y) / s) + o.Y, e.Delta);
   }
 
-  private void FullSize_Click(object sender, EventArgs ez)
+  private void FullSize_Click(object sender, EventArgs e)
   {
   }
 
@@ -1577,7 +1577,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     isMouseDown = false;
   }
 
-  private void onFullScreenButtonLoad(object sender, EventArgs ez)
+  private void onFullScreenButtonLoad(object sender, EventArgs e)
   {
     Settings.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
     Settings.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
