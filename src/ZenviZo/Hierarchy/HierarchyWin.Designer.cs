@@ -364,20 +364,20 @@ namespace ZenviZo.Hierarchy
             // 
             this.ZoomSlider.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.ZoomSlider.BackColor = System.Drawing.Color.YellowGreen;
-            this.ZoomSlider.cj(new System.Drawing.Size(8, 8));
-            this.ZoomSlider.cj(false);
-            this.ZoomSlider.cj(5u);
+            this.ZoomSlider.SetBarRoundSize(new System.Drawing.Size(8, 8));
+            this.ZoomSlider.SetDrawFocusRectangle(false);
+            this.ZoomSlider.SetLargeChange(5u);
             this.ZoomSlider.Location = new System.Drawing.Point(91, 198);
             this.ZoomSlider.Name = "clrslrZoom";
             this.ZoomSlider.Size = new System.Drawing.Size(92, 15);
-            this.ZoomSlider.ci(1u);
+            this.ZoomSlider.SetSmallChange(1u);
             this.ZoomSlider.TabIndex = 5;
             this.ZoomSlider.Text = "Zoom Bar";
-            this.ZoomSlider.cj(System.Drawing.Color.Yellow);
-            this.ZoomSlider.ci(System.Drawing.Color.Orange);
-            this.ZoomSlider.ck(System.Drawing.Color.Gold);
-            this.ZoomSlider.ci(new System.Drawing.Size(8, 8));
-            this.ZoomSlider.ci(new System.Windows.Forms.ScrollEventHandler(this.ZoomSlider_Scroll));
+            this.ZoomSlider.SetThumbInnerColor(System.Drawing.Color.Yellow);
+            this.ZoomSlider.SetThumbOuterColor(System.Drawing.Color.Orange);
+            this.ZoomSlider.SetThumbPenColor(System.Drawing.Color.Gold);
+            this.ZoomSlider.SetThumbRoundSize(new System.Drawing.Size(8, 8));
+            this.ZoomSlider.AddScrollHandler(new System.Windows.Forms.ScrollEventHandler(this.ZoomSlider_Scroll));
             // 
             // btnResize
             // 

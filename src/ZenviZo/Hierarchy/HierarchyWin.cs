@@ -813,14 +813,14 @@ namespace ZenviZo.Hierarchy
                 return;
 
             this.App.gi = value;
-            ZoomSlider.cl(value);
+            ZoomSlider.SetMaximum(value);
             // A lower maximum can pull the slider down; the chart follows it.
             ZoomSlider_Scroll(null, null);
         }
 
         public int GetSliderValue()
         {
-            return ZoomSlider.ze();
+            return ZoomSlider.GetValue();
         }
         public void SetSliderPosition(int value)
         {
@@ -830,7 +830,7 @@ namespace ZenviZo.Hierarchy
             // zoom percent acts as the slider's upper bound.
             if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.gi))
                 return;
-            ZoomSlider.cj(value);
+            ZoomSlider.SetValue(value);
             // The scroll handler is called by hand so the chart zoom follows the new slider
             // position right away.
             ZoomSlider_Scroll(null, null);
@@ -988,12 +988,12 @@ namespace ZenviZo.Hierarchy
         private void ZoomSlider_Scroll(object sender, ScrollEventArgs e)
         {
             ZoomSlider.Refresh();
-            hierarchy1.SetZoomLevel(ZoomSlider.ze());
+            hierarchy1.SetZoomLevel(ZoomSlider.GetValue());
         }
 
         internal void SetSliderValue(int val)
         {
-            ZoomSlider.cj(val);
+            ZoomSlider.SetValue(val);
             this.ZoomSlider_Scroll(null, null);
         }
 

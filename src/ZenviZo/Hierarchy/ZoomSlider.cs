@@ -44,7 +44,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the rounding size of the bar's corners.
 		/// </summary>
-		public void cj(Size value)
+		public void SetBarRoundSize(Size value)
 		{
 			this.barRoundSize = value;
 			this.Invalidate();
@@ -53,7 +53,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets whether a focus rectangle is drawn while the bar has the focus.
 		/// </summary>
-		public void cj(bool value)
+		public void SetDrawFocusRectangle(bool value)
 		{
 			this.drawFocusRectangle = value;
 			this.Invalidate();
@@ -62,7 +62,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the step of a bar click and of PageUp/PageDown.
 		/// </summary>
-		public void cj(uint value)
+		public void SetLargeChange(uint value)
 		{
 			this.largeChange = value;
 		}
@@ -70,7 +70,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the step of the arrow keys and of one wheel notch.
 		/// </summary>
-		public void ci(uint value)
+		public void SetSmallChange(uint value)
 		{
 			this.smallChange = value;
 		}
@@ -78,7 +78,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the colour at the thumb's centre.
 		/// </summary>
-		public void cj(Color value)
+		public void SetThumbInnerColor(Color value)
 		{
 			this.thumbInnerColor = value;
 			this.Invalidate();
@@ -87,7 +87,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the colour at the thumb's edge.
 		/// </summary>
-		public void ci(Color value)
+		public void SetThumbOuterColor(Color value)
 		{
 			this.thumbOuterColor = value;
 			this.Invalidate();
@@ -96,7 +96,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the colour of the thumb's outline.
 		/// </summary>
-		public void ck(Color value)
+		public void SetThumbPenColor(Color value)
 		{
 			this.thumbPenColor = value;
 			this.Invalidate();
@@ -105,7 +105,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the rounding size of the thumb's corners.
 		/// </summary>
-		public void ci(Size value)
+		public void SetThumbRoundSize(Size value)
 		{
 			this.thumbRoundSize = value;
 			this.Invalidate();
@@ -114,7 +114,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Adds a handler called whenever the user changes the value.
 		/// </summary>
-		public void ci(ScrollEventHandler handler)
+		public void AddScrollHandler(ScrollEventHandler handler)
 		{
 			this.scroll += handler;
 		}
@@ -122,7 +122,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the value, held between 1 and the maximum. Scroll is not raised.
 		/// </summary>
-		public void cj(int value)
+		public void SetValue(int value)
 		{
 			this.value = this.Clamp(value);
 			this.Invalidate();
@@ -131,7 +131,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Returns the value.
 		/// </summary>
-		public int ze()
+		public int GetValue()
 		{
 			return this.value;
 		}
@@ -139,7 +139,7 @@ namespace ZenviZo.Hierarchy
 		/// <summary>
 		/// Sets the maximum; the value is pulled down to it if it lies above. Scroll is not raised.
 		/// </summary>
-		public void cl(int value)
+		public void SetMaximum(int value)
 		{
 			this.maximum = value;
 			this.value = this.Clamp(this.value);
