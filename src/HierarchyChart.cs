@@ -1698,7 +1698,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // 
     // popExpandAll
     // 
-    this.popExpandAll.Image = ImageResources.BitmapResource01();
+    this.popExpandAll.Image = ImageResources.ExpandImage();
     this.popExpandAll.Name = StringTable.GetString(1336511607);
     this.popExpandAll.Size = new System.Drawing.Size(152, 22);
     this.popExpandAll.Text = StringTable.GetString(1336514323);
@@ -1706,7 +1706,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // 
     // popCollapseAll
     // 
-    this.popCollapseAll.Image = ImageResources.BitmapResource10();
+    this.popCollapseAll.Image = ImageResources.CollapseImage();
     this.popCollapseAll.Name = StringTable.GetString(1336511555);
     this.popCollapseAll.Size = new System.Drawing.Size(152, 22);
     this.popCollapseAll.Text = StringTable.GetString(1336513737);
@@ -1725,7 +1725,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.popLayoutFlexiExtended,
           this.toolStripSeparator2,
           this.popLayoutCompact});
-    this.popChartLayout.Image = ImageResources.BitmapResource14();
+    this.popChartLayout.Image = ImageResources.ChartLayoutImage();
     this.popChartLayout.Name = StringTable.GetString(1336511529);
     this.popChartLayout.Size = new System.Drawing.Size(152, 22);
     this.popChartLayout.Text = StringTable.GetString(1336513625);
@@ -1769,7 +1769,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.popConnectorBranch,
           this.popConnectorDirect,
           this.popConnectorHook});
-    this.popConnectorType.Image = ImageResources.BitmapResource13();
+    this.popConnectorType.Image = ImageResources.ConnectorTypeImage();
     this.popConnectorType.Name = StringTable.GetString(1336511917);
     this.popConnectorType.Size = new System.Drawing.Size(152, 22);
     this.popConnectorType.Text = StringTable.GetString(1336513874);

@@ -30,43 +30,43 @@ internal sealed class ImageResources
 		resourceCulture = cultureInfo;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource01()
+	internal static System.Drawing.Bitmap ExpandImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512549), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource02()
+	internal static System.Drawing.Bitmap MatchCaseOffImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512575), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource03()
+	internal static System.Drawing.Bitmap MatchCaseOnImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512524), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource04()
+	internal static System.Drawing.Bitmap CollapseLeftImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512541), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource05()
+	internal static System.Drawing.Bitmap ExpandRightImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336513004), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource06()
+	internal static System.Drawing.Bitmap PreviewOpenImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336513022), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource07()
+	internal static System.Drawing.Bitmap HomeImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336513011), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
@@ -78,43 +78,43 @@ internal sealed class ImageResources
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource09()
+	internal static System.Drawing.Bitmap SearchDetailsOpenImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512978), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource10()
+	internal static System.Drawing.Bitmap CollapseImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512935), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource11()
+	internal static System.Drawing.Bitmap SearchDetailsClosedImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512955), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource12()
+	internal static System.Drawing.Bitmap NextImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512908), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource13()
+	internal static System.Drawing.Bitmap ConnectorTypeImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512897), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource14()
+	internal static System.Drawing.Bitmap ChartLayoutImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512918), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource15()
+	internal static System.Drawing.Bitmap TileImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512871), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
@@ -126,43 +126,43 @@ internal sealed class ImageResources
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource17()
+	internal static System.Drawing.Bitmap PreviousImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512841), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource18()
+	internal static System.Drawing.Bitmap PreviewGripImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512834), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource19()
+	internal static System.Drawing.Bitmap FullScreenImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512849), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource20()
+	internal static System.Drawing.Bitmap ExitFullScreenImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512800), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource21()
+	internal static System.Drawing.Bitmap PreviewClosedImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512819), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource22()
+	internal static System.Drawing.Bitmap HighlightAllImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512772), resourceCulture);
 		return (System.Drawing.Bitmap)@object;
 	}
 
-	internal static System.Drawing.Bitmap BitmapResource23()
+	internal static System.Drawing.Bitmap WideViewImage()
 	{
 		object @object = GetResourceManager().GetObject(StringTable.GetString(1336512794), resourceCulture);
 		return (System.Drawing.Bitmap)@object;

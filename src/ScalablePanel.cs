@@ -145,7 +145,7 @@ internal sealed class ScalablePanel : UserControl
 		if (Embedded)
 		{
 			Graphics graphics = e.Graphics;
-			Bitmap image = ImageResources.BitmapResource20();
+			Bitmap image = ImageResources.ExitFullScreenImage();
 			int x = 0;
 			int y = 0;
 			graphics.DrawImage(image, x, y, base.Width, base.Height);
@@ -155,7 +155,7 @@ internal sealed class ScalablePanel : UserControl
 		else
 		{
 			// In both states the icon is stretched to fill the whole panel.
-			using (Bitmap image = ImageResources.BitmapResource19())
+			using (Bitmap image = ImageResources.FullScreenImage())
 				e.Graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 		}
 	}

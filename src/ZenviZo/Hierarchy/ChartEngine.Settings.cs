@@ -105,10 +105,10 @@ namespace ZenviZo.Hierarchy
         internal int tagWidth = 20;
         internal float tagWidthFloat = 0.2f;
         internal bool isTagVisible = true;
-        internal Image expImage = ImageResources.BitmapResource01();
-        internal Image colImage = ImageResources.BitmapResource10();
-        internal Image expImageRight = ImageResources.BitmapResource05();
-        internal Image colImage4Left = ImageResources.BitmapResource04();
+        internal Image expImage = ImageResources.ExpandImage();
+        internal Image colImage = ImageResources.CollapseImage();
+        internal Image expImageRight = ImageResources.ExpandRightImage();
+        internal Image colImage4Left = ImageResources.CollapseLeftImage();
         internal Image ipholderimgForNodes;
         internal int photoSize = 40;
         internal float photoSizeAsFloat = 0.4f;

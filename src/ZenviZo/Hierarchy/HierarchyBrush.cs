@@ -444,7 +444,7 @@ namespace ZenviZo.Hierarchy
 			Image i;
 			// With no image set, a built-in bitmap is tiled instead.
 			if ( image == null )
-				i = ImageResources.BitmapResource15();
+				i = ImageResources.TileImage();
 			else
 				i = image;
 

@@ -1177,7 +1177,7 @@ namespace ZenviZo.Hierarchy
                 // Assigning null restores the built-in image instead of clearing it, so the stored
                 // button image is never null after a set. The three button setters below follow
                 // the same rule.
-                this._Settings.expImage = (value == null) ? ImageResources.BitmapResource01() : value;
+                this._Settings.expImage = (value == null) ? ImageResources.ExpandImage() : value;
             }
         }
 
@@ -1190,7 +1190,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this._Settings.colImage = (value == null) ? ImageResources.BitmapResource10() : value;
+                this._Settings.colImage = (value == null) ? ImageResources.CollapseImage() : value;
             }
         }
 
@@ -1203,7 +1203,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this._Settings.expImageRight = (value == null) ? ImageResources.BitmapResource05() : value;
+                this._Settings.expImageRight = (value == null) ? ImageResources.ExpandRightImage() : value;
             }
         }
 
@@ -1216,7 +1216,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this._Settings.colImage4Left = (value == null) ? ImageResources.BitmapResource04() : value;
+                this._Settings.colImage4Left = (value == null) ? ImageResources.CollapseLeftImage() : value;
             }
         }
 

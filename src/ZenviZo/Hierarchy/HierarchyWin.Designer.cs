@@ -138,7 +138,7 @@ namespace ZenviZo.Hierarchy
             // tsiExpandAll
             // 
             this.tsiExpandAll.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiExpandAll.Image = ImageResources.BitmapResource01();
+            this.tsiExpandAll.Image = ImageResources.ExpandImage();
             this.tsiExpandAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiExpandAll.Name = "tsiExpandAll";
             this.tsiExpandAll.Size = new System.Drawing.Size(23, 22);
@@ -148,7 +148,7 @@ namespace ZenviZo.Hierarchy
             // tsiCollapseAll
             // 
             this.tsiCollapseAll.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiCollapseAll.Image = ImageResources.BitmapResource10();
+            this.tsiCollapseAll.Image = ImageResources.CollapseImage();
             this.tsiCollapseAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiCollapseAll.Name = "tsiCollapseAll";
             this.tsiCollapseAll.Size = new System.Drawing.Size(23, 22);
@@ -163,7 +163,7 @@ namespace ZenviZo.Hierarchy
             // tsiWideView
             // 
             this.tsiWideView.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiWideView.Image = ImageResources.BitmapResource23();
+            this.tsiWideView.Image = ImageResources.WideViewImage();
             this.tsiWideView.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiWideView.Name = "tsiWideView";
             this.tsiWideView.Size = new System.Drawing.Size(23, 22);
@@ -279,7 +279,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnSearchDetails
             // 
             this.tsbtnSearchDetails.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnSearchDetails.Image = ImageResources.BitmapResource11();
+            this.tsbtnSearchDetails.Image = ImageResources.SearchDetailsClosedImage();
             this.tsbtnSearchDetails.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnSearchDetails.Name = "tsbtnSearchDetails";
             this.tsbtnSearchDetails.Size = new System.Drawing.Size(23, 20);
@@ -289,7 +289,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnNext
             // 
             this.tsbtnNext.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnNext.Image = ImageResources.BitmapResource12();
+            this.tsbtnNext.Image = ImageResources.NextImage();
             this.tsbtnNext.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnNext.Name = "tsbtnNext";
             this.tsbtnNext.Size = new System.Drawing.Size(23, 20);
@@ -307,7 +307,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnPrevious
             // 
             this.tsbtnPrevious.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnPrevious.Image = ImageResources.BitmapResource17();
+            this.tsbtnPrevious.Image = ImageResources.PreviousImage();
             this.tsbtnPrevious.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnPrevious.Name = "tsbtnPrevious";
             this.tsbtnPrevious.Size = new System.Drawing.Size(23, 20);
@@ -317,7 +317,7 @@ namespace ZenviZo.Hierarchy
             // 
             // tsbtnHighlightAll
             // 
-            this.tsbtnHighlightAll.Image = ImageResources.BitmapResource22();
+            this.tsbtnHighlightAll.Image = ImageResources.HighlightAllImage();
             this.tsbtnHighlightAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnHighlightAll.Name = "tsbtnHighlightAll";
             this.tsbtnHighlightAll.Size = new System.Drawing.Size(23, 20);
@@ -341,7 +341,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnMatchCase
             // 
             this.tsbtnMatchCase.CheckOnClick = true;
-            this.tsbtnMatchCase.Image = ImageResources.BitmapResource02();
+            this.tsbtnMatchCase.Image = ImageResources.MatchCaseOffImage();
             this.tsbtnMatchCase.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnMatchCase.Name = "tsbtnMatchCase";
             this.tsbtnMatchCase.Size = new System.Drawing.Size(83, 20);
@@ -401,7 +401,7 @@ namespace ZenviZo.Hierarchy
             // 
             this.btnHome.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.btnHome.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnHome.Image = ImageResources.BitmapResource07();
+            this.btnHome.Image = ImageResources.HomeImage();
             this.btnHome.Location = new System.Drawing.Point(33, 56);
             this.btnHome.Name = "btnHome";
             this.btnHome.Size = new System.Drawing.Size(29, 31);
@@ -414,7 +414,7 @@ namespace ZenviZo.Hierarchy
             this.btnPreview.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnPreview.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.btnPreview.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnPreview.Image = ImageResources.BitmapResource21();
+            this.btnPreview.Image = ImageResources.PreviewClosedImage();
             this.btnPreview.Location = new System.Drawing.Point(200, 197);
             this.btnPreview.Name = "btnPreview";
             this.btnPreview.Size = new System.Drawing.Size(17, 17);

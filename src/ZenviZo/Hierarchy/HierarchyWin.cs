@@ -1009,7 +1009,7 @@ namespace ZenviZo.Hierarchy
             // that case assumes the pane has already been created.
             if (!App.gv && m_bPreviewVisible)
             {
-                btnPreview.Image = ImageResources.BitmapResource06();// button preview
+                btnPreview.Image = ImageResources.PreviewOpenImage();// button preview
 
                 if (m_ctlflpPreviews == null)
                 {
@@ -1053,8 +1053,8 @@ namespace ZenviZo.Hierarchy
 
 
                     PictureBox pb = new PictureBox();
-                    pb.Image = ImageResources.BitmapResource18();
-                    pb.Size = ImageResources.BitmapResource18().Size;
+                    pb.Image = ImageResources.PreviewGripImage();
+                    pb.Size = ImageResources.PreviewGripImage().Size;
                     pb.Anchor = AnchorStyles.Left | AnchorStyles.Top;
                     pb.Cursor = Cursors.SizeNWSE;
 
@@ -1078,7 +1078,7 @@ namespace ZenviZo.Hierarchy
             {
                 App.gv = false;
                 m_ctlflpPreviews.Visible = false;
-                btnPreview.Image = ImageResources.BitmapResource21();
+                btnPreview.Image = ImageResources.PreviewClosedImage();
             }
         }
 
@@ -1342,11 +1342,11 @@ namespace ZenviZo.Hierarchy
             {
                 this.tstxtSearch_TextChanged(null, null);
 
-                tsbtnSearchDetails.Image = ImageResources.BitmapResource09();
+                tsbtnSearchDetails.Image = ImageResources.SearchDetailsOpenImage();
             }
             else
             {
-                tsbtnSearchDetails.Image = ImageResources.BitmapResource11();
+                tsbtnSearchDetails.Image = ImageResources.SearchDetailsClosedImage();
             }
         }
 
@@ -1376,7 +1376,7 @@ namespace ZenviZo.Hierarchy
         private void tsbtnMatchCase_CheckStateChanged(object sender, EventArgs e)
         {
             tsbtnMatchCase.Image = tsbtnMatchCase.Checked ?
-                ImageResources.BitmapResource03() : ImageResources.BitmapResource02();
+                ImageResources.MatchCaseOnImage() : ImageResources.MatchCaseOffImage();
             this.tstxtSearch_TextChanged(null, null);
         }
 
