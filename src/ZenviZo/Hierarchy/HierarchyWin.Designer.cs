@@ -13,10 +13,10 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// 释放由 Dispose() 使用的所有资源。
         /// </summary>
-        /// <param name="vm">NA</param>
-        protected override void Dispose(bool vm)
+        /// <param name="disposing">NA</param>
+        protected override void Dispose(bool disposing)
         {
-            if (vm && (components != null))
+            if (disposing && (components != null))
             {
                 heAfterRefresh = null;// free all
 
@@ -35,16 +35,16 @@ namespace ZenviZo.Hierarchy
 
                 components.Dispose();
             }
-            if (vm && license != null)
+            if (disposing && license != null)
             {
                 license.Dispose();
                 license = null;
             }
 
-            base.Dispose(vm);
+            base.Dispose(disposing);
         }
 
-        private void HierarchyWin1_InitializeComponent()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HierarchyWin));
@@ -476,8 +476,8 @@ namespace ZenviZo.Hierarchy
             this.Controls.Add(this.ZoomSlider);
             this.Name = "HierarchyWin";
             this.Size = new System.Drawing.Size(217, 214);
-            this.Load += new System.EventHandler(this.HierarchyWin1_Load);
-            this.Resize += new System.EventHandler(this.HierarchyWin1_Resize);
+            this.Load += new System.EventHandler(this.HierarchyWin_Load);
+            this.Resize += new System.EventHandler(this.HierarchyWin_Resize);
             this.ctlToolStripMenu.ResumeLayout(false);
             this.ctlToolStripMenu.PerformLayout();
             this.ResumeLayout(false);

@@ -9,7 +9,7 @@ namespace ZenviZo.Hierarchy
         /// Creates and joins the parts. Without an engine the control makes its own and is a main
         /// chart; with one it is a second view of that engine, the preview.
         /// </summary>
-        private void HierarchyWin1_Init(ChartEngine engine, AppWindow window)
+        private void Initialize(ChartEngine engine, AppWindow window)
         {
             bool preview = engine != null;
             if (!preview)
@@ -25,7 +25,7 @@ namespace ZenviZo.Hierarchy
             m_Data = new HierarchyData(ref App);
             m_Tools = new HierarchyTools(ref App);
 
-            HierarchyWin1_InitializeComponent();
+            InitializeComponent();
 
             LicenseManager.IsValid(typeof(HierarchyWin), this, out license);
             llblUni.Visible = license == null;

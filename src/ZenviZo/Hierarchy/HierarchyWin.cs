@@ -43,7 +43,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// @internal use only, the preview panel created at runtime
         /// </summary>
-        Panel m_ctlflpPreviews;
+        Panel m_pnlPreview;
 
         /// <summary>
         /// @internal use only, true while the preview panel is being resized
@@ -86,16 +86,16 @@ namespace ZenviZo.Hierarchy
 
         #endregion
 
-        HierarchyWin hwin;
+        HierarchyWin previewWin;
 
-        private bool m_picMouseDown;
+        private bool m_resizeMouseDown;
 
         #region 内置事件处理部分
         /// <summary>
         /// The parameterless constructor passes nulls, so App and AppWin are only set if the init
         /// method supplies them; members that use App need it assigned first.
         /// </summary>
-        public HierarchyWin() { this.HierarchyWin1_Init(null, null); }
+        public HierarchyWin() { this.Initialize(null, null); }
 
         /// <summary>
         /// HierarchyWin Construct
@@ -104,10 +104,10 @@ namespace ZenviZo.Hierarchy
         /// <param name="hierarchyWin">父Winform</param>
         internal HierarchyWin(ChartEngine hierarchyApp, AppWindow hierarchyWin)
         {
-            this.HierarchyWin1_Init(hierarchyApp, hierarchyWin);
+            this.Initialize(hierarchyApp, hierarchyWin);
         }
 
-        private void HierarchyWin1_Load(object sender, EventArgs e)
+        private void HierarchyWin_Load(object sender, EventArgs e)
         {
             string errStr;
             // Outside the designer, or when the design-time check passes, the control sets up
@@ -365,9 +365,9 @@ namespace ZenviZo.Hierarchy
         }
         public HierarchyWin GetPreviewWindow()
         {
-            // This throws if the preview pane has not been created yet, because m_ctlflpPreviews
+            // This throws if the preview pane has not been created yet, because m_pnlPreview
             // stays null until the preview button is first used.
-            return m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
+            return m_pnlPreview.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
         }
 
         public Graphics GetPreviewGraphics()
@@ -376,9 +376,9 @@ namespace ZenviZo.Hierarchy
 
             // Unlike GetPreviewWindow, this returns null when the preview pane or its chart window
             // does not exist.
-            if (this.m_ctlflpPreviews != null)
+            if (this.m_pnlPreview != null)
             {
-                HierarchyWin win = this.m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
+                HierarchyWin win = this.m_pnlPreview.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
 
                 if (win != null)
                 {
@@ -389,10 +389,10 @@ namespace ZenviZo.Hierarchy
         }
         public TreeNode FindNode(string strName)
         {
-            TreeNodeCollection tnc = App.CurrentNodes;
+            TreeNodeCollection nodes = App.CurrentNodes;
             // Find with true searches all descendants, not only the top level; when several nodes
             // share the name, only the first match is returned.
-            TreeNode[] results = tnc.Find(strName, true);
+            TreeNode[] results = nodes.Find(strName, true);
 
             if (results.Length != 0)
             {
@@ -550,15 +550,15 @@ namespace ZenviZo.Hierarchy
             return App.hpDataXmlContent;
         }
 
-        public void LoadXmlContent(string strc)
+        public void LoadXmlContent(string xmlContent)
         {
-            string errStr = m_Data.LoadFromXmlContent(strc);
+            string errStr = m_Data.LoadFromXmlContent(xmlContent);
 
             // An empty error string means the load worked; only then is the XML kept and the chart
             // redrawn, so a failed load leaves the old content in place.
             if (errStr.Length == 0)
             {
-                App.hpDataXmlContent = strc;
+                App.hpDataXmlContent = xmlContent;
                 App.RefreshNodes();
 
                 if (this.DesignMode)
@@ -707,7 +707,7 @@ namespace ZenviZo.Hierarchy
             // new setting.
             m_bPreviewVisible = bval; btnPreview.Visible = bval;
 
-            if (m_ctlflpPreviews != null)
+            if (m_pnlPreview != null)
             {
                 // When the preview is showing, the first click hides it; the second click shows it
                 // again only if m_bPreviewVisible is still true.
@@ -754,7 +754,7 @@ namespace ZenviZo.Hierarchy
             // fraction, so the percent value can then differ from what is actually shown.
             m_fPreviewPercent = (float)value / (float)100;
 
-            if (m_ctlflpPreviews != null)
+            if (m_pnlPreview != null)
             {
                 // Hiding and then showing the pane again applies the new size through the resize
                 // path.
@@ -849,18 +849,18 @@ namespace ZenviZo.Hierarchy
             // it had been open, so the next show creates a new preview window.
             if (this.m_bPreviewVisible)
             {
-                bool vv = App.gv;
+                bool previewShown = App.gv;
                 if (App.gv)
                     this.btnPreview_Click(null, null);
-                if (m_ctlflpPreviews != null)
+                if (m_pnlPreview != null)
                 {
                     // This assumes the preview registered itself in App.HostedCharts at index 1 while it was
                     // open.
                     App.HostedCharts.RemoveAt(1);
-                    m_ctlflpPreviews.Dispose();
-                    m_ctlflpPreviews = null;
+                    m_pnlPreview.Dispose();
+                    m_pnlPreview = null;
 
-                    if (vv)
+                    if (previewShown)
                         this.btnPreview_Click(null, null);
                 }
             }
@@ -897,49 +897,49 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        private void HierarchyWin1_Resize(object sender, System.EventArgs e)
+        private void HierarchyWin_Resize(object sender, System.EventArgs e)
         {
             // Nothing needs to move until the preview pane has been created.
-            if (m_ctlflpPreviews == null) return;
+            if (m_pnlPreview == null) return;
 
             if (App.gv == true)
             {
                 // The pane is hidden while it is moved and resized, which avoids drawing it in
                 // between positions.
-                m_ctlflpPreviews.Visible = false;
+                m_pnlPreview.Visible = false;
 
                 LayoutPreviewPanel();
-                m_ctlflpPreviews.Visible = true;
+                m_pnlPreview.Visible = true;
             }
         }
 
         private void LayoutPreviewPanel()
         {
-            if (m_ctlflpPreviews == null)
+            if (m_pnlPreview == null)
                 return;
 
             // The pane is scaled in both directions by the same fraction. For example, a 500 by
             // 300 control at 0.4 gives a 200 by 120 pane.
-            m_ctlflpPreviews.Width =
+            m_pnlPreview.Width =
                 (int)(this.Width * m_fPreviewPercent);
-            m_ctlflpPreviews.Height =
+            m_pnlPreview.Height =
                 (int)(this.Height * m_fPreviewPercent);
-            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Width
-                = m_ctlflpPreviews.Width;
-            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Height
-                = m_ctlflpPreviews.Height;
+            m_pnlPreview.Controls[StringTable.GetString(1336514904)].Width
+                = m_pnlPreview.Width;
+            m_pnlPreview.Controls[StringTable.GetString(1336514904)].Height
+                = m_pnlPreview.Height;
             // A 17 pixel margin is left at the bottom and right, the size of the preview button,
             // so that button stays uncovered.
-            m_ctlflpPreviews.Top
-                = this.Height - m_ctlflpPreviews.Height - 17;
-            m_ctlflpPreviews.Left = this.Width
-                - m_ctlflpPreviews.Width - 17;
+            m_pnlPreview.Top
+                = this.Height - m_pnlPreview.Height - 17;
+            m_pnlPreview.Left = this.Width
+                - m_pnlPreview.Width - 17;
             // When the status strip is shown, the pane is lifted by its height so the strip does
             // not cover it.
             if (ctlStatusStrip.Visible == true)
-                m_ctlflpPreviews.Top -= ctlStatusStrip.Height;
+                m_pnlPreview.Top -= ctlStatusStrip.Height;
 
-            HierarchyWin win = m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
+            HierarchyWin win = m_pnlPreview.Controls[StringTable.GetString(1336514904)] as HierarchyWin;
 
             // The preview's zoom slider is scaled by the same fraction as the pane.
             win.ZoomSlider.Width = (int)(ZoomSlider.Width * m_fPreviewPercent);
@@ -958,12 +958,12 @@ namespace ZenviZo.Hierarchy
                 || this.m_fPreviewPercent >= 0.75 && e.Y < 0)
                 return;
 
-            Point pt1 = this.PointToScreen(new Point(m_ctlflpPreviews.Right, m_ctlflpPreviews.Bottom));
+            Point pt1 = this.PointToScreen(new Point(m_pnlPreview.Right, m_pnlPreview.Bottom));
             Point pt2 = this.PointToScreen(e.Location);
             // The grip sits at the pane's top-left corner, so dragging up (negative e.Y) makes the
             // pane taller. Only the height sets the new fraction. For example, a 120 pixel pane
             // dragged up by 30 on a 300 pixel control gives 150 / 300 = 0.5.
-            int newVal = m_ctlflpPreviews.Height - e.Y;
+            int newVal = m_pnlPreview.Height - e.Y;
 
             m_fPreviewPercent = (float)newVal / (float)this.Height;
 
@@ -975,13 +975,13 @@ namespace ZenviZo.Hierarchy
             this.allowResize = true;
             // The preview chart is hidden during the drag so it is not redrawn on every mouse
             // move, then shown and redrawn once the mouse is released.
-            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Visible = false;
+            m_pnlPreview.Controls[StringTable.GetString(1336514904)].Visible = false;
         }
 
         private void PreviewGrip_MouseUp(object sender, MouseEventArgs e)
         {
             this.allowResize = false;
-            m_ctlflpPreviews.Controls[StringTable.GetString(1336514904)].Visible = true;
+            m_pnlPreview.Controls[StringTable.GetString(1336514904)].Visible = true;
             App.RefreshChart();
         }
 
@@ -1011,45 +1011,45 @@ namespace ZenviZo.Hierarchy
             {
                 btnPreview.Image = ImageResources.PreviewOpenImage();// button preview
 
-                if (m_ctlflpPreviews == null)
+                if (m_pnlPreview == null)
                 {
-                    m_ctlflpPreviews = new Panel();
-                    m_ctlflpPreviews.Name = StringTable.GetString(1336514156);// panel
-                    m_ctlflpPreviews.BorderStyle = BorderStyle.FixedSingle;
-                    m_ctlflpPreviews.Visible = false;
-                    this.Controls.Add(m_ctlflpPreviews);
+                    m_pnlPreview = new Panel();
+                    m_pnlPreview.Name = StringTable.GetString(1336514156);// panel
+                    m_pnlPreview.BorderStyle = BorderStyle.FixedSingle;
+                    m_pnlPreview.Visible = false;
+                    this.Controls.Add(m_pnlPreview);
 
-                    m_ctlflpPreviews.Anchor = AnchorStyles.Right |
+                    m_pnlPreview.Anchor = AnchorStyles.Right |
                         AnchorStyles.Bottom;
                     // The preview is a second HierarchyWin sharing the same engine, with its own
                     // preview, full-screen, move and resize controls turned off, so it cannot
                     // start a preview of its own.
-                    hwin = new HierarchyWin(App, this.AppWin);
-                    hwin.App = App;
-                    hwin.Name = StringTable.GetString(1336514904);
-                    hwin.SetPreviewVisible(false);
-                    hwin.SetFullScreenVisible(false);
+                    previewWin = new HierarchyWin(App, this.AppWin);
+                    previewWin.App = App;
+                    previewWin.Name = StringTable.GetString(1336514904);
+                    previewWin.SetPreviewVisible(false);
+                    previewWin.SetFullScreenVisible(false);
                     // The settings are the shared engine's, so this chart's own move and resize
                     // values are put back; the preview never moves or resizes in preview mode.
                     bool movable = App.ChartMovable, resizable = App.ChartResizable;
-                    hwin.GetSettings().Chart_Movable = false;
-                    hwin.GetSettings().Chart_Resizable = false;
+                    previewWin.GetSettings().Chart_Movable = false;
+                    previewWin.GetSettings().Chart_Resizable = false;
                     GetSettings().Chart_Movable = movable;
                     GetSettings().Chart_Resizable = resizable;
-                    hwin.btnResize.Visible = false;
-                    hwin.Width = m_ctlflpPreviews.Width;
+                    previewWin.btnResize.Visible = false;
+                    previewWin.Width = m_pnlPreview.Width;
 
-                    hwin.Height = m_ctlflpPreviews.Height;
+                    previewWin.Height = m_pnlPreview.Height;
 
                     // The preview's after-refresh event is forwarded only if the host had
                     // subscribed before the pane was first created; later subscriptions do not
                     // reach the preview.
                     if (this.heAfterRefresh != null)
                     {
-                        hwin.heAfterRefresh += new HierarchyPaintEventHandler(OnPreviewAfterRefresh);
+                        previewWin.heAfterRefresh += new HierarchyPaintEventHandler(OnPreviewAfterRefresh);
                     }
-                    m_ctlflpPreviews.Controls.Add(hwin);
-                    m_ctlflpPreviews.BringToFront();
+                    m_pnlPreview.Controls.Add(previewWin);
+                    m_pnlPreview.BringToFront();
 
 
                     PictureBox pb = new PictureBox();
@@ -1063,21 +1063,21 @@ namespace ZenviZo.Hierarchy
                     pb.MouseUp += new MouseEventHandler(PreviewGrip_MouseUp);
                     pb.MouseMove += new MouseEventHandler(PreviewGrip_MouseMove);
 
-                    m_ctlflpPreviews.Controls.Add(pb);
+                    m_pnlPreview.Controls.Add(pb);
                     // Index 1 is the grip picture box added just before this, so the grip is drawn
                     // above the preview chart.
-                    m_ctlflpPreviews.Controls[1].BringToFront();
+                    m_pnlPreview.Controls[1].BringToFront();
                 }
                 App.gv = true;
                 // App.gv is set first because the resize handler only lays out the pane while gv
                 // is true.
-                this.HierarchyWin1_Resize(null, null);
-                m_ctlflpPreviews.Visible = true;
+                this.HierarchyWin_Resize(null, null);
+                m_pnlPreview.Visible = true;
             }
             else
             {
                 App.gv = false;
-                m_ctlflpPreviews.Visible = false;
+                m_pnlPreview.Visible = false;
                 btnPreview.Image = ImageResources.PreviewClosedImage();
             }
         }
@@ -1428,12 +1428,12 @@ namespace ZenviZo.Hierarchy
         private void btnResize_MouseDown(object sender, MouseEventArgs e)
         {
             this.Cursor = Cursors.PanSE;
-            this.m_picMouseDown = true;
+            this.m_resizeMouseDown = true;
         }
 
         private void btnResize_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.m_picMouseDown)
+            if (this.m_resizeMouseDown)
             {
                 this.SuspendLayout();
 
@@ -1451,16 +1451,16 @@ namespace ZenviZo.Hierarchy
         private void btnResize_MouseUp(object sender, MouseEventArgs e)
         {
             this.Cursor = Cursors.Default;
-            this.m_picMouseDown = false;
+            this.m_resizeMouseDown = false;
         }
 
         private void btnResize_MouseLeave(object sender, EventArgs e)
         {
             // Leaving the grip ends the drag, but the cursor stays PanSE until the mouse is
             // released over the grip.
-            if (this.m_picMouseDown)
+            if (this.m_resizeMouseDown)
             {
-                this.m_picMouseDown = false;
+                this.m_resizeMouseDown = false;
             }
         }
 
