@@ -83,11 +83,11 @@ namespace ZenviZo.Hierarchy {
 			}
 		}
 
-		private void InvokeOnParents(Control e, string g, EventArgs ea) {
-			for (Control control = e.Parent; control != null; control = control.Parent) {
+		private void InvokeOnParents(Control sender, string methodName, EventArgs ea) {
+			for (Control control = sender.Parent; control != null; control = control.Parent) {
 				// NonPublic is needed because the On methods are protected; a found method is
 				// invoked with the single EventArgs argument.
-				MethodInfo m = control.GetType().GetMethod(g,
+				MethodInfo m = control.GetType().GetMethod(methodName,
 					BindingFlags.Public | BindingFlags.Instance |
 					BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
 				if (m != null) {
@@ -101,11 +101,11 @@ namespace ZenviZo.Hierarchy {
 			}
 		}
 
-		internal static EventBroadcastProvider Attach(Control e, string g) {
-			Type t = e.GetType();
-			EventInfo ei = t.GetEvent(g);
+		internal static EventBroadcastProvider Attach(Control control, string eventName) {
+			Type t = control.GetType();
+			EventInfo ei = t.GetEvent(eventName);
 			EventBroadcastProvider provider = CreateProvider(ei);
-			provider.Initialize(e, g);
+			provider.Initialize(control, eventName);
 			return provider;
 		}
 
@@ -119,12 +119,12 @@ namespace ZenviZo.Hierarchy {
 			return this.rootControl;
 		}
 
-		private static EventBroadcastProvider CreateProvider(EventInfo e) {
+		private static EventBroadcastProvider CreateProvider(EventInfo eventInfo) {
 			EventBroadcastProvider result = null;
-			string s = e.Name;
+			string eventName = eventInfo.Name;
 			// This name is used for the assembly, the module and the type. Each call defines a new
 			// run-only dynamic assembly.
-			string name = s + "_";
+			string name = eventName + "_";
 			AssemblyName assemblyname = new AssemblyName();
 			assemblyname.Name = name + "_asm";
 			AppDomain domain = AppDomain.CurrentDomain;
@@ -147,14 +147,14 @@ namespace ZenviZo.Hierarchy {
 			propertybuilder.SetGetMethod(methodbuilder);
 
 			TypeBuilder typebuilder1 = typebuilder;
-			string s1 = "Delegated_" + s;
+			string relayMethodName = "Delegated_" + eventName;
 			MethodAttributes attributes = MethodAttributes.Private | MethodAttributes.HideBySig;
 
             // The second parameter type of the handler's Invoke makes this method match the
             // event's delegate type.
             MethodBuilder methodbuilder1 =
-                typebuilder1.DefineMethod(s1, attributes, null, new Type[] {typeof(object),
-                e.EventHandlerType.GetMethod("Invoke").GetParameters()[1].ParameterType});
+                typebuilder1.DefineMethod(relayMethodName, attributes, null, new Type[] {typeof(object),
+                eventInfo.EventHandlerType.GetMethod("Invoke").GetParameters()[1].ParameterType});
 
             ilgenerator = methodbuilder1.GetILGenerator();
 			ilgenerator.Emit(OpCodes.Nop);
@@ -181,7 +181,7 @@ namespace ZenviZo.Hierarchy {
 			ilgenerator.Emit(OpCodes.Ldftn, methodbuilder1);
 			// Delegate types expose one (object, IntPtr) constructor, fed by the instance and the
 			// ldftn pointer.
-			ilgenerator.Emit(OpCodes.Newobj, e.EventHandlerType.GetConstructors()[0]);
+			ilgenerator.Emit(OpCodes.Newobj, eventInfo.EventHandlerType.GetConstructors()[0]);
 			ilgenerator.Emit(OpCodes.Stfld, fieldbuilder1);
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ret);
@@ -190,37 +190,37 @@ namespace ZenviZo.Hierarchy {
 			return result;
 		}
 
-		private void Initialize(Control e, string g) {
-			this.rootControl = e;
-			this.eventName = g;
+		private void Initialize(Control control, string eventName) {
+			this.rootControl = control;
+			this.eventName = eventName;
 			this.controlAddedHandler = new ControlEventHandler(this.OnControlAdded);
 			this.controlRemovedHandler = new ControlEventHandler(OnControlRemoved);
 			// The generated constructor has already filled this, so the same instance is added and
 			// later removed; removal needs an equal delegate.
 			this.relayHandler = RelayDelegate;
-			HookControl(e);
+			HookControl(control);
 		}
 
-		private void HookControl(Control e) {
+		private void HookControl(Control control) {
 			// ControlAdded is hooked so that children added later are also relayed.
-			e.ControlAdded += controlAddedHandler;
-			e.ControlRemoved += controlRemovedHandler;
-			Type t = e.GetType();
+			control.ControlAdded += controlAddedHandler;
+			control.ControlRemoved += controlRemovedHandler;
+			Type t = control.GetType();
 			// Every control in the tree must expose a public event with this name.
 			EventInfo ei = t.GetEvent(eventName);
-			ei.AddEventHandler(e, relayHandler);
-			foreach (Control c in e.Controls) {
+			ei.AddEventHandler(control, relayHandler);
+			foreach (Control c in control.Controls) {
 				this.HookControl(c);
 			}
 		}
 
-		private void UnhookControl(Control e) {
-			e.ControlAdded -= controlAddedHandler;
-			e.ControlRemoved -= controlRemovedHandler;
-			Type t = e.GetType();
+		private void UnhookControl(Control control) {
+			control.ControlAdded -= controlAddedHandler;
+			control.ControlRemoved -= controlRemovedHandler;
+			Type t = control.GetType();
 			EventInfo ei = t.GetEvent(eventName);
-			ei.RemoveEventHandler(e, relayHandler);
-			foreach (Control c in e.Controls) {
+			ei.RemoveEventHandler(control, relayHandler);
+			foreach (Control c in control.Controls) {
 				UnhookControl(c);
 			}
 		}
@@ -228,8 +228,8 @@ namespace ZenviZo.Hierarchy {
 		/// <summary>
 		/// Hooks the added control together with its whole subtree.
 		/// </summary>
-		private void OnControlAdded(object e, ControlEventArgs g) {
-			Control control = g.Control;
+		private void OnControlAdded(object sender, ControlEventArgs e) {
+			Control control = e.Control;
 			this.HookControl(control);
 		}
 
@@ -270,8 +270,8 @@ namespace ZenviZo.Hierarchy {
 		/// <summary>
 		/// Unhooks the removed control and its whole subtree.
 		/// </summary>
-		private void OnControlRemoved(object e, ControlEventArgs g) {
-			Control control = g.Control;
+		private void OnControlRemoved(object sender, ControlEventArgs e) {
+			Control control = e.Control;
 			this.UnhookControl(control);
 		}
 
