@@ -80,9 +80,9 @@ internal sealed class ScalablePanel : UserControl
 		return Embedded;
 	}
 
-	public void SetEmbedded(bool bl)
+	public void SetEmbedded(bool embedded)
 	{
-		Embedded = bl;
+		Embedded = embedded;
 	}
 
 	/// <summary>
@@ -102,16 +102,16 @@ internal sealed class ScalablePanel : UserControl
 			// * (1 - 100/400) = 300.
 			if (hostBounds != parent.Bounds)
 			{
-				float num = 0f;
-				float num2 = 0f;
-				float num3 = 0f;
-				float num4 = 0f;
+				float shrinkX = 0f;
+				float shrinkY = 0f;
+				float shrinkWidth = 0f;
+				float shrinkHeight = 0f;
 				if (hostBounds != parent.Bounds)
 				{
-					num3 = hostBounds.Width - parent.Bounds.Width;
-					num4 = hostBounds.Height - parent.Bounds.Height;
+					shrinkWidth = hostBounds.Width - parent.Bounds.Width;
+					shrinkHeight = hostBounds.Height - parent.Bounds.Height;
 				}
-				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)((float)originalBounds.X * (1f - num / (float)originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)((float)originalBounds.Y * (1f - num2 / (float)originalLocation.Y)), (int)((float)originalBounds.Width * (1f - num3 / (float)originalBounds.Width)), (int)((float)originalBounds.Height * (1f - num4 / (float)originalBounds.Height)));
+				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)((float)originalBounds.X * (1f - shrinkX / (float)originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)((float)originalBounds.Y * (1f - shrinkY / (float)originalLocation.Y)), (int)((float)originalBounds.Width * (1f - shrinkWidth / (float)originalBounds.Width)), (int)((float)originalBounds.Height * (1f - shrinkHeight / (float)originalBounds.Height)));
 			}
 			control.Location = originalLocation;
 			// Bounds is applied after Location, so the rescaled rectangle sets the final position.

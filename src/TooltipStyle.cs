@@ -78,7 +78,7 @@ internal sealed partial class TooltipStyle : ToolTip
 		
 	}
 	
-	protected override void Dispose(bool onlynow) {
+	protected override void Dispose(bool disposing) {
 
 		#region Error handling
 
@@ -91,7 +91,7 @@ internal sealed partial class TooltipStyle : ToolTip
 				//
 				//  Dispose of the objects we use.
 				//
-				if (onlynow) {
+				if (disposing) {
 					
 					if (toolTipFont != null)
 						toolTipFont.Dispose();
@@ -113,7 +113,7 @@ internal sealed partial class TooltipStyle : ToolTip
 				
 				// Runs even if releasing one resource throws, so the base ToolTip is always
 				// disposed.
-				base.Dispose(onlynow);
+				base.Dispose(disposing);
 			}
 		
 		#region Error handling
