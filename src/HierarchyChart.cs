@@ -11,7 +11,7 @@ using ZenviZo.Hierarchy;
 [DefaultEvent("heNodeClick")]
 sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 {
-  public ChartEngine Settings;
+  public ChartEngine Engine;
   public AppWindow Presenter;
   private Rectangle ooScaledRect;
   private Rectangle ooHoverRect;
@@ -77,11 +77,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
   {
     HostWindow = winParent;
-    Settings = engine;
+    Engine = engine;
     Presenter = presenter;
     InitializeComponent();
     MouseWheel += new MouseEventHandler(this.HierarchyChart_MouseWheel);
-    Settings.HostedCharts.Add(this);
+    Engine.HostedCharts.Add(this);
   }
 
   protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
@@ -90,12 +90,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   ~HierarchyChart()
   {
-    Settings.HostedCharts.Remove(this);
+    Engine.HostedCharts.Remove(this);
   }
 
   private void HierarchyChart_MouseWheel(object sender, MouseEventArgs e)
   {
-    if (Settings.Scrollable == false)
+    if (Engine.Scrollable == false)
       return;
 
     Cursor.Current = Cursors.SizeAll;
@@ -146,7 +146,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
     // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
     // view too.
-    auxrect.Inflate((int)((1f - Settings.ZoomScale)*auxrect.Width), (int)((1f - Settings.ZoomScale)* auxrect.Height));
+    auxrect.Inflate((int)((1f - Engine.ZoomScale)*auxrect.Width), (int)((1f - Engine.ZoomScale)* auxrect.Height));
 
     FullSize.Left   = auxrect.Left;
     FullSize.Top    = auxrect.Top;
@@ -169,7 +169,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     }
     catch (Exception)
     {
-      Settings.RefreshChart();
+      Engine.RefreshChart();
       return;
     }
 
@@ -210,7 +210,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     }
     catch (Exception)
     {
-      Settings.RefreshChart();
+      Engine.RefreshChart();
       return;
     }
 
@@ -229,9 +229,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       ooHoverRect = rect;
 
     if (this.PreviewMode == 1)
-      this.Settings.SetPreviewScale(HostWindow.m_fPreviewPercent);
+      this.Engine.SetPreviewScale(HostWindow.m_fPreviewPercent);
     else
-      this.Settings.SetPreviewScale(1f);
+      this.Engine.SetPreviewScale(1f);
 
     Graphics g = this.CreateGraphics();
 
@@ -239,21 +239,21 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     // Item highlighting applies only to item indices above 1; 0 and 1 stand for the expander and
     // picture regions in the hit tests below.
-    if (Settings.UseItemHitTest && args.NodeItemIndex > 1)
+    if (Engine.UseItemHitTest && args.NodeItemIndex > 1)
     {
       Rectangle itemRect = ooHoverRect;
       // The one-pixel shifts differ by orientation so the item rectangle lines up with how the
       // node was drawn.
-      if (Settings.Orientation == OrientationType.TopToBottom)
+      if (Engine.Orientation == OrientationType.TopToBottom)
       {
         itemRect.Y = itemRect.Y - 1;
         itemRect.X = itemRect.X - 1;
       }
-      else if (Settings.Orientation == OrientationType.BottomToTop)
+      else if (Engine.Orientation == OrientationType.BottomToTop)
       {
         itemRect.Y = itemRect.Y - 1;
       }
-      else if (Settings.Orientation == OrientationType.LeftToRight)
+      else if (Engine.Orientation == OrientationType.LeftToRight)
       {
         itemRect.Y = itemRect.Y - 1;
       }
@@ -275,7 +275,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Font secondaryFont = null;
       // In compact layout both fonts stay null and are passed by reference for DrawNodeItem to
       // deal with.
-      if (!Settings.CompactLayout)
+      if (!Engine.CompactLayout)
       {
         if (PrimaryFonts.ContainsKey(fontKey))
           primaryFont = PrimaryFonts[fontKey];
@@ -284,20 +284,20 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
 
       string itemText;
-      Settings.DrawNodeItem(ref g, ref node, itemRect, out itemText, args.NodeItemIndex, false,
+      Engine.DrawNodeItem(ref g, ref node, itemRect, out itemText, args.NodeItemIndex, false,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, ref primaryFont, ref secondaryFont);
     }
 
-    if (Settings.ShowHoverFrame || Settings.ShowHoverFill)
+    if (Engine.ShowHoverFrame || Engine.ShowHoverFill)
     {
-      Settings.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
+      Engine.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, !isRepaint);
       g.Dispose();
       // A frame or fill replaces the transparency overlay; the two are never both drawn.
       return;
     }
 
-    if (Settings.HoverTransparency > 0 && ooHoverRect.Width > 0)
+    if (Engine.HoverTransparency > 0 && ooHoverRect.Width > 0)
     {
       // The overlay is built from a screen grab of the hover area, so anything covering the
       // control at that moment ends up in the image.
@@ -308,7 +308,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       {
         gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
       }
-      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency))
+      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Engine.HoverTransparency))
         g.DrawImage(faded, ooHoverRect);
       tempbmp.Dispose();
     }
@@ -357,7 +357,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   public void SetZoomLevel(int i)
   {
     this.ocScale = i;
-    this.Settings.RefreshChart();
+    this.Engine.RefreshChart();
   }
 
   /// <summary>
@@ -509,8 +509,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   protected override void OnPaint(PaintEventArgs e)
   {
     // The home button is shown only while the drill-down navigation stack holds at least one view.
-    HostWindow.btnHome.Visible= (this.Settings.NavigationStack != null
-      && this.Settings.NavigationStack.Count>0);
+    HostWindow.btnHome.Visible= (this.Engine.NavigationStack != null
+      && this.Engine.NavigationStack.Count>0);
 
     // Zeroing the hover size and dropping the snapshot means a repaint over the hover area wipes
     // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
@@ -527,7 +527,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Snapshot = null;
     }
     ScrollDirty = false;
-    Settings.PreviewMode = PreviewMode;
+    Engine.PreviewMode = PreviewMode;
 
     this.hcControlPaint(e, PreviewMode);
   }
@@ -552,10 +552,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // painted shifted by the current scroll offset.
     Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, (float)this.AutoScrollPosition.Y);
 
-    Settings.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
     // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.
     if (nScale != 0)
-      HostWindow.m_fPreviewPercent = Settings.previewScale;
+      HostWindow.m_fPreviewPercent = Engine.previewScale;
 
     // Draw the user custom content into auxiliar graphic
     if (chartPaintHandler != null)
@@ -572,7 +572,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void HierarchyChart_Resize(object sender, System.EventArgs e)
   {
-    Settings.RefreshChart();
+    Engine.RefreshChart();
   }
 
   /// <summary>
@@ -627,7 +627,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     if (hit == null)
     {
-      Cursor = Settings.hk ?? Cursors.Default;
+      Cursor = Engine.hk ?? Cursors.Default;
       return;
     }
     Cursor = e.Button == MouseButtons.None ? cursordehand : cursordehanddown;
@@ -681,14 +681,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     TreeNode node = hoverArgs.Node;
     Point at = new Point(hoverArgs.NodeArea.Left, hoverArgs.NodeArea.Bottom);
 
-    if (Settings.ShowNormalToolTip)
+    if (Engine.ShowNormalToolTip)
       tips.normalToolTip.toolTipControl.Show(string.IsNullOrEmpty(node.ToolTipText) ? node.Text : node.ToolTipText, this, at);
 
-    if (Settings.ShowNodeToolTip)
+    if (Engine.ShowNodeToolTip)
     {
       TooltipStyle style = tips.nodeToolTip.style;
       Bitmap picture;
-      Settings.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
+      Engine.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
       if (style.NodePicture != null)
         style.NodePicture.Dispose();
       style.NodePicture = picture;
@@ -817,7 +817,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         this.isMouseDown = false;
         this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 0);
 
-        this.Settings.SelectNode(this, ref this.CurrentArgs);
+        this.Engine.SelectNode(this, ref this.CurrentArgs);
 
         Point mousePt = this.PointToScreen(e.Location);
 
@@ -833,7 +833,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // The item index comes from the older positions format when item hit testing is on, and
         // from the plain picture test otherwise.
         int itemIndex;
-        if (this.Settings.UseItemHitTest)
+        if (this.Engine.UseItemHitTest)
           itemIndex = this.OldCheckPositions(temp, e);
         else
           itemIndex = this.CheckPositions(temp, e);
@@ -843,10 +843,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // Pumping before the refresh lets the click handlers' UI work show before the chart is
         // rebuilt.
         Application.DoEvents();
-        this.Settings.RefreshChart();
+        this.Engine.RefreshChart();
         blnProcessed = true;
 
-        if (!this.Settings.AllowDragDrop)
+        if (!this.Engine.AllowDragDrop)
           break;
 
         // The node is kept as the drag source only when drag-and-drop is allowed; PerformNodeDrop
@@ -857,11 +857,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       // The button area is checked only for nodes whose body was not hit, since a body hit breaks
       // out of the loop above.
-      if (Settings.ShowExpandButtons || Settings.ShowNavigationButtons)
+      if (Engine.ShowExpandButtons || Engine.ShowNavigationButtons)
       {
         Rectangle pathRect;
         Rectangle expandRect;
-        rectNode = Settings.GetButtonArea(rectNode, PreviewDepth, out pathRect, out expandRect);
+        rectNode = Engine.GetButtonArea(rectNode, PreviewDepth, out pathRect, out expandRect);
         if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
         {
           this.isMouseDown = false;
@@ -873,7 +873,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             popCollapseAll.Enabled = popExpandAll.Enabled = true;
             this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 1);
           }
-          else if (Settings.AllowDrillDown && e.Button == MouseButtons.Right)
+          else if (Engine.AllowDrillDown && e.Button == MouseButtons.Right)
           {
             this.HandleFlexiNodes(ref temp.Node);
             this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
@@ -885,7 +885,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.isMouseDown = false;
           // The path button collapses the whole tree in the first view and then expands only this
           // node's ancestors, leaving the node visible with its line of parents.
-          Settings.HostedCharts[0].HostWindow.GetData().CollapseAll();
+          Engine.HostedCharts[0].HostWindow.GetData().CollapseAll();
           for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
           {
             parent.Expand();
@@ -902,8 +902,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         if (blnProcessed)
         {
           // The chart rebuilds without auto-scrolling, so the view stays where the user clicked.
-          Settings.AutoScrollToNode = false;
-          Settings.RefreshChart();
+          Engine.AutoScrollToNode = false;
+          Engine.RefreshChart();
           nodeSelectedHandler(this, this.CurrentArgs);
           break;
         }
@@ -934,7 +934,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void PerformNodeDrop(object sender, MouseEventArgs e)
   {
-    if (Settings.AllowDragDrop)
+    if (Engine.AllowDragDrop)
     {
       string strNode = string.Empty;
       string strLast = string.Empty;
@@ -973,7 +973,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
         // source path and a separator is refused; a sibling whose text merely begins with the
         // source's text is not.
-        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
+        if (blnProceed && (Engine.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
@@ -992,7 +992,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Settings.CurrentNodes;
+                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Engine.CurrentNodes;
                 // The clone goes in at the target's index, so it lands just before the sibling the
                 // drop area belongs to.
                 target.Insert(objToBeCheck.Node.Index, objClone);
@@ -1005,7 +1005,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                this.Settings.CurrentNodes.Add(objClone);
+                this.Engine.CurrentNodes.Add(objClone);
               }
 
               // objClone stays null when neither branch above ran; a drop with blnProceed true
@@ -1030,7 +1030,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   strNodeVal = myCurNode.Name =
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
-                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
+                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Engine.CurrentNodes;
                 List<TreeNode> objNodes = new List<TreeNode>();
                 foreach (TreeNode temp in objMyNode.Nodes)
                 {
@@ -1084,7 +1084,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     bool blnResult = false;
 
-    switch (this.Settings.Orientation)
+    switch (this.Engine.Orientation)
     {
       case OrientationType.TopToBottom:
         blnResult = e.Y < 0;
@@ -1116,7 +1116,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (tobeCheck.Node.Parent != null)
       firstChild = tobeCheck.Node.Parent.FirstNode;
     else
-      firstChild = this.Settings.CurrentNodes[0];
+      firstChild = this.Engine.CurrentNodes[0];
     Rectangle recFirstChild;
     Rectangle recNextNode = new Rectangle();
     Rectangle recPrevNode = new Rectangle();
@@ -1129,7 +1129,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (tobeCheck.Node.PrevNode != null)
       recPrevNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.PrevNode.Handle.ToString()].Rect);
 
-    switch (Settings.Orientation)
+    switch (Engine.Orientation)
     {
       case OrientationType.TopToBottom:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
@@ -1179,7 +1179,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           hit = new HierarchyEventArgs(hdata.Node, rectNode, e, 0);
 
           int itemIndex;
-          if (Settings.UseItemHitTest)
+          if (Engine.UseItemHitTest)
             itemIndex = this.OldCheckPositions(hdata, e);
           else
             itemIndex = this.CheckPositions(hdata, e);
@@ -1205,10 +1205,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     try
     {
-      if (this.Settings.NavigationStack == null)
-        this.Settings.NavigationStack = new List<TreeView>();
+      if (this.Engine.NavigationStack == null)
+        this.Engine.NavigationStack = new List<TreeView>();
 
-      if (this.Settings.NavigationKey != tn.Handle.ToString())
+      if (this.Engine.NavigationKey != tn.Handle.ToString())
       {
         // The subtree is cloned into a new TreeView so the root can change without touching the
         // source tree.
@@ -1216,36 +1216,36 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         tv.Nodes.Add((TreeNode)tn.Clone());
         tv.ExpandAll();
         TreeNodeCollection tnc = tv.Nodes;
-        this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
-        this.Settings.NavigationStack.Add(tv);
-        this.Settings.CurrentNodes = tnc;
+        this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
+        this.Engine.NavigationStack.Add(tv);
+        this.Engine.CurrentNodes = tnc;
       }
       else
       {
-        this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1].Dispose();
-        this.Settings.NavigationStack.RemoveAt(this.Settings.NavigationStack.Count - 1);
-        if (this.Settings.NavigationStack.Count == 0)
+        this.Engine.NavigationStack[this.Engine.NavigationStack.Count - 1].Dispose();
+        this.Engine.NavigationStack.RemoveAt(this.Engine.NavigationStack.Count - 1);
+        if (this.Engine.NavigationStack.Count == 0)
         {
-          this.Settings.CurrentNodes = this.Settings.SourceTree.Nodes;
+          this.Engine.CurrentNodes = this.Engine.SourceTree.Nodes;
         }
         else
         {
-          TreeView tv = this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1];
+          TreeView tv = this.Engine.NavigationStack[this.Engine.NavigationStack.Count - 1];
           tv.ExpandAll();
           TreeNodeCollection tnc = tv.Nodes;
-          this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
-          this.Settings.CurrentNodes = tnc;
+          this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
+          this.Engine.CurrentNodes = tnc;
         }
       }
-      this.Settings.BuildNodeTable();
+      this.Engine.BuildNodeTable();
     }
     catch (Exception)
     {
-      Settings.NavigationStack.Clear();
-      Settings.NavigationKey = null;
-      Settings.CurrentNodes = Settings.SourceTree.Nodes;
+      Engine.NavigationStack.Clear();
+      Engine.NavigationKey = null;
+      Engine.CurrentNodes = Engine.SourceTree.Nodes;
 
-      Settings.BuildNodeTable();
+      Engine.BuildNodeTable();
     }
   }
 
@@ -1263,15 +1263,15 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Rectangle nodeRect = hdata.Rect;
     int offsetY = e.Y - nodeRect.Y;
 
-    if (Settings.SlantMode != NodeSlantType.None)
-      offsetY = offsetY - (int)(Settings.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
+    if (Engine.SlantMode != NodeSlantType.None)
+      offsetY = offsetY - (int)(Engine.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
     int itemIndex = -1;
 
     // The expander strip is active only on nodes with a Tag; it covers the leftmost
     // ExpanderAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
-    if (Settings.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
-      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Settings.ExpanderAreaRatio)
+    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
       {
         itemIndex = 0;
         return itemIndex;
@@ -1289,7 +1289,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     // Positions are tested only when the node hosts no live control; otherwise the result stays
     // -1.
-    if (Settings.ControlsDisabled || !this.Settings.NodeControls.ContainsKey(keyNode) || this.Settings.NodeControls[keyNode].m_Control == null)
+    if (Engine.ControlsDisabled || !this.Engine.NodeControls.ContainsKey(keyNode) || this.Engine.NodeControls[keyNode].m_Control == null)
     {
       string[] positions = positionInfo.Split(';');
       offsetY = offsetY - this.AutoScrollPosition.Y;
@@ -1340,13 +1340,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Rectangle nodeRect = hdata.Rect;
     int offsetY = e.Y - nodeRect.Y - this.AutoScrollPosition.Y;
 
-    if (Settings.SlantMode != NodeSlantType.None)
-      offsetY -= (int)(Settings.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
+    if (Engine.SlantMode != NodeSlantType.None)
+      offsetY -= (int)(Engine.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
     int itemIndex = 0;
 
-    if (Settings.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
-      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Settings.ExpanderAreaRatio)
+    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
       {
         itemIndex = 0;
         return itemIndex;
@@ -1371,18 +1371,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     popExpandAll.Checked = !popExpandAll.Enabled;
     popCollapseAll.Checked = !popCollapseAll.Enabled;
-    popLayoutDirectDraw.Checked = Settings.LayoutMode == ChartLayoutType.DirectDraw;
+    popLayoutDirectDraw.Checked = Engine.LayoutMode == ChartLayoutType.DirectDraw;
     popLayoutDirectDraw.Enabled = !popLayoutDirectDraw.Checked;
-    popLayoutFlexiDraw.Checked = Settings.LayoutMode == ChartLayoutType.FlexiDraw;
+    popLayoutFlexiDraw.Checked = Engine.LayoutMode == ChartLayoutType.FlexiDraw;
     popLayoutFlexiDraw.Enabled = !popLayoutFlexiDraw.Checked;
-    popLayoutFlexiExtended.Checked = Settings.LayoutMode == ChartLayoutType.FlexiExtended;
+    popLayoutFlexiExtended.Checked = Engine.LayoutMode == ChartLayoutType.FlexiExtended;
     popLayoutFlexiExtended.Enabled = !popLayoutFlexiExtended.Checked;
-    popLayoutCompact.Checked = Settings.CompactLayout;
-    popConnectorBranch.Checked = Settings.ConnectorType == ConnectorLineType.Branch;
+    popLayoutCompact.Checked = Engine.CompactLayout;
+    popConnectorBranch.Checked = Engine.ConnectorType == ConnectorLineType.Branch;
     popConnectorBranch.Enabled = !popConnectorBranch.Checked;
-    popConnectorDirect.Checked = Settings.ConnectorType == ConnectorLineType.Direct;
+    popConnectorDirect.Checked = Engine.ConnectorType == ConnectorLineType.Direct;
     popConnectorDirect.Enabled = !popConnectorDirect.Checked;
-    popConnectorHook.Checked = Settings.ConnectorType == ConnectorLineType.Hook;
+    popConnectorHook.Checked = Engine.ConnectorType == ConnectorLineType.Hook;
     popConnectorHook.Enabled = !popConnectorHook.Checked;
   }
 
@@ -1448,7 +1448,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     // Slanted nodes are drawn shifted down by the slant over half the width, e.g. a factor 0.2 on
     // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
-    rect.Y = rect.Y + (int)(Settings.SlantFactor * (rect.Width / 2));
+    rect.Y = rect.Y + (int)(Engine.SlantFactor * (rect.Width / 2));
     rect = Scaled(rect);
     int rx = rect.X + this.AutoScrollPosition.X;
     int ry = rect.Y;
@@ -1492,76 +1492,76 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   public void ExpandAllNodes(object sender, EventArgs e)
   {
-    if (Settings.SourceTree == null)
+    if (Engine.SourceTree == null)
       return;
 
-    Settings.ExpandAll();
-    Settings.RefreshChart();
+    Engine.ExpandAll();
+    Engine.RefreshChart();
     popExpandAll.Enabled = false;
     popCollapseAll.Enabled = true;
     // The toolbar buttons on the first view's host window are kept in step with the context menu.
-    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = false;
-    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = true;
+    Engine.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = false;
+    Engine.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = true;
   }
 
   public void CollapseAllNodes(object sender, EventArgs e)
   {
-    if (Settings.SourceTree == null)
+    if (Engine.SourceTree == null)
       return;
 
-    Settings.CollapseAll();
-    Settings.RefreshChart();
+    Engine.CollapseAll();
+    Engine.RefreshChart();
     popCollapseAll.Enabled = false;
     popExpandAll.Enabled = true;
-    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = false;
-    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = true;
+    Engine.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = false;
+    Engine.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = true;
   }
 
   public void SetLayoutDirectDraw(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.DirectDraw;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.DirectDraw;
+    Engine.RefreshChart();
   }
 
   public void SetLayoutFlexiDraw(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.FlexiDraw;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.FlexiDraw;
+    Engine.RefreshChart();
   }
 
   public void SetLayoutFlexiExtended(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.FlexiExtended;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.FlexiExtended;
+    Engine.RefreshChart();
   }
 
   public void ToggleCompactLayout(object sender, EventArgs e)
   {
-    Settings.CompactLayout = !Settings.CompactLayout;
-    Settings.RefreshChart();
+    Engine.CompactLayout = !Engine.CompactLayout;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorBranch(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Branch;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Branch;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorDirect(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Direct;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Direct;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorHook(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Hook;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Hook;
+    Engine.RefreshChart();
   }
 
   private void onHover(object sender, EventArgs e)
   {
-    Settings.OnChartHover();
+    Engine.OnChartHover();
   }
 
   private void PerformMouseUp(object sender, MouseEventArgs e)
@@ -1579,8 +1579,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void onFullScreenButtonLoad(object sender, EventArgs e)
   {
-    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
-    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
+    Engine.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
+    Engine.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
   }
 
   protected override void Dispose(bool disposing)

@@ -71,7 +71,7 @@ public class MouseTests
             foreach (HData d in c.NodeDataByHandle.Values)
             {
                 Rectangle path, expand;
-                free &= !c.Settings.GetButtonArea(d.Rect, 0, out path, out expand).Contains(p) && !path.Contains(p) && !expand.Contains(p);
+                free &= !c.Engine.GetButtonArea(d.Rect, 0, out path, out expand).Contains(p) && !path.Contains(p) && !expand.Contains(p);
             }
             if (free)
                 return p;
