@@ -1215,10 +1215,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         TreeView tv = new TreeView();
         tv.Nodes.Add((TreeNode)tn.Clone());
         tv.ExpandAll();
-        TreeNodeCollection tnc = tv.Nodes;
+        TreeNodeCollection nodes = tv.Nodes;
         this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
         this.Engine.NavigationStack.Add(tv);
-        this.Engine.CurrentNodes = tnc;
+        this.Engine.CurrentNodes = nodes;
       }
       else
       {
@@ -1232,9 +1232,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         {
           TreeView tv = this.Engine.NavigationStack[this.Engine.NavigationStack.Count - 1];
           tv.ExpandAll();
-          TreeNodeCollection tnc = tv.Nodes;
+          TreeNodeCollection nodes = tv.Nodes;
           this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
-          this.Engine.CurrentNodes = tnc;
+          this.Engine.CurrentNodes = nodes;
         }
       }
       this.Engine.BuildNodeTable();
@@ -1577,7 +1577,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     isMouseDown = false;
   }
 
-  private void onFullScreenButtonLoad(object sender, EventArgs e)
+  private void onMouseEnter(object sender, EventArgs e)
   {
     Engine.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
     Engine.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
@@ -1831,7 +1831,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.Resize += new System.EventHandler(this.HierarchyChart_Resize);
     this.MouseHover += new System.EventHandler(this.onHover);
     this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PerformMouseUp);
-    this.MouseEnter += new System.EventHandler(this.onFullScreenButtonLoad);
+    this.MouseEnter += new System.EventHandler(this.onMouseEnter);
     this.ChartMenu.ResumeLayout(false);
     this.ResumeLayout(false);
   }
