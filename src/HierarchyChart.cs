@@ -550,7 +550,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     gfxAuxiliarArea.SmoothingMode = SmoothingMode.AntiAlias;
     // The translation carries AutoScrollPosition, which is zero or negative, so the chart is
     // painted shifted by the current scroll offset.
-    Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, (float)this.AutoScrollPosition.Y);
+    Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
 
     Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
     // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.

@@ -111,7 +111,7 @@ internal sealed class ScalablePanel : UserControl
 					shrinkWidth = hostBounds.Width - parent.Bounds.Width;
 					shrinkHeight = hostBounds.Height - parent.Bounds.Height;
 				}
-				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)((float)originalBounds.X * (1f - shrinkX / (float)originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)((float)originalBounds.Y * (1f - shrinkY / (float)originalLocation.Y)), (int)((float)originalBounds.Width * (1f - shrinkWidth / (float)originalBounds.Width)), (int)((float)originalBounds.Height * (1f - shrinkHeight / (float)originalBounds.Height)));
+				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)(originalBounds.X * (1f - shrinkX / originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)(originalBounds.Y * (1f - shrinkY / originalLocation.Y)), (int)(originalBounds.Width * (1f - shrinkWidth / originalBounds.Width)), (int)(originalBounds.Height * (1f - shrinkHeight / originalBounds.Height)));
 			}
 			control.Location = originalLocation;
 			// Bounds is applied after Location, so the rescaled rectangle sets the final position.
@@ -146,9 +146,7 @@ internal sealed class ScalablePanel : UserControl
 		{
 			Graphics graphics = e.Graphics;
 			Bitmap image = ImageResources.ExitFullScreenImage();
-			int x = 0;
-			int y = 0;
-			graphics.DrawImage(image, x, y, base.Width, base.Height);
+			graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 			// Each resource read is a new bitmap, so it is freed once drawn.
 			image.Dispose();
 		}

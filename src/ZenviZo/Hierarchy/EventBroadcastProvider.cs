@@ -120,7 +120,6 @@ namespace ZenviZo.Hierarchy {
 		}
 
 		private static EventBroadcastProvider CreateProvider(EventInfo eventInfo) {
-			EventBroadcastProvider result = null;
 			string eventName = eventInfo.Name;
 			// This name is used for the assembly, the module and the type. Each call defines a new
 			// run-only dynamic assembly.
@@ -146,14 +145,13 @@ namespace ZenviZo.Hierarchy {
 			ilgenerator.Emit(OpCodes.Ret);
 			propertybuilder.SetGetMethod(methodbuilder);
 
-			TypeBuilder typebuilder1 = typebuilder;
 			string relayMethodName = "Delegated_" + eventName;
 			MethodAttributes attributes = MethodAttributes.Private | MethodAttributes.HideBySig;
 
             // The second parameter type of the handler's Invoke makes this method match the
             // event's delegate type.
             MethodBuilder methodbuilder1 =
-                typebuilder1.DefineMethod(relayMethodName, attributes, null, new Type[] {typeof(object),
+                typebuilder.DefineMethod(relayMethodName, attributes, null, new Type[] {typeof(object),
                 eventInfo.EventHandlerType.GetMethod("Invoke").GetParameters()[1].ParameterType});
 
             ilgenerator = methodbuilder1.GetILGenerator();
@@ -186,8 +184,7 @@ namespace ZenviZo.Hierarchy {
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ret);
 
-			result = (EventBroadcastProvider)Activator.CreateInstance(typebuilder.CreateType());
-			return result;
+			return (EventBroadcastProvider)Activator.CreateInstance(typebuilder.CreateType());
 		}
 
 		private void Initialize(Control control, string eventName) {

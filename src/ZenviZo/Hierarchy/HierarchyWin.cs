@@ -405,8 +405,7 @@ namespace ZenviZo.Hierarchy
         }
         public Rectangle GetNodeBounds(string strName)
         {
-            HierarchyChart ctlhierarchy = this.hierarchy1;
-            return ctlhierarchy.GetNodeBounds(strName);
+            return this.hierarchy1.GetNodeBounds(strName);
         }
 
         /// <summary>
@@ -752,7 +751,7 @@ namespace ZenviZo.Hierarchy
             m_iPreviewPercent = value;
             // The float fraction drives layout. Dragging the grip later changes only this
             // fraction, so the percent value can then differ from what is actually shown.
-            m_fPreviewPercent = (float)value / (float)100;
+            m_fPreviewPercent = (float)value / 100;
 
             if (m_pnlPreview != null)
             {
@@ -965,7 +964,7 @@ namespace ZenviZo.Hierarchy
             // dragged up by 30 on a 300 pixel control gives 150 / 300 = 0.5.
             int newVal = m_pnlPreview.Height - e.Y;
 
-            m_fPreviewPercent = (float)newVal / (float)this.Height;
+            m_fPreviewPercent = (float)newVal / this.Height;
 
             LayoutPreviewPanel();
         }
@@ -1466,10 +1465,9 @@ namespace ZenviZo.Hierarchy
 
         private void tbtnFullScreen_Click(object sender, EventArgs e)
         {
-            ScalablePanel p1A = tbtnFullScreen;
             Control ctlTopLevel = this.TopLevelControl;
 
-            p1A.Embed(ctlTopLevel, this);
+            tbtnFullScreen.Embed(ctlTopLevel, this);
         }
         #endregion
     }
