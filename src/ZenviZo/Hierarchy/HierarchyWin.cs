@@ -598,14 +598,14 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        private void CopyToTreeNodeCollection(ref TreeNodeCollection vn)
+        private void CopyToTreeNodeCollection(ref TreeNodeCollection nodes)
         {
             #region 克隆以便开启字段记录
             // The copy goes through SetTreeView, which already lays out the chart; SetTreeNodes
             // then lays out and, in the designer, redraws a second time.
             TreeView tv = new TreeView();
 
-            foreach (TreeNode tn in vn)
+            foreach (TreeNode tn in nodes)
             {
                 tv.Nodes.Add(CopyToNode(tn));
             }
@@ -613,19 +613,19 @@ namespace ZenviZo.Hierarchy
             SetTreeView(tv);
             #endregion
         }
-        private TreeNode CopyToNode(TreeNode vn)
+        private TreeNode CopyToNode(TreeNode source)
         {
             #region 克隆以便开启字段记录
             // Only text, name, tag and tooltip are carried over; other node properties such as
             // images, colours or checked state are not copied.
-            TreeNode tn = new TreeNode(vn.Text);
-            tn.Name = vn.Name;
-            tn.Tag = vn.Tag;
-            tn.ToolTipText = vn.ToolTipText;
+            TreeNode tn = new TreeNode(source.Text);
+            tn.Name = source.Name;
+            tn.Tag = source.Tag;
+            tn.ToolTipText = source.ToolTipText;
 
             // Recursion follows the depth of the tree, so a very deep hierarchy uses one stack
             // frame per level.
-            foreach (TreeNode t in vn.Nodes)
+            foreach (TreeNode t in source.Nodes)
             {
                 tn.Nodes.Add(CopyToNode(t));
             }
