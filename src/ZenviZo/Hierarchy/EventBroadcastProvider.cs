@@ -131,30 +131,30 @@ namespace ZenviZo.Hierarchy {
 				domain.DefineDynamicAssembly(assemblyname, AssemblyBuilderAccess.Run);
 			ModuleBuilder modulebuilder = assemblybuilder.DefineDynamicModule(name + "_mod");
 			TypeBuilder typebuilder = modulebuilder.DefineType(name, TypeAttributes.Public, typeof(EventBroadcastProvider));
-			FieldBuilder fieldbuilder1 = typebuilder.DefineField("_relay", typeof(Delegate), FieldAttributes.Private);
+			FieldBuilder relayfieldbuilder = typebuilder.DefineField("_relay", typeof(Delegate), FieldAttributes.Private);
 			ILGenerator ilgenerator = null;
 			PropertyBuilder propertybuilder = typebuilder.DefineProperty("RelayDelegate", PropertyAttributes.None, typeof(Delegate), null);
-			MethodBuilder methodbuilder = typebuilder.DefineMethod("get_RelayDelegate", MethodAttributes.Family | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, typeof(Delegate), null);
-			ilgenerator = methodbuilder.GetILGenerator();
+			MethodBuilder gettermethodbuilder = typebuilder.DefineMethod("get_RelayDelegate", MethodAttributes.Family | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, typeof(Delegate), null);
+			ilgenerator = gettermethodbuilder.GetILGenerator();
 			ilgenerator.DeclareLocal(typeof(Delegate));
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ldarg_0);
-			ilgenerator.Emit(OpCodes.Ldfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Ldfld, relayfieldbuilder);
 			ilgenerator.Emit(OpCodes.Stloc_0);
 			ilgenerator.Emit(OpCodes.Ldloc_0);
 			ilgenerator.Emit(OpCodes.Ret);
-			propertybuilder.SetGetMethod(methodbuilder);
+			propertybuilder.SetGetMethod(gettermethodbuilder);
 
 			string relayMethodName = "Delegated_" + eventName;
 			MethodAttributes attributes = MethodAttributes.Private | MethodAttributes.HideBySig;
 
             // The second parameter type of the handler's Invoke makes this method match the
             // event's delegate type.
-            MethodBuilder methodbuilder1 =
+            MethodBuilder relaymethodbuilder =
                 typebuilder.DefineMethod(relayMethodName, attributes, null, new Type[] {typeof(object),
                 eventInfo.EventHandlerType.GetMethod("Invoke").GetParameters()[1].ParameterType});
 
-            ilgenerator = methodbuilder1.GetILGenerator();
+            ilgenerator = relaymethodbuilder.GetILGenerator();
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ldarg_0);
 			ilgenerator.Emit(OpCodes.Ldarg_1);
@@ -169,18 +169,18 @@ namespace ZenviZo.Hierarchy {
 			ilgenerator = constructorbuilder.GetILGenerator();
 			ilgenerator.Emit(OpCodes.Ldarg_0);
 			ilgenerator.Emit(OpCodes.Ldnull);
-			ilgenerator.Emit(OpCodes.Stfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Stfld, relayfieldbuilder);
 			ilgenerator.Emit(OpCodes.Ldarg_0);
 			ilgenerator.Emit(OpCodes.Call, typeof(EventBroadcastProvider).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null));
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ldarg_0);
 			ilgenerator.Emit(OpCodes.Ldarg_0);
-			ilgenerator.Emit(OpCodes.Ldftn, methodbuilder1);
+			ilgenerator.Emit(OpCodes.Ldftn, relaymethodbuilder);
 			// Delegate types expose one (object, IntPtr) constructor, fed by the instance and the
 			// ldftn pointer.
 			ilgenerator.Emit(OpCodes.Newobj, eventInfo.EventHandlerType.GetConstructors()[0]);
-			ilgenerator.Emit(OpCodes.Stfld, fieldbuilder1);
+			ilgenerator.Emit(OpCodes.Stfld, relayfieldbuilder);
 			ilgenerator.Emit(OpCodes.Nop);
 			ilgenerator.Emit(OpCodes.Ret);
 
