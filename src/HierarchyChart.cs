@@ -140,9 +140,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (NodeDataByHandle.Count == 0)
       return;
 
-    Rectangle temprect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
     //ajusting the rect
-    Rectangle auxrect = temprect;
+    Rectangle auxrect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
     // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
     // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
     // view too.
@@ -1450,9 +1449,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
     rect.Y = rect.Y + (int)(Engine.SlantFactor * (rect.Width / 2));
     rect = Scaled(rect);
-    int rx = rect.X + this.AutoScrollPosition.X;
-    int ry = rect.Y;
-    return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rect.Width, rect.Height);
+    return new Rectangle(rect.X + this.AutoScrollPosition.X, rect.Y + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>
@@ -1462,9 +1459,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Rectangle GetScrolledRect(Rectangle rect)
   {
     rect = Scaled(rect);
-    int newRX = rect.X + this.AutoScrollPosition.X;
-    int newRY = rect.Y;
-    return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rect.Width, rect.Height);
+    return new Rectangle(rect.X + this.AutoScrollPosition.X, rect.Y + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>

@@ -69,9 +69,7 @@ internal sealed class ScalablePanel : UserControl
 	{
 		if (base.Parent != null)
 		{
-			Point location = base.Location;
-			Rectangle rc = new Rectangle(location, base.Size);
-			base.Parent.Invalidate(rc, invalidateChildren: true);
+			base.Parent.Invalidate(new Rectangle(base.Location, base.Size), invalidateChildren: true);
 		}
 	}
 
@@ -144,9 +142,8 @@ internal sealed class ScalablePanel : UserControl
 	{
 		if (Embedded)
 		{
-			Graphics graphics = e.Graphics;
 			Bitmap image = ImageResources.ExitFullScreenImage();
-			graphics.DrawImage(image, 0, 0, base.Width, base.Height);
+			e.Graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 			// Each resource read is a new bitmap, so it is freed once drawn.
 			image.Dispose();
 		}

@@ -226,8 +226,7 @@ namespace ZenviZo.Hierarchy {
 		/// Hooks the added control together with its whole subtree.
 		/// </summary>
 		private void OnControlAdded(object sender, ControlEventArgs e) {
-			Control control = e.Control;
-			this.HookControl(control);
+			this.HookControl(e.Control);
 		}
 
 		/// <summary>
@@ -268,8 +267,7 @@ namespace ZenviZo.Hierarchy {
 		/// Unhooks the removed control and its whole subtree.
 		/// </summary>
 		private void OnControlRemoved(object sender, ControlEventArgs e) {
-			Control control = e.Control;
-			this.UnhookControl(control);
+			this.UnhookControl(e.Control);
 		}
 
 		/// <summary>

@@ -1258,8 +1258,7 @@ namespace ZenviZo.Hierarchy
 
         private void tsiWideView_Click(object sender, EventArgs e)
         {
-            HierarchySettings hs = this.GetSettings();
-            hs.Chart_WideView = !this.GetSettings().Chart_WideView;
+            this.GetSettings().Chart_WideView = !this.GetSettings().Chart_WideView;
             App.RefreshChart();
         }
 
