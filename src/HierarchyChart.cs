@@ -13,13 +13,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 {
   public ChartEngine Engine;
   public AppWindow Presenter;
-  private Rectangle ooScaledRect;
+  private Rectangle scaledRect;
   private Rectangle ooHoverRect;
-  private TreeNode ooNodeToPaint;
+  private TreeNode nodeToPaint;
   public HierarchyWin HostWindow;
   public bool ScrollDirty;
   private static bool ocExport;
-  private bool hoControlPainting;
+  private bool controlPainting;
   public Bitmap Snapshot;
   public SortedList<string, HData> NodeDataByHandle;
   public SortedList<string, Font> PrimaryFonts;
@@ -217,8 +217,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     TreeNode node = args.Node;
     // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
     // and PerformMouseClick still see the current node.
-    this.ooNodeToPaint = node;
-    ooScaledRect = GetDisplayRect(hdata.Rect);
+    this.nodeToPaint = node;
+    scaledRect = GetDisplayRect(hdata.Rect);
 
     if (ScrollDirty)
       return;
@@ -321,7 +321,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   public void ClearPreview(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
-    if (this.ooNodeToPaint != null)
+    if (this.nodeToPaint != null)
     {
       Graphics g = this.CreateGraphics();
 
@@ -334,11 +334,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       this.PaintSnapshot(ref g, ref tmpsubborderrect);
       g.Dispose();
 
-      // Pending messages are pumped here, so other handlers may run before ooNodeToPaint is
+      // Pending messages are pumped here, so other handlers may run before nodeToPaint is
       // cleared.
       Application.DoEvents();
 
-      ooNodeToPaint = null;
+      nodeToPaint = null;
     }
     if (Snapshot != null)
       Snapshot.Dispose();
@@ -742,7 +742,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void PerformMouseClick(object sender, MouseEventArgs e)
   {
-    HierarchyEventArgs args = new HierarchyEventArgs(this.ooNodeToPaint, this.ooHoverRect, e, 0);
+    HierarchyEventArgs args = new HierarchyEventArgs(this.nodeToPaint, this.ooHoverRect, e, 0);
     this.onNodeClick(ref args, ref e, true);
     clickHandled = true;
   }
@@ -751,12 +751,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     // The flag guards against reentry, because DoEvents can dispatch another message that calls
     // back into this method or into Redraw.
-    if (hoControlPainting)
+    if (controlPainting)
       return;
 
-    hoControlPainting = true;
+    controlPainting = true;
     Application.DoEvents();
-    hoControlPainting = false;
+    controlPainting = false;
 
     if (Snapshot != null)
       g.DrawImage(Snapshot, rect);
@@ -768,13 +768,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   public void Redraw()
   {
-    if (hoControlPainting)
+    if (controlPainting)
       return;
 
-    hoControlPainting = true;
+    controlPainting = true;
     Application.DoEvents();
     this.Refresh();
-    hoControlPainting = false;
+    controlPainting = false;
   }
 
   /// <summary>
