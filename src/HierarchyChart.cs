@@ -11,15 +11,15 @@ using ZenviZo.Hierarchy;
 [DefaultEvent("heNodeClick")]
 sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 {
-  public ChartEngine Settings;
+  public ChartEngine Engine;
   public AppWindow Presenter;
-  private Rectangle ooScaledRect;
+  private Rectangle scaledRect;
   private Rectangle ooHoverRect;
-  private TreeNode ooNodeToPaint;
+  private TreeNode nodeToPaint;
   public HierarchyWin HostWindow;
   public bool ScrollDirty;
   private static bool ocExport;
-  private bool hoControlPainting;
+  private bool controlPainting;
   public Bitmap Snapshot;
   public SortedList<string, DrawnNode> NodeDataByHandle;
   public SortedList<string, Font> PrimaryFonts;
@@ -74,14 +74,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
-  public HierarchyChart(HierarchyWin winParent, ChartEngine doc, AppWindow presenter)
+  public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
   {
     HostWindow = winParent;
-    Settings = doc;
+    Engine = engine;
     Presenter = presenter;
     InitializeComponent();
     MouseWheel += new MouseEventHandler(this.HierarchyChart_MouseWheel);
-    Settings.HostedCharts.Add(this);
+    Engine.HostedCharts.Add(this);
   }
 
   protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
@@ -90,12 +90,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   ~HierarchyChart()
   {
-    Settings.HostedCharts.Remove(this);
+    Engine.HostedCharts.Remove(this);
   }
 
   private void HierarchyChart_MouseWheel(object sender, MouseEventArgs e)
   {
-    if (Settings.Scrollable == false)
+    if (Engine.Scrollable == false)
       return;
 
     Cursor.Current = Cursors.SizeAll;
@@ -140,13 +140,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (NodeDataByHandle.Count == 0)
       return;
 
-    Rectangle temprect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
     //ajusting the rect
-    Rectangle auxrect = temprect;
+    Rectangle auxrect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
     // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
     // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
     // view too.
-    auxrect.Inflate((int)((1f - Settings.ZoomScale)*auxrect.Width), (int)((1f - Settings.ZoomScale)* auxrect.Height));
+    auxrect.Inflate((int)((1f - Engine.ZoomScale)*auxrect.Width), (int)((1f - Engine.ZoomScale)* auxrect.Height));
 
     FullSize.Left   = auxrect.Left;
     FullSize.Top    = auxrect.Top;
@@ -158,18 +157,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.ScrollControlIntoView(this.FullSize);
   }
 
-  public void CaptureNodeSnapshot(ref HierarchyEventArgs nodeofhover)
+  public void CaptureNodeSnapshot(ref HierarchyEventArgs args)
   {
     DrawnNode hdata;
     try
     {
       // A lookup failure means the node table is out of date, so the chart is rebuilt and no
       // snapshot is taken.
-      hdata = NodeDataByHandle[nodeofhover.Node.Handle.ToString()];
+      hdata = NodeDataByHandle[args.Node.Handle.ToString()];
     }
     catch (Exception)
     {
-      Settings.RefreshChart();
+      Engine.RefreshChart();
       return;
     }
 
@@ -180,8 +179,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // ClearPreview, so the restored image also covers the hover frame.
     rec.Inflate(2, 2);
 
-    Point location_ = new Point(rec.X, rec.Y);
-    location_ = this.PointToScreen(location_);
+    Point screenPoint = new Point(rec.X, rec.Y);
+    screenPoint = this.PointToScreen(screenPoint);
 
     // Only the first capture is kept; the bitmap stays until ClearPreview sets it back to null, so
     // a later hover over another node reuses the same image.
@@ -190,7 +189,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Snapshot = new Bitmap(rec.Width, rec.Height);
       using (Graphics g = Graphics.FromImage(Snapshot))
       {
-        g.CopyFromScreen(location_, Point.Empty, rec.Size);
+        g.CopyFromScreen(screenPoint, Point.Empty, rec.Size);
       }
     }
   }
@@ -199,27 +198,27 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Draws hover feedback straight onto the control surface, outside the paint cycle: an item
   /// highlight, then either a frame or fill, or else a transparent overlay of the screen beneath.
   /// </summary>
-  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs reaonhover, bool isRepaint)
+  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
   {
     DrawnNode hdata;
     try
     {
       if (NodeDataByHandle.Count == 0)
         return;
-      hdata = NodeDataByHandle[reaonhover.Node.Handle.ToString()];
+      hdata = NodeDataByHandle[args.Node.Handle.ToString()];
     }
     catch (Exception)
     {
-      Settings.RefreshChart();
+      Engine.RefreshChart();
       return;
     }
 
     Rectangle rect = GetScrolledRect(hdata.Rect);
-    TreeNode node = reaonhover.Node;
+    TreeNode node = args.Node;
     // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
     // and PerformMouseClick still see the current node.
-    this.ooNodeToPaint = node;
-    ooScaledRect = GetDisplayRect(hdata.Rect);
+    this.nodeToPaint = node;
+    scaledRect = GetDisplayRect(hdata.Rect);
 
     if (ScrollDirty)
       return;
@@ -229,9 +228,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       ooHoverRect = rect;
 
     if (this.PreviewMode == 1)
-      this.Settings.SetPreviewScale(HostWindow.m_fPreviewPercent);
+      this.Engine.SetPreviewScale(HostWindow.m_fPreviewPercent);
     else
-      this.Settings.SetPreviewScale(1f);
+      this.Engine.SetPreviewScale(1f);
 
     Graphics g = this.CreateGraphics();
 
@@ -239,21 +238,21 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     // Item highlighting applies only to item indices above 1; 0 and 1 stand for the expander and
     // picture regions in the hit tests below.
-    if (Settings.UseItemHitTest && reaonhover.NodeItemIndex > 1)
+    if (Engine.UseItemHitTest && args.NodeItemIndex > 1)
     {
       Rectangle itemRect = ooHoverRect;
       // The one-pixel shifts differ by orientation so the item rectangle lines up with how the
       // node was drawn.
-      if (Settings.Orientation == OrientationType.TopToBottom)
+      if (Engine.Orientation == OrientationType.TopToBottom)
       {
         itemRect.Y = itemRect.Y - 1;
         itemRect.X = itemRect.X - 1;
       }
-      else if (Settings.Orientation == OrientationType.BottomToTop)
+      else if (Engine.Orientation == OrientationType.BottomToTop)
       {
         itemRect.Y = itemRect.Y - 1;
       }
-      else if (Settings.Orientation == OrientationType.LeftToRight)
+      else if (Engine.Orientation == OrientationType.LeftToRight)
       {
         itemRect.Y = itemRect.Y - 1;
       }
@@ -275,7 +274,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Font secondaryFont = null;
       // In compact layout both fonts stay null and are passed by reference for DrawNodeItem to
       // deal with.
-      if (!Settings.CompactLayout)
+      if (!Engine.CompactLayout)
       {
         if (PrimaryFonts.ContainsKey(fontKey))
           primaryFont = PrimaryFonts[fontKey];
@@ -284,20 +283,20 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
 
       string itemText;
-      Settings.DrawNodeItem(ref g, ref node, itemRect, out itemText, reaonhover.NodeItemIndex, false,
+      Engine.DrawNodeItem(ref g, ref node, itemRect, out itemText, args.NodeItemIndex, false,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, ref primaryFont, ref secondaryFont);
     }
 
-    if (Settings.ShowHoverFrame || Settings.ShowHoverFill)
+    if (Engine.ShowHoverFrame || Engine.ShowHoverFill)
     {
-      Settings.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
+      Engine.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, !isRepaint);
       g.Dispose();
       // A frame or fill replaces the transparency overlay; the two are never both drawn.
       return;
     }
 
-    if (Settings.HoverTransparency > 0 && ooHoverRect.Width > 0)
+    if (Engine.HoverTransparency > 0 && ooHoverRect.Width > 0)
     {
       // The overlay is built from a screen grab of the hover area, so anything covering the
       // control at that moment ends up in the image.
@@ -308,7 +307,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       {
         gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
       }
-      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Settings.HoverTransparency))
+      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Engine.HoverTransparency))
         g.DrawImage(faded, ooHoverRect);
       tempbmp.Dispose();
     }
@@ -322,7 +321,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   public void ClearPreview(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
-    if (this.ooNodeToPaint != null)
+    if (this.nodeToPaint != null)
     {
       Graphics g = this.CreateGraphics();
 
@@ -335,11 +334,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       this.PaintSnapshot(ref g, ref tmpsubborderrect);
       g.Dispose();
 
-      // Pending messages are pumped here, so other handlers may run before ooNodeToPaint is
+      // Pending messages are pumped here, so other handlers may run before nodeToPaint is
       // cleared.
       Application.DoEvents();
 
-      ooNodeToPaint = null;
+      nodeToPaint = null;
     }
     if (Snapshot != null)
       Snapshot.Dispose();
@@ -357,7 +356,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   public void SetZoomLevel(int i)
   {
     this.ocScale = i;
-    this.Settings.RefreshChart();
+    this.Engine.RefreshChart();
   }
 
   /// <summary>
@@ -509,8 +508,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   protected override void OnPaint(PaintEventArgs e)
   {
     // The home button is shown only while the drill-down navigation stack holds at least one view.
-    HostWindow.btnHome.Visible= (this.Settings.NavigationStack != null
-      && this.Settings.NavigationStack.Count>0);
+    HostWindow.btnHome.Visible= (this.Engine.NavigationStack != null
+      && this.Engine.NavigationStack.Count>0);
 
     // Zeroing the hover size and dropping the snapshot means a repaint over the hover area wipes
     // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
@@ -527,7 +526,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Snapshot = null;
     }
     ScrollDirty = false;
-    Settings.PreviewMode = PreviewMode;
+    Engine.PreviewMode = PreviewMode;
 
     this.hcControlPaint(e, PreviewMode);
   }
@@ -550,12 +549,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     gfxAuxiliarArea.SmoothingMode = SmoothingMode.AntiAlias;
     // The translation carries AutoScrollPosition, which is zero or negative, so the chart is
     // painted shifted by the current scroll offset.
-    Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, (float)this.AutoScrollPosition.Y);
+    Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
 
-    Settings.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
     // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.
     if (nScale != 0)
-      HostWindow.m_fPreviewPercent = Settings.previewScale;
+      HostWindow.m_fPreviewPercent = Engine.previewScale;
 
     // Draw the user custom content into auxiliar graphic
     if (chartPaintHandler != null)
@@ -570,9 +569,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     position.Dispose();
   }
 
-  private void HierarchyChart_Resize(object sender, System.EventArgs ez)
+  private void HierarchyChart_Resize(object sender, System.EventArgs e)
   {
-    Settings.RefreshChart();
+    Engine.RefreshChart();
   }
 
   /// <summary>
@@ -627,7 +626,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     if (hit == null)
     {
-      Cursor = Settings.ChartCursor ?? Cursors.Default;
+      Cursor = Engine.ChartCursor ?? Cursors.Default;
       return;
     }
     Cursor = e.Button == MouseButtons.None ? cursordehand : cursordehanddown;
@@ -681,14 +680,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     TreeNode node = hoverArgs.Node;
     Point at = new Point(hoverArgs.NodeArea.Left, hoverArgs.NodeArea.Bottom);
 
-    if (Settings.ShowNormalToolTip)
+    if (Engine.ShowNormalToolTip)
       tips.normalToolTip.toolTipControl.Show(string.IsNullOrEmpty(node.ToolTipText) ? node.Text : node.ToolTipText, this, at);
 
-    if (Settings.ShowNodeToolTip)
+    if (Engine.ShowNodeToolTip)
     {
       TooltipStyle style = tips.nodeToolTip.style;
       Bitmap picture;
-      Settings.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
+      Engine.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
       if (style.NodePicture != null)
         style.NodePicture.Dispose();
       style.NodePicture = picture;
@@ -743,7 +742,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void PerformMouseClick(object sender, MouseEventArgs e)
   {
-    HierarchyEventArgs args = new HierarchyEventArgs(this.ooNodeToPaint, this.ooHoverRect, e, 0);
+    HierarchyEventArgs args = new HierarchyEventArgs(this.nodeToPaint, this.ooHoverRect, e, 0);
     this.onNodeClick(ref args, ref e, true);
     clickHandled = true;
   }
@@ -752,12 +751,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     // The flag guards against reentry, because DoEvents can dispatch another message that calls
     // back into this method or into Redraw.
-    if (hoControlPainting)
+    if (controlPainting)
       return;
 
-    hoControlPainting = true;
+    controlPainting = true;
     Application.DoEvents();
-    hoControlPainting = false;
+    controlPainting = false;
 
     if (Snapshot != null)
       g.DrawImage(Snapshot, rect);
@@ -769,13 +768,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   public void Redraw()
   {
-    if (hoControlPainting)
+    if (controlPainting)
       return;
 
-    hoControlPainting = true;
+    controlPainting = true;
     Application.DoEvents();
     this.Refresh();
-    hoControlPainting = false;
+    controlPainting = false;
   }
 
   /// <summary>
@@ -817,7 +816,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         this.isMouseDown = false;
         this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 0);
 
-        this.Settings.SelectNode(this, ref this.CurrentArgs);
+        this.Engine.SelectNode(this, ref this.CurrentArgs);
 
         Point mousePt = this.PointToScreen(e.Location);
 
@@ -832,21 +831,21 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
         // The item index comes from the older positions format when item hit testing is on, and
         // from the plain picture test otherwise.
-        int currenlocation;
-        if (this.Settings.UseItemHitTest)
-          currenlocation = this.OldCheckPositions(temp, e);
+        int itemIndex;
+        if (this.Engine.UseItemHitTest)
+          itemIndex = this.OldCheckPositions(temp, e);
         else
-          currenlocation = this.CheckPositions(temp, e);
-        this.CurrentArgs.NodeItemIndex = currenlocation;
+          itemIndex = this.CheckPositions(temp, e);
+        this.CurrentArgs.NodeItemIndex = itemIndex;
 
         nodeClickHandler(HostWindow, this.CurrentArgs);
         // Pumping before the refresh lets the click handlers' UI work show before the chart is
         // rebuilt.
         Application.DoEvents();
-        this.Settings.RefreshChart();
+        this.Engine.RefreshChart();
         blnProcessed = true;
 
-        if (!this.Settings.AllowDragDrop)
+        if (!this.Engine.AllowDragDrop)
           break;
 
         // The node is kept as the drag source only when drag-and-drop is allowed; PerformNodeDrop
@@ -857,11 +856,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       // The button area is checked only for nodes whose body was not hit, since a body hit breaks
       // out of the loop above.
-      if (Settings.ShowExpandButtons || Settings.ShowNavigationButtons)
+      if (Engine.ShowExpandButtons || Engine.ShowNavigationButtons)
       {
         Rectangle pathRect;
         Rectangle expandRect;
-        rectNode = Settings.GetButtonArea(rectNode, PreviewDepth, out pathRect, out expandRect);
+        rectNode = Engine.GetButtonArea(rectNode, PreviewDepth, out pathRect, out expandRect);
         if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
         {
           this.isMouseDown = false;
@@ -873,7 +872,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             popCollapseAll.Enabled = popExpandAll.Enabled = true;
             this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 1);
           }
-          else if (Settings.AllowDrillDown && e.Button == MouseButtons.Right)
+          else if (Engine.AllowDrillDown && e.Button == MouseButtons.Right)
           {
             this.HandleFlexiNodes(ref temp.Node);
             this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
@@ -885,7 +884,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.isMouseDown = false;
           // The path button collapses the whole tree in the first view and then expands only this
           // node's ancestors, leaving the node visible with its line of parents.
-          Settings.HostedCharts[0].HostWindow.GetData().CollapseAll();
+          Engine.HostedCharts[0].HostWindow.GetData().CollapseAll();
           for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
           {
             parent.Expand();
@@ -902,8 +901,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         if (blnProcessed)
         {
           // The chart rebuilds without auto-scrolling, so the view stays where the user clicked.
-          Settings.AutoScrollToNode = false;
-          Settings.RefreshChart();
+          Engine.AutoScrollToNode = false;
+          Engine.RefreshChart();
           nodeSelectedHandler(this, this.CurrentArgs);
           break;
         }
@@ -934,7 +933,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void PerformNodeDrop(object sender, MouseEventArgs e)
   {
-    if (Settings.AllowDragDrop)
+    if (Engine.AllowDragDrop)
     {
       string strNode = string.Empty;
       string strLast = string.Empty;
@@ -973,7 +972,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
         // source path and a separator is refused; a sibling whose text merely begins with the
         // source's text is not.
-        if (blnProceed && (Settings.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
+        if (blnProceed && (Engine.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
@@ -992,7 +991,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Settings.CurrentNodes;
+                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Engine.CurrentNodes;
                 // The clone goes in at the target's index, so it lands just before the sibling the
                 // drop area belongs to.
                 target.Insert(objToBeCheck.Node.Index, objClone);
@@ -1005,7 +1004,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                this.Settings.CurrentNodes.Add(objClone);
+                this.Engine.CurrentNodes.Add(objClone);
               }
 
               // objClone stays null when neither branch above ran; a drop with blnProceed true
@@ -1030,7 +1029,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   strNodeVal = myCurNode.Name =
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
-                TreeNodeCollection tnc = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Settings.CurrentNodes;
+                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Engine.CurrentNodes;
                 List<TreeNode> objNodes = new List<TreeNode>();
                 foreach (TreeNode temp in objMyNode.Nodes)
                 {
@@ -1038,7 +1037,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   // Originals are gathered and removed after the loop, because removing them while
                   // iterating objMyNode.Nodes would change the collection during enumeration.
                   objNodes.Add(temp);
-                  tnc.Add(newnde);
+                  siblings.Add(newnde);
                   newnde.ExpandAll();
                 }
                 foreach (TreeNode temp in objNodes)
@@ -1084,7 +1083,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     bool blnResult = false;
 
-    switch (this.Settings.Orientation)
+    switch (this.Engine.Orientation)
     {
       case OrientationType.TopToBottom:
         blnResult = e.Y < 0;
@@ -1116,38 +1115,38 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (tobeCheck.Node.Parent != null)
       firstChild = tobeCheck.Node.Parent.FirstNode;
     else
-      firstChild = this.Settings.CurrentNodes[0];
-    Rectangle recFistChild;
+      firstChild = this.Engine.CurrentNodes[0];
+    Rectangle recFirstChild;
     Rectangle recNextNode = new Rectangle();
     Rectangle recPrevNode = new Rectangle();
 
     // Throws if the first sibling has no laid-out entry in the table.
-    recFistChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
+    recFirstChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
 
     if (tobeCheck.Node.NextNode != null)
       recNextNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.NextNode.Handle.ToString()].Rect);
     if (tobeCheck.Node.PrevNode != null)
       recPrevNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.PrevNode.Handle.ToString()].Rect);
 
-    switch (Settings.Orientation)
+    switch (Engine.Orientation)
     {
       case OrientationType.TopToBottom:
-        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
             && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
             || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
-        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
             && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
             || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
-        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFistChild.Right
+        blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
             && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
             || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
-        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFistChild.Bottom
+        blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
             && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
             || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
@@ -1166,24 +1165,24 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (this.NodeDataByHandle == null)
       return null;
 
-    HierarchyEventArgs hea = null;
+    HierarchyEventArgs hit = null;
 
     try
     {
-      foreach (DrawnNode htd in this.NodeDataByHandle.Values)
+      foreach (DrawnNode hdata in this.NodeDataByHandle.Values)
       {
-        Rectangle rectNode = this.GetDisplayRect(htd.Rect);
+        Rectangle rectNode = this.GetDisplayRect(hdata.Rect);
 
         if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
         {
-          hea = new HierarchyEventArgs(htd.Node, rectNode, e, 0);
+          hit = new HierarchyEventArgs(hdata.Node, rectNode, e, 0);
 
-          int ol;
-          if (Settings.UseItemHitTest)
-            ol = this.OldCheckPositions(htd, e);
+          int itemIndex;
+          if (Engine.UseItemHitTest)
+            itemIndex = this.OldCheckPositions(hdata, e);
           else
-            ol = this.CheckPositions(htd, e);
-          hea.NodeItemIndex = ol;
+            itemIndex = this.CheckPositions(hdata, e);
+          hit.NodeItemIndex = itemIndex;
 
           break;
         }
@@ -1193,7 +1192,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
     }
 
-    return hea;
+    return hit;
   }
 
   /// <summary>
@@ -1205,47 +1204,47 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     try
     {
-      if (this.Settings.NavigationStack == null)
-        this.Settings.NavigationStack = new List<TreeView>();
+      if (this.Engine.NavigationStack == null)
+        this.Engine.NavigationStack = new List<TreeView>();
 
-      if (this.Settings.NavigationKey != tn.Handle.ToString())
+      if (this.Engine.NavigationKey != tn.Handle.ToString())
       {
         // The subtree is cloned into a new TreeView so the root can change without touching the
         // source tree.
         TreeView tv = new TreeView();
         tv.Nodes.Add((TreeNode)tn.Clone());
         tv.ExpandAll();
-        TreeNodeCollection tnc = tv.Nodes;
-        this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
-        this.Settings.NavigationStack.Add(tv);
-        this.Settings.CurrentNodes = tnc;
+        TreeNodeCollection nodes = tv.Nodes;
+        this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
+        this.Engine.NavigationStack.Add(tv);
+        this.Engine.CurrentNodes = nodes;
       }
       else
       {
-        this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1].Dispose();
-        this.Settings.NavigationStack.RemoveAt(this.Settings.NavigationStack.Count - 1);
-        if (this.Settings.NavigationStack.Count == 0)
+        this.Engine.NavigationStack[this.Engine.NavigationStack.Count - 1].Dispose();
+        this.Engine.NavigationStack.RemoveAt(this.Engine.NavigationStack.Count - 1);
+        if (this.Engine.NavigationStack.Count == 0)
         {
-          this.Settings.CurrentNodes = this.Settings.SourceTree.Nodes;
+          this.Engine.CurrentNodes = this.Engine.SourceTree.Nodes;
         }
         else
         {
-          TreeView tv = this.Settings.NavigationStack[this.Settings.NavigationStack.Count - 1];
+          TreeView tv = this.Engine.NavigationStack[this.Engine.NavigationStack.Count - 1];
           tv.ExpandAll();
-          TreeNodeCollection tnc = tv.Nodes;
-          this.Settings.NavigationKey = tv.Nodes[0].Handle.ToString();
-          this.Settings.CurrentNodes = tnc;
+          TreeNodeCollection nodes = tv.Nodes;
+          this.Engine.NavigationKey = tv.Nodes[0].Handle.ToString();
+          this.Engine.CurrentNodes = nodes;
         }
       }
-      this.Settings.BuildNodeTable();
+      this.Engine.BuildNodeTable();
     }
     catch (Exception)
     {
-      Settings.NavigationStack.Clear();
-      Settings.NavigationKey = null;
-      Settings.CurrentNodes = Settings.SourceTree.Nodes;
+      Engine.NavigationStack.Clear();
+      Engine.NavigationKey = null;
+      Engine.CurrentNodes = Engine.SourceTree.Nodes;
 
-      Settings.BuildNodeTable();
+      Engine.BuildNodeTable();
     }
   }
 
@@ -1255,58 +1254,58 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
   /// 2 or above for a line.
   /// </summary>
-  private int OldCheckPositions(DrawnNode htd, MouseEventArgs e)
+  private int OldCheckPositions(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
-    string positionInfo = htd.Positions;
+    string positionInfo = hdata.Positions;
 
-    Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y;
+    Rectangle nodeRect = hdata.Rect;
+    int offsetY = e.Y - nodeRect.Y;
 
-    if (Settings.SlantMode != NodeSlantType.None)
-      moy = moy - (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
+    if (Engine.SlantMode != NodeSlantType.None)
+      offsetY = offsetY - (int)(Engine.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
-    int ol = -1;
+    int itemIndex = -1;
 
     // The expander strip is active only on nodes with a Tag; it covers the leftmost
     // ExpanderAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
-    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
-      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
       {
-        ol = 0;
-        return ol;
+        itemIndex = 0;
+        return itemIndex;
       }
 
     string keyNode;
     try
     {
-      keyNode = htd.Node.Handle.ToString();
+      keyNode = hdata.Node.Handle.ToString();
     }
     catch (Exception)
     {
-      return ol;
+      return itemIndex;
     }
 
     // Positions are tested only when the node hosts no live control; otherwise the result stays
     // -1.
-    if (Settings.ControlsDisabled || !this.Settings.NodeControls.ContainsKey(keyNode) || this.Settings.NodeControls[keyNode].m_Control == null)
+    if (Engine.ControlsDisabled || !this.Engine.NodeControls.ContainsKey(keyNode) || this.Engine.NodeControls[keyNode].m_Control == null)
     {
       string[] positions = positionInfo.Split(';');
-      moy = moy - this.AutoScrollPosition.Y;
+      offsetY = offsetY - this.AutoScrollPosition.Y;
 
-      if (positions.Length > 4 && mnr.Height - moy < int.Parse(positions[4]))
+      if (positions.Length > 4 && nodeRect.Height - offsetY < int.Parse(positions[4]))
       {
-        moy = mnr.Height - moy;
+        offsetY = nodeRect.Height - offsetY;
         if (int.Parse(positions[4]) == 0)
-          ol = 1;
+          itemIndex = 1;
         else
         {
-          int posn = int.Parse(positions[3]);
+          int lineCount = int.Parse(positions[3]);
 
-          if (posn != 0)
-            ol = 2 + posn - moy / (int.Parse(positions[4]) / posn);
+          if (lineCount != 0)
+            itemIndex = 2 + lineCount - offsetY / (int.Parse(positions[4]) / lineCount);
           else
-            ol = 3;
+            itemIndex = 3;
         }
       }
       else
@@ -1314,53 +1313,53 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         int y = int.Parse(positions[1]);
         int h = int.Parse(positions[2]);
 
-        if (System.Math.Abs(y - moy) < h / 2)
-          ol = 2;
+        if (System.Math.Abs(y - offsetY) < h / 2)
+          itemIndex = 2;
         else
         {
-          string[] nucleusposition = positions[0].Split(',');
-          if (nucleusposition.Length != 1)
-            if (new Rectangle(int.Parse(nucleusposition[0]), int.Parse(nucleusposition[1]), int.Parse(nucleusposition[2]), int.Parse(nucleusposition[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
-              ol = 1;
+          string[] pictureBox = positions[0].Split(',');
+          if (pictureBox.Length != 1)
+            if (new Rectangle(int.Parse(pictureBox[0]), int.Parse(pictureBox[1]), int.Parse(pictureBox[2]), int.Parse(pictureBox[2])).Contains(e.X - nodeRect.X - this.AutoScrollPosition.X, offsetY))
+              itemIndex = 1;
         }
       }
     }
 
-    return ol;
+    return itemIndex;
   }
 
   /// <summary>
   /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
   /// </summary>
-  private int CheckPositions(DrawnNode htd, MouseEventArgs e)
+  private int CheckPositions(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
-    string positions = htd.Positions;
+    string positions = hdata.Positions;
 
-    Rectangle mnr = htd.Rect;
-    int moy = e.Y - mnr.Y - this.AutoScrollPosition.Y;
+    Rectangle nodeRect = hdata.Rect;
+    int offsetY = e.Y - nodeRect.Y - this.AutoScrollPosition.Y;
 
-    if (Settings.SlantMode != NodeSlantType.None)
-      moy -= (int)(Settings.SlantFactor * (e.X - mnr.X - this.AutoScrollPosition.X));
+    if (Engine.SlantMode != NodeSlantType.None)
+      offsetY -= (int)(Engine.SlantFactor * (e.X - nodeRect.X - this.AutoScrollPosition.X));
 
-    int ol = 0;
+    int itemIndex = 0;
 
-    if (Settings.ExpanderAreaRatio != 0f && htd.Node.Tag != null)
-      if (e.X - mnr.X - this.AutoScrollPosition.X < mnr.Width * Settings.ExpanderAreaRatio)
+    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
       {
-        ol = 0;
-        return ol;
+        itemIndex = 0;
+        return itemIndex;
       }
 
-    string[] configpos = positions.Split(';')[0].Split(',');
+    string[] pictureBox = positions.Split(';')[0].Split(',');
 
-    if (configpos.Length != 1)
-      if (new Rectangle(int.Parse(configpos[0]), int.Parse(configpos[1]), int.Parse(configpos[2]), int.Parse(configpos[2])).Contains(e.X - mnr.X - this.AutoScrollPosition.X, moy))
+    if (pictureBox.Length != 1)
+      if (new Rectangle(int.Parse(pictureBox[0]), int.Parse(pictureBox[1]), int.Parse(pictureBox[2]), int.Parse(pictureBox[2])).Contains(e.X - nodeRect.X - this.AutoScrollPosition.X, offsetY))
       {
-        ol = 1;
+        itemIndex = 1;
       }
 
-    return ol;
+    return itemIndex;
   }
 
   /// <summary>
@@ -1371,18 +1370,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     popExpandAll.Checked = !popExpandAll.Enabled;
     popCollapseAll.Checked = !popCollapseAll.Enabled;
-    popLayoutDirectDraw.Checked = Settings.LayoutMode == ChartLayoutType.DirectDraw;
+    popLayoutDirectDraw.Checked = Engine.LayoutMode == ChartLayoutType.DirectDraw;
     popLayoutDirectDraw.Enabled = !popLayoutDirectDraw.Checked;
-    popLayoutFlexiDraw.Checked = Settings.LayoutMode == ChartLayoutType.FlexiDraw;
+    popLayoutFlexiDraw.Checked = Engine.LayoutMode == ChartLayoutType.FlexiDraw;
     popLayoutFlexiDraw.Enabled = !popLayoutFlexiDraw.Checked;
-    popLayoutFlexiExtended.Checked = Settings.LayoutMode == ChartLayoutType.FlexiExtended;
+    popLayoutFlexiExtended.Checked = Engine.LayoutMode == ChartLayoutType.FlexiExtended;
     popLayoutFlexiExtended.Enabled = !popLayoutFlexiExtended.Checked;
-    popLayoutCompact.Checked = Settings.CompactLayout;
-    popConnectorBranch.Checked = Settings.ConnectorType == ConnectorLineType.Branch;
+    popLayoutCompact.Checked = Engine.CompactLayout;
+    popConnectorBranch.Checked = Engine.ConnectorType == ConnectorLineType.Branch;
     popConnectorBranch.Enabled = !popConnectorBranch.Checked;
-    popConnectorDirect.Checked = Settings.ConnectorType == ConnectorLineType.Direct;
+    popConnectorDirect.Checked = Engine.ConnectorType == ConnectorLineType.Direct;
     popConnectorDirect.Enabled = !popConnectorDirect.Checked;
-    popConnectorHook.Checked = Settings.ConnectorType == ConnectorLineType.Hook;
+    popConnectorHook.Checked = Engine.ConnectorType == ConnectorLineType.Hook;
     popConnectorHook.Enabled = !popConnectorHook.Checked;
   }
 
@@ -1444,27 +1443,23 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     }
   }
 
-  private Rectangle GetDisplayRect(Rectangle rct)
+  private Rectangle GetDisplayRect(Rectangle rect)
   {
     // Slanted nodes are drawn shifted down by the slant over half the width, e.g. a factor 0.2 on
     // a 100-wide node adds 10 pixels, and hit tests must use the same shift.
-    rct.Y = rct.Y + (int)(Settings.SlantFactor * (rct.Width / 2));
-    rct = Scaled(rct);
-    int rx = rct.X + this.AutoScrollPosition.X;
-    int ry = rct.Y;
-    return new Rectangle(rx, ry + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+    rect.Y = rect.Y + (int)(Engine.SlantFactor * (rect.Width / 2));
+    rect = Scaled(rect);
+    return new Rectangle(rect.X + this.AutoScrollPosition.X, rect.Y + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>
   /// The same scroll shift as GetDisplayRect without the slant correction, used for screen capture
   /// and hover drawing.
   /// </summary>
-  private Rectangle GetScrolledRect(Rectangle rct)
+  private Rectangle GetScrolledRect(Rectangle rect)
   {
-    rct = Scaled(rct);
-    int newRX = rct.X + this.AutoScrollPosition.X;
-    int newRY = rct.Y;
-    return new Rectangle(newRX, newRY + this.AutoScrollPosition.Y, rct.Width, rct.Height);
+    rect = Scaled(rect);
+    return new Rectangle(rect.X + this.AutoScrollPosition.X, rect.Y + this.AutoScrollPosition.Y, rect.Width, rect.Height);
   }
 
   /// <summary>
@@ -1486,82 +1481,82 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     return new MouseEventArgs(e.Button, e.Clicks, (int)((e.X - o.X) / s) + o.X, (int)((e.Y - o.Y) / s) + o.Y, e.Delta);
   }
 
-  private void FullSize_Click(object sender, EventArgs ez)
+  private void FullSize_Click(object sender, EventArgs e)
   {
   }
 
   public void ExpandAllNodes(object sender, EventArgs e)
   {
-    if (Settings.SourceTree == null)
+    if (Engine.SourceTree == null)
       return;
 
-    Settings.ExpandAll();
-    Settings.RefreshChart();
+    Engine.ExpandAll();
+    Engine.RefreshChart();
     popExpandAll.Enabled = false;
     popCollapseAll.Enabled = true;
     // The toolbar buttons on the first view's host window are kept in step with the context menu.
-    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = false;
-    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = true;
+    Engine.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = false;
+    Engine.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = true;
   }
 
   public void CollapseAllNodes(object sender, EventArgs e)
   {
-    if (Settings.SourceTree == null)
+    if (Engine.SourceTree == null)
       return;
 
-    Settings.CollapseAll();
-    Settings.RefreshChart();
+    Engine.CollapseAll();
+    Engine.RefreshChart();
     popCollapseAll.Enabled = false;
     popExpandAll.Enabled = true;
-    Settings.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = false;
-    Settings.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = true;
+    Engine.HostedCharts[0].HostWindow.tsiCollapseAll.Enabled = false;
+    Engine.HostedCharts[0].HostWindow.tsiExpandAll.Enabled = true;
   }
 
   public void SetLayoutDirectDraw(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.DirectDraw;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.DirectDraw;
+    Engine.RefreshChart();
   }
 
   public void SetLayoutFlexiDraw(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.FlexiDraw;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.FlexiDraw;
+    Engine.RefreshChart();
   }
 
   public void SetLayoutFlexiExtended(object sender, EventArgs e)
   {
-    Settings.LayoutMode = ChartLayoutType.FlexiExtended;
-    Settings.RefreshChart();
+    Engine.LayoutMode = ChartLayoutType.FlexiExtended;
+    Engine.RefreshChart();
   }
 
   public void ToggleCompactLayout(object sender, EventArgs e)
   {
-    Settings.CompactLayout = !Settings.CompactLayout;
-    Settings.RefreshChart();
+    Engine.CompactLayout = !Engine.CompactLayout;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorBranch(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Branch;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Branch;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorDirect(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Direct;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Direct;
+    Engine.RefreshChart();
   }
 
   public void SetConnectorHook(object sender, EventArgs e)
   {
-    Settings.ConnectorType = ConnectorLineType.Hook;
-    Settings.RefreshChart();
+    Engine.ConnectorType = ConnectorLineType.Hook;
+    Engine.RefreshChart();
   }
 
   private void onHover(object sender, EventArgs e)
   {
-    Settings.OnChartHover();
+    Engine.OnChartHover();
   }
 
   private void PerformMouseUp(object sender, MouseEventArgs e)
@@ -1577,10 +1572,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     isMouseDown = false;
   }
 
-  private void onFullScreenButtonLoad(object sender, EventArgs ez)
+  private void onMouseEnter(object sender, EventArgs e)
   {
-    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
-    Settings.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
+    Engine.HostedCharts[0].HostWindow.tbtnFullScreen.BringToFront();
+    Engine.HostedCharts[0].HostWindow.tbtnFullScreen.Refresh();
   }
 
   protected override void Dispose(bool disposing)
@@ -1698,7 +1693,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // 
     // popExpandAll
     // 
-    this.popExpandAll.Image = ImageResources.BitmapResource01();
+    this.popExpandAll.Image = ImageResources.ExpandImage();
     this.popExpandAll.Name = StringTable.GetString(1336511607);
     this.popExpandAll.Size = new System.Drawing.Size(152, 22);
     this.popExpandAll.Text = StringTable.GetString(1336514323);
@@ -1706,7 +1701,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // 
     // popCollapseAll
     // 
-    this.popCollapseAll.Image = ImageResources.BitmapResource10();
+    this.popCollapseAll.Image = ImageResources.CollapseImage();
     this.popCollapseAll.Name = StringTable.GetString(1336511555);
     this.popCollapseAll.Size = new System.Drawing.Size(152, 22);
     this.popCollapseAll.Text = StringTable.GetString(1336513737);
@@ -1725,7 +1720,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.popLayoutFlexiExtended,
           this.toolStripSeparator2,
           this.popLayoutCompact});
-    this.popChartLayout.Image = ImageResources.BitmapResource14();
+    this.popChartLayout.Image = ImageResources.ChartLayoutImage();
     this.popChartLayout.Name = StringTable.GetString(1336511529);
     this.popChartLayout.Size = new System.Drawing.Size(152, 22);
     this.popChartLayout.Text = StringTable.GetString(1336513625);
@@ -1769,7 +1764,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           this.popConnectorBranch,
           this.popConnectorDirect,
           this.popConnectorHook});
-    this.popConnectorType.Image = ImageResources.BitmapResource13();
+    this.popConnectorType.Image = ImageResources.ConnectorTypeImage();
     this.popConnectorType.Name = StringTable.GetString(1336511917);
     this.popConnectorType.Size = new System.Drawing.Size(152, 22);
     this.popConnectorType.Text = StringTable.GetString(1336513874);
@@ -1831,7 +1826,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.Resize += new System.EventHandler(this.HierarchyChart_Resize);
     this.MouseHover += new System.EventHandler(this.onHover);
     this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PerformMouseUp);
-    this.MouseEnter += new System.EventHandler(this.onFullScreenButtonLoad);
+    this.MouseEnter += new System.EventHandler(this.onMouseEnter);
     this.ChartMenu.ResumeLayout(false);
     this.ResumeLayout(false);
   }

@@ -69,9 +69,7 @@ internal sealed class ScalablePanel : UserControl
 	{
 		if (base.Parent != null)
 		{
-			Point location = base.Location;
-			Rectangle rc = new Rectangle(location, base.Size);
-			base.Parent.Invalidate(rc, invalidateChildren: true);
+			base.Parent.Invalidate(new Rectangle(base.Location, base.Size), invalidateChildren: true);
 		}
 	}
 
@@ -80,9 +78,9 @@ internal sealed class ScalablePanel : UserControl
 		return Embedded;
 	}
 
-	public void SetEmbedded(bool bl)
+	public void SetEmbedded(bool embedded)
 	{
-		Embedded = bl;
+		Embedded = embedded;
 	}
 
 	/// <summary>
@@ -102,16 +100,16 @@ internal sealed class ScalablePanel : UserControl
 			// * (1 - 100/400) = 300.
 			if (hostBounds != parent.Bounds)
 			{
-				float num = 0f;
-				float num2 = 0f;
-				float num3 = 0f;
-				float num4 = 0f;
+				float shrinkX = 0f;
+				float shrinkY = 0f;
+				float shrinkWidth = 0f;
+				float shrinkHeight = 0f;
 				if (hostBounds != parent.Bounds)
 				{
-					num3 = hostBounds.Width - parent.Bounds.Width;
-					num4 = hostBounds.Height - parent.Bounds.Height;
+					shrinkWidth = hostBounds.Width - parent.Bounds.Width;
+					shrinkHeight = hostBounds.Height - parent.Bounds.Height;
 				}
-				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)((float)originalBounds.X * (1f - num / (float)originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)((float)originalBounds.Y * (1f - num2 / (float)originalLocation.Y)), (int)((float)originalBounds.Width * (1f - num3 / (float)originalBounds.Width)), (int)((float)originalBounds.Height * (1f - num4 / (float)originalBounds.Height)));
+				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)(originalBounds.X * (1f - shrinkX / originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)(originalBounds.Y * (1f - shrinkY / originalLocation.Y)), (int)(originalBounds.Width * (1f - shrinkWidth / originalBounds.Width)), (int)(originalBounds.Height * (1f - shrinkHeight / originalBounds.Height)));
 			}
 			control.Location = originalLocation;
 			// Bounds is applied after Location, so the rescaled rectangle sets the final position.
@@ -144,18 +142,15 @@ internal sealed class ScalablePanel : UserControl
 	{
 		if (Embedded)
 		{
-			Graphics graphics = e.Graphics;
-			Bitmap image = ImageResources.BitmapResource20();
-			int x = 0;
-			int y = 0;
-			graphics.DrawImage(image, x, y, base.Width, base.Height);
+			Bitmap image = ImageResources.ExitFullScreenImage();
+			e.Graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 			// Each resource read is a new bitmap, so it is freed once drawn.
 			image.Dispose();
 		}
 		else
 		{
 			// In both states the icon is stretched to fill the whole panel.
-			using (Bitmap image = ImageResources.BitmapResource19())
+			using (Bitmap image = ImageResources.FullScreenImage())
 				e.Graphics.DrawImage(image, 0, 0, base.Width, base.Height);
 		}
 	}

@@ -1176,7 +1176,7 @@ namespace ZenviZo.Hierarchy
                 // Assigning null restores the built-in image instead of clearing it, so the stored
                 // button image is never null after a set. The three button setters below follow
                 // the same rule.
-                this.engine.expImage = (value == null) ? ImageResources.BitmapResource01() : value;
+                this.engine.expImage = (value == null) ? ImageResources.ExpandImage() : value;
             }
         }
 
@@ -1189,7 +1189,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this.engine.colImage = (value == null) ? ImageResources.BitmapResource10() : value;
+                this.engine.colImage = (value == null) ? ImageResources.CollapseImage() : value;
             }
         }
 
@@ -1202,7 +1202,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this.engine.expImageRight = (value == null) ? ImageResources.BitmapResource05() : value;
+                this.engine.expImageRight = (value == null) ? ImageResources.ExpandRightImage() : value;
             }
         }
 
@@ -1215,7 +1215,7 @@ namespace ZenviZo.Hierarchy
             }
             set
             {
-                this.engine.colImage4Left = (value == null) ? ImageResources.BitmapResource04() : value;
+                this.engine.colImage4Left = (value == null) ? ImageResources.CollapseLeftImage() : value;
             }
         }
 

@@ -13,10 +13,10 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// 释放由 Dispose() 使用的所有资源。
         /// </summary>
-        /// <param name="vm">NA</param>
-        protected override void Dispose(bool vm)
+        /// <param name="disposing">NA</param>
+        protected override void Dispose(bool disposing)
         {
-            if (vm && (components != null))
+            if (disposing && (components != null))
             {
                 heAfterRefresh = null;// free all
 
@@ -35,16 +35,16 @@ namespace ZenviZo.Hierarchy
 
                 components.Dispose();
             }
-            if (vm && license != null)
+            if (disposing && license != null)
             {
                 license.Dispose();
                 license = null;
             }
 
-            base.Dispose(vm);
+            base.Dispose(disposing);
         }
 
-        private void HierarchyWin1_InitializeComponent()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HierarchyWin));
@@ -138,7 +138,7 @@ namespace ZenviZo.Hierarchy
             // tsiExpandAll
             // 
             this.tsiExpandAll.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiExpandAll.Image = ImageResources.BitmapResource01();
+            this.tsiExpandAll.Image = ImageResources.ExpandImage();
             this.tsiExpandAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiExpandAll.Name = "tsiExpandAll";
             this.tsiExpandAll.Size = new System.Drawing.Size(23, 22);
@@ -148,7 +148,7 @@ namespace ZenviZo.Hierarchy
             // tsiCollapseAll
             // 
             this.tsiCollapseAll.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiCollapseAll.Image = ImageResources.BitmapResource10();
+            this.tsiCollapseAll.Image = ImageResources.CollapseImage();
             this.tsiCollapseAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiCollapseAll.Name = "tsiCollapseAll";
             this.tsiCollapseAll.Size = new System.Drawing.Size(23, 22);
@@ -163,7 +163,7 @@ namespace ZenviZo.Hierarchy
             // tsiWideView
             // 
             this.tsiWideView.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsiWideView.Image = ImageResources.BitmapResource23();
+            this.tsiWideView.Image = ImageResources.WideViewImage();
             this.tsiWideView.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsiWideView.Name = "tsiWideView";
             this.tsiWideView.Size = new System.Drawing.Size(23, 22);
@@ -279,7 +279,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnSearchDetails
             // 
             this.tsbtnSearchDetails.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnSearchDetails.Image = ImageResources.BitmapResource11();
+            this.tsbtnSearchDetails.Image = ImageResources.SearchDetailsClosedImage();
             this.tsbtnSearchDetails.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnSearchDetails.Name = "tsbtnSearchDetails";
             this.tsbtnSearchDetails.Size = new System.Drawing.Size(23, 20);
@@ -289,7 +289,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnNext
             // 
             this.tsbtnNext.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnNext.Image = ImageResources.BitmapResource12();
+            this.tsbtnNext.Image = ImageResources.NextImage();
             this.tsbtnNext.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnNext.Name = "tsbtnNext";
             this.tsbtnNext.Size = new System.Drawing.Size(23, 20);
@@ -307,7 +307,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnPrevious
             // 
             this.tsbtnPrevious.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tsbtnPrevious.Image = ImageResources.BitmapResource17();
+            this.tsbtnPrevious.Image = ImageResources.PreviousImage();
             this.tsbtnPrevious.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnPrevious.Name = "tsbtnPrevious";
             this.tsbtnPrevious.Size = new System.Drawing.Size(23, 20);
@@ -317,7 +317,7 @@ namespace ZenviZo.Hierarchy
             // 
             // tsbtnHighlightAll
             // 
-            this.tsbtnHighlightAll.Image = ImageResources.BitmapResource22();
+            this.tsbtnHighlightAll.Image = ImageResources.HighlightAllImage();
             this.tsbtnHighlightAll.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnHighlightAll.Name = "tsbtnHighlightAll";
             this.tsbtnHighlightAll.Size = new System.Drawing.Size(23, 20);
@@ -341,7 +341,7 @@ namespace ZenviZo.Hierarchy
             // tsbtnMatchCase
             // 
             this.tsbtnMatchCase.CheckOnClick = true;
-            this.tsbtnMatchCase.Image = ImageResources.BitmapResource02();
+            this.tsbtnMatchCase.Image = ImageResources.MatchCaseOffImage();
             this.tsbtnMatchCase.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbtnMatchCase.Name = "tsbtnMatchCase";
             this.tsbtnMatchCase.Size = new System.Drawing.Size(83, 20);
@@ -364,20 +364,20 @@ namespace ZenviZo.Hierarchy
             // 
             this.ZoomSlider.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.ZoomSlider.BackColor = System.Drawing.Color.YellowGreen;
-            this.ZoomSlider.cj(new System.Drawing.Size(8, 8));
-            this.ZoomSlider.cj(false);
-            this.ZoomSlider.cj(5u);
+            this.ZoomSlider.SetBarRoundSize(new System.Drawing.Size(8, 8));
+            this.ZoomSlider.SetDrawFocusRectangle(false);
+            this.ZoomSlider.SetLargeChange(5u);
             this.ZoomSlider.Location = new System.Drawing.Point(91, 198);
             this.ZoomSlider.Name = "clrslrZoom";
             this.ZoomSlider.Size = new System.Drawing.Size(92, 15);
-            this.ZoomSlider.ci(1u);
+            this.ZoomSlider.SetSmallChange(1u);
             this.ZoomSlider.TabIndex = 5;
             this.ZoomSlider.Text = "Zoom Bar";
-            this.ZoomSlider.cj(System.Drawing.Color.Yellow);
-            this.ZoomSlider.ci(System.Drawing.Color.Orange);
-            this.ZoomSlider.ck(System.Drawing.Color.Gold);
-            this.ZoomSlider.ci(new System.Drawing.Size(8, 8));
-            this.ZoomSlider.ci(new System.Windows.Forms.ScrollEventHandler(this.ZoomSlider_Scroll));
+            this.ZoomSlider.SetThumbInnerColor(System.Drawing.Color.Yellow);
+            this.ZoomSlider.SetThumbOuterColor(System.Drawing.Color.Orange);
+            this.ZoomSlider.SetThumbPenColor(System.Drawing.Color.Gold);
+            this.ZoomSlider.SetThumbRoundSize(new System.Drawing.Size(8, 8));
+            this.ZoomSlider.AddScrollHandler(new System.Windows.Forms.ScrollEventHandler(this.ZoomSlider_Scroll));
             // 
             // btnResize
             // 
@@ -401,7 +401,7 @@ namespace ZenviZo.Hierarchy
             // 
             this.btnHome.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.btnHome.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnHome.Image = ImageResources.BitmapResource07();
+            this.btnHome.Image = ImageResources.HomeImage();
             this.btnHome.Location = new System.Drawing.Point(33, 56);
             this.btnHome.Name = "btnHome";
             this.btnHome.Size = new System.Drawing.Size(29, 31);
@@ -414,7 +414,7 @@ namespace ZenviZo.Hierarchy
             this.btnPreview.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnPreview.BackColor = System.Drawing.Color.LightGoldenrodYellow;
             this.btnPreview.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnPreview.Image = ImageResources.BitmapResource21();
+            this.btnPreview.Image = ImageResources.PreviewClosedImage();
             this.btnPreview.Location = new System.Drawing.Point(200, 197);
             this.btnPreview.Name = "btnPreview";
             this.btnPreview.Size = new System.Drawing.Size(17, 17);
@@ -476,8 +476,8 @@ namespace ZenviZo.Hierarchy
             this.Controls.Add(this.ZoomSlider);
             this.Name = "HierarchyWin";
             this.Size = new System.Drawing.Size(217, 214);
-            this.Load += new System.EventHandler(this.HierarchyWin1_Load);
-            this.Resize += new System.EventHandler(this.HierarchyWin1_Resize);
+            this.Load += new System.EventHandler(this.HierarchyWin_Load);
+            this.Resize += new System.EventHandler(this.HierarchyWin_Resize);
             this.ctlToolStripMenu.ResumeLayout(false);
             this.ctlToolStripMenu.PerformLayout();
             this.ResumeLayout(false);
