@@ -14,7 +14,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   public ChartEngine Engine;
   public AppWindow Presenter;
   private Rectangle scaledRect;
-  private Rectangle ooHoverRect;
+  private Rectangle hoverRect;
   private TreeNode nodeToPaint;
   public HierarchyWin HostWindow;
   public bool ScrollDirty;
@@ -67,11 +67,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private ToolStripMenuItem popLayoutCompact;
   private ToolStripMenuItem popConnectorHook;
   private ToolStripSeparator toolStripSeparator2;
-  private int ocScale = 1;
+  private int zoomLevel = 1;
   public HierarchyMenuStrip BlankMenu = new HierarchyMenuStrip();
   public HierarchyMenuStrip NodeMenu = new HierarchyMenuStrip();
-  private Cursor cursordehand = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512247));
-  private Cursor cursordehanddown = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
+  private Cursor handCursor = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512247));
+  private Cursor handDownCursor = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
   public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
@@ -107,16 +107,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // The scale is held between ChartDefaults.MinimumZoom and ChartDefaults.MaximumZoom; when it
     // already sits on a bound and the wheel pushes further out, the method returns before touching
     // the slider or marking the scroll dirty.
-    if(this.ocScale == ChartDefaults.MinimumZoom && iDelta <= -1 || ocScale == ChartDefaults.MaximumZoom && iDelta >= 1)
+    if(this.zoomLevel == ChartDefaults.MinimumZoom && iDelta <= -1 || zoomLevel == ChartDefaults.MaximumZoom && iDelta >= 1)
       return;
 
-    this.ocScale += iDelta;
+    this.zoomLevel += iDelta;
 
     // A multi-notch step can jump past either bound, so the sum is clamped after it is added.
-    if(this.ocScale < ChartDefaults.MinimumZoom) this.ocScale = ChartDefaults.MinimumZoom;
-    if (this.ocScale > ChartDefaults.MaximumZoom) this.ocScale = ChartDefaults.MaximumZoom;
+    if(this.zoomLevel < ChartDefaults.MinimumZoom) this.zoomLevel = ChartDefaults.MinimumZoom;
+    if (this.zoomLevel > ChartDefaults.MaximumZoom) this.zoomLevel = ChartDefaults.MaximumZoom;
 
-    HostWindow.SetSliderValue(ocScale);
+    HostWindow.SetSliderValue(zoomLevel);
 
     // While ScrollDirty is set, DrawNode computes the node rectangles and then returns without
     // drawing the hover.
@@ -174,7 +174,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     Rectangle rec = GetScrolledRect(hdata.Rect);
 
-    ooHoverRect = rec;
+    hoverRect = rec;
     // The snapshot covers two pixels past the node on every side, matching the inflate in
     // ClearPreview, so the restored image also covers the hover frame.
     rec.Inflate(2, 2);
@@ -225,7 +225,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     // On a repaint the earlier hover rectangle is kept so the highlight lands on the same spot.
     if (!isRepaint)
-      ooHoverRect = rect;
+      hoverRect = rect;
 
     if (this.PreviewMode == 1)
       this.Engine.SetPreviewScale(HostWindow.m_fPreviewPercent);
@@ -240,7 +240,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // picture regions in the hit tests below.
     if (Engine.UseItemHitTest && args.NodeItemIndex > 1)
     {
-      Rectangle itemRect = ooHoverRect;
+      Rectangle itemRect = hoverRect;
       // The one-pixel shifts differ by orientation so the item rectangle lines up with how the
       // node was drawn.
       if (Engine.Orientation == OrientationType.TopToBottom)
@@ -289,26 +289,26 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     if (Engine.ShowHoverFrame || Engine.ShowHoverFill)
     {
-      Engine.DrawHighlight(ref g, ref ooHoverRect, ref ConnectorPen, node.Level,
+      Engine.DrawHighlight(ref g, ref hoverRect, ref ConnectorPen, node.Level,
         PreviewMode != 0 ? HostWindow.m_fPreviewPercent : 1f, !isRepaint);
       g.Dispose();
       // A frame or fill replaces the transparency overlay; the two are never both drawn.
       return;
     }
 
-    if (Engine.HoverTransparency > 0 && ooHoverRect.Width > 0)
+    if (Engine.HoverTransparency > 0 && hoverRect.Width > 0)
     {
       // The overlay is built from a screen grab of the hover area, so anything covering the
       // control at that moment ends up in the image.
-      Point auxpt = new Point(ooHoverRect.X, ooHoverRect.Y);
+      Point auxpt = new Point(hoverRect.X, hoverRect.Y);
       auxpt = this.PointToScreen(auxpt);
-      Bitmap tempbmp = new Bitmap(ooHoverRect.Width, ooHoverRect.Height);
+      Bitmap tempbmp = new Bitmap(hoverRect.Width, hoverRect.Height);
       using (Graphics gfx = Graphics.FromImage(tempbmp))
       {
-        gfx.CopyFromScreen(auxpt, Point.Empty, ooHoverRect.Size);
+        gfx.CopyFromScreen(auxpt, Point.Empty, hoverRect.Size);
       }
       using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Engine.HoverTransparency))
-        g.DrawImage(faded, ooHoverRect);
+        g.DrawImage(faded, hoverRect);
       tempbmp.Dispose();
     }
     // A control's graphics is freed here, on the thread that drew, never by the finalizer.
@@ -327,7 +327,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       g.SmoothingMode = SmoothingMode.AntiAlias;
 
-      Rectangle tmpsubborderrect = ooHoverRect;
+      Rectangle tmpsubborderrect = hoverRect;
       // Inflated by 2 to match the area captured in CaptureNodeSnapshot.
       tmpsubborderrect.Inflate(2, 2);
 
@@ -355,7 +355,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   public void SetZoomLevel(int i)
   {
-    this.ocScale = i;
+    this.zoomLevel = i;
     this.Engine.RefreshChart();
   }
 
@@ -515,12 +515,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
     // set again; a paint clipped elsewhere (a hidden tooltip's strip) leaves the hover drawn. The
     // repainted chart is in step with the scroll, so hover drawing resumes.
-    Rectangle hover = ooHoverRect;
+    Rectangle hover = hoverRect;
     hover.Inflate(2, 2);
     if (e.ClipRectangle.IntersectsWith(hover))
     {
-      ooHoverRect.Width = 0;
-      ooHoverRect.Height = 0;
+      hoverRect.Width = 0;
+      hoverRect.Height = 0;
       if (Snapshot != null)
         Snapshot.Dispose();
       Snapshot = null;
@@ -537,8 +537,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       return;
     // Every scale step above 1 widens and heightens the scrollable area by 50 pixels, e.g. a
     // 400x300 control at scale 3 scrolls over 500x400.
-    int nWidth = this.Width + (ocScale - 1) * 50;
-    int nHeight = this.Height + (ocScale - 1) * 50;
+    int nWidth = this.Width + (zoomLevel - 1) * 50;
+    int nHeight = this.Height + (zoomLevel - 1) * 50;
 
     // Set the size of the "virtual screen", in other words, the area on which is possible to scroll
     this.AutoScrollMinSize = new System.Drawing.Size(nWidth, nHeight);
@@ -615,7 +615,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         nodeCollapsedHandler(HostWindow, left);
       nodeLeaveHandler(HostWindow, left);
       // After a repaint the snapshot is out of date and the hover is already gone.
-      if (ooHoverRect.Width == 0 && Snapshot != null)
+      if (hoverRect.Width == 0 && Snapshot != null)
       {
         Snapshot.Dispose();
         Snapshot = null;
@@ -629,7 +629,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Cursor = Engine.ChartCursor ?? Cursors.Default;
       return;
     }
-    Cursor = e.Button == MouseButtons.None ? cursordehand : cursordehanddown;
+    Cursor = e.Button == MouseButtons.None ? handCursor : handDownCursor;
 
     if (hoverArgs == null)
     {
@@ -641,7 +641,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         nodeMovedHandler(HostWindow, hit);
       ShowToolTips();
     }
-    else if (ooHoverRect.Width == 0)
+    else if (hoverRect.Width == 0)
     {
       // A repaint wiped the hover, so it is taken again from the fresh chart.
       hoverArgs = hit;
@@ -656,7 +656,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       if (hoverArgs.NodeItemIndex >= 0)
         nodeCollapsedHandler(HostWindow, hoverArgs);
       hoverArgs = hit;
-      Rectangle rect = ooHoverRect;
+      Rectangle rect = hoverRect;
       rect.Inflate(2, 2);
       using (Graphics g = this.CreateGraphics())
       {
@@ -742,7 +742,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void PerformMouseClick(object sender, MouseEventArgs e)
   {
-    HierarchyEventArgs args = new HierarchyEventArgs(this.nodeToPaint, this.ooHoverRect, e, 0);
+    HierarchyEventArgs args = new HierarchyEventArgs(this.nodeToPaint, this.hoverRect, e, 0);
     this.onNodeClick(ref args, ref e, true);
     clickHandled = true;
   }

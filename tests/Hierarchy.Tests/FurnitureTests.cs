@@ -55,13 +55,13 @@ public class FurnitureTests
             win.SetSliderPosition(21);
             Assert.Equal(1, win.GetSliderValue());
             win.SetSliderPosition(15);
-            Assert.Equal(15, Get(win.hierarchy1, "ocScale"));
+            Assert.Equal(15, Get(win.hierarchy1, "zoomLevel"));
             // A user change on the bar: one large step, held at the zoom percent.
             Call(win.ZoomSlider, "OnKeyDown", new KeyEventArgs(Keys.PageUp));
-            Assert.Equal(20, Get(win.hierarchy1, "ocScale"));
+            Assert.Equal(20, Get(win.hierarchy1, "zoomLevel"));
             Call(win.hierarchy1, "OnMouseWheel", Mouse(5, 5, -240));
             Assert.Equal(18, win.GetSliderValue());
-            Assert.Equal(18, Get(win.hierarchy1, "ocScale"));
+            Assert.Equal(18, Get(win.hierarchy1, "zoomLevel"));
             win.App.Scrollable = false;
             Call(win.hierarchy1, "OnMouseWheel", Mouse(5, 5, -120));
             Assert.Equal(18, win.GetSliderValue());

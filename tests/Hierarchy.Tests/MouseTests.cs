@@ -107,9 +107,9 @@ public class MouseTests
             string ia = ((NodeItemType)(first + 1)).ToString(), ib = ((NodeItemType)(second + 1)).ToString();
 
             Move(c, a);
-            Assert.Same(Field(c, "cursordehand"), c.Cursor);
+            Assert.Same(Field(c, "handCursor"), c.Cursor);
             Move(c, a, MouseButtons.Left);
-            Assert.Same(Field(c, "cursordehanddown"), c.Cursor);
+            Assert.Same(Field(c, "handDownCursor"), c.Cursor);
             Move(c, b);
             Move(c, Empty(c));
             Assert.Same(Cursors.Default, c.Cursor);
@@ -218,7 +218,7 @@ public class MouseTests
             Assert.Equal(new[] { "cfo" }, log.ToArray());
             Assert.Equal("cfo", win.App.m_HTooltip.m_SelectedNode.Name);
             Assert.Equal("cfo", win.GetLastEventArgs().Node.Name);
-            Assert.NotEqual(0, ((Rectangle)Field(c, "ooHoverRect")).Width);
+            Assert.NotEqual(0, ((Rectangle)Field(c, "hoverRect")).Width);
 
             object[] none = { new HierarchyEventArgs(null, Rectangle.Empty, M(p), 0), M(p), true };
             Assert.False((bool)typeof(HierarchyChart).GetMethod("onNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, none));
