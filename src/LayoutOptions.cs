@@ -1,20 +1,20 @@
 internal sealed class LayoutOptions
 {
-	public bool AutoLayout;
+	public bool ExpandAll;
 
-	public bool Animate;
+	public bool CollapseAll;
 
 	public ZenviZo.Hierarchy.ChartLayoutType LayoutType;
 
 	public ZenviZo.Hierarchy.ConnectorLineType ConnectorType;
 
-	public bool ShowLabels;
+	public bool TrackBranchExpanding;
 
-	public bool ShowShadows;
+	public bool ShowNodeToolTip;
 
-	public bool AllowDrag;
+	public bool TransparentSafe;
 
-	public bool SnapToGrid;
+	public bool Transparent;
 
 	/// <summary>
 	/// 1 means unscaled. The other fields start at false or the enum's zero value.

@@ -1528,14 +1528,14 @@ namespace ZenviZo.Hierarchy
     private void saveCtxMenuParams()
     {
       hcAppearance.Layout = new LayoutOptions();
-      hcAppearance.Layout.AutoLayout = expandAll;
-      hcAppearance.Layout.Animate = collapseAll;
-      hcAppearance.Layout.AllowDrag = engine.isTransparentSafe;
-      hcAppearance.Layout.SnapToGrid = engine.isTransparent;
+      hcAppearance.Layout.ExpandAll = expandAll;
+      hcAppearance.Layout.CollapseAll = collapseAll;
+      hcAppearance.Layout.TransparentSafe = engine.isTransparentSafe;
+      hcAppearance.Layout.Transparent = engine.isTransparent;
       hcAppearance.Layout.LayoutType = engine.LayoutMode;
       hcAppearance.Layout.ConnectorType = engine.ConnectorType;
-      hcAppearance.Layout.ShowLabels = engine.trackBranchExpanding;
-      hcAppearance.Layout.ShowShadows = engine.ShowNodeToolTip;
+      hcAppearance.Layout.TrackBranchExpanding = engine.trackBranchExpanding;
+      hcAppearance.Layout.ShowNodeToolTip = engine.ShowNodeToolTip;
       hcAppearance.Layout.Zoom = zoomFactor;
       Session_Set("contMenuParams", hcAppearance.Layout);
     }
@@ -1547,14 +1547,14 @@ namespace ZenviZo.Hierarchy
       hcAppearance.Layout = Session_Get("contMenuParams") as LayoutOptions;
       if (hcAppearance.Layout != null)
       {
-        engine.expandAll = expandAll = hcAppearance.Layout.AutoLayout;
-        collapseAll = hcAppearance.Layout.Animate;
-        engine.isTransparentSafe = hcAppearance.Layout.AllowDrag;
-        engine.isTransparent = hcAppearance.Layout.SnapToGrid;
+        engine.expandAll = expandAll = hcAppearance.Layout.ExpandAll;
+        collapseAll = hcAppearance.Layout.CollapseAll;
+        engine.isTransparentSafe = hcAppearance.Layout.TransparentSafe;
+        engine.isTransparent = hcAppearance.Layout.Transparent;
         engine.LayoutMode = hcAppearance.Layout.LayoutType;
         engine.ConnectorType = hcAppearance.Layout.ConnectorType;
-        engine.trackBranchExpanding = hcAppearance.Layout.ShowLabels;
-        engine.ShowNodeToolTip = hcAppearance.Layout.ShowShadows;
+        engine.trackBranchExpanding = hcAppearance.Layout.TrackBranchExpanding;
+        engine.ShowNodeToolTip = hcAppearance.Layout.ShowNodeToolTip;
         zoomFactor = hcAppearance.Layout.Zoom;
       }
     }
