@@ -347,9 +347,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
   private void Rectangle_Red(Rectangle rec)
   {
-    Point local2 = base.PointToScreen(new Point(rec.X, rec.Y));
-    rec.X = local2.X;
-    rec.Y = local2.Y;
+    Point screenPoint = base.PointToScreen(new Point(rec.X, rec.Y));
+    rec.X = screenPoint.X;
+    rec.Y = screenPoint.Y;
     ControlPaint.DrawReversibleFrame(rec, Color.Red, FrameStyle.Thick);
   }
 
@@ -1045,20 +1045,20 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                   temp.Remove();
                 }
 
-                TreeNode newnde2 = objMyNode.Clone() as TreeNode;
+                TreeNode movedNode = objMyNode.Clone() as TreeNode;
                 objMyNode.Remove();
                 // The target is looked up again by name because the tree was just rebuilt around
                 // it.
                 myCurNode = HostWindow.FindNode(strNodeVal);
-                myCurNode.Nodes.Add(newnde2);
+                myCurNode.Nodes.Add(movedNode);
                 myCurNode.ExpandAll();
                 strLast = myCurNode.Name;
               }
               else
               {
-                TreeNode newnde2 = objMyNode.Clone() as TreeNode;
+                TreeNode movedNode = objMyNode.Clone() as TreeNode;
                 objMyNode.Remove();
-                myCurNode.Nodes.Add(newnde2);
+                myCurNode.Nodes.Add(movedNode);
                 myCurNode.ExpandAll();
                 strLast = myCurNode.Name;
               }

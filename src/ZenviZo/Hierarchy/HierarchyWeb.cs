@@ -244,9 +244,9 @@ namespace ZenviZo.Hierarchy
           }
           g.Dispose();
           chartImage.Dispose();
-          MemoryStream ms1 = new MemoryStream();
-          bmp.Save(ms1, ImageFormat.Jpeg);
-          Session_SetRaw(chartImgId + ".ntd", ms1);
+          MemoryStream imageStream = new MemoryStream();
+          bmp.Save(imageStream, ImageFormat.Jpeg);
+          Session_SetRaw(chartImgId + ".ntd", imageStream);
         }
       }
       catch (Exception)
