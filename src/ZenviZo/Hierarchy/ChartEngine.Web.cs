@@ -31,8 +31,8 @@ namespace ZenviZo.Hierarchy
         internal bool printChartPopup;
         internal bool useCssShapes;
         internal BalanceFactorType balanceFactor = BalanceFactorType.NoReflection;
-        internal float bfTilt;
-        internal float bfScale;
+        internal float balanceFactorTilt;
+        internal float balanceFactorScale;
         internal bool trackBranchExpanding;
         internal TransparencyArea transparency;
         internal bool expandAll;
