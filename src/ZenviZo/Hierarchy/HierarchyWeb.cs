@@ -34,7 +34,7 @@ namespace ZenviZo.Hierarchy
     private HierarchyData hcData;
     private HierarchyTools hcTools;
     private AppearanceSettings hcAppearance;
-    private bool imageServed, initialized;
+    private bool imageServed, drawHandled;
 
     private License hcLicense;
 
@@ -1505,11 +1505,11 @@ namespace ZenviZo.Hierarchy
     #region private void onHeHierarchyDraw()
     private void onHeHierarchyDraw()
     {
-      if (initialized)
+      if (drawHandled)
       {
         return;
       }
-      initialized = true;
+      drawHandled = true;
       if (hcRedrawNeeded)
       {
         if (Session_Get("news") != null && engine.m_NodeImages == null)
