@@ -511,14 +511,14 @@ namespace ZenviZo.Hierarchy
       return retTreeNode;
     }
 
-    private void hsTreeToLite(System.Windows.Forms.TreeNodeCollection tnroot, TreeLevel<NodeInfo> parent)
+    private void hsTreeToLite(System.Windows.Forms.TreeNodeCollection nodes, TreeLevel<NodeInfo> parent)
     {
-      if (tnroot == null)
+      if (nodes == null)
       {
         return;
       }
 
-      foreach (System.Windows.Forms.TreeNode child in tnroot)
+      foreach (System.Windows.Forms.TreeNode child in nodes)
       {
         int index = parent.Add(new NodeInfo(child.Name, child.Text, child.ToolTipText, child.Tag == null ? string.Empty : child.Tag.ToString(),
                                                   child.ImageIndex, child.StateImageKey, child.IsExpanded));
@@ -1213,16 +1213,16 @@ namespace ZenviZo.Hierarchy
             string pos = string.Empty;
             if (engine.useCssShapes)
             {
-              BorderShapeType nodeType;
+              BorderShapeType borderShape;
               if (node.Node.Level < engine.borderShapeTypeList.Count)
               {
-                nodeType = engine.borderShapeTypeList[node.Node.Level];
+                borderShape = engine.borderShapeTypeList[node.Node.Level];
               }
               else
               {
-                nodeType = engine.borderShapeTypeList[0];
+                borderShape = engine.borderShapeTypeList[0];
               }
-              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", nodeRect.Left, nodeRect.Top + imgTitleHeight, nodeRect.Width, nodeRect.Height, nodeType == BorderShapeType.Circle ? 0 : 1, (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((engine.balanceFactorTilt) * nodeRect.Width), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((engine.balanceFactorTilt) * nodeRect.Height - ((nodeRect.Width / 8d) * engine.balanceFactorScale)), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (engine.balanceFactorScale * -100f));
+              editedShape = string.Format("width:{2}px;height:{3}px;-moz-opacity:inherit; filter:progid:dximagetransform.microsoft.alpha(enabled=1,opacity=100, FinishOpacity=100,style=0);-moz-transform: matrix(1,0,0,1,0,0);-o-transform: matrix(1,0,0,1,0,0);-webkit-transform: matrix(1,0,0,1,0,0);-ms-transform: matrix(1,0,0,1,0,0);", nodeRect.Left, nodeRect.Top + imgTitleHeight, nodeRect.Width, nodeRect.Height, borderShape == BorderShapeType.Circle ? 0 : 1, (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : (int)((engine.balanceFactorTilt) * nodeRect.Width), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0 : 2 * (int)((engine.balanceFactorTilt) * nodeRect.Height - ((nodeRect.Width / 8d) * engine.balanceFactorScale)), (engine.balanceFactor == BalanceFactorType.NoReflection) ? 0f : (engine.balanceFactorScale * -100f));
               pos = "left: 50%;top:50%; margin-left: -22px; margin-top: -22px;";
             }
 
