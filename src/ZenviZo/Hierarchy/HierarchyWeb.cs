@@ -1369,8 +1369,7 @@ namespace ZenviZo.Hierarchy
       try
       {
         onHeHierarchyDraw();
-        ClientScriptManager cs = Page.ClientScript;
-        cs.RegisterClientScriptBlock(this.GetType(), "isEventInvoked", "var isEventInvoked = true;", true);
+        Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "isEventInvoked", "var isEventInvoked = true;", true);
         readCtxMenuParams();
         postBackArgument = this.Page.Request.Form["__EVENTARGUMENT"];
         postBackValue = this.Page.Request.Form["__SCRIPTCALLEVENTARGUMENT"];
