@@ -34,7 +34,7 @@ internal static class ChartDefaults
 
 	public static Color ErrorColor = Color.Red;
 
-	public static Color TitleColor = Color.SteelBlue;
+	public static Color HighlightColor = Color.SteelBlue;
 
 	public static Color MutedColor = Color.Gray;
 

@@ -502,7 +502,7 @@ namespace ZenviZo.Hierarchy
         public HierarchyBrush GetHighlightBrush()
         {
             if (App.NodeBrushes.HighlightBrush == null)
-                App.NodeBrushes.HighlightBrush = new HierarchyBrush(ChartDefaults.TitleColor);
+                App.NodeBrushes.HighlightBrush = new HierarchyBrush(ChartDefaults.HighlightColor);
             return App.NodeBrushes.HighlightBrush;
         }
 
