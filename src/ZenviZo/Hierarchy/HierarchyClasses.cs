@@ -213,7 +213,7 @@ namespace ZenviZo.Hierarchy
 	[Serializable]
 	public class HierarchyNode
 	{
-		private ChartEngine App;
+		private ChartEngine engine;
 
 		internal Control m_Control;
 
@@ -238,7 +238,7 @@ namespace ZenviZo.Hierarchy
 		/// </summary>
 		internal HierarchyNode(ref ChartEngine engine)
 		{
-			this.App = engine;
+			this.engine = engine;
 		}
 
 		[DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Visible)]
@@ -256,11 +256,11 @@ namespace ZenviZo.Hierarchy
 			// skipped when there is no previous control or HostedCharts is empty.
 			set
 			{
-				if (this.m_Control != null && this.App.HostedCharts.Count > 0)
+				if (this.m_Control != null && this.engine.HostedCharts.Count > 0)
 				{
-					if (this.App.HostedCharts[0].Controls.Contains(this.m_Control))
+					if (this.engine.HostedCharts[0].Controls.Contains(this.m_Control))
 					{
-						this.App.HostedCharts[0].Controls.Remove(this.m_Control);
+						this.engine.HostedCharts[0].Controls.Remove(this.m_Control);
 					}
 				}
 				this.m_Control = value;
@@ -454,19 +454,19 @@ namespace ZenviZo.Hierarchy
 		/// </summary>
 		internal string FindNodeHandle(string name)
 		{
-			string text = string.Empty;
+			string handle = string.Empty;
 			if (this.engine.hcNodes != null)
 			{
 				foreach (DrawnNode current in this.engine.hcNodes.Values)
 				{
 					if (current.Node.Name == name)
 					{
-						text = current.Node.Handle.ToString();
+						handle = current.Node.Handle.ToString();
 						break;
 					}
 				}
 			}
-			return text;
+			return handle;
 		}
 
 		/// <summary>
