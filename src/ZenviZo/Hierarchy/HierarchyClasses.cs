@@ -141,8 +141,7 @@ namespace ZenviZo.Hierarchy
 			// setter.
 			set
 			{
-				string caption = StringTable.GetString(1336510033);
-				if (!ChartEngine.EnsureRange(caption, value, 5, 50))
+				if (!ChartEngine.EnsureRange(StringTable.GetString(1336510033), value, 5, 50))
 				{
 					return;
 				}
@@ -524,8 +523,7 @@ namespace ZenviZo.Hierarchy
 			// accepted.
 			set
 			{
-				string caption = StringTable.GetString(1336516519);
-				if (ChartEngine.EnsureRange(caption, value, 5, 500))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516519), value, 5, 500))
 				{
 					this.minimumWidthValue = value;
 				}
@@ -547,8 +545,7 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.GetString(1336516528);
-				if (ChartEngine.EnsureRange(caption, value, 5, 500))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516528), value, 5, 500))
 				{
 					this.minimumHeightValue = value;
 				}
@@ -572,8 +569,7 @@ namespace ZenviZo.Hierarchy
 			// stored minimum can never exceed the lowest maximum width.
 			set
 			{
-				string caption = StringTable.GetString(1336516508);
-				if (ChartEngine.EnsureRange(caption, value, 200, 1200))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516508), value, 200, 1200))
 				{
 					this.maximumWidthValue = value;
 				}
@@ -595,8 +591,7 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.GetString(1336516457);
-				if (ChartEngine.EnsureRange(caption, value, 200, 1200))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516457), value, 200, 1200))
 				{
 					this.maximumHeightValue = value;
 				}
@@ -619,8 +614,7 @@ namespace ZenviZo.Hierarchy
 			// A negative value is allowed, down to -500.
 			set
 			{
-				string caption = StringTable.GetString(1336516469);
-				if (ChartEngine.EnsureRange(caption, value, -500, 500))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516469), value, -500, 500))
 				{
 					this.minimumLeftValue = value;
 				}
@@ -642,8 +636,7 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.GetString(1336516423);
-				if (ChartEngine.EnsureRange(caption, value, -500, 500))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516423), value, -500, 500))
 				{
 					this.minimumTopValue = value;
 				}
@@ -667,8 +660,7 @@ namespace ZenviZo.Hierarchy
 			// sits inside both ranges.
 			set
 			{
-				string caption = StringTable.GetString(1336516438);
-				if (ChartEngine.EnsureRange(caption, value, 5, 1200))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516438), value, 5, 1200))
 				{
 					this.maximumLeftValue = value;
 				}
@@ -690,8 +682,7 @@ namespace ZenviZo.Hierarchy
 			}
 			set
 			{
-				string caption = StringTable.GetString(1336516384);
-				if (ChartEngine.EnsureRange(caption, value, 5, 1200))
+				if (ChartEngine.EnsureRange(StringTable.GetString(1336516384), value, 5, 1200))
 				{
 					this.maximumTopValue = value;
 				}

@@ -937,9 +937,8 @@ namespace ZenviZo.Hierarchy
         public string LoadFromDatabase(DbConnection Connection, string TableName, string IdField, string ParentIdField, string TextField, string ValueField, string WhereCondition, string ToolTipField, string ImageFileField)
         {
             if (ValueField.Length == 0) ValueField = TextField;
-            string columnsquery = "SELECT {0},{1},{2},{3},{4},{5} FROM {6}";
             object[] objs = { IdField, ParentIdField, TextField, ValueField, ToolTipField == string.Empty ? "NULL" : ToolTipField, ImageFileField == string.Empty ? "NULL" : ImageFileField, TableName };
-            string query = string.Format(columnsquery, objs);
+            string query = string.Format("SELECT {0},{1},{2},{3},{4},{5} FROM {6}", objs);
             if (WhereCondition.Length != 0) query += string.Format(" WHERE {0}", WhereCondition);
             return this.LoadFromDatabase(Connection, query);
         }
