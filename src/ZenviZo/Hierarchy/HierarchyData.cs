@@ -693,7 +693,7 @@ namespace ZenviZo.Hierarchy
                             if (table.Rows[i][parentIdField].ToString().Length == 0) { table.Rows[i][parentIdField] = parentId; }
                         }
                     }
-                    if (table != null) this.LoadFromTables(ref HTable, ref table, parentId, tnc, filter, ForeignId);
+                    if (table != null) this.LoadTableRows(ref HTable, ref table, parentId, tnc, filter, ForeignId);
                 }
             }
             catch (Exception e)
@@ -703,7 +703,7 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private void LoadFromTables(ref HierarchyTable ht, ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter, string ForeignId)
+        private void LoadTableRows(ref HierarchyTable ht, ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter, string ForeignId)
         {
             TreeNode joinedNode = null;
             DataRow[] rows = dt.Select(string.Format(filter, parentId.Replace("'", "''")));
@@ -759,7 +759,7 @@ namespace ZenviZo.Hierarchy
                 if (ht.m_UrlField != null) tn.StateImageKey = dr[ht.m_UrlField].ToString();
                 tnc.Add(tn);
                 // recursive
-                if (filter != string.Empty) LoadFromTables(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, filter, ForeignId);
+                if (filter != string.Empty) LoadTableRows(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, filter, ForeignId);
             }
         }
 
