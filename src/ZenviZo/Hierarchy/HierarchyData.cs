@@ -252,21 +252,21 @@ namespace ZenviZo.Hierarchy
                                 {
                                     XmlTxtReader.MoveToAttribute(i);
                                     string s = XmlTxtReader.Value;
-                                    if (XmlTxtReader.Name == "text")
+                                    if (XmlTxtReader.Name == ChartDefaults.TEXT)
                                     { tn.Text = s; }
-                                    else if (XmlTxtReader.Name == "id")
+                                    else if (XmlTxtReader.Name == ChartDefaults.ID)
                                     {
                                         // id속성이 없거나 공백인 경우 임의의 id할당
                                         tn.Name=s.Trim().Replace(" ",String.Empty);
                                         if (tn.Name.Length == 0) tn.Name = "node" + (m_SequenceNumber++).ToString();
                                     }
-                                    else if (XmlTxtReader.Name == "tooltiptext")
+                                    else if (XmlTxtReader.Name == ChartDefaults.TOOLTIPTEXT)
                                     { tn.ToolTipText = s; }
-                                    else if (XmlTxtReader.Name == "image")
+                                    else if (XmlTxtReader.Name == ChartDefaults.IMAGE)
                                     { this.SetNodePhoto(s, ref tn); }
-                                    else if (XmlTxtReader.Name == "formerlyname")
+                                    else if (XmlTxtReader.Name == ChartDefaults.FORMERLYNAME)
                                     { tn.StateImageKey = s; }
-                                    else if (XmlTxtReader.Name == "tag")
+                                    else if (XmlTxtReader.Name == ChartDefaults.TAG)
                                     { tn.Tag = s; }
                                     else
                                     {
