@@ -252,21 +252,21 @@ namespace ZenviZo.Hierarchy
                                 {
                                     XmlTxtReader.MoveToAttribute(i);
                                     string s = XmlTxtReader.Value;
-                                    if (XmlTxtReader.Name == "text")
+                                    if (XmlTxtReader.Name == ChartDefaults.TEXT)
                                     { tn.Text = s; }
-                                    else if (XmlTxtReader.Name == "id")
+                                    else if (XmlTxtReader.Name == ChartDefaults.ID)
                                     {
                                         // id속성이 없거나 공백인 경우 임의의 id할당
                                         tn.Name=s.Trim().Replace(" ",String.Empty);
                                         if (tn.Name.Length == 0) tn.Name = "node" + (m_SequenceNumber++).ToString();
                                     }
-                                    else if (XmlTxtReader.Name == "tooltiptext")
+                                    else if (XmlTxtReader.Name == ChartDefaults.TOOLTIPTEXT)
                                     { tn.ToolTipText = s; }
-                                    else if (XmlTxtReader.Name == "image")
+                                    else if (XmlTxtReader.Name == ChartDefaults.IMAGE)
                                     { this.SetNodePhoto(s, ref tn); }
-                                    else if (XmlTxtReader.Name == "formerlyname")
+                                    else if (XmlTxtReader.Name == ChartDefaults.FORMERLYNAME)
                                     { tn.StateImageKey = s; }
-                                    else if (XmlTxtReader.Name == "tag")
+                                    else if (XmlTxtReader.Name == ChartDefaults.TAG)
                                     { tn.Tag = s; }
                                     else
                                     {
@@ -693,7 +693,7 @@ namespace ZenviZo.Hierarchy
                             if (table.Rows[i][parentIdField].ToString().Length == 0) { table.Rows[i][parentIdField] = parentId; }
                         }
                     }
-                    if (table != null) this.LoadFromTables(ref HTable, ref table, parentId, tnc, filter, ForeignId);
+                    if (table != null) this.LoadTableRows(ref HTable, ref table, parentId, tnc, filter, ForeignId);
                 }
             }
             catch (Exception e)
@@ -703,7 +703,7 @@ namespace ZenviZo.Hierarchy
             return r;
         }
 
-        private void LoadFromTables(ref HierarchyTable ht, ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter, string ForeignId)
+        private void LoadTableRows(ref HierarchyTable ht, ref DataTable dt, string parentId, TreeNodeCollection tnc, string filter, string ForeignId)
         {
             TreeNode joinedNode = null;
             DataRow[] rows = dt.Select(string.Format(filter, parentId.Replace("'", "''")));
@@ -759,7 +759,7 @@ namespace ZenviZo.Hierarchy
                 if (ht.m_UrlField != null) tn.StateImageKey = dr[ht.m_UrlField].ToString();
                 tnc.Add(tn);
                 // recursive
-                if (filter != string.Empty) LoadFromTables(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, filter, ForeignId);
+                if (filter != string.Empty) LoadTableRows(ref ht, ref dt, dr[ht.m_IdField].ToString(), tn.Nodes, filter, ForeignId);
             }
         }
 
@@ -937,9 +937,8 @@ namespace ZenviZo.Hierarchy
         public string LoadFromDatabase(DbConnection Connection, string TableName, string IdField, string ParentIdField, string TextField, string ValueField, string WhereCondition, string ToolTipField, string ImageFileField)
         {
             if (ValueField.Length == 0) ValueField = TextField;
-            string columnsquery = "SELECT {0},{1},{2},{3},{4},{5} FROM {6}";
             object[] objs = { IdField, ParentIdField, TextField, ValueField, ToolTipField == string.Empty ? "NULL" : ToolTipField, ImageFileField == string.Empty ? "NULL" : ImageFileField, TableName };
-            string query = string.Format(columnsquery, objs);
+            string query = string.Format("SELECT {0},{1},{2},{3},{4},{5} FROM {6}", objs);
             if (WhereCondition.Length != 0) query += string.Format(" WHERE {0}", WhereCondition);
             return this.LoadFromDatabase(Connection, query);
         }
