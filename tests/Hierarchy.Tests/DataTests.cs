@@ -45,8 +45,8 @@ public class DataTests : IDisposable
         Assert.Equal(shape, Shape(App.CurrentNodes, n => n.Name));
         Assert.Equal(shape.ToUpper(), Shape(App.CurrentNodes, n => n.Text));
         if (tooltip) Assert.Equal("Runs the company", App.CurrentNodes[0].ToolTipText);
-        Assert.Equal(shape.Split(',', '(', ')').Count(n => n.Length > 0), App.hcNodes.Count);
-        Assert.All(App.hcNodes, p => Assert.Equal(p.Key, p.Value.Node.Handle.ToString()));
+        Assert.Equal(shape.Split(',', '(', ')').Count(n => n.Length > 0), App.NodeTable.Count);
+        Assert.All(App.NodeTable, p => Assert.Equal(p.Key, p.Value.Node.Handle.ToString()));
     }
 
     static string Temp(string name, string[] lines)

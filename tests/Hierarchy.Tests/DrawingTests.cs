@@ -47,9 +47,9 @@ public class DrawingTests
     private static int Change(Action<ChartEngine, HierarchySettings> setup, Action<ChartEngine, HierarchySettings> change)
     {
         ChartEngine e = LayoutTests.Engine();
-        setup(e, e.stSettings);
+        setup(e, e.Settings);
         Bitmap before = LayoutTests.Paint(e);
-        change(e, e.stSettings);
+        change(e, e.Settings);
         return LayoutTests.Diff(before, LayoutTests.Paint(e));
     }
 
@@ -254,17 +254,17 @@ public class DrawingTests
     public void BrushesFillTheirArea()
     {
         ChartEngine e = LayoutTests.Engine();
-        e.stSettings.Chart_BackgroundBrush.Color1 = Color.Red;
-        e.stSettings.Node_BackgroundBrushList.Add(new HierarchyBrush() { BrushType = BrushType.LinearGradientBrush, Color1 = Color.Red, Color2 = Color.Blue });
-        e.stSettings.Connector_Brush.Color1 = Color.Lime;
-        e.stSettings.Connector_Brush.PenWidth = 3;
+        e.Settings.Chart_BackgroundBrush.Color1 = Color.Red;
+        e.Settings.Node_BackgroundBrushList.Add(new HierarchyBrush() { BrushType = BrushType.LinearGradientBrush, Color1 = Color.Red, Color2 = Color.Blue });
+        e.Settings.Connector_Brush.Color1 = Color.Lime;
+        e.Settings.Connector_Brush.PenWidth = 3;
         Bitmap bmp = LayoutTests.Paint(e);
         Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(1, 299).ToArgb());
         Rectangle r = LayoutTests.Rect(e, "b");
         Color left = bmp.GetPixel(r.X + 2, r.Y + 2), right = bmp.GetPixel(r.Right - 2, r.Y + 2);
         Assert.True(left.R > 200 && left.B < 60 && right.B > 200 && right.R < 60);
         Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(r.X + r.Width / 2, r.Y - 3).ToArgb());
-        e.stSettings.Node_BackgroundBrushList[0].BrushType = BrushType.CircularGradientBrush;
+        e.Settings.Node_BackgroundBrushList[0].BrushType = BrushType.CircularGradientBrush;
         bmp = LayoutTests.Paint(e);
         Color centre = bmp.GetPixel(r.X + r.Width / 2, r.Y + r.Height / 2);
         Assert.True(centre.R > 200 && centre.B < 60);
@@ -278,8 +278,8 @@ public class DrawingTests
     {
         ChartEngine e = LayoutTests.Engine();
         Tagged(e);
-        e.stSettings.Tag_BackgroundBrushList.Add(Red());
-        e.stSettings.Node_BorderShapeList.Add(BorderShapeType.Circle);
+        e.Settings.Tag_BackgroundBrushList.Add(Red());
+        e.Settings.Node_BorderShapeList.Add(BorderShapeType.Circle);
         Bitmap bmp = LayoutTests.Paint(e);
         Rectangle r = LayoutTests.Rect(e, "b");
         Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(r.X + 3, r.Y + r.Height / 2).ToArgb());
@@ -298,11 +298,11 @@ public class DrawingTests
         Rectangle button = e.GetButtonArea(node, 0, out path, out all);
         Assert.True(button.Top > node.Bottom && button.Left > node.Left && button.Right < node.Right);
         Assert.Equal(Rectangle.Empty, path);
-        e.stSettings.ShowExpandRightCollapseLeft = true;
-        e.stSettings.Chart_Orientation = OrientationType.RightToLeft;
+        e.Settings.ShowExpandRightCollapseLeft = true;
+        e.Settings.Chart_Orientation = OrientationType.RightToLeft;
         button = e.GetButtonArea(node, 0, out path, out all);
         Assert.True(button.Right < node.Left && path.Bottom < button.Top && all.Top > button.Bottom);
-        e.stSettings.ShowExpandCollapse = false;
+        e.Settings.ShowExpandCollapse = false;
         Assert.Equal(Rectangle.Empty, e.GetButtonArea(node, 0, out path, out all));
     }
 
@@ -315,10 +315,10 @@ public class DrawingTests
     public void PositionsAndHoverFollowTheDrawing()
     {
         ChartEngine e = LayoutTests.Engine();
-        e.stSettings.Photo_Image4Nodes = Solid(Color.Red);
-        e.stSettings.Photo_HorizontalAlign = AlignHorizontalType.Left;
+        e.Settings.Photo_Image4Nodes = Solid(Color.Red);
+        e.Settings.Photo_HorizontalAlign = AlignHorizontalType.Left;
         Bitmap bmp = LayoutTests.Paint(e);
-        DrawnNode a = e.hcNodes[LayoutTests.Node(e, "a").Handle.ToString()];
+        DrawnNode a = e.NodeTable[LayoutTests.Node(e, "a").Handle.ToString()];
         string[] p = a.Positions.Split(';');
         int[] photo = p[0].Split(',').Select(int.Parse).ToArray();
         Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(a.Rect.X + photo[0] + photo[2] - 2, a.Rect.Y + photo[1] + photo[2] / 2).ToArgb());
@@ -332,11 +332,11 @@ public class DrawingTests
         e.DrawNodeItem(ref g, ref node, a.Rect, out text, 4, false, 1f, ref f1, ref f2);
         Assert.Equal("line two", text);
         Assert.Same(e.titleFonts[node.Handle.ToString()], f1);
-        e.stSettings.Node_HyperlinkEnabled = true;
+        e.Settings.Node_HyperlinkEnabled = true;
         Bitmap[] titles = new Bitmap[2];
         for (int i = 0; i < 2; i++)
         {
-            e.stSettings.Node_HyperlinkUnderline = i == 0;
+            e.Settings.Node_HyperlinkUnderline = i == 0;
             Graphics h = Graphics.FromImage(titles[i] = (Bitmap)bmp.Clone());
             e.DrawNodeItem(ref h, ref node, a.Rect, out text, 3, false, 1f, ref f1, ref f2);
             h.Dispose();
@@ -345,7 +345,7 @@ public class DrawingTests
         e.DrawNodeItem(ref g, ref node, a.Rect, out text, 2, false, 1f, ref f1, ref f2);
         Assert.Equal("A", text);
 
-        e.stSettings.Node_Brush4FocusList.Add(new HierarchyBrush() { Color1 = Color.Lime });
+        e.Settings.Node_Brush4FocusList.Add(new HierarchyBrush() { Color1 = Color.Lime });
         Rectangle r = new Rectangle(10, 10, 40, 40);
         Pen pen = null;
         Func<Bitmap> highlight = () =>
@@ -359,12 +359,12 @@ public class DrawingTests
         bmp = highlight();
         Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(9, 30).ToArgb());
         Assert.Equal(40, bmp.GetPixel(30, 30).A);
-        e.stSettings.Node_Highlight = 50;
-        e.stSettings.ShowFocus = false;
+        e.Settings.Node_Highlight = 50;
+        e.Settings.ShowFocus = false;
         bmp = highlight();
         Assert.Equal(240, bmp.GetPixel(30, 30).A);
         Assert.Equal(0, bmp.GetPixel(9, 30).A);
-        e.stSettings.ShowFocusFill = false;
+        e.Settings.ShowFocusFill = false;
         Assert.Equal(0, highlight().GetPixel(30, 30).A);
         Assert.Equal(127, ((Bitmap)ChartEngine.ApplyTransparency(Solid(Color.Red), 5)).GetPixel(6, 1).A);
     }

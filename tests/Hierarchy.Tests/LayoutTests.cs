@@ -16,7 +16,7 @@ public class LayoutTests
     internal static ChartEngine Engine(bool deep = false)
     {
         ChartEngine e = new ChartEngine(ChartMode.Win);
-        e.stSettings = new HierarchySettings(ref e);
+        e.Settings = new HierarchySettings(ref e);
         ChartEngine.lastMessage = string.Empty;
         TreeView tv = new TreeView();
         TreeNode root = tv.Nodes.Add("r", "Root\nBig Boss");
@@ -41,7 +41,7 @@ public class LayoutTests
 
     internal static Rectangle Rect(ChartEngine e, string name)
     {
-        return e.hcNodes[Node(e, name).Handle.ToString()].Rect;
+        return e.NodeTable[Node(e, name).Handle.ToString()].Rect;
     }
 
     internal static Bitmap Paint(ChartEngine e, int width = 400, int height = 300)
@@ -87,7 +87,7 @@ public class LayoutTests
             view.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
 
             Assert.Equal(5, view.NodeDataByHandle.Count);
-            Assert.Same(chart.App.hcNodes, view.NodeDataByHandle);
+            Assert.Same(chart.App.NodeTable, view.NodeDataByHandle);
             Color node = ChartDefaults.NodeColor, back = ChartDefaults.BackgroundColor;
             foreach (DrawnNode d in view.NodeDataByHandle.Values)
             {
@@ -117,11 +117,11 @@ public class LayoutTests
     public void LayoutKeepsLevelsApartAndParentsFirst(ChartLayoutType layout, OrientationType orientation)
     {
         ChartEngine e = Engine(true);
-        e.stSettings.Chart_Layout = layout;
-        e.stSettings.Chart_Orientation = orientation;
-        e.stSettings.Chart_FixedLevels = 2;
+        e.Settings.Chart_Layout = layout;
+        e.Settings.Chart_Orientation = orientation;
+        e.Settings.Chart_FixedLevels = 2;
         Paint(e, 500, 400);
-        List<DrawnNode> all = e.hcNodes.Values.ToList();
+        List<DrawnNode> all = e.NodeTable.Values.ToList();
         Assert.Equal(7, all.Count);
         foreach (DrawnNode d in all)
         {
@@ -129,7 +129,7 @@ public class LayoutTests
             Assert.DoesNotContain(all, o => o != d && o.Node.Level == d.Node.Level && o.Rect.IntersectsWith(d.Rect));
             if (d.Node.Parent == null)
                 continue;
-            Rectangle p = e.hcNodes[d.Node.Parent.Handle.ToString()].Rect, c = d.Rect;
+            Rectangle p = e.NodeTable[d.Node.Parent.Handle.ToString()].Rect, c = d.Rect;
             bool before = orientation == OrientationType.TopToBottom ? p.Bottom <= c.Top
                 : orientation == OrientationType.BottomToTop ? p.Top >= c.Bottom
                 : orientation == OrientationType.LeftToRight ? p.Right <= c.Left : p.Left >= c.Right;
@@ -147,18 +147,18 @@ public class LayoutTests
     public void EachLayoutPlacesByItsRule()
     {
         ChartEngine e = Engine(true);
-        e.stSettings.Chart_Layout = ChartLayoutType.FlexiDraw;
+        e.Settings.Chart_Layout = ChartLayoutType.FlexiDraw;
         e.BuildNodeTable();
         Func<string, int> cx = n => Rect(e, n).X + Rect(e, n).Width / 2;
         Assert.InRange(cx("a") - (cx("a1") + cx("a2")) / 2, -1, 1);
 
-        e.stSettings.Chart_Layout = ChartLayoutType.DirectDraw;
+        e.Settings.Chart_Layout = ChartLayoutType.DirectDraw;
         e.BuildNodeTable();
         Assert.Equal(cx("a"), cx("a1"));
         Assert.Equal(cx("b"), cx("a2"));
 
-        e.stSettings.Chart_Layout = ChartLayoutType.FlexiExtended;
-        e.stSettings.Chart_FixedLevels = 2;
+        e.Settings.Chart_Layout = ChartLayoutType.FlexiExtended;
+        e.Settings.Chart_FixedLevels = 2;
         e.BuildNodeTable();
         Assert.Equal(Rect(e, "a").Y, Rect(e, "b").Y);
         Assert.True(Rect(e, "a1").Bottom < Rect(e, "a11").Top && Rect(e, "a11").Bottom < Rect(e, "a111").Top && Rect(e, "a111").Bottom < Rect(e, "a2").Top);
@@ -173,13 +173,13 @@ public class LayoutTests
     public void CollapsingRemovesDescendantsFromTable()
     {
         ChartEngine e = Engine();
-        Assert.Equal(new[] { "a", "a1", "a2", "b", "r" }, e.hcNodes.Values.Select(d => d.Node.Name).OrderBy(n => n));
+        Assert.Equal(new[] { "a", "a1", "a2", "b", "r" }, e.NodeTable.Values.Select(d => d.Node.Name).OrderBy(n => n));
         Node(e, "a").Collapse();
         e.RefreshChart();
-        Assert.Equal(new[] { "a", "b", "r" }, e.hcNodes.Values.Select(d => d.Node.Name).OrderBy(n => n));
+        Assert.Equal(new[] { "a", "b", "r" }, e.NodeTable.Values.Select(d => d.Node.Name).OrderBy(n => n));
         Node(e, "b").Expand();
         e.RefreshChart();
-        Assert.Contains(e.hcNodes.Values, d => d.Node.Name == "b1");
+        Assert.Contains(e.NodeTable.Values, d => d.Node.Name == "b1");
     }
 
     /// <summary>
@@ -193,7 +193,7 @@ public class LayoutTests
     {
         Bitmap before = Paint(Engine(true));
         ChartEngine e = Engine(true);
-        HierarchySettings s = e.stSettings;
+        HierarchySettings s = e.Settings;
         switch (name)
         {
             case "Node_Size": s.Node_Size = 10; break;
@@ -237,15 +237,15 @@ public class LayoutTests
     {
         ChartEngine e = Engine();
         Bitmap plain = Paint(e);
-        e.stSettings.Node_Size = 99;
-        Assert.Equal(40, e.stSettings.Node_Size);
+        e.Settings.Node_Size = 99;
+        Assert.Equal(40, e.Settings.Node_Size);
         Bitmap shown = Paint(e);
         Assert.Contains(Enumerable.Range(4, 100), x => shown.GetPixel(x, 10) != plain.GetPixel(x, 10));
         // Shown once, then gone from the next paint.
         Assert.Equal(0, Diff(plain, Paint(e)));
-        e.stSettings.ShowMessages = false;
-        e.stSettings.Node_Size = 99;
+        e.Settings.ShowMessages = false;
+        e.Settings.Node_Size = 99;
         Assert.Equal(0, Diff(plain, Paint(e)));
-        e.stSettings.ShowMessages = true;
+        e.Settings.ShowMessages = true;
     }
 }

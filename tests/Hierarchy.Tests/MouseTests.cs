@@ -216,7 +216,7 @@ public class MouseTests
             Up(c, p);
             Call(c, "PerformMouseClick", c, M(p, MouseButtons.Left));
             Assert.Equal(new[] { "cfo" }, log.ToArray());
-            Assert.Equal("cfo", win.App.m_HTooltip.m_SelectedNode.Name);
+            Assert.Equal("cfo", win.App.m_TooltipState.m_SelectedNode.Name);
             Assert.Equal("cfo", win.GetLastEventArgs().Node.Name);
             Assert.NotEqual(0, ((Rectangle)Field(c, "hoverRect")).Width);
 

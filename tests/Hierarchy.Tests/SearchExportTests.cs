@@ -114,7 +114,7 @@ public class SearchExportTests
             // An exported image is the chart alone.
             Bitmap image;
             Assert.Equal("", tools.GetChartImage(480, 360, out image));
-            Rectangle hrRect = chart.App.hcNodes.Values.First(d => d.Node.Name == "hr").Rect;
+            Rectangle hrRect = chart.App.NodeTable.Values.First(d => d.Node.Name == "hr").Rect;
             Assert.NotEqual(ChartDefaults.AccentColor.ToArgb(), image.GetPixel(hrRect.X - 2, hrRect.Y + hrRect.Height / 2).ToArgb());
         });
     }

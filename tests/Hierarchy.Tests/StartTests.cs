@@ -37,10 +37,10 @@ public class StartTests
                 Assert.NotEqual(0, LayoutTests.Diff(before, MouseTests.Shot(chart.hierarchy1, "ceo")));
             }
             // New data is shown whole; a refresh keeps what the user collapsed.
-            Assert.Equal(7, chart.App.hcNodes.Count);
+            Assert.Equal(7, chart.App.NodeTable.Count);
             chart.FindNode("cto").Collapse();
             chart.Refresh();
-            Assert.Equal(5, chart.App.hcNodes.Count);
+            Assert.Equal(5, chart.App.NodeTable.Count);
         }
     }
 }

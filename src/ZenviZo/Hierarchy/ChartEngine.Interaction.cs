@@ -10,9 +10,9 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         internal void SelectNode(HierarchyChart chart, ref HierarchyEventArgs args)
         {
-            if (m_HTooltip == null)
-                SetRestoreSelection();
-            m_HTooltip.m_SelectedNode = args.Node;
+            if (m_TooltipState == null)
+                CreateTooltipState();
+            m_TooltipState.m_SelectedNode = args.Node;
             if (AutoScrollToNode && Scrollable)
                 chart.ScrollNodeIntoView(ref chart, ref args);
         }
@@ -52,9 +52,9 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// Creates the selection state on the first load.
         /// </summary>
-        internal void SetRestoreSelection()
+        internal void CreateTooltipState()
         {
-            m_HTooltip = new TooltipState();
+            m_TooltipState = new TooltipState();
         }
     }
 }

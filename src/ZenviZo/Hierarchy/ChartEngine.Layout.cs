@@ -199,7 +199,7 @@ namespace ZenviZo.Hierarchy
             connectorLines = lines;
             titleFonts = titles;
             textFonts = texts;
-            hcNodes = table;
+            NodeTable = table;
             ChartWidth = width;
             ChartHeight = height;
             ExpanderAreaRatio = isTagVisible ? tagWidthFloat : 0f;

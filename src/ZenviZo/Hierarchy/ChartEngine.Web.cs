@@ -39,7 +39,7 @@ namespace ZenviZo.Hierarchy
 
         internal void SetSettings(HierarchySettings settings)
         {
-            stSettings = settings;
+            Settings = settings;
         }
 
         /// <summary>

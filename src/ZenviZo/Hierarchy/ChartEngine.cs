@@ -69,7 +69,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// True while the control runs in a designer.
         /// </summary>
-        internal static bool piDesign;
+        internal static bool IsDesignMode;
 
         /// <summary>
         /// Whether messages are shown on the chart.
@@ -79,7 +79,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// Whether a drawing error is written into the web page.
         /// </summary>
-        internal static bool IsInNetDbg;
+        internal static bool ShowErrorsInPage;
 
         /// <summary>
         /// The last message that ShowMessage was given.
@@ -100,9 +100,9 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// The XML text of the loaded data.
         /// </summary>
-        internal string hpDataXmlContent = string.Empty;
+        internal string DataXmlContent = string.Empty;
 
-        internal HierarchySettings stSettings;
+        internal HierarchySettings Settings;
 
         /// <summary>
         /// The charts that show this engine: index 0 is the main chart, 1 the preview.
@@ -112,7 +112,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// The laid-out node table, keyed by TreeNode.Handle.ToString().
         /// </summary>
-        internal SortedList<string, DrawnNode> hcNodes = new SortedList<string, DrawnNode>();
+        internal SortedList<string, DrawnNode> NodeTable = new SortedList<string, DrawnNode>();
 
         /// <summary>
         /// Per-node settings keyed by TreeNode.Handle.ToString(), and by the user's tag.
@@ -129,7 +129,7 @@ namespace ZenviZo.Hierarchy
         internal int SearchIndex = -1;
 
         internal ImageList m_NodeImages;
-        internal TooltipState m_HTooltip;
+        internal TooltipState m_TooltipState;
         internal bool m_Initialized;
         internal NodeBrushes NodeBrushes = new NodeBrushes();
         internal DrawOptions Options = new DrawOptions();

@@ -448,16 +448,16 @@ namespace ZenviZo.Hierarchy
 		}
 
 		/// <summary>
-		/// Scans hcNodes in its own order and returns the handle of the first node whose Name matches.
-		/// Duplicate names resolve to that first match only. When hcNodes is null or nothing matches,
+		/// Scans NodeTable in its own order and returns the handle of the first node whose Name matches.
+		/// Duplicate names resolve to that first match only. When NodeTable is null or nothing matches,
 		/// the initial value is returned unchanged.
 		/// </summary>
 		internal string FindNodeHandle(string name)
 		{
 			string text = string.Empty;
-			if (this.engine.hcNodes != null)
+			if (this.engine.NodeTable != null)
 			{
-				foreach (DrawnNode current in this.engine.hcNodes.Values)
+				foreach (DrawnNode current in this.engine.NodeTable.Values)
 				{
 					if (current.Node.Name == name)
 					{

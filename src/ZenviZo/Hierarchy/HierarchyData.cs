@@ -118,13 +118,13 @@ namespace ZenviZo.Hierarchy
             // The loaders leave every node collapsed, so new data is shown expanded.
             m_tv.ExpandAll();
             m_Chart.RefreshNodes();
-            if (m_Chart.m_HTooltip != null)
+            if (m_Chart.m_TooltipState != null)
             {
-                m_Chart.m_HTooltip.m_SelectedNode = null;
+                m_Chart.m_TooltipState.m_SelectedNode = null;
             }
             else
             {
-                m_Chart.SetRestoreSelection();
+                m_Chart.CreateTooltipState();
             }
         }
 
@@ -1044,7 +1044,7 @@ namespace ZenviZo.Hierarchy
             }
             if (m_Chart.SourceTree == null) return;
             m_Chart.ExpandAll();
-            m_Chart.m_HTooltip.ChartChanged = true;
+            m_Chart.m_TooltipState.ChartChanged = true;
         }
 
         /// <summary>
@@ -1059,7 +1059,7 @@ namespace ZenviZo.Hierarchy
             }
             if (m_Chart.SourceTree == null) return;
             m_Chart.CollapseAll();
-            m_Chart.m_HTooltip.ChartCollapsed = true;
+            m_Chart.m_TooltipState.ChartCollapsed = true;
         }
 
         /// <summary>

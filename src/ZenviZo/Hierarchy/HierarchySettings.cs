@@ -124,7 +124,7 @@ namespace ZenviZo.Hierarchy
                 // The chart panel is touched only outside design mode. That path indexes
                 // HostedCharts[0], which assumes at least one hosted chart exists at
                 // runtime.
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     // The chart panel is refreshed immediately so the new movable setting takes
                     // effect on the running chart.
@@ -145,7 +145,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.ChartResizable = value;
                 // Same rule as Chart_Movable: the panel is refreshed only at runtime, and
                 // HostedCharts[0] must exist then.
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     this.engine.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
@@ -887,7 +887,7 @@ namespace ZenviZo.Hierarchy
             set
             {
                 this.engine.ShowToolBar = value;
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     // The navigation control is shown or hidden right away at runtime. In design
                     // mode only the flag is stored.

@@ -215,7 +215,7 @@ namespace ZenviZo.Hierarchy
         }
         res = engine.ExportImage((int)(Width.Value * zoomFactor), (int)(h * zoomFactor), out chartImage);
 
-        NodeDataList = engine.hcNodes;
+        NodeDataList = engine.NodeTable;
 
         if (res != string.Empty)
         {
@@ -325,7 +325,7 @@ namespace ZenviZo.Hierarchy
     {
       get
       {
-        return engine.stSettings;
+        return engine.Settings;
       }
     }
 
@@ -408,16 +408,16 @@ namespace ZenviZo.Hierarchy
       {
         if (engine.SourceTree != null)
         {
-          engine.hpDataXmlContent = hcData.ExportXml(engine.SourceTree);
+          engine.DataXmlContent = hcData.ExportXml(engine.SourceTree);
         }
-        return engine.hpDataXmlContent;
+        return engine.DataXmlContent;
       }
       set
       {
 
         string msg = hcData.LoadFromXmlContent(value);
         if (msg.Length == 0)
-          engine.hpDataXmlContent = value;
+          engine.DataXmlContent = value;
       }
     }
     #endregion
@@ -981,7 +981,7 @@ namespace ZenviZo.Hierarchy
 
           engine.ExportImage((int)Width.Value, (int)Height.Value, out designImage);
 
-          NodeDataList = engine.hcNodes;
+          NodeDataList = engine.NodeTable;
 
           designImage.Save(this.Page.Response.OutputStream, ImageFormat.Jpeg);
         }
@@ -1093,7 +1093,7 @@ namespace ZenviZo.Hierarchy
 
           if (strError.Length != 0)
           {
-            if (ChartEngine.IsInNetDbg)
+            if (ChartEngine.ShowErrorsInPage)
             {
               writer.Write(strError);
             }

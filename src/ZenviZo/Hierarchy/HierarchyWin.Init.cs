@@ -19,8 +19,8 @@ namespace ZenviZo.Hierarchy
                 engine.ShowNodeToolTip = true;
             }
             App = engine;
-            if (App.stSettings == null)
-                App.stSettings = new HierarchySettings(ref App);
+            if (App.Settings == null)
+                App.Settings = new HierarchySettings(ref App);
             AppWin = window ?? new AppWindow(ref App);
             m_Data = new HierarchyData(ref App);
             m_Tools = new HierarchyTools(ref App);

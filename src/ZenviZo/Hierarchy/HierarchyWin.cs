@@ -115,7 +115,7 @@ namespace ZenviZo.Hierarchy
             // in the designer.
             if (LicenseManager.UsageMode != LicenseUsageMode.Designtime || ChartEngine.ValidateLicense(out errStr))
             {
-                ChartEngine.piDesign = this.DesignMode;
+                ChartEngine.IsDesignMode = this.DesignMode;
                 this.tscmbSearchType.SelectedIndex = 0;
 
                 // Only the main chart lays out here; the window built for the preview pane has a
@@ -463,7 +463,7 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         public HierarchySettings GetSettings()
         {
-            return App.stSettings;
+            return App.Settings;
         }
 
         /// <summary>
@@ -544,9 +544,9 @@ namespace ZenviZo.Hierarchy
             // The XML is rebuilt from the live tree each time, so it reflects edits made since the
             // last load, not only the text first given.
             if (App.SourceTree != null)
-                App.hpDataXmlContent = m_Data.ExportXml(App.SourceTree);
+                App.DataXmlContent = m_Data.ExportXml(App.SourceTree);
 
-            return App.hpDataXmlContent;
+            return App.DataXmlContent;
         }
 
         public void LoadXmlContent(string xmlContent)
@@ -557,7 +557,7 @@ namespace ZenviZo.Hierarchy
             // redrawn, so a failed load leaves the old content in place.
             if (errStr.Length == 0)
             {
-                App.hpDataXmlContent = xmlContent;
+                App.DataXmlContent = xmlContent;
                 App.RefreshNodes();
 
                 if (this.DesignMode)
