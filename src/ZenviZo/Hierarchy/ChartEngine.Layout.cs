@@ -124,7 +124,7 @@ namespace ZenviZo.Hierarchy
                 // FlexiDraw: parents centred over their subtree; FlexiExtended: the same, but the
                 // levels below Chart_FixedLevels are stacked one per row under their ancestor.
                 float next = 0;
-                int fixedRows = LayoutMode == ChartLayoutType.FlexiExtended ? pi_fixedLevels : int.MaxValue;
+                int fixedRows = LayoutMode == ChartLayoutType.FlexiExtended ? fixedLevels : int.MaxValue;
                 foreach (LayoutBox root in roots)
                     PlaceTidy(root, ref next, fixedRows);
                 slots = (int)next;
@@ -136,7 +136,7 @@ namespace ZenviZo.Hierarchy
 
             bool across = Orientation == OrientationType.TopToBottom || Orientation == OrientationType.BottomToTop;
             float lenB = across ? width : height, lenD = across ? height : width;
-            float marginB = lenB * pi_chartPadding4Float, marginD = lenD * pi_chartPadding4Float;
+            float marginB = lenB * chartPadding4Float, marginD = lenD * chartPadding4Float;
             float cell = (lenB - 2 * marginB) / slots, band = (lenD - 2 * marginD) / rows;
             // Node_Size sets the share of a cell left as gap; the wide view (CompactLayout) fills the cell across.
             float nodeB = CompactLayout ? cell - 2 : cell * (1 - nodeSizeFactor), nodeD = band * (1 - nodeSizeFactor);

@@ -157,11 +157,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.ipholderimglist;
+                return this.engine.photoLevelImageList;
             }
             set
             {
-                this.engine.ipholderimglist = value;
+                this.engine.photoLevelImageList = value;
             }
         }
 
@@ -345,15 +345,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.pi_chartPadding;
+                return this.engine.chartPadding;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_Margin", value, 0, 10))
                 {
-                    this.engine.pi_chartPadding = value;
+                    this.engine.chartPadding = value;
                     // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
-                    this.engine.pi_chartPadding4Float = value / 100f;
+                    this.engine.chartPadding4Float = value / 100f;
                 }
             }
         }
@@ -363,13 +363,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.pi_fixedLevels;
+                return this.engine.fixedLevels;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_FixedLevels", value, 1, 10))
                 {
-                    this.engine.pi_fixedLevels = value;
+                    this.engine.fixedLevels = value;
                 }
             }
         }
@@ -452,11 +452,11 @@ namespace ZenviZo.Hierarchy
                 // The range object is created on first read, so this property never returns null.
                 // It has no setter, so the designer edits this same object in place (serialization
                 // is set to Content).
-                if (this.engine.hierarchy_Range == null)
+                if (this.engine.resizeRange == null)
                 {
-                    this.engine.hierarchy_Range = new HierarchyRange();
+                    this.engine.resizeRange = new HierarchyRange();
                 }
-                return this.engine.hierarchy_Range;
+                return this.engine.resizeRange;
             }
         }
 
@@ -953,16 +953,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.x_shadowLayer;
+                return this.engine.shadowDepth;
             }
             set
             {
                 // The minimum allowed is 10, even though the description mentions 1.
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510903), value, 10, 20))
                 {
-                    this.engine.x_shadowLayer = value;
+                    this.engine.shadowDepth = value;
                     // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
-                    this.engine.x_shadowLayerFloat = value / 100f;
+                    this.engine.shadowDepthFloat = value / 100f;
                 }
             }
         }
@@ -985,15 +985,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.x_shadowAngle;
+                return this.engine.shadowAngle;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart3D_Angle", value, 10, 20))
                 {
-                    this.engine.x_shadowAngle = value;
+                    this.engine.shadowAngle = value;
                     // The angle fraction is stored negated, so 10 becomes -0.10.
-                    this.engine.x_shadowAngleFloat = -(value / 100f);
+                    this.engine.shadowAngleFloat = -(value / 100f);
                 }
             }
         }
@@ -1169,14 +1169,14 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.expImage;
+                return this.engine.expandImage;
             }
             set
             {
                 // Assigning null restores the built-in image instead of clearing it, so the stored
                 // button image is never null after a set. The three button setters below follow
                 // the same rule.
-                this.engine.expImage = (value == null) ? ImageResources.ExpandImage() : value;
+                this.engine.expandImage = (value == null) ? ImageResources.ExpandImage() : value;
             }
         }
 
@@ -1185,11 +1185,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.colImage;
+                return this.engine.collapseImage;
             }
             set
             {
-                this.engine.colImage = (value == null) ? ImageResources.CollapseImage() : value;
+                this.engine.collapseImage = (value == null) ? ImageResources.CollapseImage() : value;
             }
         }
 
@@ -1198,11 +1198,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.expImageRight;
+                return this.engine.expandRightImage;
             }
             set
             {
-                this.engine.expImageRight = (value == null) ? ImageResources.ExpandRightImage() : value;
+                this.engine.expandRightImage = (value == null) ? ImageResources.ExpandRightImage() : value;
             }
         }
 
@@ -1211,11 +1211,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.colImage4Left;
+                return this.engine.collapseLeftImage;
             }
             set
             {
-                this.engine.colImage4Left = (value == null) ? ImageResources.CollapseLeftImage() : value;
+                this.engine.collapseLeftImage = (value == null) ? ImageResources.CollapseLeftImage() : value;
             }
         }
 
@@ -1224,11 +1224,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.ipholderimgForNodes;
+                return this.engine.photoImageForNodes;
             }
             set
             {
-                this.engine.ipholderimgForNodes = value;
+                this.engine.photoImageForNodes = value;
             }
         }
 
