@@ -687,7 +687,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       TooltipStyle style = tips.nodeToolTip.style;
       Bitmap picture;
-      Engine.FlexiDraw(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
+      Engine.DrawNodePicture(out picture, style.GetSize().Width, style.GetSize().Height, ref node);
       if (style.NodePicture != null)
         style.NodePicture.Dispose();
       style.NodePicture = picture;

@@ -224,7 +224,7 @@ public class LayoutTests
         Assert.NotEqual(string.Empty, e.ExportImage(0, 0, out image));
 
         TreeNode node = Node(e, "a");
-        Assert.Equal(string.Empty, e.FlexiDraw(out image, 200, 200, ref node));
+        Assert.Equal(string.Empty, e.DrawNodePicture(out image, 200, 200, ref node));
         Assert.Equal(ChartDefaults.NodeColor.ToArgb(), image.GetPixel(25, 100).ToArgb());
         Assert.Equal(ChartDefaults.BackgroundColor.ToArgb(), image.GetPixel(5, 100).ToArgb());
     }

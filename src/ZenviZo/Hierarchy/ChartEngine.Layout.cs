@@ -380,7 +380,7 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// A picture of one node filling most of an image of the given size.
         /// </summary>
-        internal string FlexiDraw(out Bitmap image, int width, int height, ref TreeNode node)
+        internal string DrawNodePicture(out Bitmap image, int width, int height, ref TreeNode node)
         {
             image = null;
             try

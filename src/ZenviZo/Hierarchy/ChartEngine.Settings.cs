@@ -142,7 +142,7 @@ namespace ZenviZo.Hierarchy
         /// Slot 1 is the node background image transparency and slot 2 the photo transparency,
         /// each from 0 (opaque) to 10.
         /// </summary>
-        internal void SetMatrix(int slot, int value)
+        internal void SetImageTransparency(int slot, int value)
         {
             imageAttributes[slot] = value == 0 ? null : Transparency(value);
         }

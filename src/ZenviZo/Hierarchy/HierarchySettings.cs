@@ -87,7 +87,7 @@ namespace ZenviZo.Hierarchy
                     // The matrix is rebuilt with slot 1 whenever the node image transparency
                     // changes. Skipping this call would leave drawing on the old transparency even
                     // though the property shows the new one.
-                    this.engine.SetMatrix(1, value);
+                    this.engine.SetImageTransparency(1, value);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace ZenviZo.Hierarchy
                     this.engine.photoTransparency = value;
                     // Slot 2 of the matrix follows the photo transparency, the same way slot 1
                     // follows the node image transparency above.
-                    this.engine.SetMatrix(2, value);
+                    this.engine.SetImageTransparency(2, value);
                 }
             }
         }

@@ -235,7 +235,7 @@ namespace ZenviZo.Hierarchy
           {
             System.Windows.Forms.TreeNode tn = n.Node;
             chartImage.Dispose();
-            engine.FlexiDraw(out chartImage, 200, 200, ref tn);
+            engine.DrawNodePicture(out chartImage, 200, 200, ref tn);
             g.DrawImage(
               chartImage,
               new Rectangle(i, 0, 200, 200)
