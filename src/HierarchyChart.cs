@@ -1267,10 +1267,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     int itemIndex = -1;
 
-    // The expander strip is active only on nodes with a Tag; it covers the leftmost
-    // ExpanderAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
-    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
-      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
+    // The tag strip is active only on nodes with a Tag; it covers the leftmost
+    // TagAreaRatio share of the width, e.g. 0.1 on a 200-wide node gives 20 pixels.
+    if (Engine.TagAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.TagAreaRatio)
       {
         itemIndex = 0;
         return itemIndex;
@@ -1344,8 +1344,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     int itemIndex = 0;
 
-    if (Engine.ExpanderAreaRatio != 0f && hdata.Node.Tag != null)
-      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.ExpanderAreaRatio)
+    if (Engine.TagAreaRatio != 0f && hdata.Node.Tag != null)
+      if (e.X - nodeRect.X - this.AutoScrollPosition.X < nodeRect.Width * Engine.TagAreaRatio)
       {
         itemIndex = 0;
         return itemIndex;

@@ -522,7 +522,7 @@ public class MouseTests
             Assert.Equal(-9, item(250, 141));
 
             n.Tag = "t";
-            win.App.ExpanderAreaRatio = 0.1f;
+            win.App.TagAreaRatio = 0.1f;
             Assert.Equal(0, item(105, 141));
 
             // On a scrolled chart the picture is found where it is drawn, by either item test.

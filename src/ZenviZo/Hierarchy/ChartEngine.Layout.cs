@@ -202,7 +202,7 @@ namespace ZenviZo.Hierarchy
             NodeTable = table;
             ChartWidth = width;
             ChartHeight = height;
-            ExpanderAreaRatio = isTagVisible ? tagWidthFloat : 0f;
+            TagAreaRatio = isTagVisible ? tagWidthFloat : 0f;
             foreach (HierarchyChart chart in HostedCharts)
             {
                 chart.NodeDataByHandle = table;

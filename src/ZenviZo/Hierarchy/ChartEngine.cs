@@ -158,7 +158,7 @@ namespace ZenviZo.Hierarchy
         internal bool AutoScrollToNode = true;
         internal NodeSlantType SlantMode = NodeSlantType.None;
         internal float SlantFactor;
-        internal float ExpanderAreaRatio;
+        internal float TagAreaRatio;
         internal bool ControlsDisabled;
         internal bool ShowNodeToolTip;
         internal bool ShowNormalToolTip;
