@@ -50,11 +50,11 @@ namespace ZenviZo.Hierarchy
         internal StringAlignment vAlign_Title = StringAlignment.Near;
         internal StringAlignment hAlign_Tag = StringAlignment.Center;
         internal StringAlignment vAlign_Tag = StringAlignment.Center;
-        internal StringFormat dsText = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far };
-        internal StringFormat dsTitle = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
-        internal StringFormat dsTag = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+        internal StringFormat textFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far };
+        internal StringFormat titleFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
+        internal StringFormat tagFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
         internal string excludeNodeTextPattern;
-        internal int RectTextSize = 75;
+        internal int textSize = 75;
         internal float textSizeAsFloat = 0.75f;
         internal int hAlign_Photo = (int)AlignHorizontalType.Middle;
         internal int vAlign_Photo = (int)AlignVerticalType.Middle;

@@ -474,7 +474,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.hAlign_Text = (StringAlignment) value;
                 // The string format used for text is updated together with the stored field, so
                 // both always hold the same alignment.
-                this.engine.dsText.Alignment = this.engine.hAlign_Text;
+                this.engine.textFormat.Alignment = this.engine.hAlign_Text;
             }
         }
 
@@ -503,7 +503,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.vAlign_Text = (StringAlignment) value;
                 // The line alignment of the text string format follows the vertical alignment
                 // field in the same way.
-                this.engine.dsText.LineAlignment = this.engine.vAlign_Text;
+                this.engine.textFormat.LineAlignment = this.engine.vAlign_Text;
             }
         }
 
@@ -518,7 +518,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.hAlign_Title = (StringAlignment) value;
                 // The title string format is kept in step with the stored title alignment.
-                this.engine.dsTitle.Alignment = this.engine.hAlign_Title;
+                this.engine.titleFormat.Alignment = this.engine.hAlign_Title;
             }
         }
 
@@ -533,7 +533,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.vAlign_Title = (StringAlignment) value;
                 // The title line alignment is kept in step with the stored vertical alignment.
-                this.engine.dsTitle.LineAlignment = this.engine.vAlign_Title;
+                this.engine.titleFormat.LineAlignment = this.engine.vAlign_Title;
             }
         }
 
@@ -542,13 +542,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.RectTextSize;
+                return this.engine.textSize;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Text_Size", value, 1, 100))
                 {
-                    this.engine.RectTextSize = value;
+                    this.engine.textSize = value;
                     // The text share of the node is kept as a fraction, so the default 75
                     // becomes 0.75. Whatever remains goes to the title.
                     this.engine.textSizeAsFloat = value / 100f;
@@ -1145,7 +1145,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.hAlign_Tag = (StringAlignment) value;
                 // The tag string format is kept in step with the stored tag alignment.
-                this.engine.dsTag.Alignment = this.engine.hAlign_Tag;
+                this.engine.tagFormat.Alignment = this.engine.hAlign_Tag;
             }
         }
 
@@ -1160,7 +1160,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.vAlign_Tag = (StringAlignment) value;
                 // The tag line alignment is kept in step with the stored vertical alignment.
-                this.engine.dsTag.LineAlignment = this.engine.vAlign_Tag;
+                this.engine.tagFormat.LineAlignment = this.engine.vAlign_Tag;
             }
         }
 
