@@ -438,14 +438,14 @@ namespace ZenviZo.Hierarchy
 		//
 		internal void CreateImageTileBrush()
 		{
-			Image i;
+			Image tile;
 			// With no image set, a built-in bitmap is tiled instead.
 			if ( image == null )
-				i = ImageResources.TileImage();
+				tile = ImageResources.TileImage();
 			else
-				i = image;
+				tile = image;
 
-			this.currentBrush = new TextureBrush(i);
+			this.currentBrush = new TextureBrush(tile);
 		}
 
 		#endregion
