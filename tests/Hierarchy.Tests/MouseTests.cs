@@ -216,7 +216,7 @@ public class MouseTests
             Up(c, p);
             Call(c, "PerformMouseClick", c, M(p, MouseButtons.Left));
             Assert.Equal(new[] { "cfo" }, log.ToArray());
-            Assert.Equal("cfo", win.App.m_HTooltip.m_SelectedNode.Name);
+            Assert.Equal("cfo", win.App.m_TooltipState.m_SelectedNode.Name);
             Assert.Equal("cfo", win.GetLastEventArgs().Node.Name);
             Assert.NotEqual(0, ((Rectangle)Field(c, "hoverRect")).Width);
 
@@ -522,7 +522,7 @@ public class MouseTests
             Assert.Equal(-9, item(250, 141));
 
             n.Tag = "t";
-            win.App.ExpanderAreaRatio = 0.1f;
+            win.App.TagAreaRatio = 0.1f;
             Assert.Equal(0, item(105, 141));
 
             // On a scrolled chart the picture is found where it is drawn, by either item test.

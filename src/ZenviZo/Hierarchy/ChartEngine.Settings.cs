@@ -20,7 +20,7 @@ namespace ZenviZo.Hierarchy
         internal int photoTransparency;
         internal bool ChartMovable;
         internal bool ChartResizable;
-        internal ImageList ipholderimglist;
+        internal ImageList photoLevelImageList;
         internal ImageList nodeBackgroundImageList;
         internal BackgroundType chartBackgroundType = BackgroundType.Brush;
         internal Image chartBackgroundImage;
@@ -34,27 +34,27 @@ namespace ZenviZo.Hierarchy
         internal float maxFontSizeFloat = 1.5f;
         internal int nodeMargin = 5;
         internal float nodeMargin4Float = 0.05f;
-        internal int pi_chartPadding = 1;
-        internal float pi_chartPadding4Float = 0.01f;
-        internal int pi_fixedLevels = 4;
+        internal int chartPadding = 1;
+        internal float chartPadding4Float = 0.01f;
+        internal int fixedLevels = 4;
         internal int photoMargin;
         internal float photoMargin4Float;
         internal ConnectorLineType ConnectorType = ConnectorLineType.Branch;
         internal ChartLayoutType LayoutMode = ChartLayoutType.FlexiExtended;
         internal ChartStyleType hierarchyStyle = ChartStyleType.Normal;
         internal bool CompactLayout;
-        internal HierarchyRange hierarchy_Range;
+        internal HierarchyRange resizeRange;
         internal StringAlignment hAlign_Text = StringAlignment.Center;
         internal StringAlignment vAlign_Text = StringAlignment.Far;
         internal StringAlignment hAlign_Title = StringAlignment.Center;
         internal StringAlignment vAlign_Title = StringAlignment.Near;
         internal StringAlignment hAlign_Tag = StringAlignment.Center;
         internal StringAlignment vAlign_Tag = StringAlignment.Center;
-        internal StringFormat dsText = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far };
-        internal StringFormat dsTitle = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
-        internal StringFormat dsTag = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+        internal StringFormat textFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far };
+        internal StringFormat titleFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
+        internal StringFormat tagFormat = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
         internal string excludeNodeTextPattern;
-        internal int RectTextSize = 75;
+        internal int textSize = 75;
         internal float textSizeAsFloat = 0.75f;
         internal int hAlign_Photo = (int)AlignHorizontalType.Middle;
         internal int vAlign_Photo = (int)AlignVerticalType.Middle;
@@ -94,22 +94,22 @@ namespace ZenviZo.Hierarchy
         internal bool ShowHoverFill = true;
         internal bool isShowRootLine = true;
         internal bool showRectangleText = true;
-        internal int x_shadowLayer = 10;
-        internal float x_shadowLayerFloat = 0.1f;
+        internal int shadowDepth = 10;
+        internal float shadowDepthFloat = 0.1f;
         internal bool show3DText;
-        internal int x_shadowAngle = 10;
-        internal float x_shadowAngleFloat = -0.1f;
+        internal int shadowAngle = 10;
+        internal float shadowAngleFloat = -0.1f;
         internal OrientationType Orientation = OrientationType.TopToBottom;
         internal LineCap connectorStartCap = LineCap.NoAnchor;
         internal LineCap connectorEndCap = LineCap.NoAnchor;
         internal int tagWidth = 20;
         internal float tagWidthFloat = 0.2f;
         internal bool isTagVisible = true;
-        internal Image expImage = ImageResources.ExpandImage();
-        internal Image colImage = ImageResources.CollapseImage();
-        internal Image expImageRight = ImageResources.ExpandRightImage();
-        internal Image colImage4Left = ImageResources.CollapseLeftImage();
-        internal Image ipholderimgForNodes;
+        internal Image expandImage = ImageResources.ExpandImage();
+        internal Image collapseImage = ImageResources.CollapseImage();
+        internal Image expandRightImage = ImageResources.ExpandRightImage();
+        internal Image collapseLeftImage = ImageResources.CollapseLeftImage();
+        internal Image photoImageForNodes;
         internal int photoSize = 40;
         internal float photoSizeAsFloat = 0.4f;
         internal BindingList<BackgroundTemplate> node_backgroundTemplateList = new BindingList<BackgroundTemplate>();
@@ -142,7 +142,7 @@ namespace ZenviZo.Hierarchy
         /// Slot 1 is the node background image transparency and slot 2 the photo transparency,
         /// each from 0 (opaque) to 10.
         /// </summary>
-        internal void SetMatrix(int slot, int value)
+        internal void SetImageTransparency(int slot, int value)
         {
             imageAttributes[slot] = value == 0 ? null : Transparency(value);
         }

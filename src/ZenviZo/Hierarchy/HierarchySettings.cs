@@ -87,7 +87,7 @@ namespace ZenviZo.Hierarchy
                     // The matrix is rebuilt with slot 1 whenever the node image transparency
                     // changes. Skipping this call would leave drawing on the old transparency even
                     // though the property shows the new one.
-                    this.engine.SetMatrix(1, value);
+                    this.engine.SetImageTransparency(1, value);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace ZenviZo.Hierarchy
                     this.engine.photoTransparency = value;
                     // Slot 2 of the matrix follows the photo transparency, the same way slot 1
                     // follows the node image transparency above.
-                    this.engine.SetMatrix(2, value);
+                    this.engine.SetImageTransparency(2, value);
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace ZenviZo.Hierarchy
                 // The chart panel is touched only outside design mode. That path indexes
                 // HostedCharts[0], which assumes at least one hosted chart exists at
                 // runtime.
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     // The chart panel is refreshed immediately so the new movable setting takes
                     // effect on the running chart.
@@ -145,7 +145,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.ChartResizable = value;
                 // Same rule as Chart_Movable: the panel is refreshed only at runtime, and
                 // HostedCharts[0] must exist then.
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     this.engine.HostedCharts[0].HostWindow.ApplyDockingMode();
                 }
@@ -157,11 +157,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.ipholderimglist;
+                return this.engine.photoLevelImageList;
             }
             set
             {
-                this.engine.ipholderimglist = value;
+                this.engine.photoLevelImageList = value;
             }
         }
 
@@ -345,15 +345,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.pi_chartPadding;
+                return this.engine.chartPadding;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_Margin", value, 0, 10))
                 {
-                    this.engine.pi_chartPadding = value;
+                    this.engine.chartPadding = value;
                     // The padding is kept as a fraction, so 1 becomes 0.01 and 10 becomes 0.10.
-                    this.engine.pi_chartPadding4Float = value / 100f;
+                    this.engine.chartPadding4Float = value / 100f;
                 }
             }
         }
@@ -363,13 +363,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.pi_fixedLevels;
+                return this.engine.fixedLevels;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart_FixedLevels", value, 1, 10))
                 {
-                    this.engine.pi_fixedLevels = value;
+                    this.engine.fixedLevels = value;
                 }
             }
         }
@@ -452,11 +452,11 @@ namespace ZenviZo.Hierarchy
                 // The range object is created on first read, so this property never returns null.
                 // It has no setter, so the designer edits this same object in place (serialization
                 // is set to Content).
-                if (this.engine.hierarchy_Range == null)
+                if (this.engine.resizeRange == null)
                 {
-                    this.engine.hierarchy_Range = new HierarchyRange();
+                    this.engine.resizeRange = new HierarchyRange();
                 }
-                return this.engine.hierarchy_Range;
+                return this.engine.resizeRange;
             }
         }
 
@@ -474,7 +474,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.hAlign_Text = (StringAlignment) value;
                 // The string format used for text is updated together with the stored field, so
                 // both always hold the same alignment.
-                this.engine.dsText.Alignment = this.engine.hAlign_Text;
+                this.engine.textFormat.Alignment = this.engine.hAlign_Text;
             }
         }
 
@@ -503,7 +503,7 @@ namespace ZenviZo.Hierarchy
                 this.engine.vAlign_Text = (StringAlignment) value;
                 // The line alignment of the text string format follows the vertical alignment
                 // field in the same way.
-                this.engine.dsText.LineAlignment = this.engine.vAlign_Text;
+                this.engine.textFormat.LineAlignment = this.engine.vAlign_Text;
             }
         }
 
@@ -518,7 +518,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.hAlign_Title = (StringAlignment) value;
                 // The title string format is kept in step with the stored title alignment.
-                this.engine.dsTitle.Alignment = this.engine.hAlign_Title;
+                this.engine.titleFormat.Alignment = this.engine.hAlign_Title;
             }
         }
 
@@ -533,7 +533,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.vAlign_Title = (StringAlignment) value;
                 // The title line alignment is kept in step with the stored vertical alignment.
-                this.engine.dsTitle.LineAlignment = this.engine.vAlign_Title;
+                this.engine.titleFormat.LineAlignment = this.engine.vAlign_Title;
             }
         }
 
@@ -542,13 +542,13 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.RectTextSize;
+                return this.engine.textSize;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Text_Size", value, 1, 100))
                 {
-                    this.engine.RectTextSize = value;
+                    this.engine.textSize = value;
                     // The text share of the node is kept as a fraction, so the default 75
                     // becomes 0.75. Whatever remains goes to the title.
                     this.engine.textSizeAsFloat = value / 100f;
@@ -887,7 +887,7 @@ namespace ZenviZo.Hierarchy
             set
             {
                 this.engine.ShowToolBar = value;
-                if (!ChartEngine.piDesign)
+                if (!ChartEngine.IsDesignMode)
                 {
                     // The navigation control is shown or hidden right away at runtime. In design
                     // mode only the flag is stored.
@@ -953,16 +953,16 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.x_shadowLayer;
+                return this.engine.shadowDepth;
             }
             set
             {
                 // The minimum allowed is 10, even though the description mentions 1.
                 if (ChartEngine.EnsureRange(StringTable.GetString(1336510903), value, 10, 20))
                 {
-                    this.engine.x_shadowLayer = value;
+                    this.engine.shadowDepth = value;
                     // The depth is kept as a fraction, so 10 becomes 0.10 and 20 becomes 0.20.
-                    this.engine.x_shadowLayerFloat = value / 100f;
+                    this.engine.shadowDepthFloat = value / 100f;
                 }
             }
         }
@@ -985,15 +985,15 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.x_shadowAngle;
+                return this.engine.shadowAngle;
             }
             set
             {
                 if (ChartEngine.EnsureRange("Chart3D_Angle", value, 10, 20))
                 {
-                    this.engine.x_shadowAngle = value;
+                    this.engine.shadowAngle = value;
                     // The angle fraction is stored negated, so 10 becomes -0.10.
-                    this.engine.x_shadowAngleFloat = -(value / 100f);
+                    this.engine.shadowAngleFloat = -(value / 100f);
                 }
             }
         }
@@ -1145,7 +1145,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.hAlign_Tag = (StringAlignment) value;
                 // The tag string format is kept in step with the stored tag alignment.
-                this.engine.dsTag.Alignment = this.engine.hAlign_Tag;
+                this.engine.tagFormat.Alignment = this.engine.hAlign_Tag;
             }
         }
 
@@ -1160,7 +1160,7 @@ namespace ZenviZo.Hierarchy
             {
                 this.engine.vAlign_Tag = (StringAlignment) value;
                 // The tag line alignment is kept in step with the stored vertical alignment.
-                this.engine.dsTag.LineAlignment = this.engine.vAlign_Tag;
+                this.engine.tagFormat.LineAlignment = this.engine.vAlign_Tag;
             }
         }
 
@@ -1169,14 +1169,14 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.expImage;
+                return this.engine.expandImage;
             }
             set
             {
                 // Assigning null restores the built-in image instead of clearing it, so the stored
                 // button image is never null after a set. The three button setters below follow
                 // the same rule.
-                this.engine.expImage = (value == null) ? ImageResources.ExpandImage() : value;
+                this.engine.expandImage = (value == null) ? ImageResources.ExpandImage() : value;
             }
         }
 
@@ -1185,11 +1185,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.colImage;
+                return this.engine.collapseImage;
             }
             set
             {
-                this.engine.colImage = (value == null) ? ImageResources.CollapseImage() : value;
+                this.engine.collapseImage = (value == null) ? ImageResources.CollapseImage() : value;
             }
         }
 
@@ -1198,11 +1198,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.expImageRight;
+                return this.engine.expandRightImage;
             }
             set
             {
-                this.engine.expImageRight = (value == null) ? ImageResources.ExpandRightImage() : value;
+                this.engine.expandRightImage = (value == null) ? ImageResources.ExpandRightImage() : value;
             }
         }
 
@@ -1211,11 +1211,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.colImage4Left;
+                return this.engine.collapseLeftImage;
             }
             set
             {
-                this.engine.colImage4Left = (value == null) ? ImageResources.CollapseLeftImage() : value;
+                this.engine.collapseLeftImage = (value == null) ? ImageResources.CollapseLeftImage() : value;
             }
         }
 
@@ -1224,11 +1224,11 @@ namespace ZenviZo.Hierarchy
         {
             get
             {
-                return this.engine.ipholderimgForNodes;
+                return this.engine.photoImageForNodes;
             }
             set
             {
-                this.engine.ipholderimgForNodes = value;
+                this.engine.photoImageForNodes = value;
             }
         }
 
