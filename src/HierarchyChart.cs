@@ -34,9 +34,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private MouseEventHandler chartMouseUpHandler;
   private HierarchyEventHandler nodeEnterHandler;
   private HierarchyEventHandler nodeLeaveHandler;
-  private HierarchyEventHandler nodeMovedHandler;
-  private HierarchyEventHandler nodeCollapsedHandler;
-  private HierarchyEventHandler nodeSelectedHandler;
+  private HierarchyEventHandler nodeItemEnterHandler;
+  private HierarchyEventHandler nodeItemLeaveHandler;
+  private HierarchyEventHandler nodeExpandCollapseHandler;
   private HierarchyPaintEventHandler chartPaintHandler;
   private HierarchyDragDropEventHandler nodeDragDropHandler;
   private HierarchyDragDropCompletedEventHandler nodeDragDropCompletedHandler;
@@ -445,34 +445,34 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     nodeLeaveHandler = (HierarchyEventHandler)Delegate.Remove(nodeLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeMovedHandler(HierarchyEventHandler handler)
+  public void AddNodeItemEnterHandler(HierarchyEventHandler handler)
   {
-    nodeMovedHandler = (HierarchyEventHandler)Delegate.Combine(nodeMovedHandler, handler);
+    nodeItemEnterHandler = (HierarchyEventHandler)Delegate.Combine(nodeItemEnterHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeMovedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeItemEnterHandler(HierarchyEventHandler handler)
   {
-    nodeMovedHandler = (HierarchyEventHandler)Delegate.Remove(nodeMovedHandler, handler);
+    nodeItemEnterHandler = (HierarchyEventHandler)Delegate.Remove(nodeItemEnterHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeCollapsedHandler(HierarchyEventHandler handler)
+  public void AddNodeItemLeaveHandler(HierarchyEventHandler handler)
   {
-    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Combine(nodeCollapsedHandler, handler);
+    nodeItemLeaveHandler = (HierarchyEventHandler)Delegate.Combine(nodeItemLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeCollapsedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeItemLeaveHandler(HierarchyEventHandler handler)
   {
-    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Remove(nodeCollapsedHandler, handler);
+    nodeItemLeaveHandler = (HierarchyEventHandler)Delegate.Remove(nodeItemLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeSelectedHandler(HierarchyEventHandler handler)
+  public void AddNodeExpandCollapseHandler(HierarchyEventHandler handler)
   {
-    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Combine(nodeSelectedHandler, handler);
+    nodeExpandCollapseHandler = (HierarchyEventHandler)Delegate.Combine(nodeExpandCollapseHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeSelectedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeExpandCollapseHandler(HierarchyEventHandler handler)
   {
-    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Remove(nodeSelectedHandler, handler);
+    nodeExpandCollapseHandler = (HierarchyEventHandler)Delegate.Remove(nodeExpandCollapseHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
   public void AddChartPaintHandler(HierarchyPaintEventHandler handler)
@@ -612,7 +612,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       HierarchyEventArgs left = hoverArgs;
       hoverArgs = null;
       if (left.NodeItemIndex >= 0)
-        nodeCollapsedHandler(HostWindow, left);
+        nodeItemLeaveHandler(HostWindow, left);
       nodeLeaveHandler(HostWindow, left);
       // After a repaint the snapshot is out of date and the hover is already gone.
       if (hoverRect.Width == 0 && Snapshot != null)
@@ -638,7 +638,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       DrawNode(ref chart, ref hit, false);
       nodeEnterHandler(HostWindow, hit);
       if (hit.NodeItemIndex >= 0)
-        nodeMovedHandler(HostWindow, hit);
+        nodeItemEnterHandler(HostWindow, hit);
       ShowToolTips();
     }
     else if (hoverRect.Width == 0)
@@ -654,7 +654,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     else if (hit.NodeItemIndex != hoverArgs.NodeItemIndex)
     {
       if (hoverArgs.NodeItemIndex >= 0)
-        nodeCollapsedHandler(HostWindow, hoverArgs);
+        nodeItemLeaveHandler(HostWindow, hoverArgs);
       hoverArgs = hit;
       Rectangle rect = hoverRect;
       rect.Inflate(2, 2);
@@ -665,7 +665,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       }
       DrawNode(ref chart, ref hit, true);
       if (hit.NodeItemIndex >= 0)
-        nodeMovedHandler(HostWindow, hit);
+        nodeItemEnterHandler(HostWindow, hit);
     }
   }
 
@@ -903,7 +903,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           // The chart rebuilds without auto-scrolling, so the view stays where the user clicked.
           Engine.AutoScrollToNode = false;
           Engine.RefreshChart();
-          nodeSelectedHandler(this, this.CurrentArgs);
+          nodeExpandCollapseHandler(this, this.CurrentArgs);
           break;
         }
       }

@@ -26,9 +26,9 @@ namespace ZenviZo.Hierarchy
                 hierarchy1.RemoveChartMouseUpHandler(new MouseEventHandler(OnChartMouseUp));
                 hierarchy1.RemoveNodeEnterHandler(new HierarchyEventHandler(OnNodeMouseEnter));
                 hierarchy1.RemoveNodeLeaveHandler(new HierarchyEventHandler(OnNodeMouseLeave));
-                hierarchy1.RemoveNodeMovedHandler(new HierarchyEventHandler(OnNodeItemMouseEnter));
-                hierarchy1.RemoveNodeCollapsedHandler(new HierarchyEventHandler(OnNodeItemMouseLeave));
-                hierarchy1.RemoveNodeSelectedHandler(new HierarchyEventHandler(OnNodeExpandCollapse));
+                hierarchy1.RemoveNodeItemEnterHandler(new HierarchyEventHandler(OnNodeItemMouseEnter));
+                hierarchy1.RemoveNodeItemLeaveHandler(new HierarchyEventHandler(OnNodeItemMouseLeave));
+                hierarchy1.RemoveNodeExpandCollapseHandler(new HierarchyEventHandler(OnNodeExpandCollapse));
                 hierarchy1.RemoveChartPaintHandler(new HierarchyPaintEventHandler(OnAfterRefresh));
                 hierarchy1.RemoveNodeDragDropHandler(new HierarchyDragDropEventHandler(OnNodeDragDropStart));
                 hierarchy1.RemoveNodeDragDropCompletedHandler(new HierarchyDragDropCompletedEventHandler(OnNodeDragDropCompleted));

@@ -45,9 +45,9 @@ namespace ZenviZo.Hierarchy
             hierarchy1.AddChartMouseUpHandler(new MouseEventHandler(OnChartMouseUp));
             hierarchy1.AddNodeEnterHandler(new HierarchyEventHandler(OnNodeMouseEnter));
             hierarchy1.AddNodeLeaveHandler(new HierarchyEventHandler(OnNodeMouseLeave));
-            hierarchy1.AddNodeMovedHandler(new HierarchyEventHandler(OnNodeItemMouseEnter));
-            hierarchy1.AddNodeCollapsedHandler(new HierarchyEventHandler(OnNodeItemMouseLeave));
-            hierarchy1.AddNodeSelectedHandler(new HierarchyEventHandler(OnNodeExpandCollapse));
+            hierarchy1.AddNodeItemEnterHandler(new HierarchyEventHandler(OnNodeItemMouseEnter));
+            hierarchy1.AddNodeItemLeaveHandler(new HierarchyEventHandler(OnNodeItemMouseLeave));
+            hierarchy1.AddNodeExpandCollapseHandler(new HierarchyEventHandler(OnNodeExpandCollapse));
             hierarchy1.AddChartPaintHandler(new HierarchyPaintEventHandler(OnAfterRefresh));
             hierarchy1.AddNodeDragDropHandler(new HierarchyDragDropEventHandler(OnNodeDragDropStart));
             hierarchy1.AddNodeDragDropCompletedHandler(new HierarchyDragDropCompletedEventHandler(OnNodeDragDropCompleted));
