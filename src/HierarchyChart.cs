@@ -118,7 +118,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     HostWindow.SetSliderValue(zoomLevel);
 
-    // While ScrollDirty is set, DrawNode computes the node rectangles and then returns without
+    // While ScrollDirty is set, DrawHover computes the node rectangles and then returns without
     // drawing the hover.
     ScrollDirty = true;
   }
@@ -176,13 +176,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     hoverRect = rec;
     // The snapshot covers two pixels past the node on every side, matching the inflate in
-    // ClearPreview, so the restored image also covers the hover frame.
+    // ClearHover, so the restored image also covers the hover frame.
     rec.Inflate(2, 2);
 
     Point screenPoint = new Point(rec.X, rec.Y);
     screenPoint = this.PointToScreen(screenPoint);
 
-    // Only the first capture is kept; the bitmap stays until ClearPreview sets it back to null, so
+    // Only the first capture is kept; the bitmap stays until ClearHover sets it back to null, so
     // a later hover over another node reuses the same image.
     if (Snapshot == null)
     {
@@ -198,7 +198,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Draws hover feedback straight onto the control surface, outside the paint cycle: an item
   /// highlight, then either a frame or fill, or else a transparent overlay of the screen beneath.
   /// </summary>
-  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
+  public void DrawHover(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
   {
     DrawnNode hdata;
     try
@@ -215,7 +215,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     Rectangle rect = GetScrolledRect(hdata.Rect);
     TreeNode node = args.Node;
-    // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
+    // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearHover
     // and PerformMouseClick still see the current node.
     this.nodeToPaint = node;
     scaledRect = GetDisplayRect(hdata.Rect);
@@ -319,7 +319,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Restores the area under the last hover from Snapshot, then drops the snapshot so the next
   /// hover captures a fresh one.
   /// </summary>
-  public void ClearPreview(ref HierarchyChart chart, ref HierarchyEventArgs args)
+  public void ClearHover(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
     if (this.nodeToPaint != null)
     {
@@ -345,7 +345,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Snapshot = null;
   }
 
-  private void Rectangle_Red(Rectangle rec)
+  private void DrawRedFrame(Rectangle rec)
   {
     Point screenPoint = base.PointToScreen(new Point(rec.X, rec.Y));
     rec.X = screenPoint.X;
@@ -512,7 +512,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       && this.Engine.NavigationStack.Count>0);
 
     // Zeroing the hover size and dropping the snapshot means a repaint over the hover area wipes
-    // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
+    // the hover state, and the transparency overlay in DrawHover skips until the hover rectangle is
     // set again; a paint clipped elsewhere (a hidden tooltip's strip) leaves the hover drawn. The
     // repainted chart is in step with the scroll, so hover drawing resumes.
     Rectangle hover = hoverRect;
@@ -580,7 +580,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void onMouseMove(object sender, MouseEventArgs e)
   {
-    // A move that arrives while ClearPreview or PaintSnapshot pump messages is left out, so one
+    // A move that arrives while ClearHover or PaintSnapshot pump messages is left out, so one
     // hover change is finished before the next begins.
     if (inMouseMove)
       return;
@@ -608,7 +608,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     HierarchyEventArgs hit = HitTestNode(ref e);
     if (hoverArgs != null && (hit == null || hit.Node != hoverArgs.Node))
     {
-      // Cleared first, as ClearPreview pumps messages and a nested move must not leave it again.
+      // Cleared first, as ClearHover pumps messages and a nested move must not leave it again.
       HierarchyEventArgs left = hoverArgs;
       hoverArgs = null;
       if (left.NodeItemIndex >= 0)
@@ -620,7 +620,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Snapshot.Dispose();
         Snapshot = null;
       }
-      ClearPreview(ref chart, ref left);
+      ClearHover(ref chart, ref left);
       HideToolTips(hit != null);
     }
 
@@ -635,7 +635,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       hoverArgs = hit;
       CaptureNodeSnapshot(ref hit);
-      DrawNode(ref chart, ref hit, false);
+      DrawHover(ref chart, ref hit, false);
       nodeEnterHandler(HostWindow, hit);
       if (hit.NodeItemIndex >= 0)
         nodeItemEnterHandler(HostWindow, hit);
@@ -649,7 +649,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Snapshot.Dispose();
       Snapshot = null;
       CaptureNodeSnapshot(ref hit);
-      DrawNode(ref chart, ref hit, false);
+      DrawHover(ref chart, ref hit, false);
     }
     else if (hit.NodeItemIndex != hoverArgs.NodeItemIndex)
     {
@@ -663,7 +663,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Graphics gfx = g;
         PaintSnapshot(ref gfx, ref rect);
       }
-      DrawNode(ref chart, ref hit, true);
+      DrawHover(ref chart, ref hit, true);
       if (hit.NodeItemIndex >= 0)
         nodeItemEnterHandler(HostWindow, hit);
     }
@@ -735,7 +735,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       Snapshot.Dispose();
     Snapshot = null;
     CaptureNodeSnapshot(ref nodeclk);
-    DrawNode(ref chart, ref nodeclk, false);
+    DrawHover(ref chart, ref nodeclk, false);
     blnResult = true;
     return blnResult;
   }
@@ -833,9 +833,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // from the plain picture test otherwise.
         int itemIndex;
         if (this.Engine.UseItemHitTest)
-          itemIndex = this.OldCheckPositions(temp, e);
+          itemIndex = this.HitTestItem(temp, e);
         else
-          itemIndex = this.CheckPositions(temp, e);
+          itemIndex = this.HitTestPicture(temp, e);
         this.CurrentArgs.NodeItemIndex = itemIndex;
 
         nodeClickHandler(HostWindow, this.CurrentArgs);
@@ -874,7 +874,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           }
           else if (Engine.AllowDrillDown && e.Button == MouseButtons.Right)
           {
-            this.HandleFlexiNodes(ref temp.Node);
+            this.ToggleDrillDown(ref temp.Node);
             this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
           }
           blnProcessed = true;
@@ -1179,9 +1179,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
           int itemIndex;
           if (Engine.UseItemHitTest)
-            itemIndex = this.OldCheckPositions(hdata, e);
+            itemIndex = this.HitTestItem(hdata, e);
           else
-            itemIndex = this.CheckPositions(hdata, e);
+            itemIndex = this.HitTestPicture(hdata, e);
           hit.NodeItemIndex = itemIndex;
 
           break;
@@ -1200,7 +1200,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// as a new view, and a right-click on the current root pops back to the previous view, or to the
   /// source tree when the stack empties.
   /// </summary>
-  private void HandleFlexiNodes(ref TreeNode tn)
+  private void ToggleDrillDown(ref TreeNode tn)
   {
     try
     {
@@ -1254,7 +1254,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
   /// 2 or above for a line.
   /// </summary>
-  private int OldCheckPositions(DrawnNode hdata, MouseEventArgs e)
+  private int HitTestItem(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positionInfo = hdata.Positions;
@@ -1331,7 +1331,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// <summary>
   /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
   /// </summary>
-  private int CheckPositions(DrawnNode hdata, MouseEventArgs e)
+  private int HitTestPicture(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positions = hdata.Positions;

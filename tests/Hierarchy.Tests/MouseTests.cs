@@ -392,14 +392,14 @@ public class MouseTests
         {
             HierarchyWin win = Open(form);
             HierarchyChart c = win.hierarchy1;
-            MethodInfo flexi = typeof(HierarchyChart).GetMethod("HandleFlexiNodes", BindingFlags.Instance | BindingFlags.NonPublic);
-            flexi.Invoke(c, new object[] { win.FindNode("cto") });
-            flexi.Invoke(c, new object[] { win.App.CurrentNodes[0].Nodes[1] });
+            MethodInfo drillDown = typeof(HierarchyChart).GetMethod("ToggleDrillDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            drillDown.Invoke(c, new object[] { win.FindNode("cto") });
+            drillDown.Invoke(c, new object[] { win.App.CurrentNodes[0].Nodes[1] });
             Assert.Equal("ops", win.App.CurrentNodes[0].Name);
             Assert.Equal(2, win.App.NavigationStack.Count);
-            flexi.Invoke(c, new object[] { win.App.CurrentNodes[0] });
+            drillDown.Invoke(c, new object[] { win.App.CurrentNodes[0] });
             Assert.Equal("cto", win.App.CurrentNodes[0].Name);
-            flexi.Invoke(c, new object[] { win.App.CurrentNodes[0] });
+            drillDown.Invoke(c, new object[] { win.App.CurrentNodes[0] });
             Assert.Same(win.App.SourceTree.Nodes, win.App.CurrentNodes);
             Assert.Empty(win.App.NavigationStack);
         }
