@@ -74,9 +74,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Cursor handDownCursor = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
-  public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
+  public HierarchyChart(HierarchyWin hostWindow, ChartEngine engine, AppWindow presenter)
   {
-    HostWindow = winParent;
+    HostWindow = hostWindow;
     Engine = engine;
     Presenter = presenter;
     InitializeComponent();
@@ -133,7 +133,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.Invalidate();
   }
 
-  public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs nodeclk)
+  public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
     // An empty table returns early; a node handle missing from a non-empty table throws from the
     // SortedList indexer.
@@ -141,16 +141,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       return;
 
     //ajusting the rect
-    Rectangle auxrect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
+    Rectangle rect = this.GetDisplayRect(NodeDataByHandle[args.Node.Handle.ToString()].Rect);
     // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
     // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
     // view too.
-    auxrect.Inflate((int)((1f - Engine.ZoomScale)*auxrect.Width), (int)((1f - Engine.ZoomScale)* auxrect.Height));
+    rect.Inflate((int)((1f - Engine.ZoomScale)*rect.Width), (int)((1f - Engine.ZoomScale)* rect.Height));
 
-    FullSize.Left   = auxrect.Left;
-    FullSize.Top    = auxrect.Top;
-    FullSize.Width  = auxrect.Width;
-    FullSize.Height = auxrect.Height;
+    FullSize.Left   = rect.Left;
+    FullSize.Top    = rect.Top;
+    FullSize.Width  = rect.Width;
+    FullSize.Height = rect.Height;
 
     // The hidden FullSize button is moved over the node and used only as the target
     // ScrollControlIntoView aligns to.
@@ -300,16 +300,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       // The overlay is built from a screen grab of the hover area, so anything covering the
       // control at that moment ends up in the image.
-      Point auxpt = new Point(hoverRect.X, hoverRect.Y);
-      auxpt = this.PointToScreen(auxpt);
-      Bitmap tempbmp = new Bitmap(hoverRect.Width, hoverRect.Height);
-      using (Graphics gfx = Graphics.FromImage(tempbmp))
+      Point screenPoint = new Point(hoverRect.X, hoverRect.Y);
+      screenPoint = this.PointToScreen(screenPoint);
+      Bitmap screenGrab = new Bitmap(hoverRect.Width, hoverRect.Height);
+      using (Graphics gfx = Graphics.FromImage(screenGrab))
       {
-        gfx.CopyFromScreen(auxpt, Point.Empty, hoverRect.Size);
+        gfx.CopyFromScreen(screenPoint, Point.Empty, hoverRect.Size);
       }
-      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Engine.HoverTransparency))
+      using (Image faded = ChartEngine.ApplyTransparency(screenGrab, Engine.HoverTransparency))
         g.DrawImage(faded, hoverRect);
-      tempbmp.Dispose();
+      screenGrab.Dispose();
     }
     // A control's graphics is freed here, on the thread that drew, never by the finalizer.
     g.Dispose();
@@ -327,11 +327,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       g.SmoothingMode = SmoothingMode.AntiAlias;
 
-      Rectangle tmpsubborderrect = hoverRect;
+      Rectangle rect = hoverRect;
       // Inflated by 2 to match the area captured in CaptureNodeSnapshot.
-      tmpsubborderrect.Inflate(2, 2);
+      rect.Inflate(2, 2);
 
-      this.PaintSnapshot(ref g, ref tmpsubborderrect);
+      this.PaintSnapshot(ref g, ref rect);
       g.Dispose();
 
       // Pending messages are pumped here, so other handlers may run before nodeToPaint is
@@ -353,9 +353,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     ControlPaint.DrawReversibleFrame(rec, Color.Red, FrameStyle.Thick);
   }
 
-  public void SetZoomLevel(int i)
+  public void SetZoomLevel(int level)
   {
-    this.zoomLevel = i;
+    this.zoomLevel = level;
     this.Engine.RefreshChart();
   }
 
@@ -531,7 +531,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.hcControlPaint(e, PreviewMode);
   }
 
-  public void hcControlPaint(PaintEventArgs e, int nScale)
+  public void hcControlPaint(PaintEventArgs e, int previewMode)
   {
     if (this.Width == 0 || this.Height == 0)
       return;
@@ -551,9 +551,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // painted shifted by the current scroll offset.
     Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
 
-    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, previewMode);
     // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.
-    if (nScale != 0)
+    if (previewMode != 0)
       HostWindow.m_fPreviewPercent = Engine.previewScale;
 
     // Draw the user custom content into auxiliar graphic
@@ -722,10 +722,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// chart, so the tooltips go and the hover is drawn again on the new chart. False when the click
   /// was not on a node.
   /// </summary>
-  private bool onNodeClick(ref HierarchyEventArgs nodeclk, ref MouseEventArgs e, bool fromMouseClick)
+  private bool onNodeClick(ref HierarchyEventArgs args, ref MouseEventArgs e, bool fromMouseClick)
   {
     bool blnResult = false;
-    if (nodeclk.Node == null)
+    if (args.Node == null)
       return blnResult;
 
     HideToolTips(true);
@@ -734,8 +734,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (Snapshot != null)
       Snapshot.Dispose();
     Snapshot = null;
-    CaptureNodeSnapshot(ref nodeclk);
-    DrawHover(ref chart, ref nodeclk, false);
+    CaptureNodeSnapshot(ref args);
+    DrawHover(ref chart, ref args, false);
     blnResult = true;
     return blnResult;
   }
@@ -935,18 +935,18 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     if (Engine.AllowDragDrop)
     {
-      string strNode = string.Empty;
-      string strLast = string.Empty;
+      string sourceName = string.Empty;
+      string targetName = string.Empty;
 
-      HierarchyEventArgs objCurNode = this.HitTestNode(ref e);
+      HierarchyEventArgs dropTarget = this.HitTestNode(ref e);
       if (this.dragArgs != null)
       {
-        strNode = this.dragArgs.Node.Name;
-        DrawnNode objToBeCheck = null;
+        sourceName = this.dragArgs.Node.Name;
+        DrawnNode insertBefore = null;
         bool blnOutside = false;
         bool blnProceed;
 
-        if (objCurNode == null)
+        if (dropTarget == null)
         {
           blnOutside = this.CheckNodeDropArea(e);
 
@@ -956,48 +956,48 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             // A gap beside the dragged node or inside its own subtree is no place to move it to.
             if (!(temp.Node.FullPath + temp.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + temp.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, temp, rec))
             {
-              objToBeCheck = temp;
+              insertBefore = temp;
               break;
             }
           }
 
-          blnProceed = objToBeCheck != null || blnOutside;
+          blnProceed = insertBefore != null || blnOutside;
         }
         else
         {
           // Dropping a node onto itself does nothing.
-          blnProceed = objCurNode.Node.Handle != this.dragArgs.Node.Handle;
+          blnProceed = dropTarget.Node.Handle != this.dragArgs.Node.Handle;
         }
 
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
         // source path and a separator is refused; a sibling whose text merely begins with the
         // source's text is not.
-        if (blnProceed && (Engine.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
+        if (blnProceed && (Engine.AllowMoveToDescendant || dropTarget == null || !dropTarget.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
           // Listeners may set blnProcessed to false to cancel the move before the tree is changed.
-          nodeDragDropHandler(sender, this.dragArgs, objCurNode, ref blnProcessed);
+          nodeDragDropHandler(sender, this.dragArgs, dropTarget, ref blnProcessed);
           if (blnProcessed)
           {
-            if (objCurNode == null)
+            if (dropTarget == null)
             {
               TreeNode objClone = null;
 
-              if (objToBeCheck != null)
+              if (insertBefore != null)
               {
                 // Clone and remove are how a node moves, because a TreeNode cannot be added to a
                 // second collection while it still belongs to one.
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Engine.CurrentNodes;
+                TreeNodeCollection target = insertBefore.Node.Parent != null ? insertBefore.Node.Parent.Nodes : this.Engine.CurrentNodes;
                 // The clone goes in at the target's index, so it lands just before the sibling the
                 // drop area belongs to.
-                target.Insert(objToBeCheck.Node.Index, objClone);
+                target.Insert(insertBefore.Node.Index, objClone);
 
-                if (objToBeCheck.Node.Parent != null)
-                  strLast = objToBeCheck.Node.Parent.Name;
+                if (insertBefore.Node.Parent != null)
+                  targetName = insertBefore.Node.Parent.Name;
               }
               else if (blnOutside)
               {
@@ -1014,58 +1014,58 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             }
             else
             {
-              TreeNode objMyNode = this.dragArgs.Node;
+              TreeNode draggedNode = this.dragArgs.Node;
 
-              TreeNode myCurNode = objCurNode.Node;
+              TreeNode targetNode = dropTarget.Node;
 
               // Moving a node under its own descendant first lifts the node's children up to its
               // parent, so the target is no longer inside the moved subtree.
-              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath + objMyNode.TreeView.PathSeparator))
+              if (targetNode.FullPath.StartsWith(draggedNode.FullPath + draggedNode.TreeView.PathSeparator))
               {
-                string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
+                string lookupName = targetNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
                 // When the trimmed name is empty the target gets a generated name, so it can be
                 // found again by name after the tree changes.
-                if (strNodeVal.Length == 0)
-                  strNodeVal = myCurNode.Name =
+                if (lookupName.Length == 0)
+                  lookupName = targetNode.Name =
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
-                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Engine.CurrentNodes;
+                TreeNodeCollection siblings = draggedNode.Parent != null ? draggedNode.Parent.Nodes : this.Engine.CurrentNodes;
                 List<TreeNode> objNodes = new List<TreeNode>();
-                foreach (TreeNode temp in objMyNode.Nodes)
+                foreach (TreeNode temp in draggedNode.Nodes)
                 {
-                  TreeNode newnde = temp.Clone() as TreeNode;
+                  TreeNode childClone = temp.Clone() as TreeNode;
                   // Originals are gathered and removed after the loop, because removing them while
-                  // iterating objMyNode.Nodes would change the collection during enumeration.
+                  // iterating draggedNode.Nodes would change the collection during enumeration.
                   objNodes.Add(temp);
-                  siblings.Add(newnde);
-                  newnde.ExpandAll();
+                  siblings.Add(childClone);
+                  childClone.ExpandAll();
                 }
                 foreach (TreeNode temp in objNodes)
                 {
                   temp.Remove();
                 }
 
-                TreeNode movedNode = objMyNode.Clone() as TreeNode;
-                objMyNode.Remove();
+                TreeNode movedNode = draggedNode.Clone() as TreeNode;
+                draggedNode.Remove();
                 // The target is looked up again by name because the tree was just rebuilt around
                 // it.
-                myCurNode = HostWindow.FindNode(strNodeVal);
-                myCurNode.Nodes.Add(movedNode);
-                myCurNode.ExpandAll();
-                strLast = myCurNode.Name;
+                targetNode = HostWindow.FindNode(lookupName);
+                targetNode.Nodes.Add(movedNode);
+                targetNode.ExpandAll();
+                targetName = targetNode.Name;
               }
               else
               {
-                TreeNode movedNode = objMyNode.Clone() as TreeNode;
-                objMyNode.Remove();
-                myCurNode.Nodes.Add(movedNode);
-                myCurNode.ExpandAll();
-                strLast = myCurNode.Name;
+                TreeNode movedNode = draggedNode.Clone() as TreeNode;
+                draggedNode.Remove();
+                targetNode.Nodes.Add(movedNode);
+                targetNode.ExpandAll();
+                targetName = targetNode.Name;
               }
             }
 
             HostWindow.Refresh();
-            nodeDragDropCompletedHandler(sender, strNode, strLast);
+            nodeDragDropCompletedHandler(sender, sourceName, targetName);
           }
         }
       }
@@ -1108,12 +1108,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Tells whether the pointer lies in the gap between a node and its sibling. Missing next or
   /// previous siblings leave empty rectangles at 0,0; the bounds checks hold for both siblings.
   /// </summary>
-  private bool CheckNodeSwitchArea(MouseEventArgs e, DrawnNode tobeCheck, Rectangle rec)
+  private bool CheckNodeSwitchArea(MouseEventArgs e, DrawnNode candidate, Rectangle rec)
   {
     bool blnResult = false;
     TreeNode firstChild;
-    if (tobeCheck.Node.Parent != null)
-      firstChild = tobeCheck.Node.Parent.FirstNode;
+    if (candidate.Node.Parent != null)
+      firstChild = candidate.Node.Parent.FirstNode;
     else
       firstChild = this.Engine.CurrentNodes[0];
     Rectangle recFirstChild;
@@ -1123,32 +1123,32 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // Throws if the first sibling has no laid-out entry in the table.
     recFirstChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
 
-    if (tobeCheck.Node.NextNode != null)
-      recNextNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.NextNode.Handle.ToString()].Rect);
-    if (tobeCheck.Node.PrevNode != null)
-      recPrevNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.PrevNode.Handle.ToString()].Rect);
+    if (candidate.Node.NextNode != null)
+      recNextNode = GetDisplayRect(NodeDataByHandle[candidate.Node.NextNode.Handle.ToString()].Rect);
+    if (candidate.Node.PrevNode != null)
+      recPrevNode = GetDisplayRect(NodeDataByHandle[candidate.Node.PrevNode.Handle.ToString()].Rect);
 
     switch (Engine.Orientation)
     {
       case OrientationType.TopToBottom:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
-            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
+            && (candidate.Node.NextNode != null && e.X < recNextNode.Left
+            || candidate.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
-            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
+            && (candidate.Node.NextNode != null && e.Y < recNextNode.Top
+            || candidate.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
-            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
+            && (candidate.Node.NextNode != null && e.X < recNextNode.Left
+            || candidate.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
-            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
+            && (candidate.Node.NextNode != null && e.Y < recNextNode.Top
+            || candidate.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       default:
         break;
