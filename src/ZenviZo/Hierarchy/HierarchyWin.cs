@@ -59,11 +59,11 @@ namespace ZenviZo.Hierarchy
 
         System.ComponentModel.License license;
 
-        bool m_LastVisibility;
+        bool m_LastStatusStripVisibility;
 
         internal MessageWatcher messageWatcher;
 
-        EventBroadcastProvider[] m_broadcastEvent;
+        EventBroadcastProvider[] m_broadcastProviders;
 
         #endregion
 
@@ -100,11 +100,11 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// HierarchyWin Construct
         /// </summary>
-        /// <param name="hierarchyApp">主程序实例</param>
-        /// <param name="hierarchyWin">父Winform</param>
-        internal HierarchyWin(ChartEngine hierarchyApp, AppWindow hierarchyWin)
+        /// <param name="engine">主程序实例</param>
+        /// <param name="window">父Winform</param>
+        internal HierarchyWin(ChartEngine engine, AppWindow window)
         {
-            this.Initialize(hierarchyApp, hierarchyWin);
+            this.Initialize(engine, window);
         }
 
         private void HierarchyWin_Load(object sender, EventArgs e)
@@ -884,11 +884,11 @@ namespace ZenviZo.Hierarchy
                     if (messageWatcher == null)
                     {
                         messageWatcher = new MessageWatcher(this, true, this.hierarchy1.PreviewMode);
-                        m_broadcastEvent = new EventBroadcastProvider[4];
-                        m_broadcastEvent[0] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514289));
-                        m_broadcastEvent[1] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514241));
-                        m_broadcastEvent[2] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514263));
-                        m_broadcastEvent[3] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514215));
+                        m_broadcastProviders = new EventBroadcastProvider[4];
+                        m_broadcastProviders[0] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514289));
+                        m_broadcastProviders[1] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514241));
+                        m_broadcastProviders[2] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514263));
+                        m_broadcastProviders[3] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514215));
                     }
                 }
                 else if (m_DockStyle.HasValue)
@@ -962,9 +962,9 @@ namespace ZenviZo.Hierarchy
             // The grip sits at the pane's top-left corner, so dragging up (negative e.Y) makes the
             // pane taller. Only the height sets the new fraction. For example, a 120 pixel pane
             // dragged up by 30 on a 300 pixel control gives 150 / 300 = 0.5.
-            int newVal = m_pnlPreview.Height - e.Y;
+            int newHeight = m_pnlPreview.Height - e.Y;
 
-            m_fPreviewPercent = (float)newVal / this.Height;
+            m_fPreviewPercent = (float)newHeight / this.Height;
 
             LayoutPreviewPanel();
         }
@@ -990,9 +990,9 @@ namespace ZenviZo.Hierarchy
             hierarchy1.SetZoomLevel(ZoomSlider.GetValue());
         }
 
-        internal void SetSliderValue(int val)
+        internal void SetSliderValue(int value)
         {
-            ZoomSlider.SetValue(val);
+            ZoomSlider.SetValue(value);
             this.ZoomSlider_Scroll(null, null);
         }
 
@@ -1147,9 +1147,9 @@ namespace ZenviZo.Hierarchy
             {
                 if (ctlStatusStrip.Visible == true)
                     hierarchy1.Height -= ctlStatusStrip.Height;
-                if (ctlStatusStrip.Visible != m_LastVisibility)
+                if (ctlStatusStrip.Visible != m_LastStatusStripVisibility)
                 {
-                    m_LastVisibility = ctlStatusStrip.Visible;
+                    m_LastStatusStripVisibility = ctlStatusStrip.Visible;
 
                     this.LayoutPreviewPanel();
 
@@ -1393,13 +1393,13 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        internal List<TreeNode> Search(string strSearch, bool bCase, SearchType srtype)
+        internal List<TreeNode> Search(string text, bool matchCase, SearchType searchType)
         {
-            tscmbSearchType.SelectedIndex = (int)srtype;
-            tsbtnMatchCase.Checked = bCase;
+            tscmbSearchType.SelectedIndex = (int)searchType;
+            tsbtnMatchCase.Checked = matchCase;
             // Setting the text starts the search through the text-changed handler; the type and
             // case are set before it so that search uses them.
-            tstxtSearch.Text = strSearch;
+            tstxtSearch.Text = text;
 
             return App.SearchResults;
         }
