@@ -389,10 +389,9 @@ namespace ZenviZo.Hierarchy
         }
         public TreeNode FindNode(string strName)
         {
-            TreeNodeCollection nodes = App.CurrentNodes;
             // Find with true searches all descendants, not only the top level; when several nodes
             // share the name, only the first match is returned.
-            TreeNode[] results = nodes.Find(strName, true);
+            TreeNode[] results = App.CurrentNodes.Find(strName, true);
 
             if (results.Length != 0)
             {
@@ -741,11 +740,9 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         public void SetPreviewPercent(int value)
         {
-            string valueStr = StringTable.GetString(1336514831);
-
             // Values outside 10 to 50 are refused and nothing changes. For example 40 gives a
             // fraction of 0.4.
-            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514831), value, 10, 50))
                 return;
 
             m_iPreviewPercent = value;
@@ -804,11 +801,9 @@ namespace ZenviZo.Hierarchy
         }
         public void SetZoomPercent(int value)
         {
-            string valueStr = StringTable.GetString(1336514843);
-
             // The zoom percent is held to 10 through 50 here; out-of-range values leave the
             // current value unchanged.
-            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514843), value, 10, 50))
                 return;
 
             this.App.ZoomPercent = value;
@@ -823,11 +818,9 @@ namespace ZenviZo.Hierarchy
         }
         public void SetSliderPosition(int value)
         {
-            string valueStr = StringTable.GetString(1336514279);
-
             // The slider position is accepted only from 1 up to the current zoom percent, so the
             // zoom percent acts as the slider's upper bound.
-            if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.ZoomPercent))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514279), value, 1, this.App.ZoomPercent))
                 return;
             ZoomSlider.SetValue(value);
             // The scroll handler is called by hand so the chart zoom follows the new slider
@@ -1464,9 +1457,7 @@ namespace ZenviZo.Hierarchy
 
         private void tbtnFullScreen_Click(object sender, EventArgs e)
         {
-            Control ctlTopLevel = this.TopLevelControl;
-
-            tbtnFullScreen.Embed(ctlTopLevel, this);
+            tbtnFullScreen.Embed(this.TopLevelControl, this);
         }
         #endregion
     }
