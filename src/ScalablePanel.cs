@@ -87,27 +87,27 @@ internal sealed class ScalablePanel : UserControl
 	/// Toggles the control between its original parent and the host. Each call reverses the
 	/// previous one, so calls must alternate with the same control.
 	/// </summary>
-	public void Embed(Control parent, Control control)
+	public void Embed(Control host, Control control)
 	{
 		if (Embedded)
 		{
 			// Restoring: the control goes back to the parent captured by the previous call.
-			parent.Controls.Remove(control);
+			host.Controls.Remove(control);
 			originalParent.Controls.Add(control);
 			control.BringToFront();
 			// If the host was resized while the control was embedded, the saved size is reduced by
 			// the same amount. For example, a width of 400 with the host 100 narrower becomes 400
 			// * (1 - 100/400) = 300.
-			if (hostBounds != parent.Bounds)
+			if (hostBounds != host.Bounds)
 			{
 				float shrinkX = 0f;
 				float shrinkY = 0f;
 				float shrinkWidth = 0f;
 				float shrinkHeight = 0f;
-				if (hostBounds != parent.Bounds)
+				if (hostBounds != host.Bounds)
 				{
-					shrinkWidth = hostBounds.Width - parent.Bounds.Width;
-					shrinkHeight = hostBounds.Height - parent.Bounds.Height;
+					shrinkWidth = hostBounds.Width - host.Bounds.Width;
+					shrinkHeight = hostBounds.Height - host.Bounds.Height;
 				}
 				originalBounds = new Rectangle(originalLocation.X == 0 ? originalBounds.X : (int)(originalBounds.X * (1f - shrinkX / originalLocation.X)), originalLocation.Y == 0 ? originalBounds.Y : (int)(originalBounds.Y * (1f - shrinkY / originalLocation.Y)), (int)(originalBounds.Width * (1f - shrinkWidth / originalBounds.Width)), (int)(originalBounds.Height * (1f - shrinkHeight / originalBounds.Height)));
 			}
@@ -123,10 +123,10 @@ internal sealed class ScalablePanel : UserControl
 			originalBounds = control.Bounds;
 			originalParent = control.Parent;
 			originalParent.Controls.Remove(control);
-			parent.Controls.Add(control);
+			host.Controls.Add(control);
 			control.BringToFront();
-			hostLocation = parent.Location;
-			hostBounds = parent.Bounds;
+			hostLocation = host.Location;
+			hostBounds = host.Bounds;
 			control.Bounds = hostBounds;
 			control.Location = new Point(0, 0);
 			// Leaves an 8 by 34 pixel margin inside the host's outer bounds.

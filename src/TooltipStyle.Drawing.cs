@@ -20,7 +20,7 @@ internal sealed partial class TooltipStyle
 	/// </summary>
 	void HierarchyToolTip_Popup(object sender, PopupEventArgs e)
 	{
-		e.ToolTipSize = toolTipMaximumSize;
+		e.ToolTipSize = toolTipSize;
 	}
 
 	/// <summary>
@@ -42,7 +42,7 @@ internal sealed partial class TooltipStyle
 				e.Graphics.DrawRectangle(pen, boundingRect.X, boundingRect.Y, boundingRect.Width - 1, boundingRect.Height - 1);
 	}
 
-	internal Size GetSize() { return toolTipMaximumSize; }
+	internal Size GetSize() { return toolTipSize; }
 
 	/// <summary>
 	/// Each side is kept within 50-500; a size outside is refused and the old one stays.
@@ -50,7 +50,7 @@ internal sealed partial class TooltipStyle
 	internal void SetSize(Size value)
 	{
 		if (ChartEngine.EnsureRange("Size", value.Width, 50, 500) && ChartEngine.EnsureRange("Size", value.Height, 50, 500))
-			toolTipMaximumSize = value;
+			toolTipSize = value;
 	}
 
 	internal Color GetBorderColor() { return ((SolidBrush)frameBrush).Color; }

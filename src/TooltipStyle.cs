@@ -24,7 +24,7 @@ internal sealed partial class TooltipStyle : ToolTip
 	/// </summary>
 	Brush frameBrush = new SolidBrush(BorderColor);
 	
-	Size toolTipMaximumSize = new Size(200,60);
+	Size toolTipSize = new Size(200,60);
 	int  toolTipPadding = 15;
 	bool toolTipDrawCalloutLine = true;
 	
