@@ -368,11 +368,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Rectangle rec = new Rectangle();
     if(NodeDataByHandle != null)
     {
-      foreach (DrawnNode temp in NodeDataByHandle.Values)
+      foreach (DrawnNode hdata in NodeDataByHandle.Values)
       {
-        if(temp.Node.Name == name)
+        if(hdata.Node.Name == name)
         {
-          rec = temp.Rect;
+          rec = hdata.Rect;
           break;
         }
       }
@@ -806,15 +806,15 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.CurrentArgs = null;
     bool blnProcessed = false;
 
-    foreach (DrawnNode temp in NodeDataByHandle.Values)
+    foreach (DrawnNode hdata in NodeDataByHandle.Values)
     {
-      Rectangle rectNode = this.GetDisplayRect(temp.Rect);
+      Rectangle rectNode = this.GetDisplayRect(hdata.Rect);
       // Strict comparisons leave a click exactly on the border of a node unmatched.
       if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
       {
         // A hit on a node clears isMouseDown, so the press is not also treated as a drag-scroll.
         this.isMouseDown = false;
-        this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 0);
+        this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 0);
 
         this.Engine.SelectNode(this, ref this.CurrentArgs);
 
@@ -833,9 +833,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // from the plain picture test otherwise.
         int itemIndex;
         if (this.Engine.UseItemHitTest)
-          itemIndex = this.HitTestItem(temp, e);
+          itemIndex = this.HitTestItem(hdata, e);
         else
-          itemIndex = this.HitTestPicture(temp, e);
+          itemIndex = this.HitTestPicture(hdata, e);
         this.CurrentArgs.NodeItemIndex = itemIndex;
 
         nodeClickHandler(HostWindow, this.CurrentArgs);
@@ -868,14 +868,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           {
             // A left click toggles the node and keeps each descendant's own expanded state; a
             // right click drills into the subtree when drill-down is on.
-            ToggleNode(ref temp.Node);
+            ToggleNode(ref hdata.Node);
             popCollapseAll.Enabled = popExpandAll.Enabled = true;
-            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 1);
+            this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 1);
           }
           else if (Engine.AllowDrillDown && e.Button == MouseButtons.Right)
           {
-            this.ToggleDrillDown(ref temp.Node);
-            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
+            this.ToggleDrillDown(ref hdata.Node);
+            this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 2);
           }
           blnProcessed = true;
         }
@@ -885,7 +885,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           // The path button collapses the whole tree in the first view and then expands only this
           // node's ancestors, leaving the node visible with its line of parents.
           Engine.HostedCharts[0].HostWindow.GetData().CollapseAll();
-          for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
+          for (TreeNode parent = hdata.Node.Parent; parent != null; parent = parent.Parent)
           {
             parent.Expand();
           }
@@ -894,7 +894,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         else if (expandRect.Contains(e.Location))
         {
           this.isMouseDown = false;
-          temp.Node.ExpandAll();
+          hdata.Node.ExpandAll();
           blnProcessed = true;
         }
 
@@ -950,13 +950,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         {
           blnOutside = this.CheckNodeDropArea(e);
 
-          foreach (DrawnNode temp in NodeDataByHandle.Values)
+          foreach (DrawnNode hdata in NodeDataByHandle.Values)
           {
-            Rectangle rec = GetDisplayRect(temp.Rect);
+            Rectangle rec = GetDisplayRect(hdata.Rect);
             // A gap beside the dragged node or inside its own subtree is no place to move it to.
-            if (!(temp.Node.FullPath + temp.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + temp.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, temp, rec))
+            if (!(hdata.Node.FullPath + hdata.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + hdata.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, hdata, rec))
             {
-              insertBefore = temp;
+              insertBefore = hdata;
               break;
             }
           }
@@ -1030,19 +1030,19 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
                 TreeNodeCollection siblings = draggedNode.Parent != null ? draggedNode.Parent.Nodes : this.Engine.CurrentNodes;
-                List<TreeNode> objNodes = new List<TreeNode>();
-                foreach (TreeNode temp in draggedNode.Nodes)
+                List<TreeNode> originals = new List<TreeNode>();
+                foreach (TreeNode child in draggedNode.Nodes)
                 {
-                  TreeNode childClone = temp.Clone() as TreeNode;
+                  TreeNode childClone = child.Clone() as TreeNode;
                   // Originals are gathered and removed after the loop, because removing them while
                   // iterating draggedNode.Nodes would change the collection during enumeration.
-                  objNodes.Add(temp);
+                  originals.Add(child);
                   siblings.Add(childClone);
                   childClone.ExpandAll();
                 }
-                foreach (TreeNode temp in objNodes)
+                foreach (TreeNode child in originals)
                 {
-                  temp.Remove();
+                  child.Remove();
                 }
 
                 TreeNode movedNode = draggedNode.Clone() as TreeNode;
