@@ -435,12 +435,12 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// Switches the full screen state when it differs from the given one.
         /// </summary>
-        /// <param name="val">State</param>
-        public void SetFullScreenState(bool val)
+        /// <param name="value">State</param>
+        public void SetFullScreenState(bool value)
         {
             // This only toggles, so it acts just when the current embedded state differs from the
             // one asked for; calling it twice with the same value changes nothing.
-            if (this.tbtnFullScreen.Embedded != val)
+            if (this.tbtnFullScreen.Embedded != value)
                 this.tbtnFullScreen_Click(null, null);
         }
         /// <summary>
@@ -642,25 +642,25 @@ namespace ZenviZo.Hierarchy
         {
             return ctlToolStripTop;
         }
-        public void SetTopToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripTop, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetTopToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripTop, value, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyToolStrip GetLeftToolStrip()
         {
             return ctlToolStripLeft;
         }
-        public void SetLeftToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripLeft, hts, ctlToolStripLeft_VisibleChanged); }
+        public void SetLeftToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripLeft, value, ctlToolStripLeft_VisibleChanged); }
 
         public HierarchyToolStrip GetMenuToolStrip()
         {
             return ctlToolStripMenu;
         }
-        public void SetMenuToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripMenu, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetMenuToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripMenu, value, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyStatusStrip GetStatusStrip()
         {
             return ctlStatusStrip;
         }
-        public void SetStatusStrip(HierarchyStatusStrip hts) { ReplaceStrip(ref ctlStatusStrip, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetStatusStrip(HierarchyStatusStrip value) { ReplaceStrip(ref ctlStatusStrip, value, ctlStatusStrip_VisibleChanged); }
 
         /// <summary>
         /// Puts the strip in the place of the one in field, moves the VisibleChanged handler over to
@@ -682,28 +682,28 @@ namespace ZenviZo.Hierarchy
         {
             return hierarchy1.BlankMenu;
         }
-        public void SetChartMenuStrip(HierarchyMenuStrip hms) { hierarchy1.BlankMenu = hms; }
+        public void SetChartMenuStrip(HierarchyMenuStrip value) { hierarchy1.BlankMenu = value; }
 
         public HierarchyMenuStrip GetSecondaryMenuStrip()
         {
             return hierarchy1.NodeMenu;
         }
-        public void SetSecondaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.NodeMenu = hms; }
+        public void SetSecondaryMenuStrip(HierarchyMenuStrip value) { hierarchy1.NodeMenu = value; }
         public HierarchyMenuStrip GetTertiaryMenuStrip()
         {
             return hierarchy1.ChartMenu;
         }
-        public void SetTertiaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.ChartMenu = hms; }
+        public void SetTertiaryMenuStrip(HierarchyMenuStrip value) { hierarchy1.ChartMenu = value; }
 
         public bool IsPreviewVisible()
         {
             return m_bPreviewVisible;
         }
-        public void SetPreviewVisible(bool bval)
+        public void SetPreviewVisible(bool value)
         {
             // If the pane exists, it is closed and then reopened, so it is rebuilt to match the
             // new setting.
-            m_bPreviewVisible = bval; btnPreview.Visible = bval;
+            m_bPreviewVisible = value; btnPreview.Visible = value;
 
             if (m_pnlPreview != null)
             {
@@ -723,9 +723,9 @@ namespace ZenviZo.Hierarchy
         {
             return m_bFullScreenVisible;
         }
-        public void SetFullScreenVisible(bool bval)
+        public void SetFullScreenVisible(bool value)
         {
-            m_bFullScreenVisible = bval; tbtnFullScreen.Visible = bval;
+            m_bFullScreenVisible = value; tbtnFullScreen.Visible = value;
         }
 
         /// <summary>
