@@ -34,9 +34,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private MouseEventHandler chartMouseUpHandler;
   private HierarchyEventHandler nodeEnterHandler;
   private HierarchyEventHandler nodeLeaveHandler;
-  private HierarchyEventHandler nodeMovedHandler;
-  private HierarchyEventHandler nodeCollapsedHandler;
-  private HierarchyEventHandler nodeSelectedHandler;
+  private HierarchyEventHandler nodeItemEnterHandler;
+  private HierarchyEventHandler nodeItemLeaveHandler;
+  private HierarchyEventHandler nodeExpandCollapseHandler;
   private HierarchyPaintEventHandler chartPaintHandler;
   private HierarchyDragDropEventHandler nodeDragDropHandler;
   private HierarchyDragDropCompletedEventHandler nodeDragDropCompletedHandler;
@@ -74,9 +74,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   private Cursor handDownCursor = new Cursor(typeof(HierarchyWin), StringTable.GetString(1336512220));
   public HierarchyEventArgs CurrentArgs = new HierarchyEventArgs((TreeNode)null);
 
-  public HierarchyChart(HierarchyWin winParent, ChartEngine engine, AppWindow presenter)
+  public HierarchyChart(HierarchyWin hostWindow, ChartEngine engine, AppWindow presenter)
   {
-    HostWindow = winParent;
+    HostWindow = hostWindow;
     Engine = engine;
     Presenter = presenter;
     InitializeComponent();
@@ -118,7 +118,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     HostWindow.SetSliderValue(zoomLevel);
 
-    // While ScrollDirty is set, DrawNode computes the node rectangles and then returns without
+    // While ScrollDirty is set, DrawHover computes the node rectangles and then returns without
     // drawing the hover.
     ScrollDirty = true;
   }
@@ -133,7 +133,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.Invalidate();
   }
 
-  public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs nodeclk)
+  public void ScrollNodeIntoView(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
     // An empty table returns early; a node handle missing from a non-empty table throws from the
     // SortedList indexer.
@@ -141,16 +141,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       return;
 
     //ajusting the rect
-    Rectangle auxrect = this.GetDisplayRect(NodeDataByHandle[nodeclk.Node.Handle.ToString()].Rect);
+    Rectangle rect = this.GetDisplayRect(NodeDataByHandle[args.Node.Handle.ToString()].Rect);
     // With a zoom below 1 the rectangle grows by (1 - zoom) of its size on each side, e.g. zoom
     // 0.5 on a 100-wide node adds 50 per side for 200 in total, so some margin is scrolled into
     // view too.
-    auxrect.Inflate((int)((1f - Engine.ZoomScale)*auxrect.Width), (int)((1f - Engine.ZoomScale)* auxrect.Height));
+    rect.Inflate((int)((1f - Engine.ZoomScale)*rect.Width), (int)((1f - Engine.ZoomScale)* rect.Height));
 
-    FullSize.Left   = auxrect.Left;
-    FullSize.Top    = auxrect.Top;
-    FullSize.Width  = auxrect.Width;
-    FullSize.Height = auxrect.Height;
+    FullSize.Left   = rect.Left;
+    FullSize.Top    = rect.Top;
+    FullSize.Width  = rect.Width;
+    FullSize.Height = rect.Height;
 
     // The hidden FullSize button is moved over the node and used only as the target
     // ScrollControlIntoView aligns to.
@@ -176,13 +176,13 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     hoverRect = rec;
     // The snapshot covers two pixels past the node on every side, matching the inflate in
-    // ClearPreview, so the restored image also covers the hover frame.
+    // ClearHover, so the restored image also covers the hover frame.
     rec.Inflate(2, 2);
 
     Point screenPoint = new Point(rec.X, rec.Y);
     screenPoint = this.PointToScreen(screenPoint);
 
-    // Only the first capture is kept; the bitmap stays until ClearPreview sets it back to null, so
+    // Only the first capture is kept; the bitmap stays until ClearHover sets it back to null, so
     // a later hover over another node reuses the same image.
     if (Snapshot == null)
     {
@@ -198,7 +198,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Draws hover feedback straight onto the control surface, outside the paint cycle: an item
   /// highlight, then either a frame or fill, or else a transparent overlay of the screen beneath.
   /// </summary>
-  public void DrawNode(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
+  public void DrawHover(ref HierarchyChart chart, ref HierarchyEventArgs args, bool isRepaint)
   {
     DrawnNode hdata;
     try
@@ -215,7 +215,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
     Rectangle rect = GetScrolledRect(hdata.Rect);
     TreeNode node = args.Node;
-    // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearPreview
+    // The node and its scaled rectangle are recorded even when drawing is skipped, so ClearHover
     // and PerformMouseClick still see the current node.
     this.nodeToPaint = node;
     scaledRect = GetDisplayRect(hdata.Rect);
@@ -300,16 +300,16 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       // The overlay is built from a screen grab of the hover area, so anything covering the
       // control at that moment ends up in the image.
-      Point auxpt = new Point(hoverRect.X, hoverRect.Y);
-      auxpt = this.PointToScreen(auxpt);
-      Bitmap tempbmp = new Bitmap(hoverRect.Width, hoverRect.Height);
-      using (Graphics gfx = Graphics.FromImage(tempbmp))
+      Point screenPoint = new Point(hoverRect.X, hoverRect.Y);
+      screenPoint = this.PointToScreen(screenPoint);
+      Bitmap screenGrab = new Bitmap(hoverRect.Width, hoverRect.Height);
+      using (Graphics gfx = Graphics.FromImage(screenGrab))
       {
-        gfx.CopyFromScreen(auxpt, Point.Empty, hoverRect.Size);
+        gfx.CopyFromScreen(screenPoint, Point.Empty, hoverRect.Size);
       }
-      using (Image faded = ChartEngine.ApplyTransparency(tempbmp, Engine.HoverTransparency))
+      using (Image faded = ChartEngine.ApplyTransparency(screenGrab, Engine.HoverTransparency))
         g.DrawImage(faded, hoverRect);
-      tempbmp.Dispose();
+      screenGrab.Dispose();
     }
     // A control's graphics is freed here, on the thread that drew, never by the finalizer.
     g.Dispose();
@@ -319,7 +319,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Restores the area under the last hover from Snapshot, then drops the snapshot so the next
   /// hover captures a fresh one.
   /// </summary>
-  public void ClearPreview(ref HierarchyChart chart, ref HierarchyEventArgs args)
+  public void ClearHover(ref HierarchyChart chart, ref HierarchyEventArgs args)
   {
     if (this.nodeToPaint != null)
     {
@@ -327,11 +327,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
       g.SmoothingMode = SmoothingMode.AntiAlias;
 
-      Rectangle tmpsubborderrect = hoverRect;
+      Rectangle rect = hoverRect;
       // Inflated by 2 to match the area captured in CaptureNodeSnapshot.
-      tmpsubborderrect.Inflate(2, 2);
+      rect.Inflate(2, 2);
 
-      this.PaintSnapshot(ref g, ref tmpsubborderrect);
+      this.PaintSnapshot(ref g, ref rect);
       g.Dispose();
 
       // Pending messages are pumped here, so other handlers may run before nodeToPaint is
@@ -345,7 +345,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Snapshot = null;
   }
 
-  private void Rectangle_Red(Rectangle rec)
+  private void DrawRedFrame(Rectangle rec)
   {
     Point screenPoint = base.PointToScreen(new Point(rec.X, rec.Y));
     rec.X = screenPoint.X;
@@ -353,9 +353,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     ControlPaint.DrawReversibleFrame(rec, Color.Red, FrameStyle.Thick);
   }
 
-  public void SetZoomLevel(int i)
+  public void SetZoomLevel(int level)
   {
-    this.zoomLevel = i;
+    this.zoomLevel = level;
     this.Engine.RefreshChart();
   }
 
@@ -368,11 +368,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     Rectangle rec = new Rectangle();
     if(NodeDataByHandle != null)
     {
-      foreach (DrawnNode temp in NodeDataByHandle.Values)
+      foreach (DrawnNode hdata in NodeDataByHandle.Values)
       {
-        if(temp.Node.Name == name)
+        if(hdata.Node.Name == name)
         {
-          rec = temp.Rect;
+          rec = hdata.Rect;
           break;
         }
       }
@@ -445,34 +445,34 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     nodeLeaveHandler = (HierarchyEventHandler)Delegate.Remove(nodeLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeMovedHandler(HierarchyEventHandler handler)
+  public void AddNodeItemEnterHandler(HierarchyEventHandler handler)
   {
-    nodeMovedHandler = (HierarchyEventHandler)Delegate.Combine(nodeMovedHandler, handler);
+    nodeItemEnterHandler = (HierarchyEventHandler)Delegate.Combine(nodeItemEnterHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeMovedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeItemEnterHandler(HierarchyEventHandler handler)
   {
-    nodeMovedHandler = (HierarchyEventHandler)Delegate.Remove(nodeMovedHandler, handler);
+    nodeItemEnterHandler = (HierarchyEventHandler)Delegate.Remove(nodeItemEnterHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeCollapsedHandler(HierarchyEventHandler handler)
+  public void AddNodeItemLeaveHandler(HierarchyEventHandler handler)
   {
-    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Combine(nodeCollapsedHandler, handler);
+    nodeItemLeaveHandler = (HierarchyEventHandler)Delegate.Combine(nodeItemLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeCollapsedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeItemLeaveHandler(HierarchyEventHandler handler)
   {
-    nodeCollapsedHandler = (HierarchyEventHandler)Delegate.Remove(nodeCollapsedHandler, handler);
+    nodeItemLeaveHandler = (HierarchyEventHandler)Delegate.Remove(nodeItemLeaveHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void AddNodeSelectedHandler(HierarchyEventHandler handler)
+  public void AddNodeExpandCollapseHandler(HierarchyEventHandler handler)
   {
-    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Combine(nodeSelectedHandler, handler);
+    nodeExpandCollapseHandler = (HierarchyEventHandler)Delegate.Combine(nodeExpandCollapseHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
-  public void RemoveNodeSelectedHandler(HierarchyEventHandler handler)
+  public void RemoveNodeExpandCollapseHandler(HierarchyEventHandler handler)
   {
-    nodeSelectedHandler = (HierarchyEventHandler)Delegate.Remove(nodeSelectedHandler, handler);
+    nodeExpandCollapseHandler = (HierarchyEventHandler)Delegate.Remove(nodeExpandCollapseHandler, handler);
   }
   [MethodImpl(MethodImplOptions.Synchronized)]
   public void AddChartPaintHandler(HierarchyPaintEventHandler handler)
@@ -512,7 +512,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
       && this.Engine.NavigationStack.Count>0);
 
     // Zeroing the hover size and dropping the snapshot means a repaint over the hover area wipes
-    // the hover state, and the transparency overlay in DrawNode skips until the hover rectangle is
+    // the hover state, and the transparency overlay in DrawHover skips until the hover rectangle is
     // set again; a paint clipped elsewhere (a hidden tooltip's strip) leaves the hover drawn. The
     // repainted chart is in step with the scroll, so hover drawing resumes.
     Rectangle hover = hoverRect;
@@ -531,7 +531,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.hcControlPaint(e, PreviewMode);
   }
 
-  public void hcControlPaint(PaintEventArgs e, int nScale)
+  public void hcControlPaint(PaintEventArgs e, int previewMode)
   {
     if (this.Width == 0 || this.Height == 0)
       return;
@@ -551,9 +551,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // painted shifted by the current scroll offset.
     Matrix position = new Matrix(1.0f, 0.0f, 0.0f, 1.0f, this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
 
-    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, nScale);
+    Engine.PaintChart(ref gfxAuxiliarArea, ref position, nWidth, nHeight, previewMode);
     // A preview is drawn at the scale that fits the chart into it; hover and hit tests take it from here.
-    if (nScale != 0)
+    if (previewMode != 0)
       HostWindow.m_fPreviewPercent = Engine.previewScale;
 
     // Draw the user custom content into auxiliar graphic
@@ -580,7 +580,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// </summary>
   private void onMouseMove(object sender, MouseEventArgs e)
   {
-    // A move that arrives while ClearPreview or PaintSnapshot pump messages is left out, so one
+    // A move that arrives while ClearHover or PaintSnapshot pump messages is left out, so one
     // hover change is finished before the next begins.
     if (inMouseMove)
       return;
@@ -608,11 +608,11 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     HierarchyEventArgs hit = HitTestNode(ref e);
     if (hoverArgs != null && (hit == null || hit.Node != hoverArgs.Node))
     {
-      // Cleared first, as ClearPreview pumps messages and a nested move must not leave it again.
+      // Cleared first, as ClearHover pumps messages and a nested move must not leave it again.
       HierarchyEventArgs left = hoverArgs;
       hoverArgs = null;
       if (left.NodeItemIndex >= 0)
-        nodeCollapsedHandler(HostWindow, left);
+        nodeItemLeaveHandler(HostWindow, left);
       nodeLeaveHandler(HostWindow, left);
       // After a repaint the snapshot is out of date and the hover is already gone.
       if (hoverRect.Width == 0 && Snapshot != null)
@@ -620,7 +620,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Snapshot.Dispose();
         Snapshot = null;
       }
-      ClearPreview(ref chart, ref left);
+      ClearHover(ref chart, ref left);
       HideToolTips(hit != null);
     }
 
@@ -635,10 +635,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     {
       hoverArgs = hit;
       CaptureNodeSnapshot(ref hit);
-      DrawNode(ref chart, ref hit, false);
+      DrawHover(ref chart, ref hit, false);
       nodeEnterHandler(HostWindow, hit);
       if (hit.NodeItemIndex >= 0)
-        nodeMovedHandler(HostWindow, hit);
+        nodeItemEnterHandler(HostWindow, hit);
       ShowToolTips();
     }
     else if (hoverRect.Width == 0)
@@ -649,12 +649,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Snapshot.Dispose();
       Snapshot = null;
       CaptureNodeSnapshot(ref hit);
-      DrawNode(ref chart, ref hit, false);
+      DrawHover(ref chart, ref hit, false);
     }
     else if (hit.NodeItemIndex != hoverArgs.NodeItemIndex)
     {
       if (hoverArgs.NodeItemIndex >= 0)
-        nodeCollapsedHandler(HostWindow, hoverArgs);
+        nodeItemLeaveHandler(HostWindow, hoverArgs);
       hoverArgs = hit;
       Rectangle rect = hoverRect;
       rect.Inflate(2, 2);
@@ -663,9 +663,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         Graphics gfx = g;
         PaintSnapshot(ref gfx, ref rect);
       }
-      DrawNode(ref chart, ref hit, true);
+      DrawHover(ref chart, ref hit, true);
       if (hit.NodeItemIndex >= 0)
-        nodeMovedHandler(HostWindow, hit);
+        nodeItemEnterHandler(HostWindow, hit);
     }
   }
 
@@ -722,10 +722,10 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// chart, so the tooltips go and the hover is drawn again on the new chart. False when the click
   /// was not on a node.
   /// </summary>
-  private bool onNodeClick(ref HierarchyEventArgs nodeclk, ref MouseEventArgs e, bool fromMouseClick)
+  private bool onNodeClick(ref HierarchyEventArgs args, ref MouseEventArgs e, bool fromMouseClick)
   {
     bool blnResult = false;
-    if (nodeclk.Node == null)
+    if (args.Node == null)
       return blnResult;
 
     HideToolTips(true);
@@ -734,8 +734,8 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     if (Snapshot != null)
       Snapshot.Dispose();
     Snapshot = null;
-    CaptureNodeSnapshot(ref nodeclk);
-    DrawNode(ref chart, ref nodeclk, false);
+    CaptureNodeSnapshot(ref args);
+    DrawHover(ref chart, ref args, false);
     blnResult = true;
     return blnResult;
   }
@@ -806,15 +806,15 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     this.CurrentArgs = null;
     bool blnProcessed = false;
 
-    foreach (DrawnNode temp in NodeDataByHandle.Values)
+    foreach (DrawnNode hdata in NodeDataByHandle.Values)
     {
-      Rectangle rectNode = this.GetDisplayRect(temp.Rect);
+      Rectangle rectNode = this.GetDisplayRect(hdata.Rect);
       // Strict comparisons leave a click exactly on the border of a node unmatched.
       if ((e.X > rectNode.Left) && (e.X < rectNode.Right) && (e.Y > rectNode.Top) && (e.Y < rectNode.Bottom))
       {
         // A hit on a node clears isMouseDown, so the press is not also treated as a drag-scroll.
         this.isMouseDown = false;
-        this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 0);
+        this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 0);
 
         this.Engine.SelectNode(this, ref this.CurrentArgs);
 
@@ -833,9 +833,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         // from the plain picture test otherwise.
         int itemIndex;
         if (this.Engine.UseItemHitTest)
-          itemIndex = this.OldCheckPositions(temp, e);
+          itemIndex = this.HitTestItem(hdata, e);
         else
-          itemIndex = this.CheckPositions(temp, e);
+          itemIndex = this.HitTestPicture(hdata, e);
         this.CurrentArgs.NodeItemIndex = itemIndex;
 
         nodeClickHandler(HostWindow, this.CurrentArgs);
@@ -868,14 +868,14 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           {
             // A left click toggles the node and keeps each descendant's own expanded state; a
             // right click drills into the subtree when drill-down is on.
-            ToggleNode(ref temp.Node);
+            ToggleNode(ref hdata.Node);
             popCollapseAll.Enabled = popExpandAll.Enabled = true;
-            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 1);
+            this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 1);
           }
           else if (Engine.AllowDrillDown && e.Button == MouseButtons.Right)
           {
-            this.HandleFlexiNodes(ref temp.Node);
-            this.CurrentArgs = new HierarchyEventArgs(temp.Node, rectNode, e, 2);
+            this.ToggleDrillDown(ref hdata.Node);
+            this.CurrentArgs = new HierarchyEventArgs(hdata.Node, rectNode, e, 2);
           }
           blnProcessed = true;
         }
@@ -885,7 +885,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           // The path button collapses the whole tree in the first view and then expands only this
           // node's ancestors, leaving the node visible with its line of parents.
           Engine.HostedCharts[0].HostWindow.GetData().CollapseAll();
-          for (TreeNode parent = temp.Node.Parent; parent != null; parent = parent.Parent)
+          for (TreeNode parent = hdata.Node.Parent; parent != null; parent = parent.Parent)
           {
             parent.Expand();
           }
@@ -894,7 +894,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
         else if (expandRect.Contains(e.Location))
         {
           this.isMouseDown = false;
-          temp.Node.ExpandAll();
+          hdata.Node.ExpandAll();
           blnProcessed = true;
         }
 
@@ -903,7 +903,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
           // The chart rebuilds without auto-scrolling, so the view stays where the user clicked.
           Engine.AutoScrollToNode = false;
           Engine.RefreshChart();
-          nodeSelectedHandler(this, this.CurrentArgs);
+          nodeExpandCollapseHandler(this, this.CurrentArgs);
           break;
         }
       }
@@ -935,69 +935,69 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   {
     if (Engine.AllowDragDrop)
     {
-      string strNode = string.Empty;
-      string strLast = string.Empty;
+      string sourceName = string.Empty;
+      string targetName = string.Empty;
 
-      HierarchyEventArgs objCurNode = this.HitTestNode(ref e);
+      HierarchyEventArgs dropTarget = this.HitTestNode(ref e);
       if (this.dragArgs != null)
       {
-        strNode = this.dragArgs.Node.Name;
-        DrawnNode objToBeCheck = null;
+        sourceName = this.dragArgs.Node.Name;
+        DrawnNode insertBefore = null;
         bool blnOutside = false;
         bool blnProceed;
 
-        if (objCurNode == null)
+        if (dropTarget == null)
         {
           blnOutside = this.CheckNodeDropArea(e);
 
-          foreach (DrawnNode temp in NodeDataByHandle.Values)
+          foreach (DrawnNode hdata in NodeDataByHandle.Values)
           {
-            Rectangle rec = GetDisplayRect(temp.Rect);
+            Rectangle rec = GetDisplayRect(hdata.Rect);
             // A gap beside the dragged node or inside its own subtree is no place to move it to.
-            if (!(temp.Node.FullPath + temp.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + temp.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, temp, rec))
+            if (!(hdata.Node.FullPath + hdata.Node.TreeView.PathSeparator).StartsWith(this.dragArgs.Node.FullPath + hdata.Node.TreeView.PathSeparator) && CheckNodeSwitchArea(e, hdata, rec))
             {
-              objToBeCheck = temp;
+              insertBefore = hdata;
               break;
             }
           }
 
-          blnProceed = objToBeCheck != null || blnOutside;
+          blnProceed = insertBefore != null || blnOutside;
         }
         else
         {
           // Dropping a node onto itself does nothing.
-          blnProceed = objCurNode.Node.Handle != this.dragArgs.Node.Handle;
+          blnProceed = dropTarget.Node.Handle != this.dragArgs.Node.Handle;
         }
 
         // Unless moving under a descendant is allowed, a target whose FullPath starts with the
         // source path and a separator is refused; a sibling whose text merely begins with the
         // source's text is not.
-        if (blnProceed && (Engine.AllowMoveToDescendant || objCurNode == null || !objCurNode.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
+        if (blnProceed && (Engine.AllowMoveToDescendant || dropTarget == null || !dropTarget.Node.FullPath.StartsWith(this.dragArgs.Node.FullPath + this.dragArgs.Node.TreeView.PathSeparator)))
         {
           bool blnProcessed = true;
 
           // Listeners may set blnProcessed to false to cancel the move before the tree is changed.
-          nodeDragDropHandler(sender, this.dragArgs, objCurNode, ref blnProcessed);
+          nodeDragDropHandler(sender, this.dragArgs, dropTarget, ref blnProcessed);
           if (blnProcessed)
           {
-            if (objCurNode == null)
+            if (dropTarget == null)
             {
               TreeNode objClone = null;
 
-              if (objToBeCheck != null)
+              if (insertBefore != null)
               {
                 // Clone and remove are how a node moves, because a TreeNode cannot be added to a
                 // second collection while it still belongs to one.
                 objClone = this.dragArgs.Node.Clone() as TreeNode;
                 this.dragArgs.Node.Remove();
 
-                TreeNodeCollection target = objToBeCheck.Node.Parent != null ? objToBeCheck.Node.Parent.Nodes : this.Engine.CurrentNodes;
+                TreeNodeCollection target = insertBefore.Node.Parent != null ? insertBefore.Node.Parent.Nodes : this.Engine.CurrentNodes;
                 // The clone goes in at the target's index, so it lands just before the sibling the
                 // drop area belongs to.
-                target.Insert(objToBeCheck.Node.Index, objClone);
+                target.Insert(insertBefore.Node.Index, objClone);
 
-                if (objToBeCheck.Node.Parent != null)
-                  strLast = objToBeCheck.Node.Parent.Name;
+                if (insertBefore.Node.Parent != null)
+                  targetName = insertBefore.Node.Parent.Name;
               }
               else if (blnOutside)
               {
@@ -1014,58 +1014,58 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
             }
             else
             {
-              TreeNode objMyNode = this.dragArgs.Node;
+              TreeNode draggedNode = this.dragArgs.Node;
 
-              TreeNode myCurNode = objCurNode.Node;
+              TreeNode targetNode = dropTarget.Node;
 
               // Moving a node under its own descendant first lifts the node's children up to its
               // parent, so the target is no longer inside the moved subtree.
-              if (myCurNode.FullPath.StartsWith(objMyNode.FullPath + objMyNode.TreeView.PathSeparator))
+              if (targetNode.FullPath.StartsWith(draggedNode.FullPath + draggedNode.TreeView.PathSeparator))
               {
-                string strNodeVal = myCurNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
+                string lookupName = targetNode.Name.Trim().Replace(StringTable.GetString(1336512165), string.Empty);
                 // When the trimmed name is empty the target gets a generated name, so it can be
                 // found again by name after the tree changes.
-                if (strNodeVal.Length == 0)
-                  strNodeVal = myCurNode.Name =
+                if (lookupName.Length == 0)
+                  lookupName = targetNode.Name =
                     System.DateTime.Now.ToString(StringTable.GetString(1336512190));
 
-                TreeNodeCollection siblings = objMyNode.Parent != null ? objMyNode.Parent.Nodes : this.Engine.CurrentNodes;
-                List<TreeNode> objNodes = new List<TreeNode>();
-                foreach (TreeNode temp in objMyNode.Nodes)
+                TreeNodeCollection siblings = draggedNode.Parent != null ? draggedNode.Parent.Nodes : this.Engine.CurrentNodes;
+                List<TreeNode> originals = new List<TreeNode>();
+                foreach (TreeNode child in draggedNode.Nodes)
                 {
-                  TreeNode newnde = temp.Clone() as TreeNode;
+                  TreeNode childClone = child.Clone() as TreeNode;
                   // Originals are gathered and removed after the loop, because removing them while
-                  // iterating objMyNode.Nodes would change the collection during enumeration.
-                  objNodes.Add(temp);
-                  siblings.Add(newnde);
-                  newnde.ExpandAll();
+                  // iterating draggedNode.Nodes would change the collection during enumeration.
+                  originals.Add(child);
+                  siblings.Add(childClone);
+                  childClone.ExpandAll();
                 }
-                foreach (TreeNode temp in objNodes)
+                foreach (TreeNode child in originals)
                 {
-                  temp.Remove();
+                  child.Remove();
                 }
 
-                TreeNode movedNode = objMyNode.Clone() as TreeNode;
-                objMyNode.Remove();
+                TreeNode movedNode = draggedNode.Clone() as TreeNode;
+                draggedNode.Remove();
                 // The target is looked up again by name because the tree was just rebuilt around
                 // it.
-                myCurNode = HostWindow.FindNode(strNodeVal);
-                myCurNode.Nodes.Add(movedNode);
-                myCurNode.ExpandAll();
-                strLast = myCurNode.Name;
+                targetNode = HostWindow.FindNode(lookupName);
+                targetNode.Nodes.Add(movedNode);
+                targetNode.ExpandAll();
+                targetName = targetNode.Name;
               }
               else
               {
-                TreeNode movedNode = objMyNode.Clone() as TreeNode;
-                objMyNode.Remove();
-                myCurNode.Nodes.Add(movedNode);
-                myCurNode.ExpandAll();
-                strLast = myCurNode.Name;
+                TreeNode movedNode = draggedNode.Clone() as TreeNode;
+                draggedNode.Remove();
+                targetNode.Nodes.Add(movedNode);
+                targetNode.ExpandAll();
+                targetName = targetNode.Name;
               }
             }
 
             HostWindow.Refresh();
-            nodeDragDropCompletedHandler(sender, strNode, strLast);
+            nodeDragDropCompletedHandler(sender, sourceName, targetName);
           }
         }
       }
@@ -1108,12 +1108,12 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// Tells whether the pointer lies in the gap between a node and its sibling. Missing next or
   /// previous siblings leave empty rectangles at 0,0; the bounds checks hold for both siblings.
   /// </summary>
-  private bool CheckNodeSwitchArea(MouseEventArgs e, DrawnNode tobeCheck, Rectangle rec)
+  private bool CheckNodeSwitchArea(MouseEventArgs e, DrawnNode candidate, Rectangle rec)
   {
     bool blnResult = false;
     TreeNode firstChild;
-    if (tobeCheck.Node.Parent != null)
-      firstChild = tobeCheck.Node.Parent.FirstNode;
+    if (candidate.Node.Parent != null)
+      firstChild = candidate.Node.Parent.FirstNode;
     else
       firstChild = this.Engine.CurrentNodes[0];
     Rectangle recFirstChild;
@@ -1123,32 +1123,32 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
     // Throws if the first sibling has no laid-out entry in the table.
     recFirstChild = GetDisplayRect(NodeDataByHandle[firstChild.Handle.ToString()].Rect);
 
-    if (tobeCheck.Node.NextNode != null)
-      recNextNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.NextNode.Handle.ToString()].Rect);
-    if (tobeCheck.Node.PrevNode != null)
-      recPrevNode = GetDisplayRect(NodeDataByHandle[tobeCheck.Node.PrevNode.Handle.ToString()].Rect);
+    if (candidate.Node.NextNode != null)
+      recNextNode = GetDisplayRect(NodeDataByHandle[candidate.Node.NextNode.Handle.ToString()].Rect);
+    if (candidate.Node.PrevNode != null)
+      recPrevNode = GetDisplayRect(NodeDataByHandle[candidate.Node.PrevNode.Handle.ToString()].Rect);
 
     switch (Engine.Orientation)
     {
       case OrientationType.TopToBottom:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
-            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
+            && (candidate.Node.NextNode != null && e.X < recNextNode.Left
+            || candidate.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.LeftToRight:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
-            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
+            && (candidate.Node.NextNode != null && e.Y < recNextNode.Top
+            || candidate.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       case OrientationType.BottomToTop:
         blnResult = e.X < rec.Left && e.Y > rec.Top && e.Y < rec.Bottom && e.X > recFirstChild.Right
-            && (tobeCheck.Node.NextNode != null && e.X < recNextNode.Left
-            || tobeCheck.Node.PrevNode != null && e.X > recPrevNode.Right);
+            && (candidate.Node.NextNode != null && e.X < recNextNode.Left
+            || candidate.Node.PrevNode != null && e.X > recPrevNode.Right);
         break;
       case OrientationType.RightToLeft:
         blnResult = e.Y < rec.Top && e.X > rec.Left && e.X < rec.Right && e.Y > recFirstChild.Bottom
-            && (tobeCheck.Node.NextNode != null && e.Y < recNextNode.Top
-            || tobeCheck.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
+            && (candidate.Node.NextNode != null && e.Y < recNextNode.Top
+            || candidate.Node.PrevNode != null && e.Y > recPrevNode.Bottom);
         break;
       default:
         break;
@@ -1179,9 +1179,9 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
 
           int itemIndex;
           if (Engine.UseItemHitTest)
-            itemIndex = this.OldCheckPositions(hdata, e);
+            itemIndex = this.HitTestItem(hdata, e);
           else
-            itemIndex = this.CheckPositions(hdata, e);
+            itemIndex = this.HitTestPicture(hdata, e);
           hit.NodeItemIndex = itemIndex;
 
           break;
@@ -1200,7 +1200,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// as a new view, and a right-click on the current root pops back to the previous view, or to the
   /// source tree when the stack empties.
   /// </summary>
-  private void HandleFlexiNodes(ref TreeNode tn)
+  private void ToggleDrillDown(ref TreeNode tn)
   {
     try
     {
@@ -1254,7 +1254,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// and height of a bottom band. Returns -1 for nothing, 0 for the expander, 1 for the picture and
   /// 2 or above for a line.
   /// </summary>
-  private int OldCheckPositions(DrawnNode hdata, MouseEventArgs e)
+  private int HitTestItem(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positionInfo = hdata.Positions;
@@ -1331,7 +1331,7 @@ sealed internal class HierarchyChart: System.Windows.Forms.UserControl
   /// <summary>
   /// Simpler test against the picture box only: 0 for the expander or nothing, 1 for the picture.
   /// </summary>
-  private int CheckPositions(DrawnNode hdata, MouseEventArgs e)
+  private int HitTestPicture(DrawnNode hdata, MouseEventArgs e)
   {
     e = Unscaled(e);
     string positions = hdata.Positions;

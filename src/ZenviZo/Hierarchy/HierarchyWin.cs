@@ -59,11 +59,11 @@ namespace ZenviZo.Hierarchy
 
         System.ComponentModel.License license;
 
-        bool m_LastVisibility;
+        bool m_LastStatusStripVisibility;
 
         internal MessageWatcher messageWatcher;
 
-        EventBroadcastProvider[] m_broadcastEvent;
+        EventBroadcastProvider[] m_broadcastProviders;
 
         #endregion
 
@@ -100,11 +100,11 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// HierarchyWin Construct
         /// </summary>
-        /// <param name="hierarchyApp">主程序实例</param>
-        /// <param name="hierarchyWin">父Winform</param>
-        internal HierarchyWin(ChartEngine hierarchyApp, AppWindow hierarchyWin)
+        /// <param name="engine">主程序实例</param>
+        /// <param name="window">父Winform</param>
+        internal HierarchyWin(ChartEngine engine, AppWindow window)
         {
-            this.Initialize(hierarchyApp, hierarchyWin);
+            this.Initialize(engine, window);
         }
 
         private void HierarchyWin_Load(object sender, EventArgs e)
@@ -389,10 +389,9 @@ namespace ZenviZo.Hierarchy
         }
         public TreeNode FindNode(string strName)
         {
-            TreeNodeCollection nodes = App.CurrentNodes;
             // Find with true searches all descendants, not only the top level; when several nodes
             // share the name, only the first match is returned.
-            TreeNode[] results = nodes.Find(strName, true);
+            TreeNode[] results = App.CurrentNodes.Find(strName, true);
 
             if (results.Length != 0)
             {
@@ -436,12 +435,12 @@ namespace ZenviZo.Hierarchy
         /// <summary>
         /// Switches the full screen state when it differs from the given one.
         /// </summary>
-        /// <param name="val">State</param>
-        public void SetFullScreenState(bool val)
+        /// <param name="value">State</param>
+        public void SetFullScreenState(bool value)
         {
             // This only toggles, so it acts just when the current embedded state differs from the
             // one asked for; calling it twice with the same value changes nothing.
-            if (this.tbtnFullScreen.Embedded != val)
+            if (this.tbtnFullScreen.Embedded != value)
                 this.tbtnFullScreen_Click(null, null);
         }
         /// <summary>
@@ -643,25 +642,25 @@ namespace ZenviZo.Hierarchy
         {
             return ctlToolStripTop;
         }
-        public void SetTopToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripTop, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetTopToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripTop, value, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyToolStrip GetLeftToolStrip()
         {
             return ctlToolStripLeft;
         }
-        public void SetLeftToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripLeft, hts, ctlToolStripLeft_VisibleChanged); }
+        public void SetLeftToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripLeft, value, ctlToolStripLeft_VisibleChanged); }
 
         public HierarchyToolStrip GetMenuToolStrip()
         {
             return ctlToolStripMenu;
         }
-        public void SetMenuToolStrip(HierarchyToolStrip hts) { ReplaceStrip(ref ctlToolStripMenu, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetMenuToolStrip(HierarchyToolStrip value) { ReplaceStrip(ref ctlToolStripMenu, value, ctlStatusStrip_VisibleChanged); }
 
         public HierarchyStatusStrip GetStatusStrip()
         {
             return ctlStatusStrip;
         }
-        public void SetStatusStrip(HierarchyStatusStrip hts) { ReplaceStrip(ref ctlStatusStrip, hts, ctlStatusStrip_VisibleChanged); }
+        public void SetStatusStrip(HierarchyStatusStrip value) { ReplaceStrip(ref ctlStatusStrip, value, ctlStatusStrip_VisibleChanged); }
 
         /// <summary>
         /// Puts the strip in the place of the one in field, moves the VisibleChanged handler over to
@@ -683,28 +682,28 @@ namespace ZenviZo.Hierarchy
         {
             return hierarchy1.BlankMenu;
         }
-        public void SetChartMenuStrip(HierarchyMenuStrip hms) { hierarchy1.BlankMenu = hms; }
+        public void SetChartMenuStrip(HierarchyMenuStrip value) { hierarchy1.BlankMenu = value; }
 
         public HierarchyMenuStrip GetSecondaryMenuStrip()
         {
             return hierarchy1.NodeMenu;
         }
-        public void SetSecondaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.NodeMenu = hms; }
+        public void SetSecondaryMenuStrip(HierarchyMenuStrip value) { hierarchy1.NodeMenu = value; }
         public HierarchyMenuStrip GetTertiaryMenuStrip()
         {
             return hierarchy1.ChartMenu;
         }
-        public void SetTertiaryMenuStrip(HierarchyMenuStrip hms) { hierarchy1.ChartMenu = hms; }
+        public void SetTertiaryMenuStrip(HierarchyMenuStrip value) { hierarchy1.ChartMenu = value; }
 
         public bool IsPreviewVisible()
         {
             return m_bPreviewVisible;
         }
-        public void SetPreviewVisible(bool bval)
+        public void SetPreviewVisible(bool value)
         {
             // If the pane exists, it is closed and then reopened, so it is rebuilt to match the
             // new setting.
-            m_bPreviewVisible = bval; btnPreview.Visible = bval;
+            m_bPreviewVisible = value; btnPreview.Visible = value;
 
             if (m_pnlPreview != null)
             {
@@ -724,9 +723,9 @@ namespace ZenviZo.Hierarchy
         {
             return m_bFullScreenVisible;
         }
-        public void SetFullScreenVisible(bool bval)
+        public void SetFullScreenVisible(bool value)
         {
-            m_bFullScreenVisible = bval; tbtnFullScreen.Visible = bval;
+            m_bFullScreenVisible = value; tbtnFullScreen.Visible = value;
         }
 
         /// <summary>
@@ -741,11 +740,9 @@ namespace ZenviZo.Hierarchy
         /// </summary>
         public void SetPreviewPercent(int value)
         {
-            string valueStr = StringTable.GetString(1336514831);
-
             // Values outside 10 to 50 are refused and nothing changes. For example 40 gives a
             // fraction of 0.4.
-            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514831), value, 10, 50))
                 return;
 
             m_iPreviewPercent = value;
@@ -804,11 +801,9 @@ namespace ZenviZo.Hierarchy
         }
         public void SetZoomPercent(int value)
         {
-            string valueStr = StringTable.GetString(1336514843);
-
             // The zoom percent is held to 10 through 50 here; out-of-range values leave the
             // current value unchanged.
-            if (!ChartEngine.EnsureRange(valueStr, value, 10, 50))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514843), value, 10, 50))
                 return;
 
             this.App.ZoomPercent = value;
@@ -823,11 +818,9 @@ namespace ZenviZo.Hierarchy
         }
         public void SetSliderPosition(int value)
         {
-            string valueStr = StringTable.GetString(1336514279);
-
             // The slider position is accepted only from 1 up to the current zoom percent, so the
             // zoom percent acts as the slider's upper bound.
-            if (!ChartEngine.EnsureRange(valueStr, value, 1, this.App.ZoomPercent))
+            if (!ChartEngine.EnsureRange(StringTable.GetString(1336514279), value, 1, this.App.ZoomPercent))
                 return;
             ZoomSlider.SetValue(value);
             // The scroll handler is called by hand so the chart zoom follows the new slider
@@ -884,11 +877,11 @@ namespace ZenviZo.Hierarchy
                     if (messageWatcher == null)
                     {
                         messageWatcher = new MessageWatcher(this, true, this.hierarchy1.PreviewMode);
-                        m_broadcastEvent = new EventBroadcastProvider[4];
-                        m_broadcastEvent[0] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514289));
-                        m_broadcastEvent[1] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514241));
-                        m_broadcastEvent[2] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514263));
-                        m_broadcastEvent[3] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514215));
+                        m_broadcastProviders = new EventBroadcastProvider[4];
+                        m_broadcastProviders[0] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514289));
+                        m_broadcastProviders[1] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514241));
+                        m_broadcastProviders[2] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514263));
+                        m_broadcastProviders[3] = EventBroadcastProvider.Attach(this, StringTable.GetString(1336514215));
                     }
                 }
                 else if (m_DockStyle.HasValue)
@@ -962,9 +955,9 @@ namespace ZenviZo.Hierarchy
             // The grip sits at the pane's top-left corner, so dragging up (negative e.Y) makes the
             // pane taller. Only the height sets the new fraction. For example, a 120 pixel pane
             // dragged up by 30 on a 300 pixel control gives 150 / 300 = 0.5.
-            int newVal = m_pnlPreview.Height - e.Y;
+            int newHeight = m_pnlPreview.Height - e.Y;
 
-            m_fPreviewPercent = (float)newVal / this.Height;
+            m_fPreviewPercent = (float)newHeight / this.Height;
 
             LayoutPreviewPanel();
         }
@@ -990,9 +983,9 @@ namespace ZenviZo.Hierarchy
             hierarchy1.SetZoomLevel(ZoomSlider.GetValue());
         }
 
-        internal void SetSliderValue(int val)
+        internal void SetSliderValue(int value)
         {
-            ZoomSlider.SetValue(val);
+            ZoomSlider.SetValue(value);
             this.ZoomSlider_Scroll(null, null);
         }
 
@@ -1147,9 +1140,9 @@ namespace ZenviZo.Hierarchy
             {
                 if (ctlStatusStrip.Visible == true)
                     hierarchy1.Height -= ctlStatusStrip.Height;
-                if (ctlStatusStrip.Visible != m_LastVisibility)
+                if (ctlStatusStrip.Visible != m_LastStatusStripVisibility)
                 {
-                    m_LastVisibility = ctlStatusStrip.Visible;
+                    m_LastStatusStripVisibility = ctlStatusStrip.Visible;
 
                     this.LayoutPreviewPanel();
 
@@ -1393,13 +1386,13 @@ namespace ZenviZo.Hierarchy
             }
         }
 
-        internal List<TreeNode> Search(string strSearch, bool bCase, SearchType srtype)
+        internal List<TreeNode> Search(string text, bool matchCase, SearchType searchType)
         {
-            tscmbSearchType.SelectedIndex = (int)srtype;
-            tsbtnMatchCase.Checked = bCase;
+            tscmbSearchType.SelectedIndex = (int)searchType;
+            tsbtnMatchCase.Checked = matchCase;
             // Setting the text starts the search through the text-changed handler; the type and
             // case are set before it so that search uses them.
-            tstxtSearch.Text = strSearch;
+            tstxtSearch.Text = text;
 
             return App.SearchResults;
         }
@@ -1464,9 +1457,7 @@ namespace ZenviZo.Hierarchy
 
         private void tbtnFullScreen_Click(object sender, EventArgs e)
         {
-            Control ctlTopLevel = this.TopLevelControl;
-
-            tbtnFullScreen.Embed(ctlTopLevel, this);
+            tbtnFullScreen.Embed(this.TopLevelControl, this);
         }
         #endregion
     }
